@@ -1,0 +1,42 @@
+/// <summary>
+/// Buildings use 0–28, obstacle kinds start at 101 and the mystery shop is 201. Keep new members
+/// inside their block.
+/// </summary>
+public enum BUILDING_FUNCTION_TYPE
+{
+    CASTLE = 0,
+    FORT = 1,
+    RESEARCH = 2,
+    KNIGHT_HALL = 3,
+    CONSULATE = 4,
+    WAREHOUSE = 5,
+    RALLY_FIELD = 6,
+    WATCH_TOWER = 7,
+    BLACKSMITH = 8,
+    JAIL = 9,
+    MARKETPLACE = 10,
+    ALTAR = 11,
+    HOUSE = 12,
+    MILITARY_CAMP = 13,
+    HOSPITAL = 14,
+    FARM = 15,
+    LUMBERMILL = 16,
+    QUARRY = 17,
+    MINE = 18,
+    CAMP_INF = 19,
+    CAMP_ARC = 20,
+    CAMP_CAV = 21,
+    CAMP_SIE = 22,
+    HOTEL = 23,
+    HELP = 24,
+    DRAGON_FENCE = 25,
+    DRAGON_TRIAL = 26,
+    GEMS_MINE = 27,
+    ALCHEMY = 28,
+    STONE = 101,
+    TREE_ROOT = 102,
+    TREE = 103,
+    STONE_GROUP = 104,
+    GROVE = 105,
+    MYSTERY_SHOP = 201,
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// INVALID is -1, so an unset field reads as ALLIANCE, not INVALID.
+/// </summary>
+public enum CONTENT_TYPE
+{
+    INVALID = -1,
+    ALLIANCE,
+    PERSONAL
+};

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class GemTextureUtil : MonoBehaviour 
+{
+    public int m_gem_num;
+}

@@ -1,0 +1,159 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using DataCenter;
+
+/// <summary>
+/// Controller for the compose screen: collects prefill values from the open map and passes a fixed
+/// set of keys to the view.
+/// </summary>
+public class MailWriteCtl : WindowBaseCtl
+{
+	private int m_send_type;
+	private string iap_content;
+
+	public MailWriteCtl()
+	{
+	}
+
+    public override IEnumerator action_init(Hashtable map)
+	{
+		yield return StartCoroutine (base.action_init (map));
+	}
+
+    public override IEnumerator action_open(Hashtable map)
+	{
+		yield return StartCoroutine (base.action_open (map));
+		if (!gameObject.activeSelf) {
+			gameObject.SetActive (true);
+		}
+		string address = string.Empty;
+		string title = string.Empty;
+		string content = string.Empty;
+		bool is_re = false;
+		bool can_addr_edit = true;
+		string call_back = string.Empty;
+		string plugin_name = string.Empty;
+		Hashtable call_back_param = new Hashtable ();
+		// -1 stands for no uid when the caller gives none.
+		int uid = -1;
+		iap_content = string.Empty;
+		if (map.ContainsKey ("uid")) {
+			uid = (int)map ["uid"];
+		}
+		if (map.ContainsKey ("type")) {
+			m_send_type = (int)map ["type"];
+			// Type 4 forces a fixed, non-editable address and strips any caller-supplied
+			// address_list and can_addr_edit so they cannot override it.
+			if (m_send_type == 4) {
+				address = DocmData.GetLabel (63022);
+				can_addr_edit = false;
+				if (map.ContainsKey ("address_list")) {
+					map.Remove ("address_list");
+				}
+				if (map.ContainsKey ("can_addr_edit")) {
+					map.Remove ("can_addr_edit");
+				}
+			}
+		} else {
+			m_send_type = 0;
+		}
+		if (map.Contains ("iap_content")) {
+			iap_content = (string)map ["iap_content"];
+		}
+		if (map.ContainsKey ("address_list")) {
+			List<string> address_list = new List<string> ();
+			address_list = (List<string>)map ["address_list"];
+			// Joins addresses with a leading ';' per item, then drops the first character; an
+			// empty list leaves the address unchanged.
+			foreach (string single_address in address_list) {
+				address = address + ";" + single_address;
+			}
+			if (!string.IsNullOrEmpty (address)) {
+				address = address.Substring (1);
+			}
+		}
+
+		if (map.ContainsKey ("is_re")) {
+			is_re = (bool)map ["is_re"];
+		}
+		if (map.ContainsKey ("content")) {
+			content = (string)map ["content"];
+		}
+		// Forwarded mail is wrapped with a from/to header line and a closing line; type 4 never
+		// gets this wrapping.
+		if (map.ContainsKey ("from") && map.ContainsKey ("to") && m_send_type != 4) {
+			string name = (string)map ["from"] + '&' + (string)map ["to"];
+			content = DocmData.GetEscLabel (46007, name) + '\n' + content + '\n' + DocmData.GetLabel (46008) + '\n';
+		}
+		if (map.ContainsKey ("can_addr_edit")) {
+			can_addr_edit = (bool)map ["can_addr_edit"];
+		}
+
+		if (map.ContainsKey ("call_back")) {
+			call_back = (string)map ["call_back"];
+		}
+		if (map.ContainsKey ("call_back_param")) {
+			call_back_param = (Hashtable)map ["call_back_param"];
+		}
+		// The map is cleared and refilled so the view receives only these keys; title and is_re
+		// are read but never passed on.
+		ClearParam (map);
+		AddParam (map, "type", this.m_send_type);
+		AddParam (map, "address", address);
+		AddParam (map, "content", content);
+		AddParam (map, "can_addr_edit", can_addr_edit);
+		AddParam (map, "call_back", call_back);
+		AddParam (map, "call_back_param", call_back_param);
+		AddParam (map, "uid", uid);
+		RenderView (map);
+		yield return false;
+	}
+
+    public override IEnumerator action_close(Hashtable map)
+	{
+		ClearParam(map);						
+		RenderView(map);
+		yield return null;
+	}
+
+	public IEnumerator action_close_btn(Hashtable map)
+	{
+		ClearParam(map);
+		RenderView(map);
+		yield break;
+	}
+
+	public IEnumerator action_confirm_close(Hashtable map)
+	{
+		ClearParam(map);
+		yield return MsgManager.Broadcast(MsgHelper.Action("MailWrite","action_close"), null);									
+	}
+
+	public IEnumerator action_send_btn(Hashtable map)
+	{
+		ClearParam(map);
+		AddParam(map, "type", this.m_send_type);
+		// iap_content is attached to the send only for type 4 and only when the opener supplied
+		// one.
+		if (m_send_type == 4 && iap_content != string.Empty) {
+			AddParam (map, "iap_content", iap_content);
+		}
+		RenderView(map);
+		yield return false;
+	}
+
+	public IEnumerator action_to_input_sp(Hashtable map)
+	{
+		ClearParam(map);
+		RenderView(map);
+		yield return false;
+	}
+
+    public IEnumerator action_black_bg(Hashtable map)
+	{
+		ClearParam(map);
+		RenderView(map);
+		yield break;
+	}
+}

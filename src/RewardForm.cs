@@ -1,0 +1,9 @@
+using UnityEngine;
+using JsonFx.Json;
+
+/// <summary>
+/// Its presence on a clicked button redirects the click to the reward dialog.
+/// </summary>
+public class RewardForm : MonoBehaviour {
+  public Reward m_reward;
+}
