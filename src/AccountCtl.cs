@@ -58,7 +58,7 @@ public class AccountCtl : WindowBaseCtl
 			// failing the open.
 			string svr_name = string.Empty;
 			DocmBaseData.World svr_info = new DocmBaseData.World();
-			if(DocmData.TryGetWorldById(svr_id,out svr_info))
+			if(DocmData.TryGetWorldById(svr_id,ref svr_info))
 			{
 				svr_name= svr_info.svr_name;
 			}
@@ -249,7 +249,7 @@ public class AccountCtl : WindowBaseCtl
     public IEnumerator action_birthday_help_btn(Hashtable hash_param)
     {
         Hashtable param = new Hashtable();
-        param.Add("src_type", SRC_TYPE.USER_BIRTHDAY);
+        param.Add("src_type", HELP_INFO_SRC_TYPE.BIRTHDAY);
         MsgManager.Broadcast( MsgHelper.Action("HelpInfo", "action_open"), param );
         yield break;
     }

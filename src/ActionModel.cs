@@ -5,6 +5,14 @@ using UnityEngine;
 
 public class ActionModel
 {
+    // Action types of the city's own queues, as the server sends them (ParseParamBuild reads 1, 2
+    // and 20; 20 is the obstacle clearing that the decoration plots show).
+    public const int ACTION_BUILD = 1;
+    public const int ACTION_UPGRADE = (int)ACTION_TYPE.BUILD_UPGRADE;
+    public const int ACTION_LAND_BUILD = (int)ACTION_TYPE.BUILD_UPGRADE;
+    public const int ACTION_LAND_DECORATION = (int)ACTION_TYPE.REMOVE_OBSTACLE;
+    public const int ACTION_ALCHEMIZE = 93;
+
     public static void Clear()
     {
         // Fresh lists rather than Clear(), so lists handed out earlier by reference are not
@@ -1872,7 +1880,7 @@ public class ActionModel
         return param;
     }
 
-    public static MdNetParam RequestReinforceSpeedUp(long id, long rallywar_id, int item_id, int gem_cost)
+    public static MdNetParam RequestReinforceSpeedUp(long id, long rallywar_id, int item_id, int gem_cost = 0)
     {
         MdNetParam param;
         param = new MdNetParam(Const.s_server_url, "reinforce_speedup", 0);
@@ -1883,7 +1891,7 @@ public class ActionModel
         return param;
     }
 
-    public static MdNetParam RequestThroneReinforceSpeedUp(long id, int item_id, int gem_cost)
+    public static MdNetParam RequestThroneReinforceSpeedUp(long id, int item_id, int gem_cost = 0)
     {
         MdNetParam param;
         param = new MdNetParam(Const.s_server_url, "throne_reinforce_speedup", 0);
@@ -1893,7 +1901,7 @@ public class ActionModel
         return param;
     }
 
-    public static MdNetParam RequestSuperThroneReinforceSpeedUp(long id, int item_id, int gem_cost)
+    public static MdNetParam RequestSuperThroneReinforceSpeedUp(long id, int item_id, int gem_cost = 0)
     {
         MdNetParam param;
         param = new MdNetParam(Const.s_server_url, "super_throne_reinforce_speedup", 0);
@@ -1903,7 +1911,7 @@ public class ActionModel
         return param;
     }
 
-    public static MdNetParam RequestIronThroneReinforceSpeedUp(long id, int item_id, int gem_cost)
+    public static MdNetParam RequestIronThroneReinforceSpeedUp(long id, int item_id, int gem_cost = 0)
     {
         MdNetParam param;
         param = new MdNetParam(Const.s_server_url, "base_reinforce_speedup", 0);
@@ -1913,7 +1921,7 @@ public class ActionModel
         return param;
     }
 
-    public static MdNetParam RequestCapitalReinforceSpeedUp(long id, int item_id, int gem_cost)
+    public static MdNetParam RequestCapitalReinforceSpeedUp(long id, int item_id, int gem_cost = 0)
     {
         MdNetParam param;
         param = new MdNetParam(Const.s_server_url, "base_reinforce_speedup", 0);
@@ -1923,7 +1931,7 @@ public class ActionModel
         return param;
     }
 
-    public static MdNetParam RequestFortressReinforceSpeedUp(long id, int item_id, int gem_cost)
+    public static MdNetParam RequestFortressReinforceSpeedUp(long id, int item_id, int gem_cost = 0)
     {
         MdNetParam param;
         param = new MdNetParam(Const.s_server_url, "fortress_reinforce_speedup", 0);
@@ -2120,7 +2128,7 @@ public class ActionModel
             // Item id 0 is skipped before the item table lookup.
             if (api.m_id != 0)
             {
-                ItemData item = ItemModel.GetItemById(api.m_id);
+                Item item = ItemModel.GetItemById(api.m_id);
                 if (item.m_function_type == item_func)
                 {
                     return action_list[i];

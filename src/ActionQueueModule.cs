@@ -210,8 +210,8 @@ public partial class ActionParamFactory
     public static Hashtable CreateParamDragonAttackRewardBasic(DragonAttackReward dragon_attack_reward)
     {        
         Hashtable arg2 = new Hashtable();
-        arg2.Add("id", dragon_attack_reward.m_id);
-        arg2.Add("num", dragon_attack_reward.m_num);
+        arg2.Add("id", dragon_attack_reward.m_reward.m_id);
+        arg2.Add("num", dragon_attack_reward.m_reward.m_num);
 
         return arg2;
     }
@@ -613,7 +613,7 @@ public partial class ActionParamFactory
 
         if (item != null)
         {
-            arg.Add("item_id", item.m_game_id);
+            arg.Add("item_id", item.m_id);
             arg.Add("_id", item.m_id);
         }
 
@@ -870,7 +870,7 @@ public class ActionQueueModule
             }
             else if (action_data.m_type == ActionQueueType.POP_WINDOW)
             {
-                ClientLogger.Log("PopWindow " + action_data.m_popwindow_name);
+                Debuger.Log("PopWindow " + action_data.m_popwindow_name);
                 // The home and alliance-info names switch screens directly instead of going
                 // through pushPopWnd.
                 if(action_data.m_popwindow_name == ProtoIndexDefines.PROT_HOME)
@@ -1016,7 +1016,7 @@ public class ActionQueueModule
         }
         else
         {
-            ClientLogger.Error("addContentToQuqueOne Parmas is error:" + index);
+            Debuger.LogError("addContentToQuqueOne Parmas is error:" + index);
         }
     }
 

@@ -9,6 +9,11 @@ using UnityEngine;
 /// </summary>
 public class AllianceAssistanceCtl : WindowBaseCtl
 {
+    /// <summary>
+    /// Name this window is registered under (GamePlugin).
+    /// </summary>
+    public const string plugin_name = "AllianceAssistance";
+
     private int m_page_state;
 
     public AllianceAssistanceCtl()
@@ -181,7 +186,7 @@ public class AllianceAssistanceCtl : WindowBaseCtl
     {
         RenderView(hash_param);
         Hashtable hash = new Hashtable();
-        hash.Add("src_type", (int)(HELP_ALLIANCE.Assistance));
+        hash.Add("src_type", (int)(HELP_INFO_SRC_TYPE.ALLIANCE_ASSISTANCE));
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), hash);
         yield break;
     }
@@ -201,7 +206,7 @@ public class AllianceAssistanceCtl : WindowBaseCtl
         MapTileBase tile = new MapTileBase();
         tile.m_tile_coord = Util.IntToCoord(city_pos);
         tile.m_owner_id = UserData.GetUserId();
-        tile.m_server_type = (int)SERVER_TYPE.SELF;
+        tile.m_server_type = (int)SVR_WILD_TYPE.CITY;
         // The request's server id is passed on as the tile's server id for the transport march.
         tile.m_server_id = res_id;
 
@@ -215,7 +220,7 @@ public class AllianceAssistanceCtl : WindowBaseCtl
         }
 
         hash.Add("tile", tile);
-        hash.Add("type", (int)MARCH_MODE.TRANSPORT);
+        hash.Add("type", (int)MARCH_TYPE.TRANSPORT);
         MsgManager.Broadcast(MsgHelper.Action("TransportSelect", "action_open"), hash);
         yield break;
     }

@@ -4,6 +4,12 @@ using System;
 
 public class AllianceBuildingModel
 {
+    // Building types (a3 of the alliance building table): BuildingTypeToWildType and
+    // HasBuildingQueue read 2 as the resource buildings.
+    public const long BUFF_BUILDING = 0;
+    public const long FUNCTIONAL_BUILDING = 1;
+    public const long RESOURCE_BUILDING = 2;
+
     /// public functions//////
     public AllianceBuildingModel()
     {
@@ -731,19 +737,19 @@ public class AllianceBuildingModel
 
     public static long GetCanDonateNum(long building_type = -1)
     {
-        long num = AllianceBuildingModel.GetAllianceBuildingScriptNumByStatus((long)AllianceBuilding_Status.REQUIREMENT_MEET, building_type);
+        long num = AllianceBuildingModel.GetAllianceBuildingScriptNumByStatus((long)SVR_ALLIANCE_BUILDING_STATUS.CAN_DONATE, building_type);
         return num;
     }
 
     public static long GetCanSpeedupNum(long building_type = -1)
     {
-        long num = AllianceBuildingModel.GetAllianceBuildingScriptNumByStatus((long)AllianceBuilding_Status.BUILDING, building_type);
+        long num = AllianceBuildingModel.GetAllianceBuildingScriptNumByStatus((long)SVR_ALLIANCE_BUILDING_STATUS.BUILDING, building_type);
         return num;
     }
 
     public static long GetCanBuildNum(long building_type = -1)
     {
-        long num = AllianceBuildingModel.GetAllianceBuildingScriptNumByStatus((long)AllianceBuilding_Status.COSTING, building_type);
+        long num = AllianceBuildingModel.GetAllianceBuildingScriptNumByStatus((long)SVR_ALLIANCE_BUILDING_STATUS.CAN_BUILD, building_type);
 
         return num;
     }

@@ -60,7 +60,7 @@ public class AllianceCreateCtl : WindowBaseCtl
             string str = string.Empty;
             // Empty input gets its own message; any other failure on either field shares a generic
             // invalid message per field.
-            if (error_type == EnumErrType.empty)
+            if (error_type == EnumErrType.name_empty_err)
             {
                 str = DocmData.GetErrorDesc(10143);
             }
@@ -75,7 +75,7 @@ public class AllianceCreateCtl : WindowBaseCtl
         {
             Hashtable para = new Hashtable();
             string str = string.Empty;
-            if (error_nickname_type == EnumErrType.empty)
+            if (error_nickname_type == EnumErrType.name_empty_err)
             {
                 str = DocmData.GetErrorDesc(10143);
             }

@@ -10,6 +10,11 @@ using UnityEngine;
 /// </summary>
 public class AllianceCtl : WindowBaseCtl
 {    
+	/// <summary>
+	/// Name this window is registered under (GamePlugin).
+	/// </summary>
+	public const string plugin_name = "Alliance";
+
 	//两页面状态，主页面0，成员管理页面1
 	private int m_status;
 	//隐藏与显示的状态，显示2,隐藏0
@@ -1259,35 +1264,35 @@ public class AllianceCtl : WindowBaseCtl
 		hash_data.Add("title", DocmData.GetLabel(28007));
 
         if (ManorModel.GetKingList(UserData.GetUserId()).Count > 0) {
-			hash_data.Add ("prompt_type",(int)PROMPT_DEFINE.ONLY_CONTENT);
+			hash_data.Add ("prompt_type",(int)PROMPT_INFO_TYPE.BB_SUGGEST_OK);
 			hash_data.Add ("content",DocmData.GetLabel(60217));
 			hash_data.Add ("left_btn_lb", DocmData.GetLabel(17));
 			hash_data.Add ("right_btn_lb", DocmData.GetLabel(16));
 			hash_data.Add ("right_callback",MsgHelper.Action (m_cur_plugin, "action_leave_alliance_remind"));
             MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), hash_data);
         } else if (ManorModel.GetSuperKingList(UserData.GetUserId()).Count > 0) {
-			hash_data.Add ("prompt_type",(int)PROMPT_DEFINE.ONLY_CONTENT);
+			hash_data.Add ("prompt_type",(int)PROMPT_INFO_TYPE.BB_SUGGEST_OK);
 			hash_data.Add ("content",DocmData.GetLabel(59037));
 			hash_data.Add ("left_btn_lb", DocmData.GetLabel(17));
 			hash_data.Add ("right_btn_lb", DocmData.GetLabel(16));
 			hash_data.Add ("right_callback",MsgHelper.Action (m_cur_plugin, "action_leave_alliance_remind"));
 			MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), hash_data);
 		} else if (IronThroneModel.GetSelfIronThroneOccupiedCount() > 0) {
-			hash_data.Add ("prompt_type",(int)PROMPT_DEFINE.ONLY_CONTENT);
+			hash_data.Add ("prompt_type",(int)PROMPT_INFO_TYPE.BB_SUGGEST_OK);
 			hash_data.Add ("content",DocmData.GetLabel(69075));
 			hash_data.Add ("left_btn_lb", DocmData.GetLabel(17));
 			hash_data.Add ("right_btn_lb", DocmData.GetLabel(149));
 			hash_data.Add ("right_callback",MsgHelper.Action (m_cur_plugin, "action_leave_alliance_confirm"));
 			MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), hash_data);
 		}else if(CapitalModel.HasOccupyOneCapital()){
-			hash_data.Add ("prompt_type",(int)PROMPT_DEFINE.ONLY_CONTENT);
+			hash_data.Add ("prompt_type",(int)PROMPT_INFO_TYPE.BB_SUGGEST_OK);
 			hash_data.Add ("content",DocmData.GetLabel(69076));
 			hash_data.Add ("left_btn_lb", DocmData.GetLabel(17));
 			hash_data.Add ("right_btn_lb", DocmData.GetLabel(149));
 			hash_data.Add ("right_callback",MsgHelper.Action (m_cur_plugin, "action_leave_alliance_confirm"));
 			MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), hash_data);
 		}else if(!AllianceModel.IsAllianceChampions()){
-			hash_data.Add ("prompt_type",(int)PROMPT_DEFINE.ONLY_CONTENT);
+			hash_data.Add ("prompt_type",(int)PROMPT_INFO_TYPE.BB_SUGGEST_OK);
 			hash_data.Add ("content",DocmData.GetLabel(28008));
 			hash_data.Add ("left_btn_lb", DocmData.GetLabel(17));
 			hash_data.Add ("right_btn_lb", DocmData.GetLabel(149));
@@ -1295,7 +1300,7 @@ public class AllianceCtl : WindowBaseCtl
 			MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), hash_data);
 		}
         else {
-			hash_data.Add ("prompt_type",(int)PROMPT_DEFINE.ONLY_CONTENT);
+			hash_data.Add ("prompt_type",(int)PROMPT_INFO_TYPE.BB_SUGGEST_OK);
 			hash_data.Add ("content",DocmData.GetLabel(28008));
 			hash_data.Add ("left_btn_lb", DocmData.GetLabel(17));
 			hash_data.Add ("right_btn_lb", DocmData.GetLabel(149));
@@ -1309,7 +1314,7 @@ public class AllianceCtl : WindowBaseCtl
 	private IEnumerator action_leave_alliance_remind(Hashtable map)
 	{
         Hashtable hash_data = new Hashtable();
-		hash_data.Add ("prompt_type",(int)PROMPT_DEFINE.ONLY_CONTENT);
+		hash_data.Add ("prompt_type",(int)PROMPT_INFO_TYPE.BB_SUGGEST_OK);
 		hash_data.Add ("title", DocmData.GetLabel(28007));
 		hash_data.Add ("content",DocmData.GetLabel(28008));
 		hash_data.Add ("left_btn_lb", DocmData.GetLabel(17));
@@ -1323,7 +1328,7 @@ public class AllianceCtl : WindowBaseCtl
 	private IEnumerator action_leave_alliance_confirm(Hashtable map)
 	{
         Hashtable hash_data = new Hashtable();
-		hash_data.Add ("prompt_type",(int)PROMPT_DEFINE.ONLY_CONTENT);
+		hash_data.Add ("prompt_type",(int)PROMPT_INFO_TYPE.BB_SUGGEST_OK);
 		hash_data.Add ("title", DocmData.GetLabel(28007));
 		hash_data.Add ("content",DocmData.GetLabel(28178));
 		hash_data.Add ("left_btn_lb", DocmData.GetLabel(17));

@@ -8,7 +8,7 @@ public class AllianceMissionModel
 
 	public static EventDetail GetMissionDetail()
 	{
-		return EventModel.GetEventDetail(EventChannel.ALLIANCE_PROSPERITY);
+		return EventModel.GetEventDetail((int)EVENT_TYPE.ALLIANCE);
     }
 
     public static MdNetParam RequestAllianceMissionInfo()

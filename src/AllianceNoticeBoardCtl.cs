@@ -128,7 +128,7 @@ public class AllianceNoticeBoardCtl : WindowBaseCtl
         if (m_is_editing == true && changeWording)
         {
             var hash_param = new Hashtable();
-            hash_param.Add("status", (int)ErrorStatus.CONFIRM_OK_OR_CANCEL);
+            hash_param.Add("status", (int)ERROR_STATUS_TYPE.CONFIRM_OK_OR_CANCEL);
             hash_param.Add("content", DocmData.GetLabel(LABEL_ID.T_LETF_WITHOUT_SAVING));
             hash_param.Add("confirm", MsgHelper.Action(m_cur_plugin, "action_confirm"));
 
@@ -170,7 +170,7 @@ public class AllianceNoticeBoardCtl : WindowBaseCtl
                 yield return StartCoroutine(NetProtocol.SyncRequest(param));
 
                 var ret = NetProtocol.GetErrCode(param, true);
-                if (ret != NetProtocol.ERR_CODE.NO_ERROR)
+                if (ret != (int)NetProtocol.Err.RT_OK)
                 {
                     // On a server error the window closes without flagging a change, so no refresh
                     // follows.
@@ -194,7 +194,7 @@ public class AllianceNoticeBoardCtl : WindowBaseCtl
                 yield return StartCoroutine(NetProtocol.SyncRequest(param));
 
                 var ret = NetProtocol.GetErrCode(param, true);
-                if (ret != NetProtocol.ERR_CODE.NO_ERROR)
+                if (ret != (int)NetProtocol.Err.RT_OK)
                 {
                     MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), new Hashtable());
                     yield break;
@@ -212,7 +212,7 @@ public class AllianceNoticeBoardCtl : WindowBaseCtl
                 yield return StartCoroutine(NetProtocol.SyncRequest(param));
 
                 var ret = NetProtocol.GetErrCode(param, true);
-                if (ret != NetProtocol.ERR_CODE.NO_ERROR)
+                if (ret != (int)NetProtocol.Err.RT_OK)
                 {
                     MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), new Hashtable());
                     yield break;

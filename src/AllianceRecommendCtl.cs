@@ -1,4 +1,3 @@
-using Debugger;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JsonFx.Json;
-using GameBaseData;
+using static GameBaseData;
 
 /// <summary>
 /// Builds list, detail and request objects for alliance research from static game data, the
@@ -362,7 +361,7 @@ public class AllianceResearchModel
 	public static int GetResearchSlotNum()
 	{
 		// Always at least one slot, even when the buff total is zero or negative.
-		int num = BuffModel.GetTotalBuff((int)BuffType.BUFF_TYPE_RESERCH_NUM); ///联盟科技科研分配
+		int num = BuffModel.GetTotalBuff((int)BUFF_TYPE.AL_RESEARCH_QUEUE_NUM); ///联盟科技科研分配
 		if (num <= 0)
 		{
 			num = 1;
@@ -432,7 +431,7 @@ public class AllianceResearchModel
 		// Requirement status is set only when no running action matches this technique.
 		if (!change_state)
 		{
-			if (cr.m_check_result == (int)RequireCheckResult.Meet)
+			if (cr.m_check_result == DataUtil.ACTION_REQUIRE_RESOURCE)
 			{
 				rd.m_meet_requirement = true;
 			}
@@ -526,7 +525,7 @@ public class AllianceResearchModel
 	private static long CalcBonusTime(long time)
 	{
 		//科技//救护中心化缩短时间
-		int buff = BuffModel.GetTotalBuff((int)BuffType.BUFF_TYPE_RESEARCH_PEED);
+		int buff = BuffModel.GetTotalBuff((int)BUFF_TYPE.AL_RESEARCH_UPGRADE_SPEED);
 		return Util.CeilToLong(time / (1 + (float)buff / 10000.0f));
 	}
 

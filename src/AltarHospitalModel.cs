@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using JsonFx.Json;
-using GameBaseData;
+using static GameBaseData;
 
 /// <summary>
 /// Altar hospital state, built from the player's fallen-troop JSON, the revive troop table and the

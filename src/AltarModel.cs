@@ -1,4 +1,4 @@
-using GameBaseData;
+using static GameBaseData;
 using System.Collections.Generic;
 
 /// <summary>

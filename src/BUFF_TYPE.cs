@@ -1,7 +1,7 @@
 /// <summary>
 /// Every member has an explicit number, so an int from data maps to a member by value, and
 /// renumbering changes what every stored or received number means. The numbers have gaps (174,
-/// 212–241 and others are unused), so a cast can yield an unnamed value.
+/// 214–241 and others are unused), so a cast can yield an unnamed value.
 /// </summary>
 public enum BUFF_TYPE
 {
@@ -243,6 +243,8 @@ public enum BUFF_TYPE
     OPEN_MATERAIL_MULTI = 209,
     DESERT_OCCUPY_SPEED = 210,
     DESERT_COLLECT_SPEED = 211,
+    REWARD_CONQUEST = 212,
+    REWARD_CORPSE = 213,
     GATHERING_MARCH_SPEED = 242,
     KVK_MOVE_END_TIME = 246,
     DRAGON_KILL_BY_SELF = 264,
@@ -292,5 +294,13 @@ public enum BUFF_TYPE
     AL_BUILDING_UPGRADE_SPEED = 381,
     AL_RESEARCH_UPGRADE_SPEED = 382,
     AL_FORTRESS_DURABILYITY_ADD = 385,
+    // The names the equipment code uses for the same buffs.
+    ATTACK = ALL_TROOP_ATTACK,
+    VITALITY = ALL_TROOP_LIFE,
+    EQUIP_FORGE_SPEEDUP = EQUIPMENT_CRAFT_SPEED,
+    EQUIP_GOLD_DISCOUNT = EQUIPMENT_CRAFT_COST,
+    EQUIP_FORGE_LVL = SOUL_EQUIP_FORGE_LV,
+    SOUL_EXCLUSIVE_SLOT_NUM = FRAGMENT_SLOT_NUM,
+    MULTIPLE_PLANS = CRYSTAL_PLAN_COUNT,
     END = 500,
 }

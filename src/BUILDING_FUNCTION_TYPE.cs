@@ -1,6 +1,6 @@
 /// <summary>
-/// Buildings use 0–28, obstacle kinds start at 101 and the mystery shop is 201. Keep new members
-/// inside their block.
+/// Buildings use 0–32 (29 and 30 are BUILDING_FUNCTION's event building and lab storage), obstacle
+/// kinds start at 101 and the mystery shop is 201. Keep new members inside their block.
 /// </summary>
 public enum BUILDING_FUNCTION_TYPE
 {
@@ -33,6 +33,8 @@ public enum BUILDING_FUNCTION_TYPE
     DRAGON_TRIAL = 26,
     GEMS_MINE = 27,
     ALCHEMY = 28,
+    MEDICAMENT = 31,
+    MURDER = 32,
     STONE = 101,
     TREE_ROOT = 102,
     TREE = 103,

@@ -49,4 +49,5 @@ public enum BUILDING_ID
     DRAGON_TRIAL = 63,
     GEMS_MINE = 64,
     ALCHEMY = 65,
+    PORT = 66,
 }

@@ -56,4 +56,9 @@ public enum BUTTON_TYPE
     USE_ONE_CLICK_UPGRADE_ITEM = 46,
     MILESTOME_GOAL_ICON = 47,
     ALLIANCE_DONATE = 48,
+    /// <summary>
+    /// The main menu's alliance button, as AllianceCtl sends it in "btn_type" when it closes; it
+    /// shares 2 with the menu's ALLIANCE entry (menuItem.MENU_TYPE) that action_open selects.
+    /// </summary>
+    BUTTON_NOTICE = (int)menuItem.MENU_TYPE.ALLIANCE,
 }

@@ -1,4 +1,4 @@
-using GameBaseData;
+using static GameBaseData;
 using System.Collections.Generic;
 /// <summary>
 /// Builds betting themes from the svr_betting_list and svr_user_betting tables. Each call rebuilds

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
 
 public class BuffInfoModel : MonoBehaviour
 {
@@ -119,7 +118,7 @@ public class BuffInfoModel : MonoBehaviour
             brief_data.m_name = DocmData.GetLabel(13023);
             brief_data.m_desc = DocmData.GetLabel(13024);
             brief_data.m_icon_name = DataUtil.GetIconName(ICON_TYPE.KINGDOM_BUFF, 0);
-            brief_data.m_brief_type = (int)BUFF_INFO_BRIEF_TYPE.KINGDOM;
+            brief_data.m_brief_type = (int)BUFF_BRIEF_TYPE.KINGDOM;
             brief_data.m_id = 0;
             brief_data.m_in_bonus = false;
             brief_data.m_show_detail = true;
@@ -177,7 +176,7 @@ public class BuffInfoModel : MonoBehaviour
                 brief_data.m_name = DocmData.GetLabel(13014);
                 brief_data.m_desc = DocmData.GetLabel(13015);
                 brief_data.m_icon_name = DataUtil.GetIconName(ICON_TYPE.MAP_THRONE_ICON, 0);
-                brief_data.m_brief_type = (int)BUFF_INFO_BRIEF_TYPE.MANOR;
+                brief_data.m_brief_type = (int)BUFF_BRIEF_TYPE.MANOR;
                 brief_data.m_id = 0;
                 brief_data.m_in_bonus = false;
                 brief_data.m_show_detail = true;
@@ -211,7 +210,7 @@ public class BuffInfoModel : MonoBehaviour
             buffInfo.m_name = DocmData.GetLabel(13031);
             buffInfo.m_desc = DocmData.GetLabel(13032);
             buffInfo.m_icon_name = DataUtil.GetIconName(ICON_TYPE.IRON_THRONE_BUFF, 0);
-            buffInfo.m_brief_type = (int)BUFF_INFO_BRIEF_TYPE.IRON_THRONE;
+            buffInfo.m_brief_type = (int)BUFF_BRIEF_TYPE.IRON_THONE;
             buffInfo.m_id = 0;
             buffInfo.m_in_bonus = false;
             buffInfo.m_show_detail = true;
@@ -245,7 +244,7 @@ public class BuffInfoModel : MonoBehaviour
                 brief_data.m_name = DocmData.GetLabel(13026);
                 brief_data.m_desc = DocmData.GetLabel(13027);
                 brief_data.m_icon_name = DataUtil.GetIconName(ICON_TYPE.FORTRESS_BUFF, 0);
-                brief_data.m_brief_type = (int)BUFF_INFO_BRIEF_TYPE.FORTRESS;
+                brief_data.m_brief_type = (int)BUFF_BRIEF_TYPE.FORTRESS;
                 brief_data.m_id = 0;
                 brief_data.m_in_bonus = false;
                 brief_data.m_show_detail = true;
@@ -298,7 +297,7 @@ public class BuffInfoModel : MonoBehaviour
             }
 
             brief_data.m_icon_name = title.m_no_bg_icon_name;
-            brief_data.m_brief_type = (int)BUFF_INFO_BRIEF_TYPE.TITLE;
+            brief_data.m_brief_type = (int)BUFF_BRIEF_TYPE.TITLE;
             brief_data.m_desc = title.m_desc;
             brief_data.m_title_buff_desc = title.m_buff_desc;
             brief_data.m_show_detail = true;
@@ -348,7 +347,7 @@ public class BuffInfoModel : MonoBehaviour
             brief_data.m_id = title.m_id;
             brief_data.m_name = title.m_name;
             brief_data.m_icon_name = title.m_no_bg_icon_name;
-            brief_data.m_brief_type = (int)BUFF_INFO_BRIEF_TYPE.KINGDOM_TITLE;
+            brief_data.m_brief_type = (int)BUFF_BRIEF_TYPE.SERVER_TITLE;
             brief_data.m_desc = title.m_desc;
             brief_data.m_title_buff_desc = title.m_buff_desc;
             brief_data.m_show_detail = true;
@@ -498,7 +497,7 @@ public class BuffInfoModel : MonoBehaviour
 
         // For these brief types, the caller's brief replaces the one built inside, because it
         // carries the name and position that the detail lookup does not rebuild.
-        if (brief.m_brief_type == (int)BUFF_INFO_BRIEF_TYPE.TITLE || brief.m_brief_type == (int)BUFF_INFO_BRIEF_TYPE.KINGDOM_TITLE || brief.m_brief_type == (int)BUFF_INFO_BRIEF_TYPE.IRON_THRONE)
+        if (brief.m_brief_type == (int)BUFF_BRIEF_TYPE.TITLE || brief.m_brief_type == (int)BUFF_BRIEF_TYPE.SERVER_TITLE || brief.m_brief_type == (int)BUFF_BRIEF_TYPE.IRON_THONE)
         {
             buffinfoDetail.m_brief = brief;
         }
@@ -516,7 +515,7 @@ public class BuffInfoModel : MonoBehaviour
         // Item buffs list every item that grants any of the buff's functions. The alliance flag is
         // set only if the player is in an alliance and at least one of those items allows alliance
         // display.
-        if (brief_type == (int)BUFF_INFO_BRIEF_TYPE.BUFF)
+        if (brief_type == (int)BUFF_BRIEF_TYPE.NORMAL)
         {
             var buffList = GameData.GetBuffFuncInfoDict();
             if (buffList.ContainsKey(buff_id))
@@ -540,7 +539,7 @@ public class BuffInfoModel : MonoBehaviour
                 }
             }
         }
-        else if (brief_type == (int)BUFF_INFO_BRIEF_TYPE.KINGDOM)
+        else if (brief_type == (int)BUFF_BRIEF_TYPE.KINGDOM)
         {
             List<BuffInfoBrief> kingdomBuffList = GetKingdomBuff();
             BuffInfoBrief kingdomBuff = new BuffInfoBrief();
@@ -556,7 +555,7 @@ public class BuffInfoModel : MonoBehaviour
                 buff_info_detail.m_buff_list.Add(GetBuffRewardList(data));
             }
         }
-        else if (brief_type == (int)BUFF_INFO_BRIEF_TYPE.FORTRESS)
+        else if (brief_type == (int)BUFF_BRIEF_TYPE.FORTRESS)
         {
 
             AllianceBuildingDetail detail = AllianceBuildingModel.GetAllianceBuildingDetailById(1);
@@ -565,7 +564,7 @@ public class BuffInfoModel : MonoBehaviour
                 m_name = DocmData.GetLabel(13026),
                 m_desc = DocmData.GetLabel(13027),
                 m_icon_name = DataUtil.GetIconName(ICON_TYPE.FORTRESS_BUFF, 0),
-                m_brief_type = (int)BUFF_INFO_BRIEF_TYPE.FORTRESS,
+                m_brief_type = (int)BUFF_BRIEF_TYPE.FORTRESS,
                 m_id = 0,
                 m_in_bonus = false,
                 m_show_detail = true,
@@ -577,7 +576,7 @@ public class BuffInfoModel : MonoBehaviour
                 buff_info_detail.m_buff_list.Add(data);
             }
         }
-        else if (brief_type == (int)BUFF_INFO_BRIEF_TYPE.IRON_THRONE)
+        else if (brief_type == (int)BUFF_BRIEF_TYPE.IRON_THONE)
         {
             List<BuffInfoBrief> occupyIroneThroneBounds = IronThroneModel.GetOccupyBounds();
             foreach (BuffInfoBrief b in occupyIroneThroneBounds)
@@ -589,7 +588,7 @@ public class BuffInfoModel : MonoBehaviour
                 buff_info_detail.m_buff_list.Add(detail);
             }
         }
-        else if (brief_type == (int)BUFF_INFO_BRIEF_TYPE.MANOR)
+        else if (brief_type == (int)BUFF_BRIEF_TYPE.MANOR)
         {
             List<BuffInfoBrief> manorBuff = GetManorBuff();
             BuffInfoBrief manor = new BuffInfoBrief();
@@ -607,7 +606,7 @@ public class BuffInfoModel : MonoBehaviour
                 buff_info_detail.m_buff_list.Add(GetBuffRewardList(b));
             }
         }
-        else if (brief_type == (int)BUFF_INFO_BRIEF_TYPE.TITLE)
+        else if (brief_type == (int)BUFF_BRIEF_TYPE.TITLE)
         {
             int type = PlayerModel.GetTitleTypeByTitleId(buff_id);
             Title manorTitle = new Title();
@@ -657,7 +656,7 @@ public class BuffInfoModel : MonoBehaviour
             BuffInfoBrief infoBrief = new BuffInfoBrief();
             infoBrief.m_name = manorTitle.m_name;
             infoBrief.m_icon_name = DataUtil.GetIconName(ICON_TYPE.BUFF_HONOR_TITLE, displayId);
-            infoBrief.m_brief_type = (int)BUFF_INFO_BRIEF_TYPE.TITLE;
+            infoBrief.m_brief_type = (int)BUFF_BRIEF_TYPE.TITLE;
             infoBrief.m_id = manorTitle.m_id;
             infoBrief.m_desc = manorTitle.m_desc;
             infoBrief.m_title_buff_desc = manorTitle.m_buff_desc;
@@ -680,7 +679,7 @@ public class BuffInfoModel : MonoBehaviour
                 buff_info_detail.m_buff_list.Add(GetBuffRewardList(b));
             }
         }
-        else if (brief_type == (int)BUFF_INFO_BRIEF_TYPE.IDOL)
+        else if (brief_type == (int)BUFF_BRIEF_TYPE.IDOL)
         {
             List<BuffInfoBrief> allTitleBuff = MapIdolModel.GetIdolTitleBuff();
             BuffInfoBrief titleBrief = new BuffInfoBrief();
@@ -698,7 +697,7 @@ public class BuffInfoModel : MonoBehaviour
             // is used for the reward lookup.
             buff_info_detail.m_buff_list = MapIdolModel.GetMapIdolBuffRewardList(buff_info_detail.m_brief.m_id);
         }
-        else if (brief_type == (int)BUFF_INFO_BRIEF_TYPE.KINGDOM_TITLE)
+        else if (brief_type == (int)BUFF_BRIEF_TYPE.SERVER_TITLE)
         {
             int type = 0;
             var kingdomList = GameData.GetKingdomTitleDict();
@@ -710,7 +709,7 @@ public class BuffInfoModel : MonoBehaviour
 
             if (type == (int)TITLE_TYPE.MANOR)
                 kingdomTitle = SuperManorModel.GetKingdomTitle(buff_id);
-            else if (type == (int)BUFF_INFO_BRIEF_TYPE.IRON_THRONE)
+            else if (type == (int)BUFF_BRIEF_TYPE.IRON_THONE)
             {
                 kingdomTitle = IronThroneModel.GetKingdomTitle(buff_id);
             }
@@ -721,7 +720,7 @@ public class BuffInfoModel : MonoBehaviour
             {
                 m_name = kingdomTitle.m_name,
                 m_icon_name = DataUtil.GetIconName(ICON_TYPE.KINGDOM_HONOR_TITLE, displayId),
-                m_brief_type = (int)BUFF_INFO_BRIEF_TYPE.KINGDOM_TITLE,
+                m_brief_type = (int)BUFF_BRIEF_TYPE.SERVER_TITLE,
                 m_id = kingdomTitle.m_id,
                 m_desc = kingdomTitle.m_desc,
                 m_title_buff_desc = kingdomTitle.m_buff_desc,

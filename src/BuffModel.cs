@@ -4,6 +4,11 @@ using UnityEngine;
 public static class BuffModel
 {
 	/// <summary>
+	/// Buff that gives the number of march queues (RallyFieldModel reads the same buff 44).
+	/// </summary>
+	public const int BUFF_EFFECT_ID_COLLECT_MARCH_NUM = (int)BUFF_TYPE.QUEUE_NUM;
+
+	/// <summary>
 	/// Sums the player's buff value for buff_id. has_hero picks which buff list is read. Returns 0
 	/// when the list is null, invalid or too short.
 	/// </summary>

@@ -6,6 +6,18 @@ using System.Collections.Generic;
 /// </summary>
 public struct BuildingDetail 
 {
+    // m_build_status values. NORMAL (0) is a building that can start its build now; UPGRADING is
+    // the one status under which a building at its top level still shows its upgrade slot.
+    public const int NORMAL = 0;
+    public const int CONSTRUCTING = 1;
+    public const int UPGRADING = 2;
+    public const int ERROR = 3;
+    public const int BUILD_GEM_COST = 4;
+    public const int SOLD_OUT = 5;
+    public const int REQUIRE_LACK = 6;
+    public const int QUEUE = 7;
+    public const int UNBLOCK = 8;
+
     public int m_id;    
     public string m_name;        
     public string m_desc;        

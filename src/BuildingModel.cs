@@ -4,6 +4,31 @@ using System.Collections.Generic;
 
 public class BuildingModel
 {
+    // Function types (BuildingAttribute.m_function_type) that the city's plots switch on, named by
+    // what the building does there.
+    public const int FUNC_CASTLE = (int)BUILDING_FUNCTION_TYPE.CASTLE;
+    public const int FUNC_CITYWALL = (int)BUILDING_FUNCTION_TYPE.FORT;
+    public const int FUNC_RESEARCH = (int)BUILDING_FUNCTION_TYPE.RESEARCH;
+    public const int FUNC_HELP = (int)BUILDING_FUNCTION_TYPE.KNIGHT_HALL;
+    public const int FUNC_SMELTING = (int)BUILDING_FUNCTION_TYPE.BLACKSMITH;
+    public const int FUNC_JAIL = (int)BUILDING_FUNCTION_TYPE.JAIL;
+    public const int FUNC_TRADERS_GUILD = (int)BUILDING_FUNCTION_TYPE.MARKETPLACE;
+    public const int FUNC_REVIVE = (int)BUILDING_FUNCTION_TYPE.ALTAR;
+    public const int FUNC_CURE = (int)BUILDING_FUNCTION_TYPE.HOSPITAL;
+    public const int FUNC_TRAIN_INFANTRY = (int)BUILDING_FUNCTION_TYPE.CAMP_INF;
+    public const int FUNC_TRAIN_ARCHER = (int)BUILDING_FUNCTION_TYPE.CAMP_ARC;
+    public const int FUNC_TRAIN_KNIGHT = (int)BUILDING_FUNCTION_TYPE.CAMP_CAV;
+    public const int FUNC_TRAIN_ASSASIN = (int)BUILDING_FUNCTION_TYPE.CAMP_SIE;
+    public const int FUNC_HOTEL = (int)BUILDING_FUNCTION_TYPE.HOTEL;
+    // The help building carries the help page's bubble.
+    public const int FUNC_ARMORY = (int)BUILDING_FUNCTION_TYPE.HELP;
+    public const int FUNC_QINTYPE = (int)BUILDING_FUNCTION_TYPE.DRAGON_FENCE;
+    public const int FUNC_DRAGON_TRIAL = (int)BUILDING_FUNCTION_TYPE.DRAGON_TRIAL;
+    public const int FUNC_GEMMINING = (int)BUILDING_FUNCTION_TYPE.GEMS_MINE;
+    public const int FUNC_ALCHEMY = (int)BUILDING_FUNCTION_TYPE.ALCHEMY;
+    public const int FUNC_MEDICAMENT = (int)BUILDING_FUNCTION_TYPE.MEDICAMENT;
+    public const int FUNC_MURDER = (int)BUILDING_FUNCTION_TYPE.MURDER;
+
     private static Dictionary<int, BuildingAttribute> building_att_hash = new Dictionary<int, BuildingAttribute>();
     public BuildingModel()
     {
@@ -35,12 +60,12 @@ public class BuildingModel
             int game_tpl_id = pair.Key;
             BuildingAttribute building_attr = BuildingModel.GetBuildingAttribute(game_tpl_id);
 
-			if (building_attr.m_type == (int)BType.EMPTY_FIELD) {
+			if (building_attr.m_type == (int)BUILDING_TYPE.OBSTACLE) {
 				continue;
 			}
 
             // The port stays hidden until open requirement 2 is met.
-            if (building_attr.m_id == (int)BID.PORT && !FuncOpenModel.IsRequireMeeted(2)) {
+            if (building_attr.m_id == (int)BUILDING_ID.PORT && !FuncOpenModel.IsRequireMeeted(2)) {
                 continue;
             }
 
@@ -59,7 +84,7 @@ public class BuildingModel
                     continue;
                 }
             }
-            else if (!building_attr.m_age_list.Contains(age) && building_attr.m_type != (int)BType.EMPTY_FIELD)
+            else if (!building_attr.m_age_list.Contains(age) && building_attr.m_type != (int)BUILDING_TYPE.OBSTACLE)
             {
                 continue;
             }
@@ -169,11 +194,11 @@ public class BuildingModel
     
     public static bool IsBuildNeedSync(BuildingDetail bd)
     {
-        if (bd.m_function_type == (int)FUNC.CASTLE && bd.m_next_level == 1)
+        if (bd.m_function_type == (int)BUILDING_FUNCTION_TYPE.CASTLE && bd.m_next_level == 1)
         {
             return true;
         }
-        if (bd.m_function_type == (int)FUNC.BIG_WALL_TERRAIN && GetMaxLevelByFunction((int)FUNC.BIG_WALL_TERRAIN) == 0)
+        if (bd.m_function_type == (int)BUILDING_FUNCTION_TYPE.FORT && GetMaxLevelByFunction((int)BUILDING_FUNCTION_TYPE.FORT) == 0)
         {
             return true;
         }
@@ -376,7 +401,7 @@ public class BuildingModel
         bd.m_type = game_building.a.a12;
         // Empty fields are always treated as level 0, so their next level is 1 whatever level is
         // stored.
-        if (bd.m_type == (int)BType.EMPTY_FIELD)
+        if (bd.m_type == (int)BUILDING_TYPE.OBSTACLE)
         {
             level = 0;
         }
@@ -399,7 +424,7 @@ public class BuildingModel
         // The flat seconds buff is subtracted before CalcBonusTime, so the percentage reductions
         // act on the already shortened time. Example: basic 600, flat 100, gives 500 before the
         // percentage step.
-        long down_build_time = bd.m_basic_build_time - BuffModel.GetTotalBuff((int)BUFF_DICT.BUILD_TIME_DOWN_S, true);
+        long down_build_time = bd.m_basic_build_time - BuffModel.GetTotalBuff((int)BUFF_TYPE.BUILD_BASIC_TIME_REDUCE, true);
         // Clamps at zero so a large flat buff cannot produce a negative build time.
         down_build_time = down_build_time > 0 ? down_build_time : 0;
         bd.m_build_time = CalcBonusTime(down_build_time);
@@ -407,7 +432,7 @@ public class BuildingModel
         // seconds, overriding every buff result.
         if (GuideModel.IsGuideing() && GuideModel.GetCurStageIndex() == 1)
         {
-            if (bd.m_type == (int)BType.EMPTY_FIELD || (bd.m_type == (int)BType.NORMAL_BUILDING && bd.m_function_type != 0))
+            if (bd.m_type == (int)BUILDING_TYPE.OBSTACLE || (bd.m_type == (int)BUILDING_TYPE.BUILDING && bd.m_function_type != 0))
             {
                 bd.m_build_time = 2;
                 bd.m_basic_build_time = 2;
@@ -418,9 +443,9 @@ public class BuildingModel
         bd.m_remove_time = bd.m_build_time / 2;
 
         int unblock_num = UserData.GetBaseBasic().m_unlock_block;
-        List<ActionDetail> act_list_upgrade = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, DATA.GID_SELF);
-        act_list_upgrade.AddRange(ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_CONSTRUCT, DATA.GID_SELF));
-        act_list_upgrade.AddRange(ActionModel.GetActionDetailList(ACTIONTYPE.CLEAR_OBSTACLE, DATA.GID_SELF));
+        List<ActionDetail> act_list_upgrade = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, ActionType.ACTION_RELATION_TYPE_SELF);
+        act_list_upgrade.AddRange(ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_CONSTRUCT, ActionType.ACTION_RELATION_TYPE_SELF));
+        act_list_upgrade.AddRange(ActionModel.GetActionDetailList(ACTIONTYPE.CLEAR_OBSTACLE, ActionType.ACTION_RELATION_TYPE_SELF));
 
         bool find = false;
         for (int cur_action_index = 0; cur_action_index < act_list_upgrade.Count; cur_action_index++)
@@ -553,10 +578,10 @@ public class BuildingModel
             }
         }
 
-        if (bd.m_function_type == (int)FUNC.CLEAR_OBSTACLE)
+        if (bd.m_function_type == (int)BUILDING_FUNCTION_TYPE.STONE)
         {
             bd.m_unblock_num = unblock_num;
-            bd.m_unblock_limit = BuffModel.GetTotalBuff((int)BUFF_DICT.CLEAR_ACTION_LIMIT, true);
+            bd.m_unblock_limit = BuffModel.GetTotalBuff((int)BUFF_TYPE.UNLOCK_BLOCK_LIMIT, true);
             // In guide stage 1 the unblock limit is forced one above the current count, so
             // clearing is never blocked there.
             if (GuideModel.IsGuideing() && GuideModel.GetCurStageIndex() == 1 && bd.m_unblock_limit <= 0)
@@ -626,7 +651,7 @@ public class BuildingModel
         if (building_att_hash.ContainsKey(building_id))
         {
             attr = building_att_hash[building_id];
-			if(attr.m_id == (int)BID.TULIP_CASTLE){
+			if(attr.m_id == (int)BUILDING_ID.CASTLE_IRON){
 				attr.m_icon_id = GetBuildingRes(attr);
 			}
             return attr;
@@ -673,7 +698,7 @@ public class BuildingModel
                 attr.m_under_type_list.Add(val);
             }
         }
-        else if (attr.m_type == (int)BType.EMPTY_FIELD)
+        else if (attr.m_type == (int)BUILDING_TYPE.OBSTACLE)
         {
             attr.m_under_type_list.Add(2);
             attr.m_under_type_list.Add(2);
@@ -739,11 +764,11 @@ public class BuildingModel
         string res = string.Empty;
         // The icon suffix is the current age only for leveled normal buildings outside the
         // decoration area; all others use 1. Example: id 12 in age 3 gives "12-3".
-        int temp = ba.m_type == (int)BType.NORMAL_BUILDING && !ba.m_without_level && ba.m_area_type != AREA.DECORATION ? age : 1;
+        int temp = ba.m_type == (int)BUILDING_TYPE.BUILDING && !ba.m_without_level && ba.m_area_type != AREA.DECORATION ? age : 1;
         res = ba.m_id + "-" + temp;
 
         // In the iron age the tulip castle adds the skin id when one is selected.
-        if (ba.m_id == (int)BID.TULIP_CASTLE && age == (int)AGE.IRON)
+        if (ba.m_id == (int)BUILDING_ID.CASTLE_IRON && age == (int)AGE_TYPE.AGE_3)
         {
             int skinID = CastleSkinModel.GetCurCastleSkinId ();
             if(skinID != 0)
@@ -1126,7 +1151,7 @@ public class BuildingModel
     /// <returns></returns>
     public static bool HasWatchTower()
     {
-        return GetMaxLevel((int)BID.WATCH_TOWER) >= 1;
+        return GetMaxLevel((int)BUILDING_ID.WATCH_TOWER) >= 1;
     }
     /// <summary>
     /// Falls back to AREA.BASE; the Count &gt; id check does not test the key, so a missing key
@@ -1323,7 +1348,7 @@ public class BuildingModel
     //最高等级的建筑功能 pos
     public static int GetMaxLevelCommonStatusLocation(int function_type)
     {
-        List<ActionDetail> act_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_CONSTRUCT, DATA.GID_SELF);
+        List<ActionDetail> act_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_CONSTRUCT, ActionType.ACTION_RELATION_TYPE_SELF);
         ActionDetail ad;
         ad = new ActionDetail();
         ad.m_action_id = ActionDetail.INVALID_ACTION_ID;
@@ -1383,7 +1408,7 @@ public class BuildingModel
     //最低等级的建筑功能 pos
     public static int GetMinLevelCommonStatusLocation(int function_type)
     {
-        List<ActionDetail> act_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_CONSTRUCT, DATA.GID_SELF);
+        List<ActionDetail> act_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_CONSTRUCT, ActionType.ACTION_RELATION_TYPE_SELF);
         ActionDetail ad;
         ad = new ActionDetail();
         ad.m_action_id = ActionDetail.INVALID_ACTION_ID;
@@ -1444,7 +1469,7 @@ public class BuildingModel
             target_level = int.MaxValue;
         }
 
-        List<ActionDetail> act_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_CONSTRUCT, DATA.GID_SELF);
+        List<ActionDetail> act_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_CONSTRUCT, ActionType.ACTION_RELATION_TYPE_SELF);
         Dictionary<int, int> cur_obstacle = new Dictionary<int, int>();
         for (int i = 0; i < act_list.Count; i++)
         {
@@ -1577,7 +1602,7 @@ public class BuildingModel
     /// <returns></returns>
     public static bool HasBuildingUpgrading(int building_id)
     {
-        List<ActionDetail> ad_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, DATA.GID_SELF);
+        List<ActionDetail> ad_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, ActionType.ACTION_RELATION_TYPE_SELF);
         foreach (ActionDetail act in ad_list)
         {
             ActionParamBuild param = (ActionParamBuild)act.m_param;
@@ -1591,7 +1616,7 @@ public class BuildingModel
 
     public static int GetUpgradingBuildingPos(int building_id)
     {
-        List<ActionDetail> ad_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, DATA.GID_SELF);
+        List<ActionDetail> ad_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, ActionType.ACTION_RELATION_TYPE_SELF);
         foreach (ActionDetail act in ad_list)
         {
             ActionParamBuild param = (ActionParamBuild)act.m_param;
@@ -1606,7 +1631,7 @@ public class BuildingModel
     public static int GetConstructBuildingPos(int building_id)
     {
         // Reads upgrade actions; a new build is an upgrade that aims at level 1.
-        List<ActionDetail> ad_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, DATA.GID_SELF);
+        List<ActionDetail> ad_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, ActionType.ACTION_RELATION_TYPE_SELF);
         foreach (ActionDetail act in ad_list)
         {
             ActionParamBuild param = (ActionParamBuild)act.m_param;
@@ -1620,7 +1645,7 @@ public class BuildingModel
 
     public static bool HasBuildingUpgradingByFunction(int func_type)
     {
-        List<ActionDetail> ad_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, DATA.GID_SELF);
+        List<ActionDetail> ad_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, ActionType.ACTION_RELATION_TYPE_SELF);
         foreach (ActionDetail act in ad_list)
         {
             ActionParamBuild param = (ActionParamBuild)act.m_param;
@@ -1636,19 +1661,19 @@ public class BuildingModel
 
     public static bool HasBuildingAction()
     {
-        List<ActionDetail> act_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, DATA.GID_SELF);
+        List<ActionDetail> act_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_UPGRADE, ActionType.ACTION_RELATION_TYPE_SELF);
         if (act_list.Count > 0)
         {
             return true;
         }
 
-        act_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_CONSTRUCT, DATA.GID_SELF);
+        act_list = ActionModel.GetActionDetailList(ACTIONTYPE.BUIDING_CONSTRUCT, ActionType.ACTION_RELATION_TYPE_SELF);
         if (act_list.Count > 0)
         {
             return true;
         }
 
-        act_list = ActionModel.GetActionDetailList(ACTIONTYPE.CLEAR_OBSTACLE, DATA.GID_SELF);
+        act_list = ActionModel.GetActionDetailList(ACTIONTYPE.CLEAR_OBSTACLE, ActionType.ACTION_RELATION_TYPE_SELF);
         if (act_list.Count > 0)
         {
             return true;
@@ -1665,9 +1690,9 @@ public class BuildingModel
 
     private static long CalcBonusTime(long time)
     {
-        int buff_time_reduce = BuffModel.GetTotalBuff((int)BUFF_DICT.BUILD_TIME_DOWN_P, true);
+        int buff_time_reduce = BuffModel.GetTotalBuff((int)BUFF_TYPE.BUILDING_SPEED_UP_PERCENT, true);
 
-        float percent = BuffModel.GetTimeReducePercentBuff((int)BUFF_DICT.BUILD_TIME_DOWN_PERCENT);
+        float percent = BuffModel.GetTimeReducePercentBuff((int)BUFF_TYPE.BUILD_TIME_REDUCE_PERCENT);
 
         // Applies two reductions in order: a flat per-ten-thousand bonus, then a percentage
         // factor. Example: time 1000, reduce 2500, percent 0.8 gives 1000*10000/12500 = 800
@@ -1678,7 +1703,7 @@ public class BuildingModel
     public static bool IsSecondQueueActive()
     {
         bool flag = false;
-        ActionDetail act_bf_queue_act = ActionModel.GetItemActionByBuffId((int)BID.SECOND_BUILD_ITEM);
+        ActionDetail act_bf_queue_act = ActionModel.GetItemActionByBuffId((int)BUFF_TYPE.SECOND_BUILD);
         // Active only while the item action exists and has not ended.
         if (act_bf_queue_act.m_action_id != ActionDetail.INVALID_ACTION_ID && act_bf_queue_act.m_time_end > TimerManager.GameTime())
         {
@@ -1726,7 +1751,7 @@ public class BuildingModel
 
                 BuildingAttribute attr = GetBuildingAttribute(id);
 
-                if (attr.m_type == (int)BType.EMPTY_FIELD)
+                if (attr.m_type == (int)BUILDING_TYPE.OBSTACLE)
                 {//跳过空地
                     continue;
                 }
@@ -1787,7 +1812,7 @@ public class BuildingModel
                 BuildingAttribute attr = GetBuildingAttribute(id);
 
                 // Skips empty fields and type 2 entries, so they do not count toward area limits.
-                if (attr.m_type == (int)BType.EMPTY_FIELD || attr.m_type == 2)
+                if (attr.m_type == (int)BUILDING_TYPE.OBSTACLE || attr.m_type == 2)
                 {//跳过空地与地形
                     continue;
                 }
@@ -1837,28 +1862,28 @@ public class BuildingModel
         switch (type)
         {
             case AREA.BASE:
-                ret = BuffModel.GetTotalBuff((int)BUFF_DICT.BASE_BULIDING_NUM, true);
+                ret = BuffModel.GetTotalBuff((int)BUFF_TYPE.IN_CITY_BLOCK, true);
                 // The base and public limits are at least 2, and the total at least 4; frontline
                 // and ocean have no floor.
                 ret = Mathf.Max(ret, 2);
                 break;
             case AREA.PUBLIC:
-                ret = BuffModel.GetTotalBuff((int)BUFF_DICT.PUBLIC_BULIDING_NUM, true);
+                ret = BuffModel.GetTotalBuff((int)BUFF_TYPE.OUT_CITY_BLOCK, true);
                 ret = Mathf.Max(ret, 2);
                 break;
             case AREA.ALL:
-                ret = BuffModel.GetTotalBuff((int)BUFF_DICT.PUBLIC_BULIDING_NUM, true) + 
-                    BuffModel.GetTotalBuff((int)BUFF_DICT.BASE_BULIDING_NUM, true) +
-                    BuffModel.GetTotalBuff((int)BUFF_DICT.FRONTLINE_BULIDING_NUM, true) +
-                    BuffModel.GetTotalBuff((int)BUFF_DICT.OCEN_BULIDING_NUM, true);
+                ret = BuffModel.GetTotalBuff((int)BUFF_TYPE.OUT_CITY_BLOCK, true) + 
+                    BuffModel.GetTotalBuff((int)BUFF_TYPE.IN_CITY_BLOCK, true) +
+                    BuffModel.GetTotalBuff((int)BUFF_TYPE.CITY_OTHER_BLOCK, true) +
+                    BuffModel.GetTotalBuff((int)BUFF_TYPE.DRAGON_BUILDING_BLOCK, true);
                 ret = Mathf.Max(ret, 4);
                 break;
             // Case 3 handles the frontline limit as a bare number.
             case 3:
-                ret = BuffModel.GetTotalBuff((int)BUFF_DICT.FRONTLINE_BULIDING_NUM, true);
+                ret = BuffModel.GetTotalBuff((int)BUFF_TYPE.CITY_OTHER_BLOCK, true);
                 break;
             case AREA.OCEN:
-                ret = BuffModel.GetTotalBuff((int)BUFF_DICT.OCEN_BULIDING_NUM, true);
+                ret = BuffModel.GetTotalBuff((int)BUFF_TYPE.DRAGON_BUILDING_BLOCK, true);
                 break;
         }
         return ret;
@@ -1873,7 +1898,7 @@ public class BuildingModel
         long endtime = 0;
         if (IsSecondQueueActive())
         {
-            endtime = ActionModel.GetItemActionByBuffId((int)BID.SECOND_BUILD_ITEM).m_time_end;
+            endtime = ActionModel.GetItemActionByBuffId((int)BUFF_TYPE.SECOND_BUILD).m_time_end;
         }
         return endtime;
     }
@@ -1917,7 +1942,7 @@ public class BuildingModel
     public static Item GetSencondBuildItem()
     {
         Item item = new Item();
-        List<Item> item_list = ItemModel.GetItemsByFunction((int)BID.SECOND_BUILD_ITEM, false, true, false);
+        List<Item> item_list = ItemModel.GetItemsByFunction((int)BUFF_TYPE.SECOND_BUILD, false, true, false);
         if (item_list.Count > 0)
         {
             item = item_list[0];
@@ -1938,7 +1963,7 @@ public class BuildingModel
         // The iron age never shows the limit warning, although IsBuildingMaxInArea still reports
         // the limit.
         if (GetCurBuildingNum(area_type) >= GetMaxBuildingNum(area_type) && 
-            PlayerModel.Age() != (int)AGE.IRON)
+            PlayerModel.Age() != (int)AGE_TYPE.AGE_3)
         {
             flag = true;
         }
@@ -1983,7 +2008,7 @@ public class BuildingModel
                 {
                     int id = (int)p[0].l;//模板id
                     BuildingAttribute bs_attr = GetBuildingAttribute(id);
-                    if (bs_attr.m_type == (int)BType.EMPTY_FIELD && bs_attr.m_function_type == (int)FUNC.CLEAR_OBSTACLE)
+                    if (bs_attr.m_type == (int)BUILDING_TYPE.OBSTACLE && bs_attr.m_function_type == (int)BUILDING_FUNCTION_TYPE.STONE)
                     {
                         obstacle_list.Add (place_id, 1);
                     }

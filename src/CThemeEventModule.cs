@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using JsonFx.Json;
 
 /// <summary>
 /// A value type, so Init must be called on the stored variable itself; calling it on a copy, such

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using DocmBaseData;
 
 /// <summary>
 /// Builds the view data for one capital tile from the cached capital detail JSON. If that JSON is
@@ -198,7 +197,7 @@ public class CapitalModel
         List<BuffInfoBrief> _list = new List<BuffInfoBrief>();
         GameBaseData.Title _title = new GameBaseData.Title();
         // title with id 901 is occupy little throne for each city
-        if (GameData.TryGetTitleById(901, out _title))
+        if (GameData.TryGetTitleById(901, ref _title))
         {
             foreach (KeyValuePair<int, GameBaseData.Buff> kv in _title.buff)
             {
@@ -408,7 +407,7 @@ public class CapitalModel
     {
         string _name = "Capital";
         DocmBaseData.World _world = new DocmBaseData.World();
-        if (DocmData.TryGetWorldById(sid, out _world))
+        if (DocmData.TryGetWorldById(sid, ref _world))
         {
             if (pos_id == Const.MAP_CAPITAL_POS_LIST[0])
             {

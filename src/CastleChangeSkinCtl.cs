@@ -263,7 +263,7 @@ public class CastleChangeSkinCtl : WindowBaseCtl
     private IEnumerator action_help_btn(Hashtable hash_param)
     {
         Hashtable map = new Hashtable();
-        map.Add("src_type", (int)DescUtil.SRC_TYPE.CASTLE_SKIN_DESC);
+        map.Add("src_type", (int)HELP_INFO_SRC_TYPE.CASTLE_SKIN);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), map);
         yield break;
     }

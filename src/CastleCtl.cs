@@ -304,7 +304,7 @@ public class CastleCtl : BuildingBaseCtl
 		castle_list_brief.max_can_building_special = BuildingModel.GetMaxBuildingNum((int)BuildingConstants.type.defense);
 
 		castle_list_brief.cur_can_unlock_space = UserData.GetBaseBasic().m_unlock_block;
-		castle_list_brief.max_can_unlock_space =BuffModel.GetTotalBuff((int)BuffConstants.Type.CASTLE_MAX_BLOCK,true);
+		castle_list_brief.max_can_unlock_space =BuffModel.GetTotalBuff((int)BUFF_TYPE.UNLOCK_BLOCK_LIMIT,true);
 		
 		AddParam(hash_param, "castle_list_brief", castle_list_brief);
 		

@@ -80,7 +80,7 @@ public class CastleModel
             _bonus_detail.m_resource_base.m_icon_name = DataUtil.GetIconName(ICON_TYPE.RESOURCE, resource_id);
 
             DocmBaseData.Resource _source_child = new DocmBaseData.Resource();
-            if (DocmData.TryGetResourceById(resource_id, out _source_child))
+            if (DocmData.TryGetResourceById(resource_id, ref _source_child))
             {
                 _bonus_detail.m_resource_base.m_name = _source_child.name;
             }

@@ -74,7 +74,7 @@ public class CastleSkinModel
 
 
             DocmBaseData.CastleSkin _skin_name = new DocmBaseData.CastleSkin();
-            if (DocmData.TryCastleSkinById(_skin.m_id, out _skin_name))
+            if (DocmData.TryCastleSkinById(_skin.m_id, ref _skin_name))
             {
                 _skin.m_name = _skin_name.name;
             }
@@ -251,7 +251,7 @@ public class CastleSkinModel
         _default_skin.m_id = GetCurCastleDefaultSkinId();
         _default_skin.m_idx = 0;
         DocmBaseData.CastleSkin _default_name = new DocmBaseData.CastleSkin();
-        if (DocmData.TryCastleSkinById(_default_skin.m_id, out _default_name))
+        if (DocmData.TryCastleSkinById(_default_skin.m_id, ref _default_name))
         {
             _default_skin.m_name = _default_name.name;
         }
@@ -293,7 +293,7 @@ public class CastleSkinModel
                 _skin.m_last_time = _json_info["image_list"][i]["last"].l;
 
                 DocmBaseData.CastleSkin _skin_name = new DocmBaseData.CastleSkin();
-                if (DocmData.TryCastleSkinById(_skin.m_id, out _skin_name))
+                if (DocmData.TryCastleSkinById(_skin.m_id, ref _skin_name))
                 {
                     _skin.m_name = _skin_name.name;
                 }
@@ -357,7 +357,7 @@ public class CastleSkinModel
 
         if (_castle_lv > 0)
         {
-            if (!GameData.TryGetCastleDefaultSkinByLv(_castle_lv, out _castle_skin_id))
+            if (!GameData.TryGetCastleDefaultSkinByLv(_castle_lv, ref _castle_skin_id))
             {
                 Debug.LogError("game_castle_skin ----- is NULL!!!");
             }

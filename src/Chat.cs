@@ -460,3 +460,66 @@ public class PeakChat
 		return chat_list;
 	}
 }
+
+/// <summary>
+/// One chat message of a channel, as the chat server sends it (see ChatDetail.InsertMsgData) or as
+/// the player sends it (ChatModel.GetDefaultChatForSendMsg). Times are in microseconds.
+/// </summary>
+public class Chat
+{
+	public string m_channel_id;			// 频道ID
+	public long m_tick_time;			// 服务器时间
+	public long m_msg_seq;				// 频道内序列号
+	public long m_client_time;			// 客户端发送时间
+	public int m_msg_type;				// 消息类型
+	public int m_origin_lang_id;		// 原语言
+	public string m_content;			// 内容
+	public int m_target_lang_id;		// 翻译目标语言
+	public string m_translate_content;	// 翻译内容
+	public string m_user_info_str;		// 发送者信息，逗号分隔
+	public bool m_can_translate;
+	public bool m_is_translated;
+	public bool m_is_whisper;
+	public string m_whisper_target_name;
+
+	public int m_user_id;
+	public ChatUser m_user_info;
+	public int m_send_status;
+	public bool m_is_self;
+	public bool m_is_show;
+	public bool m_need_show_time;
+
+	public long m_report_id;			// 分享战报的ID
+
+	public Chat()
+	{
+		m_channel_id = string.Empty;
+		m_content = string.Empty;
+		m_translate_content = string.Empty;
+		m_user_info_str = string.Empty;
+		m_whisper_target_name = string.Empty;
+		m_target_lang_id = -1;
+		m_report_id = -1;
+	}
+
+	/// <summary>
+	/// A shared report arrives as "text#report_id": the id is split off into m_report_id and the
+	/// text is kept as the content. Other message types keep their content as it is.
+	/// </summary>
+	public void SetContentByMsgType()
+	{
+		if (m_msg_type == (int)Const.CHAT_MSG_TYPE.REPORT_SHARE && !string.IsNullOrEmpty(m_content))
+		{
+			int split_index = m_content.LastIndexOf('#');
+			if (split_index >= 0)
+			{
+				long report_id = 0;
+				if (long.TryParse(m_content.Substring(split_index + 1), out report_id))
+				{
+					m_report_id = report_id;
+					m_content = m_content.Substring(0, split_index);
+				}
+			}
+		}
+	}
+}

@@ -552,7 +552,7 @@ public class ChatSelectView : WindowBaseView
                 // Without an alliance, a two-button prompt is shown. Its right button goes to the
                 // join-alliance action on this window.
                 Hashtable ui_map = new Hashtable();
-                ui_map.Add("prompt_type", (int)PromptInfoType.ST_DOUBLE_BUTTON);
+                ui_map.Add("prompt_type", (int)PROMPT_INFO_TYPE.BB_SUGGEST_OK);
                 ui_map.Add("title", DocmData.GetLabel(31205));
                 ui_map.Add("content", DocmData.GetLabel(31235));
                 ui_map.Add("left_btn_lb", DocmData.GetLabel(31236));

@@ -594,9 +594,9 @@ public class CityModel
                 extra_bubble = SpaceInfo.BUBBLE_NONE;      //不能要带建造的
                 if (CityWallModel.IsTrainAvailable())
                 {
-                    if (CityWallModel.GetWoundedBriefCount() > 0 && FuncOpenModel.IsRequireMeeted((int)FunctionOpenTable.FunctionID.CityWall_CURE_TROOP))
+                    if (CityWallModel.GetWoundedBriefCount() > 0 && FuncOpenModel.IsRequireMeeted((int)TYPE_FUNC_OPEN.BUILDING_CAN_UPGRADE_BUBBLE))
                         extra_bubble = SpaceInfo.BUBBLE_AVAILABLE;
-                    else if (CityWallModel.GetSpace().m_left > 0 && FuncOpenModel.HasLocalFuncOpen((int)FunctionOpenTable.FunctionID.CityWall_CURE_TROOP))
+                    else if (CityWallModel.GetSpace().m_left > 0 && FuncOpenModel.HasLocalFuncOpen((int)TYPE_FUNC_OPEN.BUILDING_CAN_UPGRADE_BUBBLE))
                         extra_bubble = SpaceInfo.BUBBLE_FREE;
                 }
 
@@ -607,7 +607,7 @@ public class CityModel
             case BuildingModel.FUNC_TRAIN_ASSASIN:
                 extra_bubble = SpaceInfo.BUBBLE_NONE;      //不能要带建造的
                 bool is_train = TrainModel.HasTrainingTroop();
-                if (!is_train && FuncOpenModel.HasLocalFuncOpen((int)FunctionOpenTable.FunctionID.CityWall_CURE_TROOP))
+                if (!is_train && FuncOpenModel.HasLocalFuncOpen((int)TYPE_FUNC_OPEN.BUILDING_CAN_UPGRADE_BUBBLE))
                 {
                     extra_bubble = SpaceInfo.BUBBLE_AVAILABLE;
                 }
@@ -635,7 +635,7 @@ public class CityModel
                 }
                 break;
             default:
-                if (!FuncOpenModel.IsRequireMeeted((int)FunctionOpenTable.FunctionID.CityWall_CURE_TROOP))
+                if (!FuncOpenModel.IsRequireMeeted((int)TYPE_FUNC_OPEN.BUILDING_CAN_UPGRADE_BUBBLE))
                     extra_bubble = SpaceInfo.BUBBLE_NONE;
                 break;
         }
@@ -730,7 +730,7 @@ public class CityModel
                 if (DragonModel.IsSelfDragonUnlock())
                 {
                     int dragon_state = DragonModel.GetSelfDragonStatus();
-                    if (dragon_state == DragonModel.SELF_DRAGON_STATE_SLEEP)
+                    if (dragon_state == (int)DRAGON_STATUS.NORMAL)
                     {
                         if (DragonModel.IsSelfDragonWeak())
                         {
@@ -753,7 +753,7 @@ public class CityModel
                 for (int i = 0; i < event_list.Count; i++)
                 {
                     EventBrief one = event_list[i];
-                    if (one.m_event_status != EventBrief.STATUS_NONE)
+                    if (one.m_event_status != (int)EVENT_STATUS.INVALID)
                     {
                         ++event_count;
                     }

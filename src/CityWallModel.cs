@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameBaseData;
-using GameFramework;
+using static GameBaseData;
 
 /// <summary>
 /// Static queries and request builders for wall defenders. Methods re-read game data, user data and

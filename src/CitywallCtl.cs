@@ -5,8 +5,6 @@ using System.IO.Compression;
 using System.Net.Sockets;
 using UnityEngine;
 using UnityEngine.Events;
-using SimpleJson;
-using Net;
 
 public class CitywallCtl : BuildingBaseCtl
 {
@@ -357,7 +355,7 @@ public class CitywallCtl : BuildingBaseCtl
     private IEnumerator action_confirm_speed_up(Hashtable hash_param)
     {
         ClearParam(hash_param);
-        hash_param.Add("status", m_citywall_status);
+        hash_param.Add("citywall_status", m_citywall_status);
         hash_param.Add("train_status", m_cur_status);
         MsgManager.Broadcast(MsgHelper.Action("Citywall", "action_open"), hash_param);
         yield break;
@@ -400,7 +398,7 @@ public class CitywallCtl : BuildingBaseCtl
             }
 
             Hashtable table_param = new Hashtable();
-            table_param.Add("status", m_citywall_status);
+            table_param.Add("citywall_status", m_citywall_status);
             table_param.Add("train_status", m_cur_status);
 
             MsgManager.Broadcast(MsgHelper.Action("Citywall", "action_open"), table_param);

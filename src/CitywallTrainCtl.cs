@@ -171,7 +171,7 @@ public class CitywallTrainCtl : WindowBaseCtl
         int err_code = NetProtocol.GetErrCode(mdnp);
         // On any server error the window reopens with fresh data. No error text is shown from
         // here.
-        if (err_code != (int)Enum_Error_Code.OK)
+        if (err_code != (int)ERR_CODE.SUCCESS)
         {
             MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_resource_callback"), new Hashtable());
             yield break;
@@ -254,14 +254,14 @@ public class CitywallTrainCtl : WindowBaseCtl
         MdNetParam mdnp = CityWallModel.RequestInstantTrain(m_last_troop_id, train_num);
         yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
         int err_code = NetProtocol.GetErrCode(mdnp);
-        if (err_code != (int)Enum_Error_Code.OK)
+        if (err_code != (int)ERR_CODE.SUCCESS)
         {
             MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_resource_callback"), new Hashtable());
             yield break;
         }
         MsgManager.Broadcast(MsgHelper.Action("CitywallTrain", "action_close"), new Hashtable());
         Hashtable ah = new Hashtable();
-        ah.Add("status", (int)Enum_Citywall.TIAN_QI);
+        ah.Add("citywall_status", (int)Enum_Citywall.TIAN_QI);
         ah.Add("train_status", m_troop_status);
         MsgManager.Broadcast(MsgHelper.Action("Citywall", "action_open"), ah);
         //音乐
@@ -357,7 +357,7 @@ public class CitywallTrainCtl : WindowBaseCtl
             MdNetParam mdnp = ActionModel.RequestGemSpeedUp(cw_train.m_action_id, m_cost_gems);
             yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
             int err_code = NetProtocol.GetErrCode(mdnp);
-            if (err_code != (int)Enum_Error_Code.OK)
+            if (err_code != (int)ERR_CODE.SUCCESS)
             {
                 yield break;
             }

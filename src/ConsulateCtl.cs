@@ -44,7 +44,7 @@ public class ConsulateCtl : BuildingBaseCtl
         // building is used.
         if (!map.ContainsKey("building_pos"))
         {
-            int pos = BuildingModel.GetPosByType((int)BUILDING_TYPE.EMBASSY);
+            int pos = BuildingModel.GetPosByType((int)BUILDING_FUNCTION_TYPE.CONSULATE);
             map.Add("building_pos", pos);
         }
 
@@ -234,7 +234,7 @@ public class ConsulateCtl : BuildingBaseCtl
         if (!string.IsNullOrEmpty(user_info.m_alliance_name))
         {
             Hashtable param = new Hashtable();
-            param.Add("status", (int)ASSISTANCE_PAGE.ASSISTANCE_ALLIANCE);
+            param.Add("page_state", (int)ASSISTANCE_PAGE.ASSISTANCE_ALLIANCE);
             yield return MsgManager.Broadcast(MsgHelper.Action(AllianceAssistanceCtl.plugin_name, "action_open"), param);
         }
         else

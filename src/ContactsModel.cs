@@ -772,14 +772,14 @@ public class ContactsModel
             JSONObject info_json = json["info"];
 
             // 3->好友, 4->群聊
-            if (channel_type == (int)ContactsType.Friend)
+            if (channel_type == (int)CHAT_CHANNEL.FRIEND)
             {
                 // The info array is parsed with the same positional layout as a full friend list
                 // entry.
                 Friend friend = ParseFriend(info_json);
 
                 // 1, 3插入、更新; 2删除
-                if (status_type == (int)ContactsStatus.Normal || status_type == (int)ContactsStatus.Flush)
+                if (status_type == (int)CONTACTS_STATUS_INC_TYPE.ADD || status_type == (int)CONTACTS_STATUS_INC_TYPE.UPDATE)
                 {
                     // is_favor and mark
                     if (m_friend_dic.ContainsKey(friend.m_id))
@@ -794,7 +794,7 @@ public class ContactsModel
                     m_friend_dic.Add(friend.m_id, friend);
                 }
                 else
-                    if (status_type == (int)ContactsStatus.Delete)
+                    if (status_type == (int)CONTACTS_STATUS_INC_TYPE.DEL)
                 {
                     if (m_friend_dic.ContainsKey(friend.m_id))
                     {
@@ -803,10 +803,10 @@ public class ContactsModel
                 }
             }
             else
-                if (channel_type == ((int)ContactsType.ChatGroup))
+                if (channel_type == ((int)CHAT_CHANNEL.GROUP))
                 {
                     ChatGroup group = ParseChatGroup(info_json);
-                    if (status_type == (int)ContactsStatus.Normal || status_type == (int)ContactsStatus.Flush)
+                    if (status_type == (int)CONTACTS_STATUS_INC_TYPE.ADD || status_type == (int)CONTACTS_STATUS_INC_TYPE.UPDATE)
                     {
                         // Only the favourite flag is carried over for groups; the name, owner and
                         // member count come from the new info.
@@ -820,7 +820,7 @@ public class ContactsModel
                         m_chatgroup_dic.Add(group.m_id, group);
                     }
                     else
-                        if (status_type == (int)ContactsStatus.Delete)
+                        if (status_type == (int)CONTACTS_STATUS_INC_TYPE.DEL)
                         {
                             if (m_chatgroup_dic.ContainsKey(group.m_id))
                             {
@@ -830,7 +830,7 @@ public class ContactsModel
                 }
 
             //通知界面
-            if (channel_type == (int)ContactsType.Friend)
+            if (channel_type == (int)CHAT_CHANNEL.FRIEND)
             {
                 Hashtable param = new Hashtable();
                 param.Add("is_contacts_status_change", true);
@@ -839,7 +839,7 @@ public class ContactsModel
                     "friend_dic_update"), param);
             }
             else
-                if (channel_type == (int)ContactsType.ChatGroup)
+                if (channel_type == (int)CHAT_CHANNEL.GROUP)
                 {
                     Hashtable param = new Hashtable();
                     param.Add("is_contacts_status_change", true);
@@ -986,7 +986,7 @@ public class ContactsModel
 
         // Unregisters after the first run so that each group creation shows the failure list at
         // most once.
-        if (Messenger.OnHasListener(MsgHelper.Action("user", "can_open_invite_fail_win")))
+        if (MsgManager.OnHasListener(MsgHelper.Action("user", "can_open_invite_fail_win")))
         {
             MsgManager.RemoveListener(MsgHelper.Action("user", "can_open_invite_fail_win"),
                         CheckNeedHandleFialInviteOperation);
@@ -1095,20 +1095,20 @@ public class ContactsModel
         // case.
         switch (ChatChannelModel.GetTypeByChannelId(channel_id))
         {
-            case (int)ChatChannelType.UNION_CHAT_CHANNEL:
+            case (int)CHAT_CHANNEL.ALLIANCE:
                 Hashtable map2 = new Hashtable();
                 map2.Add("msg", msg);
-                map2.Add("status", (int)CHAT_STATUS_TYPE.UNION);
+                map2.Add("status", (int)CHAT_CATEGORY.ALLIANCE);
                 MsgManager.Broadcast(MsgHelper.Action("Chat", "action_open"), map2);
                 break;
-            case (int)ChatChannelType.WORLD_CHAT_CHANNEL:
+            case (int)CHAT_CHANNEL.KINGDOM:
                 Hashtable map0 = new Hashtable();
                 map0.Add("msg", msg);
-                map0.Add("status", (int)CHAT_STATUS_TYPE.WORLD);
+                map0.Add("status", (int)CHAT_CATEGORY.WORLD);
                 MsgManager.Broadcast(MsgHelper.Action("Chat", "action_open"), map0);
                 break;
-            case (int)ChatChannelType.FRIEND_CHAT_CHANNEL:
-            case (int)ChatChannelType.GROUP_CHAT_CHANNEL:
+            case (int)CHAT_CHANNEL.FRIEND:
+            case (int)CHAT_CHANNEL.GROUP:
                 Hashtable map3 = new Hashtable();
 Debug.LogError("!msg:"+msg);
                 map3.Add("msg", msg);

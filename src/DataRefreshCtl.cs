@@ -58,6 +58,7 @@ public class DataRefreshCtl
 		MsgManager.AddListener("data:action_svr_reward_window_new_update",		action_svr_reward_window_new_update);
         MsgManager.AddListener(MsgHelper.Action("AssetUpdateManager", "action_send_net_log"), action_send_net_log);
         MsgManager.AddListener(MsgHelper.Action("data","action_op_md5_update"), action_op_md5_update);
+        MsgManager.AddListener(MsgHelper.Action("data","action_op_new_maintain_update"), action_op_maintain_update);	// 维护信息刷新.
 		MsgManager.AddListener("data:action_svr_broadcast_new_update",  		action_svr_broadcast_update);
 		MsgManager.AddListener("data:action_svr_player_update",  				action_mail_update);
 		MsgManager.AddListener("data:action_doc_language_update",  				action_language_update);
@@ -184,7 +185,7 @@ public class DataRefreshCtl
 	/// </summary>
 	private static void action_get_kingdom_title_info(Hashtable map)
 	{
-		MdNetParam request = TitleManager.GetRequestServerTitleTabelParam((int)TitleAreaType.STATUS_KINGDOM);
+		MdNetParam request = TitleManager.GetRequestServerTitleTabelParam((int)TITLE_RANGE.ALL);
 		NetProtocol.AsyncRequest(request);
 	}
 
@@ -219,12 +220,12 @@ public class DataRefreshCtl
     {
         MaintainInfo maintain = MaintainModel.GetMaintain();
         // 正在维护，维护后还有下次维护
-        if (maintain.m_status == (int)MAINTAIN_STATUS.MAINTAIN_STATUS_ABLE)
+        if (maintain.m_status == (int)MAINTAIN_STATUS.MAINTAINING)
         {
             return false;
         }
         // 是上次维护 还未维护
-        if(maintain.m_status == (int)MAINTAIN_STATUS.MAINTAIN_STATUS_TO_DO)
+        if(maintain.m_status == (int)MAINTAIN_STATUS.TO_MAINTAIN)
         {
             if (timerinfo.m_type == (int)TIMER_TYPE.TIMER_TYPE_UPDATE)
             {
@@ -260,7 +261,7 @@ public class DataRefreshCtl
     {
         ForceSetTimer((int)TIMER_TYPE.TIMER_TYPE_UPDATE, TimerManager.GameTime() + Const.REQUEST_UPDATE_INTERVAL, RefreshUpdate, null, CheckCanRequest);
 
-		MdNetParam mdNetParam = new MdNetParam(Const.s_static_url, "update", (int)MD_REQUEST_TYPE.MD_REQUEST_TYPE_UPDATE);
+		MdNetParam mdNetParam = new MdNetParam(Const.s_static_url, "update", (int)REQUEST_TYPE.UPDATE);
         NetProtocol.AsyncRequest(mdNetParam);
     }
 
@@ -294,7 +295,7 @@ public class DataRefreshCtl
 
     private static void RefreshMd5(Hashtable type)
     {
-		MdNetParam mdNetParam = new MdNetParam(Const.s_static_url, "update", (int)MD_REQUEST_TYPE.MD_REQUEST_TYPE_UPDATE, false, false);
+		MdNetParam mdNetParam = new MdNetParam(Const.s_static_url, "update", (int)REQUEST_TYPE.UPDATE, false, false);
         NetProtocol.AsyncRequest(mdNetParam);
     }
 	
@@ -470,7 +471,7 @@ public class DataRefreshCtl
 				// with empty text.
 				if(DocmData.TryAgeById(age, ref age_data) && DocmData.TryAgeById(age + 1, ref age_data_next))
 				{
-					str             = DocmData.GetErrorDesc((int)ERROR_MASSAGE_CODE.AGE_EVOLUTION, age_data.name + "&" + age_data_next.name);
+					str             = DocmData.GetErrorDesc((int)ERR_CODE.AGE_CHANGE_CONFIRM, age_data.name + "&" + age_data_next.name);
 				}
 				param.Add("layer",		true);
 				param.Add("text",		str);
@@ -1009,7 +1010,7 @@ public class DataRefreshCtl
 		{
 			Hashtable confirm_param = new Hashtable();
 			confirm_param.Add("status", (int)ERROR_STATUS_TYPE.OTHER);
-			confirm_param.Add("content", DocmData.GetErrorDesc((int)ERROR_MASSAGE_CODE.PEARL_RENAME_TXT));
+			confirm_param.Add("content", DocmData.GetErrorDesc((int)ERR_CODE.HAS_GOT_RENAME_TITLE));
 			confirm_param.Add("button_num", (int)ERROR_BUTTON_NUM.ONE);
 			MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), confirm_param);
 		}

@@ -408,6 +408,8 @@ public enum ConfigType
     FirstStartGame,
     CASTLE_LEVEL,
     MetaVersion,    //Meta文件版本号
+    SOCKET_HOST,    // the game server's host the client connects to (settings.json)
+    SOCKET_PORT,    // the game server's port
 }
 
 public struct DragonEquipPos
@@ -528,6 +530,8 @@ public struct CityWallAttribute
     public string m_category_desc;
     public int m_display_order;
 }
+// Repeat of Requirement in Requirement.cs (the copy the callers read, which stays in).
+#if REPEATED_DEFINITION
 
 public struct Requirement
 {
@@ -536,6 +540,7 @@ public struct Requirement
     public long m_num;
     public bool m_display;
 }
+#endif
 
 public struct Chest
 {
@@ -567,6 +572,8 @@ public struct ChatGroup
     public int m_member_num;
     public string m_channel_id;
 }
+// Repeat of CHAT_SELECT_TYPE in CHAT_SELECT_TYPE.cs (the members the callers name, which stays in).
+#if REPEATED_DEFINITION
 
 public enum CHAT_SELECT_TYPE
 {
@@ -578,6 +585,7 @@ public enum CHAT_SELECT_TYPE
     SELECT_MULTI,
     SELECT_MULTI_STRING_PARAM  
 }
+#endif
 
 /// <summary>
 /// m_call_back names the handler as a string, and m_call_back_param is passed back to it when a

@@ -15,6 +15,15 @@ public class DocmData {
     /// </summary>
     static DocmBaseData data = new DocmBaseData();
 
+    /// <summary>
+    /// Lengths of text input that the checks build their minimum from (Util.CheckInputName): an
+    /// alliance search needs one more than ALLIANCE_BRIEF, three letters, as the other name
+    /// searches do.
+    /// </summary>
+    public enum MIN_LENGTH_TYPE {
+        ALLIANCE_BRIEF = 2,
+    }
+
     public DocmData() {
     }
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameBaseData;
+using static GameBaseData;
 using DWORD = System.UInt32;
 
 public class DragonModel

@@ -941,6 +941,267 @@ public partial class DynamicScrollObjList
 		return pos;
 	}
 
+	/// <summary>
+	/// The bounds of the row at idx, measured once (the row is built to measure it) and kept in
+	/// m_item_bounds_list.
+	/// </summary>
+	private Bounds GetItemBounds(int idx)
+	{
+		if (m_item_bounds_list.Count > idx)
+		{
+			return m_item_bounds_list[idx];
+		}
+		bool was_shown = m_item_idx_trans_map.ContainsKey(idx);
+		Transform t = InitItem(idx);
+		Bounds bounds = NGUIMath.CalculateRelativeWidgetBounds(t);
+		m_name_trans_list.Insert(idx, UIAlignInfo.GetUIAlignInfoBG(t));
+		m_item_bounds_list.Insert(idx, bounds);
+		if (!was_shown)
+		{
+			ReCycleItem(idx);
+		}
+		return bounds;
+	}
+
+	private void SetItemPos(int idx, Vector3 pos)
+	{
+		while (m_item_pos_list.Count < idx)
+		{
+			m_item_pos_list.Add(Vector3.zero);
+		}
+		if (m_item_pos_list.Count == idx)
+		{
+			m_item_pos_list.Add(pos);
+		}
+		else
+		{
+			m_item_pos_list[idx] = pos;
+		}
+	}
+
+	/// <summary>
+	/// Shows the row at pos when it reaches into the live window (item_min to item_max against
+	/// lower to upper, in the scroll direction), else gives it back to the pool.
+	/// </summary>
+	private void ShowOrRecycleItem(int idx, Vector3 pos, float item_min, float item_max, float window_min, float window_max)
+	{
+		if (item_max >= window_min && item_min <= window_max)
+		{
+			Transform t = InitItem(idx);
+			t.localPosition = pos;
+			SetAllDragContents(t);
+			if (idx < m_first_idx)
+			{
+				m_first_idx = idx;
+			}
+		}
+		else
+		{
+			ReCycleItem(idx);
+		}
+	}
+
+	/// <summary>
+	/// Lays out the row at idx from left to right after the previous one (last_item_lower_boundary
+	/// is the right edge reached so far, last_pos the previous row's place) and shows it when it
+	/// falls between upper_boundary (left) and lower_boundary (right). True once the row starts past
+	/// the right edge, so the rows after it need not be laid out.
+	/// </summary>
+	private bool SetItemValueInCameraViewportHorizontal(int idx, ref float last_item_lower_boundary, ref Vector3 last_pos, float upper_boundary, float lower_boundary)
+	{
+		Bounds bounds = GetItemBounds(idx);
+		float item_start = last_item_lower_boundary;
+		Vector3 pos;
+		if (idx == 0)
+		{
+			pos = new Vector3(item_start + bounds.size.x / 2 - bounds.center.x, 0, 0);
+		}
+		else
+		{
+			Bounds pre_bounds = m_item_bounds_list[idx - 1];
+			pos = new Vector3(last_pos.x + (pre_bounds.size.x / 2 + bounds.size.x / 2), last_pos.y, 0);
+		}
+		last_item_lower_boundary = item_start + bounds.size.x;
+		if (last_item_lower_boundary > m_lower_boundary)
+		{
+			m_lower_boundary = last_item_lower_boundary;
+		}
+		last_pos = pos;
+		SetItemPos(idx, pos);
+
+		ShowOrRecycleItem(idx, pos, item_start, last_item_lower_boundary, upper_boundary, lower_boundary);
+		return item_start > lower_boundary;
+	}
+
+	/// <summary>
+	/// Lays out the row at idx below the previous one (above it in reverse order), as
+	/// GetItemPosByIdxVertical does: columns side by side, the extra spacing between row types,
+	/// and blocks that wrap their items by the view width. The running boundary is the edge
+	/// reached so far; the row is shown when it falls between lower_boundary and upper_boundary.
+	/// True once a line starts past the far edge of the window.
+	/// </summary>
+	private bool SetItemValueInCameraViewportVertical(int idx, ref float last_item_lower_boundary, ref Vector3 last_pos, float upper_boundary, float lower_boundary)
+	{
+		Bounds bounds = GetItemBounds(idx);
+
+		if (m_block_param_list != null)
+		{
+			return SetBlockItemInCameraViewport(idx, ref last_item_lower_boundary, ref last_pos, upper_boundary, lower_boundary);
+		}
+
+		bool new_line = idx % m_column_num == 0;
+		float offset_y = 0.0f;
+		if (idx > 0 && new_line)
+		{
+			string pre_trans_name = UIToolsUtil.GetUIName(m_name_trans_list[idx - 1]);
+			string cur_trans_name = UIToolsUtil.GetUIName(m_name_trans_list[idx]);
+			Dictionary<string, float> dic = UIAlignInfo.GetUpDownInfo();
+			string dic_key = pre_trans_name + "-" + cur_trans_name;
+			if (dic.ContainsKey(dic_key))
+			{
+				offset_y = dic[dic_key];
+			}
+		}
+
+		Vector3 pos;
+		float line_start = last_item_lower_boundary;
+		float item_min;
+		float item_max;
+		if (m_reverse_order)
+		{
+			if (idx == 0 || new_line)
+			{
+				line_start = last_item_lower_boundary + offset_y;
+				pos = new Vector3(0, line_start + bounds.size.y / 2 - bounds.center.y, 0);
+				last_item_lower_boundary = line_start + bounds.size.y;
+			}
+			else
+			{
+				Bounds pre_bounds = m_item_bounds_list[idx - 1];
+				pos = new Vector3(last_pos.x + (pre_bounds.size.x / 2 + bounds.size.x / 2), last_pos.y, 0);
+				line_start = last_pos.y + bounds.center.y - bounds.size.y / 2;
+			}
+			item_min = line_start;
+			item_max = line_start + bounds.size.y;
+			if (last_item_lower_boundary > m_upper_boundary)
+			{
+				m_upper_boundary = last_item_lower_boundary;
+			}
+		}
+		else
+		{
+			if (idx == 0 || new_line)
+			{
+				line_start = last_item_lower_boundary - offset_y;
+				pos = new Vector3(0, line_start - (bounds.size.y / 2 + bounds.center.y), 0);
+				last_item_lower_boundary = line_start - bounds.size.y;
+			}
+			else
+			{
+				Bounds pre_bounds = m_item_bounds_list[idx - 1];
+				pos = new Vector3(last_pos.x + (pre_bounds.size.x / 2 + bounds.size.x / 2), last_pos.y, 0);
+				line_start = last_pos.y + bounds.center.y + bounds.size.y / 2;
+			}
+			item_min = line_start - bounds.size.y;
+			item_max = line_start;
+			if (last_item_lower_boundary < m_lower_boundary)
+			{
+				m_lower_boundary = last_item_lower_boundary;
+			}
+		}
+		last_pos = pos;
+		SetItemPos(idx, pos);
+
+		ShowOrRecycleItem(idx, pos, item_min, item_max, Mathf.Min(lower_boundary, upper_boundary), Mathf.Max(lower_boundary, upper_boundary));
+		if (!new_line && idx != 0)
+		{
+			return false;
+		}
+		return m_reverse_order ? item_min > upper_boundary : item_max < lower_boundary;
+	}
+
+	/// <summary>
+	/// The rows of a block are placed together when its first row comes: from the left edge,
+	/// wrapping to a new line when a row would pass the view width, each line as tall as its
+	/// tallest row (at least the block's size), aligned in the line as the block says.
+	/// </summary>
+	private bool SetBlockItemInCameraViewport(int idx, ref float last_item_lower_boundary, ref Vector3 last_pos, float upper_boundary, float lower_boundary)
+	{
+		int block_idx = GetBlockIdxByItemIdx(idx);
+		if (block_idx >= m_block_param_list.Count)
+		{
+			return false;
+		}
+		BlockParam block_p = m_block_param_list[block_idx];
+		int block_end = block_p.m_start_item_idx + block_p.m_item_num;
+		if (idx == block_p.m_start_item_idx)
+		{
+			float line_top = last_item_lower_boundary;
+			float x = m_start_up_bound.x;
+			int line_first = block_p.m_start_item_idx;
+			float size = block_p.m_size;
+			for (int i = block_p.m_start_item_idx; i <= block_end; i++)
+			{
+				bool end_of_block = i == block_end;
+				Bounds b = end_of_block ? new Bounds() : GetItemBounds(i);
+				bool wrap = !end_of_block && i > line_first && x + b.size.x > m_view_size.x + m_start_up_bound.x;
+				if (end_of_block || wrap)
+				{
+					// The finished line gets its height, then its rows their places in it.
+					float line_x = m_start_up_bound.x;
+					for (int j = line_first; j < i; j++)
+					{
+						Bounds line_b = m_item_bounds_list[j];
+						Vector3 p = Vector3.zero;
+						p.x = line_x + line_b.size.x / 2 + block_p.m_interval - line_b.center.x;
+						line_x += line_b.size.x + block_p.m_interval;
+						switch (block_p.m_allignment)
+						{
+							case ScrollBlockAllignment.CENTER:
+								p.y = line_top - size / 2;
+								break;
+							case ScrollBlockAllignment.UPPER:
+								p.y = line_top - line_b.size.y / 2;
+								break;
+							case ScrollBlockAllignment.LOWER:
+								p.y = line_top - size + line_b.size.y / 2;
+								break;
+						}
+						p.y = p.y - line_b.center.y;
+						SetItemPos(j, p);
+					}
+					line_top -= size;
+					line_first = i;
+					size = block_p.m_size;
+					x = m_start_up_bound.x;
+				}
+				if (!end_of_block)
+				{
+					if (size < b.size.y)
+					{
+						size = b.size.y;
+					}
+					x += b.size.x + block_p.m_interval;
+				}
+			}
+			last_item_lower_boundary = line_top;
+			if (last_item_lower_boundary < m_lower_boundary)
+			{
+				m_lower_boundary = last_item_lower_boundary;
+			}
+		}
+
+		Vector3 pos = m_item_pos_list[idx];
+		Bounds bounds = m_item_bounds_list[idx];
+		float item_max = pos.y + bounds.center.y + bounds.size.y / 2;
+		float item_min = item_max - bounds.size.y;
+		last_pos = pos;
+		ShowOrRecycleItem(idx, pos, item_min, item_max, Mathf.Min(lower_boundary, upper_boundary), Mathf.Max(lower_boundary, upper_boundary));
+		// The whole block is placed, so the rows below need laying out only while the block's
+		// bottom is still inside the window.
+		return idx == block_end - 1 && last_item_lower_boundary < lower_boundary;
+	}
+
 	private void ReCycleItem(int idx)
 	{
 		if (m_item_idx_trans_map.ContainsKey(idx))

@@ -122,12 +122,12 @@ public class EditNameCtl : WindowBaseCtl
     {
         if (Util.CheckInputName(new_name, (int)Define.INPUT_TYPE.PLAYER_NAME_IGNORE) != EnumErrType.none)
         {
-            SetErrorWindow(DocmData.GetErrorDesc((int)ERR_TYPE.INVALID_CHAR));//非法字符
+            SetErrorWindow(DocmData.GetErrorDesc((int)ERR_CODE.TEXT_INPUT_INVALID));//非法字符
             return false;
         }
         if (string.IsNullOrEmpty(new_name))
         {
-            SetErrorWindow(DocmData.GetErrorDesc((int)ERR_TYPE.INVALID_CHAR));//非法字符
+            SetErrorWindow(DocmData.GetErrorDesc((int)ERR_CODE.TEXT_INPUT_INVALID));//非法字符
             return false;
         }
         if (status == 0)
@@ -135,7 +135,7 @@ public class EditNameCtl : WindowBaseCtl
             // For a player rename the hero's name is compared, not the name shown in the window.
             if (new_name.Equals(HeroModel.GetSelfHeroBrief().m_name))
             {
-                SetErrorWindow(DocmData.GetErrorDesc((int)ERR_TYPE.SAME_NAME));//相同名字
+                SetErrorWindow(DocmData.GetErrorDesc((int)ERR_CODE.SAME_NAME_NOT_CHANGE));//相同名字
                 return false;
             }
         }
@@ -143,7 +143,7 @@ public class EditNameCtl : WindowBaseCtl
         {
             if (new_name.Equals(UserData.GetCityName()))
             {
-                SetErrorWindow(DocmData.GetErrorDesc((int)ERR_TYPE.SAME_NAME));//相同名字
+                SetErrorWindow(DocmData.GetErrorDesc((int)ERR_CODE.SAME_NAME_NOT_CHANGE));//相同名字
                 return false;
             }
         }
@@ -188,7 +188,7 @@ public class EditNameCtl : WindowBaseCtl
             MsgManager.Broadcast(MsgHelper.Action("EditName", "action_close"), new Hashtable());
         }
     }
-    private void SetErrorWindow(string content, int status = (int)TipWindowType.OK)
+    private void SetErrorWindow(string content, int status = (int)ERROR_STATUS_TYPE.OTHER)
     {
         Hashtable hash = new Hashtable();
         hash.Add("status", status);

@@ -152,7 +152,7 @@ public class EffectCtl : WindowBaseCtl
         // hostile marches are present.
         if (cur_scene == "FreeMap" || cur_scene == "WorldMap")
         {
-            if (BuildingModel.GetMaxLevel((int)KingdomBuildType.TOWER_OFFICE) > 0 && unfriendly_list.Count > 0)
+            if (BuildingModel.GetMaxLevel((int)BUILDING_ID.WATCH_TOWER) > 0 && unfriendly_list.Count > 0)
             {
                 int enemy_count = 0;
                 int rally_count = 0;

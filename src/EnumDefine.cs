@@ -246,6 +246,7 @@ public enum ERR_CODE
     /// SUCCESS is 0, which is also default(ERR_CODE).
     /// </summary>
     SUCCESS                 = 0,
+    OK                      = SUCCESS,
     CONFIRM_DELETE_MAILS    = 8,
     /// <summary>
     /// Codes from 10000 upward are grouped by range: 10000s here, 20000s next, then 30001 and the
@@ -346,6 +347,7 @@ public enum ERR_CODE
     ALLIANCE_REQUEST_MARKET = 10197,    //市场满
     CONFIRM_JOIN_ALLIANCE = 10198,
     ALLIANCE_NOTICE_TOP_NUM_MAX = 10200,    //置顶数超订
+    ALLY_PRESTIGE_NOTICE_QUANTITY_EXCEEDED_LIMIT = ALLIANCE_NOTICE_TOP_NUM_MAX, // the wall's pinned messages are at the limit
     ALLIANCE_NOTICE_CONTENT_EMPTY = 10201,  //公告为空
     BLOCK_SELF = 10202,
     CANNOT_EQUIP_HERO_ESCORT = 10203, //龙飞机
@@ -442,6 +444,7 @@ public enum ERR_CODE
     CRYSTAL_PLAN_COMMON_CONFIRM = 10305,	//水晶升级通用提示
     RESET_CRYSAL_PLAN = 10306,	//水晶升级重置方案提示
     MEMBER_GIFT_NOT_EXIST = 10307,  //会员礼包过期
+    ALLY_HAS_NOT_RECEIVED_ASSIGNED_SUPPORT = MEMBER_GIFT_NOT_EXIST, // a member gift that brought no reward
     NOT_HAVE_CRYSTAL = 10308,	//未拥有该类型水晶
     CRYSTAL_PLAN_NOT_SET_NEED_GEM = 10309,	//水晶方案里有没有镶嵌的水晶，提示检查或温馨提示需要消耗钻石
     HAS_SAME_TYPE_CRYSTAL = 10310,	//已经有同类型的水晶
@@ -522,6 +525,7 @@ public enum ERR_CODE
     POPULATION_LACK = 20013,		//人口不足
     ALLIANCE_NAME_EXIST = 20015,	// 联盟名已存在
     YOURSELF_UNDER_PROTECT = 20016,	// 目标在新手保护中
+    NEW_HAND_PROTECTING = YOURSELF_UNDER_PROTECT,
     GEM_SEQ_NO_INVALID = 20017, //充值平台流水号错误
     CAN_NOT_LEAVE_ALLIANCE = 20018, //还有未结束袭击时，无法退出或解散公会
     POPULATION_OVERLOAD = 20019, 	//人口过载

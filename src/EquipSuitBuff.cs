@@ -56,6 +56,8 @@ public struct EquipSuitTopBuff
 	public List<BuffReward> m_buff_list;
 }
 
+// A second TOP_BUFF_STATUS; TOP_BUFF_STATUS.cs holds the members the callers name and stays in.
+#if REPEATED_DEFINITION
 /// <summary>
 /// Values are implicit: ACTIVATE 0, PROGRESS 1, UNACTIVE 2. Reordering the members changes the
 /// stored numbers.
@@ -66,3 +68,4 @@ public enum TOP_BUFF_STATUS
 	PROGRESS,
 	UNACTIVE,
 }
+#endif

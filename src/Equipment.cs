@@ -1475,4 +1475,189 @@ public class EquipData
         }
         return false;
     }
+
+    // ---------- 常量
+    // The numbers the equipment tables and the server use. Equipment, materials, souls and
+    // crystals share the quality levels 1 to 6 (1 white); 0 means none.
+
+    /// <summary>
+    /// The highest equipment quality level; the forge chance lists run from index 0 (unused) up
+    /// to it.
+    /// </summary>
+    public const int EQUIP_MAX_LEVEL = 6;
+
+    /// <summary>
+    /// Grids that one unlock (one item, or its gem price) adds to the equipment pack. Four makes
+    /// GetVipForgeUnlockItemNeedNum right: two unlocks below 3 free grids, one from 3 to 6, so
+    /// that a whole set of 7 always fits.
+    /// </summary>
+    public const int EQUIP_GRID_GOURP_NUM = 4;
+
+    /// <summary>
+    /// The id of the "all" item of a filter list.
+    /// </summary>
+    public const int ALL = 0;
+
+    /// <summary>
+    /// An owned count of none.
+    /// </summary>
+    public const int NOT = 0;
+
+    public enum qua_type
+    {
+        white = 1,
+    }
+
+    public enum EQUIP_QUALITY
+    {
+        /// <summary>
+        /// No piece at the position: the quality icon of an empty slot.
+        /// </summary>
+        UNFINISHED = 0,
+    }
+
+    /// <summary>
+    /// Levels an owned piece is counted from: BOTTOM_LEVEL lies below every real level, TOP_LEVEL
+    /// is the highest.
+    /// </summary>
+    public enum EQUIP_AVALIBALE_LEVEL
+    {
+        BOTTOM_LEVEL = 0,
+        TOP_LEVEL = EQUIP_MAX_LEVEL,
+    }
+
+    /// <summary>
+    /// Material levels a forge may use, tried from the top down.
+    /// </summary>
+    public enum EQUIP_COST_MATERIAL_LEVEL
+    {
+        FIRST_CLASS_MATERIAL_LEVEL = MATTER_LEVEL.FIRST_LEVEL,
+        TOP_CLASS_MATERIAL_LEVEL = MATTER_LEVEL.TOP_LEVEL,
+    }
+
+    /// <summary>
+    /// Soul levels with a soul master research each (research 130 for level 1 up to 135).
+    /// </summary>
+    public enum SOUL_LEVEL
+    {
+        BEGINNER_SOUL_LEVEL = 1,
+        TOP_SOUL_LEVEL = 6,
+    }
+
+    /// <summary>
+    /// Equipment b.a9: old equipment is made from materials, soul equipment from a soul and parts.
+    /// </summary>
+    public enum EQUIP_CATEGORY
+    {
+        OLD_EQUIP = EQUIP_CATEORY.NORMAL,
+        SOUL_EQUIP = EQUIP_CATEORY.SOUL,
+    }
+
+    /// <summary>
+    /// The "status" of a server equipment; 2 is worn by the dragon.
+    /// </summary>
+    public enum EQUIP_STATUS
+    {
+        UP = 2,
+    }
+
+    /// <summary>
+    /// The cost a normal equipment is destroyed with (key1 of equip_destroy).
+    /// </summary>
+    public enum DESTORY_EQUIP_COST_TYPE
+    {
+        GEM = 0,
+    }
+
+    /// <summary>
+    /// Index of the first forge chance in the craft_new table's p list (index 0 stands for no
+    /// quality).
+    /// </summary>
+    public enum CRAFT_NEW_ER_PARAMETER
+    {
+        P0 = 0,
+    }
+
+    /// <summary>
+    /// Value type of a buff (list[3]); a percentage is kept in hundredths of a percent.
+    /// </summary>
+    public enum BUFF_VALUE_TYPE
+    {
+        PERCENTAGE = 1,
+    }
+
+    /// <summary>
+    /// The category of a buff (BUFF_CATEGORY).
+    /// </summary>
+    public enum BUFF_EQUIP_ATTRIBUTE
+    {
+        MILITERY = BUFF_CATEGORY.MILITATY,
+        ECONOMY = BUFF_CATEGORY.ECONOMY,
+    }
+
+    /// <summary>
+    /// Ids of the attribute filter (buff_equip_func, BUFF_EQUIP_ATTRIBUTE): all, then the kinds
+    /// from the first to the last.
+    /// </summary>
+    public enum ATTRIBUTE
+    {
+        ALL = global::BUFF_EQUIP_ATTRIBUTE.ALL,
+        POS_ATTACK = global::BUFF_EQUIP_ATTRIBUTE.BUILD,
+        ECONOMY = global::BUFF_EQUIP_ATTRIBUTE.FORTS,
+    }
+
+    /// <summary>
+    /// The groups of the scroll filter, in the order the filter shows them.
+    /// </summary>
+    public enum FILTER_CONTENT_TYPE
+    {
+        POS = 0,
+        ATTRIBUTE = 1,
+        HERO_OR_PACK = 2,
+    }
+
+    /// <summary>
+    /// Items of the HERO_OR_PACK filter group.
+    /// </summary>
+    public enum EQUIP_SHOW_TYPE
+    {
+        IS_HERO = 0,
+        IN_PACK = 1,
+    }
+
+    /// <summary>
+    /// Which owned scrolls to list by suit (EQUIP_SUIT_FILTER_CATEORY).
+    /// </summary>
+    public enum SUIT_FILTER_TYPE
+    {
+        HAVE_NOT = EQUIP_SUIT_FILTER_CATEORY.NOT_SUIT,
+        HAVE = EQUIP_SUIT_FILTER_CATEORY.SUIT,
+        ALL = EQUIP_SUIT_FILTER_CATEORY.BOTH,
+    }
+
+    /// <summary>
+    /// The server "status" of a suit's extra buff: 0 nothing drawn, 1 a plan drawn and waiting
+    /// to be customized, then customized.
+    /// </summary>
+    public enum SUIT_EXTRA_STATUS
+    {
+        UPGRADE = 1,
+    }
+
+    /// <summary>
+    /// Scroll type a1: a type that opens themes, or one that lists its scrolls directly.
+    /// </summary>
+    public enum UI_STATUS
+    {
+        THEME_TYPE = 0,
+        DIRECT_TYPE = 1,
+    }
+
+    /// <summary>
+    /// Researches the suits depend on.
+    /// </summary>
+    public enum RESEARCH_ID
+    {
+        SUIT_CUSTOMIZATION = 0,
+    }
 }

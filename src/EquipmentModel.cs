@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Crystal;
 
 public class EquipmentModel
 {
@@ -1623,7 +1622,7 @@ public class EquipmentModel
             ge.m_cost_gold = (int)(ge.m_cost_gold/(1 + (float)gold_discount_buff/10000));
             ge.m_forge_level = GetForgeLv(ge.m_require_list);
             ge.m_resolve_require_list = new List< Requirement>();
-            if (equip.r != null)
+            if (equip.r.r0 != null || equip.r.r1 != null)
             {
                 var reward_list = equip.r.r1;
                 if (reward_list != null )

@@ -85,11 +85,11 @@ public class ForgeComposeCtl : WindowBaseCtl
         }
 
         // 拥有的材料（根据部件buff条件、魂玉的pos值而变化）
-        if (m_cur_matter_type == (int)Enum_MatterType.SOUL)
+        if (m_cur_matter_type == (int)MATTER_TYPE.SOUL)
         {
             m_own_mat_list = MatterModel.GetSoulMatterListByPos(m_soul_pos_type);
         }
-        else if (m_cur_matter_type == (int)Enum_MatterType.PARTS)
+        else if (m_cur_matter_type == (int)MATTER_TYPE.FRAGMENT)
         {
             m_own_mat_list = MatterModel.GetPartsMatterListByBuff(m_parts_buff_type);
         }
@@ -194,7 +194,7 @@ public class ForgeComposeCtl : WindowBaseCtl
     public IEnumerator action_help_info_btn(Hashtable hash_param)
     {
         Hashtable in_param = new Hashtable();
-        in_param.Add("src_type", (int)Enum_HelpSourceType.FORGE_SRC);
+        in_param.Add("src_type", (int)HELP_DOC.FORGE_SRC);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), in_param);
 
         RenderView(hash_param);
@@ -204,7 +204,7 @@ public class ForgeComposeCtl : WindowBaseCtl
     // 标签按钮：水晶
     public IEnumerator action_crystal_mat_tab_btn(Hashtable hash_param)
     {
-        m_cur_matter_type = (int)Enum_MatterType.CRYSTAL;
+        m_cur_matter_type = (int)MATTER_TYPE.CRYSTAL;
         // These tab checks compare the id with 0, while the rest of this class marks "nothing
         // selected" with -1. The selection is cleared only when it belongs to a different
         // category.
@@ -224,7 +224,7 @@ public class ForgeComposeCtl : WindowBaseCtl
     // 标签按钮：材料
     public IEnumerator action_material_mat_tab_btn(Hashtable hash_param)
     {
-        m_cur_matter_type = (int)Enum_MatterType.MATERIAL;
+        m_cur_matter_type = (int)MATTER_TYPE.MATERIAL;
         if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type)
         {
             m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;
@@ -240,7 +240,7 @@ public class ForgeComposeCtl : WindowBaseCtl
     // 标签按钮：魂玉
     public IEnumerator action_soul_mat_tab_btn(Hashtable hash_param)
     {
-        m_cur_matter_type = (int)Enum_MatterType.SOUL;
+        m_cur_matter_type = (int)MATTER_TYPE.SOUL;
         if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type)
         {
             m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;
@@ -256,7 +256,7 @@ public class ForgeComposeCtl : WindowBaseCtl
     // 标签按钮：部件
     public IEnumerator action_fragment_mat_tab_btn(Hashtable hash_param)
     {
-        m_cur_matter_type = (int)Enum_MatterType.PARTS;
+        m_cur_matter_type = (int)MATTER_TYPE.FRAGMENT;
         if (m_cur_selected_matter.m_id != 0 && m_cur_selected_matter.m_matter_type != m_cur_matter_type)
         {
             m_cur_selected_matter.m_id = m_cur_target_matter.m_id = -1;
@@ -397,7 +397,7 @@ public class ForgeComposeCtl : WindowBaseCtl
         {
             // 选中的是水晶，检查并弹窗
             Hashtable sendredHash = new Hashtable();
-            Matter target_matter = MatterModel.GetMatterById((int)Enum_MatterType.CRYSTAL, m_cur_selected_matter.m_upgrade_id);
+            Matter target_matter = MatterModel.GetMatterById((int)MATTER_TYPE.CRYSTAL, m_cur_selected_matter.m_upgrade_id);
             // The pop-up opens only when the target crystal has a first requirement above zero. An
             // empty list, a null list or a zero requirement skips straight to action_ok_compose.
             if (target_matter.m_require_list != null && target_matter.m_require_list.Count > 0)
@@ -438,7 +438,7 @@ public class ForgeComposeCtl : WindowBaseCtl
         {
             // 选中的是水晶，检查并弹窗
             Hashtable sendredHash = new Hashtable();
-            Matter target_matter = MatterModel.GetMatterById((int)Enum_MatterType.CRYSTAL, m_cur_selected_matter.m_upgrade_id);
+            Matter target_matter = MatterModel.GetMatterById((int)MATTER_TYPE.CRYSTAL, m_cur_selected_matter.m_upgrade_id);
             if (target_matter.m_require_list != null && target_matter.m_require_list.Count > 0)
             {
                 if (target_matter.m_require_list[0].m_require > 0)
@@ -476,7 +476,7 @@ public class ForgeComposeCtl : WindowBaseCtl
         // is chosen.
         m_is_compose_all = false;
         Hashtable in_param = new Hashtable();
-        in_param.Add("prompt_type", (int)Enum_Prompt_Type.TWEEN_BTN);
+        in_param.Add("prompt_type", (int)PromptInfoCtl.PROMPT_TYPE.LEFT_RIGHT);
         in_param.Add("title", DocmData.GetLabel(49192));
         in_param.Add("content", DocmData.GetLabel(49244));
         in_param.Add("left_btn_lb", DocmData.GetLabel(17));
@@ -489,7 +489,7 @@ public class ForgeComposeCtl : WindowBaseCtl
     {
         m_is_compose_all = true;
         Hashtable in_param = new Hashtable();
-        in_param.Add("prompt_type", (int)Enum_Prompt_Type.TWEEN_BTN);
+        in_param.Add("prompt_type", (int)PromptInfoCtl.PROMPT_TYPE.LEFT_RIGHT);
         in_param.Add("title", DocmData.GetLabel(49192));
         in_param.Add("content", DocmData.GetLabel(49244));
         in_param.Add("left_btn_lb", DocmData.GetLabel(17));

@@ -21,7 +21,7 @@ public class ForgeCtl : BuildingBaseCtl
 		// the base open relies on it.
 		if(!hash_param.ContainsKey("building_pos"))
 		{
-			int pos = BuildingModel.GetPosByType((int)BUILD_TYPE.FORGE);
+			int pos = BuildingModel.GetPosByType((int)BUILDING_FUNCTION_TYPE.BLACKSMITH);
 			hash_param.Add("building_pos", pos);
 		}
 		yield return StartCoroutine(base.action_open(hash_param));

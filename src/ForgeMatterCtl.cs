@@ -94,7 +94,7 @@ public class ForgeMatterCtl : WindowBaseCtl
     {
         // Opening the soul page resets the body-part filter to all before the soul tab reloads its
         // list.
-        m_soul_pos_type = (int)MATTER_POS_TYPE.MPT_ALL;
+        m_soul_pos_type = (int)EQUIP_POS.ALL;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
@@ -177,42 +177,42 @@ public class ForgeMatterCtl : WindowBaseCtl
 
     public IEnumerator action_all_soul_tab_btn(Hashtable hash_param)
     {
-        m_soul_pos_type = (int)MATTER_POS_TYPE.MPT_ALL;
+        m_soul_pos_type = (int)EQUIP_POS.ALL;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
 
     public IEnumerator action_head_soul_tab_btn(Hashtable hash_param)
     {
-        m_soul_pos_type = (int)MATTER_POS_TYPE.MPT_HEAD;
+        m_soul_pos_type = (int)EQUIP_POS.HEAD;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
 
     public IEnumerator action_chest_soul_tab_btn(Hashtable hash_param)  // 躯干
     {
-        m_soul_pos_type = (int)MATTER_POS_TYPE.MPT_CHEST;
+        m_soul_pos_type = (int)EQUIP_POS.CHEST;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
 
     public IEnumerator action_leg_soul_tab_btn(Hashtable hash_param)
     {
-        m_soul_pos_type = (int)MATTER_POS_TYPE.MPT_LEG;
+        m_soul_pos_type = (int)EQUIP_POS.LEG;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
 
     public IEnumerator action_tail_soul_tab_btn(Hashtable hash_param)
     {
-        m_soul_pos_type = (int)MATTER_POS_TYPE.MPT_TAIL;
+        m_soul_pos_type = (int)EQUIP_POS.TAIL;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }
 
     public IEnumerator action_widget_soul_tab_btn(Hashtable hash_param)  // 随行
     {
-        m_soul_pos_type = (int)MATTER_POS_TYPE.MPT_WIDGET;
+        m_soul_pos_type = (int)EQUIP_POS.WIDGET1;
         MsgManager.Broadcast(MsgHelper.Action("ForgeMatter", "action_soul_tab"), null);
         yield break;
     }

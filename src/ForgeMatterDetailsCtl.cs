@@ -195,7 +195,7 @@ public class ForgeMatterDetailsCtl : WindowBaseCtl
 
 	public IEnumerator action_crystal_suit_help_info_btn( Hashtable hash_param ) {
 		Hashtable param = new Hashtable ();
-		param.Add ("src_type", (int)RuleDoc.RULE_TYPE.CRYSTAL_SUIT_RULE);
+		param.Add ("src_type", (int)HELP_DOC.CRYSTAL_SUIT_RULE);
 		MsgManager.Broadcast (MsgHelper.Action ("HelpInfo", "action_open"), param);
 
 		yield break;

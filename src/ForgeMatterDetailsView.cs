@@ -215,7 +215,7 @@ public class ForgeMatterDetailsView : WindowBaseView
 		m_ui_container [trans] ["name_desc"].text = buff.m_name;
 
 		// num_desc
-		if (m_cur_mat.m_matter_type == (int)Matter.MATTER_TYPE.MATERIAL_STONE || m_cur_mat.m_matter_type == (int)Matter.MATTER_TYPE.MATERIAL_STONE_FRAGMENT) {
+		if (m_cur_mat.m_matter_type == (int)MATTER_TYPE.MATERIAL || m_cur_mat.m_matter_type == (int)MATTER_TYPE.FRAGMENT) {
 			m_ui_container [trans] ["num_desc"].text = DataUtil.GetBuffNumDesc(buff.m_id, buff.m_type, buff.m_min_num) + "~" + DataUtil.GetBuffNumDesc(buff.m_id, buff.m_type, buff.m_max_num);
 		} else {
 			m_ui_container [trans] ["num_desc"].text = DataUtil.GetBuffNumDesc(buff.m_id, buff.m_type, buff.m_min_num);
@@ -268,7 +268,7 @@ public class ForgeMatterDetailsView : WindowBaseView
 				m_ui_container [trans_list [0]] ["name_desc"].text = buff.m_name;
 				
 				// num_desc
-				if (m_cur_mat.m_matter_type == (int)Matter.MATTER_TYPE.MATERIAL_STONE || m_cur_mat.m_matter_type == (int)Matter.MATTER_TYPE.MATERIAL_STONE_FRAGMENT) {
+				if (m_cur_mat.m_matter_type == (int)MATTER_TYPE.MATERIAL || m_cur_mat.m_matter_type == (int)MATTER_TYPE.FRAGMENT) {
 					m_ui_container [trans_list [0]] ["num_desc"].text = DataUtil.GetBuffNumDesc(buff.m_id, buff.m_type, buff.m_min_num) + "~" + DataUtil.GetBuffNumDesc(buff.m_id, buff.m_type, buff.m_max_num);
 				} else {
 					m_ui_container [trans_list [0]] ["num_desc"].text = DataUtil.GetBuffNumDesc(buff.m_id, buff.m_type, buff.m_min_num);
@@ -293,7 +293,7 @@ public class ForgeMatterDetailsView : WindowBaseView
 						m_ui_container [trans_list [i - 1]] ["name_desc"].text = buff.m_name;
 						
 						// num_desc
-						if (m_cur_mat.m_matter_type == (int)Matter.MATTER_TYPE.MATERIAL_STONE || m_cur_mat.m_matter_type == (int)Matter.MATTER_TYPE.MATERIAL_STONE_FRAGMENT) {
+						if (m_cur_mat.m_matter_type == (int)MATTER_TYPE.MATERIAL || m_cur_mat.m_matter_type == (int)MATTER_TYPE.FRAGMENT) {
 							m_ui_container [trans_list [i - 1]] ["num_desc"].text = DataUtil.GetBuffNumDesc(buff.m_id, buff.m_type, buff.m_min_num) + "~" + DataUtil.GetBuffNumDesc(buff.m_id, buff.m_type, buff.m_max_num);
 						} else {
 							m_ui_container [trans_list [i - 1]] ["num_desc"].text = DataUtil.GetBuffNumDesc(buff.m_id, buff.m_type, buff.m_min_num);
@@ -327,7 +327,7 @@ public class ForgeMatterDetailsView : WindowBaseView
 			} // if
 
 			// Suit rows appear only for crystal matter, or for matter whose m_type is 4.
-			if (m_cur_mat.m_matter_type == (int)Matter.MATTER_TYPE.CRYSTAL || m_cur_mat.m_type == 4) { //Crystals
+			if (m_cur_mat.m_matter_type == (int)MATTER_TYPE.CRYSTAL || m_cur_mat.m_type == 4) { //Crystals
 				// Crystals below level 6 have no suits, so the list stops after the buff rows.
 				if( m_cur_mat.m_level < 6){
 					Debug.LogError("[SetMatterBuffScroll] Selected crystal lv is < "+6);

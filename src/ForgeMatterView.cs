@@ -20,7 +20,7 @@ public class ForgeMatterView : WindowBaseView {
   private InstantianObjList m_parts_mat_list_panel_inst = new InstantianObjList();
   private List<Matter> m_soul_parts_mat_list = new List<Matter>();
   private int m_soul_pos_type;
-  private int m_crystal_material_mat_type = (int)Human.CrystalMatterMenuType.crystal;
+  private int m_crystal_material_mat_type = (int)MATTER_TYPE.CRYSTAL;
   private List<Matter> m_crystal_material_mat_list = new List<Matter>();
   private int m_cur_select_cry_id = -1;
   private int m_cur_select_mat_id = -1;
@@ -185,17 +185,17 @@ public class ForgeMatterView : WindowBaseView {
 
   private void SetSoulTabGroupBtn() {
     switch (m_soul_pos_type) {
-      case (int)Human.soul_parts_pos.all:
+      case (int)EQUIP_POS.ALL:
         m_ui_container["soul_type_btn_group"]["all_soul_tab_btn"].SetButton(); break;
-      case (int)Human.soul_parts_pos.head:
+      case (int)EQUIP_POS.HEAD:
         m_ui_container["soul_type_btn_group"]["head_soul_tab_btn"].SetButton(); break;
-      case (int)Human.soul_parts_pos.chest:
+      case (int)EQUIP_POS.CHEST:
         m_ui_container["soul_type_btn_group"]["chest_soul_tab_btn"].SetButton(); break;
-      case (int)Human.soul_parts_pos.leg:
+      case (int)EQUIP_POS.LEG:
         m_ui_container["soul_type_btn_group"]["leg_soul_tab_btn"].SetButton(); break;
-      case (int)Human.soul_parts_pos.tail:
+      case (int)EQUIP_POS.TAIL:
         m_ui_container["soul_type_btn_group"]["tail_soul_tab_btn"].SetButton(); break;
-      case (int)Human.soul_parts_pos.widget:
+      case (int)EQUIP_POS.WIDGET1:
         m_ui_container["soul_type_btn_group"]["widget_soul_tab_btn"].SetButton(); break;
     }
   }
@@ -206,9 +206,9 @@ public class ForgeMatterView : WindowBaseView {
     // the grid that matches matter_type is refreshed.
     m_cur_select_mat_id = (int)hash_param["select_id"];
     int mat_type = (int)hash_param["matter_type"];
-    if (mat_type == (int)Human.Matter.NormalSoulMost) {
+    if (mat_type == (int)MATTER_TYPE.SOUL) {
       SetListItem(m_soul_mat_list_panel_inst, m_soul_parts_mat_list.Count, false);
-    } else if (mat_type == (int)Human.Matter.NormalEquipmentMost) {
+    } else if (mat_type == (int)MATTER_TYPE.FRAGMENT) {
       SetListItem(m_parts_mat_list_panel_inst, m_soul_parts_mat_list.Count, false);
     }
   }
@@ -247,10 +247,10 @@ public class ForgeMatterView : WindowBaseView {
     // Only the crystal and material types are handled. Any other value updates the title but
     // leaves both tabs untouched.
     switch (m_crystal_material_mat_type) {
-      case (int)Human.CrystalMatterMenuType.crystal:
+      case (int)MATTER_TYPE.CRYSTAL:
         SetCrystalTabBtn(hash_param);
         break;
-      case (int)Human.CrystalMatterMenuType.material:
+      case (int)MATTER_TYPE.MATERIAL:
         SetMaterialTabBtn(hash_param);
         break;
     }
@@ -299,7 +299,7 @@ public class ForgeMatterView : WindowBaseView {
     int crystal_type = (int)hash_param["crystal_type"];
     // Any crystal_type other than crystal is treated as special crystal, both for the button and
     // for the empty-list text.
-    if ((Human.CrystalMatterType)crystal_type == Human.CrystalMatterType.crystal) {
+    if ((CRYSTAL_TYPE)crystal_type == CRYSTAL_TYPE.CT_NORMAL) {
       m_ui_container["crystal_group_btn"].SetButton();
     } else {
       m_ui_container["special_crystal_group_btn"].SetButton();
@@ -312,7 +312,7 @@ public class ForgeMatterView : WindowBaseView {
       m_ui_container["crystal_tab_status"]["no_material_status"].active = false;
     } else {
       m_ui_container["crystal_tab_status"]["no_material_status"].active = true;
-      if ((Human.CrystalMatterType)crystal_type == Human.CrystalMatterType.crystal) {
+      if ((CRYSTAL_TYPE)crystal_type == CRYSTAL_TYPE.CT_NORMAL) {
         m_ui_container["crystal_tab_status"]["no_material_status"]["level_desc"].text = DocmData.GetLabel(49270);
       } else {
         m_ui_container["crystal_tab_status"]["no_material_status"]["level_desc"].text = DocmData.GetLabel(49271);

@@ -848,7 +848,7 @@ public class ForgePackCtl : WindowBaseCtl
     public IEnumerator action_help_info_btn(Hashtable hash_param)
     {
         Hashtable ht = new Hashtable();
-        ht.Add("src_type", (int)HELPTYPE.FORGE_EQUIP);
+        ht.Add("src_type", (int)HELP_DOC.FORGE_EQUIP);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), ht);
         yield break;
     }

@@ -1,4 +1,3 @@
-using Debugger;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -793,10 +792,10 @@ public class ForgePackView : WindowBaseView
 					UiUtil.SetWidgetUpDown(transform, list[0], 0f, true);
 				}
 				transform = list[0];
-				this.m_ui_container[list[0]]["quality_title_lb"].text = DocmData.GetEscLabel(49559, new string[]
+				this.m_ui_container[list[0]]["quality_title_lb"].text = DocmData.GetEscLabel(49559, string.Join("&", new string[]
 				{
 					crystalSuitByCrystals.m_name
-				});
+				}));
 				this.m_ui_container[list[0]]["quality_name_lb"].text = string.Empty;
 				list = new List<UnityEngine.Transform>();
 				UnityEngine.Debug.LogError("[ForgePackView] suit buff count: " + crystalSuitByCrystals.m_buff_list.Count);
@@ -828,10 +827,10 @@ public class ForgePackView : WindowBaseView
 					UiUtil.SetWidgetUpDown(transform, list[0], 0f, true);
 				}
 				transform = list[0];
-				this.m_ui_container[list[0]]["quality_title_lb"].text = DocmData.GetEscLabel(49387, new string[]
+				this.m_ui_container[list[0]]["quality_title_lb"].text = DocmData.GetEscLabel(49387, string.Join("&", new string[]
 				{
 					"1"
-				});
+				}));
 				this.m_ui_container[list[0]]["quality_name_lb"].text = EquipmentModel.GetEquipmentQualityName(this.m_svr_equip.m_crystal_list[0].m_level);
 				list = new List<UnityEngine.Transform>();
 				list3 = this.m_svr_equip.m_crystal_list[0].m_ebb_list;
@@ -857,10 +856,10 @@ public class ForgePackView : WindowBaseView
 					UiUtil.SetWidgetUpDown(transform, list[0], 0f, true);
 				}
 				transform = list[0];
-				this.m_ui_container[list[0]]["quality_title_lb"].text = DocmData.GetEscLabel(49387, new string[]
+				this.m_ui_container[list[0]]["quality_title_lb"].text = DocmData.GetEscLabel(49387, string.Join("&", new string[]
 				{
 					"2"
-				});
+				}));
 				this.m_ui_container[list[0]]["quality_name_lb"].text = EquipmentModel.GetEquipmentQualityName(this.m_svr_equip.m_crystal_list[1].m_level);
 				list = new List<UnityEngine.Transform>();
 				list3 = this.m_svr_equip.m_crystal_list[1].m_ebb_list;
@@ -886,10 +885,10 @@ public class ForgePackView : WindowBaseView
 					UiUtil.SetWidgetUpDown(transform, list[0], 0f, true);
 				}
 				transform = list[0];
-				this.m_ui_container[list[0]]["quality_title_lb"].text = DocmData.GetEscLabel(49387, new string[]
+				this.m_ui_container[list[0]]["quality_title_lb"].text = DocmData.GetEscLabel(49387, string.Join("&", new string[]
 				{
 					"3"
-				});
+				}));
 				this.m_ui_container[list[0]]["quality_name_lb"].text = EquipmentModel.GetEquipmentQualityName(this.m_svr_equip.m_crystal_list[2].m_level);
 				list = new List<UnityEngine.Transform>();
 				list3 = this.m_svr_equip.m_crystal_list[2].m_ebb_list;
@@ -974,10 +973,10 @@ public class ForgePackView : WindowBaseView
 	{
 		this.m_ui_container[equip_info_root]["equip_icon"].icon = this.m_svr_equip.m_baisc.m_icon_name;
 		this.m_ui_container[equip_info_root]["quality_icon"].icon = this.m_svr_equip.m_baisc.m_quality_icon;
-		this.m_ui_container[equip_info_root]["wear_level_desc"].text = DocmData.GetEscLabel(49229, new string[]
+		this.m_ui_container[equip_info_root]["wear_level_desc"].text = DocmData.GetEscLabel(49229, string.Join("&", new string[]
 		{
 			this.m_svr_equip.m_ge.m_require_level.ToString()
-		});
+		}));
 		this.m_ui_container[equip_info_root]["info_desc"].text = this.m_svr_equip.m_baisc.m_desc;
 		bool active = this.m_svr_equip.m_status == 2;
 		bool flag = this.m_svr_equip.m_ge.m_category == 1;

@@ -29,7 +29,7 @@ public class ForgeScrollsDetailView : WindowBaseView
         m_play_tween.tweenTarget = m_trans.gameObject;
         m_buff_inst.Init(m_ui_container["equip_buff_panel"].transform,
                          m_ui_container["equip_buff_root"].transform,
-                         null);
+                         (GameObject)null);
         m_buff_inst.SetDynamic(SetBuffItem);
     }
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SocialPlatforms;
 using Debugger = UnityEngine.Debug;
-using PD.CL;
 
 /// <summary>
 /// View for the forge scroll store window: a series page with a store/bag button pair, and a theme
@@ -19,6 +18,9 @@ public class ForgeScrollsStoreView : WindowBaseView
     private static string[] needAddWidgetObj = new string[] { "select_series_page", "select_theme_page", "scroll_filter_root" };
 
 	UIPlayTween m_play_tween;
+
+    // The page view_open shows: 0 the series page, 1 the theme page.
+    private int m_public_page = 0;
 
 	private TabGroup m_forge_scrolls_store_window_tab_group = new TabGroup();
 

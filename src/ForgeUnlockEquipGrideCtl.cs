@@ -148,7 +148,7 @@ public class ForgeUnlockEquipGrideCtl : WindowBaseCtl
             yield return StartCoroutine(NetProtocol.SyncRequest(net_param));
 
             int err = NetProtocol.GetErrCode(net_param);
-            if (err != (int)garribex.CL.ErrorCode.ERR_SUCCESS)
+            if (err != (int)ERR_CODE.SUCCESS)
             {
                 yield break;
             }
@@ -217,7 +217,7 @@ public class ForgeUnlockEquipGrideCtl : WindowBaseCtl
         yield return StartCoroutine(NetProtocol.SyncRequest(net_param));
 
         int err = NetProtocol.GetErrCode(net_param);
-        if (err != (int)garribex.CL.ErrorCode.ERR_SUCCESS)
+        if (err != (int)ERR_CODE.SUCCESS)
         {
             yield break;
         }

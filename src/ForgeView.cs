@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using DocmBaseData ;
+using static DocmBaseData;
 
 
 public class ForgeView : BuildingBaseView

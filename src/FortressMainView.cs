@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DataLocal;
 
 /// <summary>
 /// Fortress detail window. Content rows are built as two parallel lists: prefab names for the
@@ -26,7 +25,7 @@ public class FortressMainView : WindowBaseView
 	private int m_self_aid;
 	private long m_jewel_min_num;
 	private DynamicScrollObjList m_content_obj_list = new DynamicScrollObjList();
-	private FortressDetail m_fortress_detail = null;
+	private FortressDetail m_fortress_detail = new FortressDetail();
 	
 	public override void view_init(Hashtable hash_param)
 	{

@@ -120,7 +120,7 @@ public class FortressModel
         }
         // This runs even when no detail data was loaded; in that case the owner aid and sid passed
         // on are their default values.
-        detail.m_station_troop = ManorModel.GetStationTroop((int)MANOR_TYPE.FORTRESS, detail.m_owner_aid, detail.m_owner_sid, true);
+        detail.m_station_troop = ManorModel.GetStationTroop(MapTileBase.TYPE.FORTRESS, detail.m_owner_aid, detail.m_owner_sid, true);
 
 
         return detail;
@@ -130,7 +130,7 @@ public class FortressModel
     {
         ManorTileNeedData commandCenter = new ManorTileNeedData();
         FortressDetail detail = GetFortressDetail();
-        commandCenter.m_type = (int)MANOR_TYPE.FORTRESS;
+        commandCenter.m_type = MapTileBase.TYPE.FORTRESS;
         commandCenter.m_manor_name = "fortress";
         // Only the occupant uid is set on the owner data, so the city position converted below is
         // whatever ManorOwnerData defaults it to.
@@ -508,7 +508,7 @@ public class FortressModel
         param.AddParam("key1", fortress_pos);
         MapTileBase tile = MapModel.GetTile(fortress_pos);
         // key2 is always the fortress manor type.
-        param.AddParam("key2", (int)MANOR_TYPE.FORTRESS);
+        param.AddParam("key2", MapTileBase.TYPE.FORTRESS);
         return param;
     }
 

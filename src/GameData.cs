@@ -1326,7 +1326,7 @@ public static class GameData
             return GameBaseData.MysteryGift.DefaultRes[type];
         }
         int server = UserData.GetServerId();
-        GameBaseData.MysteryGift mystery_gift = null;
+        GameBaseData.MysteryGift mystery_gift = default(GameBaseData.MysteryGift);
         // The entry for the player's own server wins; key -1 is the fallback for servers without
         // their own entry. If neither exists, the default artwork is used.
         if (!m_base_data.game_mystery_gift.TryGetValue(server, out mystery_gift) &&

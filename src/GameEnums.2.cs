@@ -503,6 +503,18 @@ public enum REWARD_TYPE
     ALLIANCE_GIFT_LEVEL = 73,
     OTHER = 100,
     END = 101,
+    // The names the equipment requirements use for the same numbers: a _PROCESS requirement
+    // names a kind (soul type, material type, part type) rather than one leveled id.
+    HERO_LEVEL = KNIGHT_LV,
+    RESEARCH = RESEARCH_LEVEL,
+    GOLD = RESOURCE,
+    MATERIAL = EQUIP_MATERIAL,
+    SOUL = EQUIP_SOUL,
+    FRAGMENT = EQUIP_PARTS,
+    MATERIAL_PROCESS = EQUIP_MATERIAL_TYPE,
+    SOUL_PROCESS = EQUIP_SOUL_TYPE,
+    FRAGMENT_PROCESS = EQUIP_PARTS_TYPE,
+    BUILDING_FUNCTION = BUILDING_LV_FUNC,
 }
 
 public enum REWARD_WINDOW_GET_TYPE

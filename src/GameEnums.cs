@@ -232,6 +232,8 @@ public enum AssetDownloadStatus
     DOWNLOAD_SUC = 2,
     DOWNLOAD_FAILED = 3,
 }
+// Repeat of AssetType in Load.cs (the same members, beside their user, which stays in).
+#if REPEATED_DEFINITION
 
 public enum AssetType
 {
@@ -242,6 +244,7 @@ public enum AssetType
     LUA = 4,
     NONE = 5,
 }
+#endif
 
 /// <summary>
 /// num is a count of the entries before it, not a selectable type.
@@ -461,12 +464,21 @@ public enum BUFF_CATEGORY
     ALL = 10,
 }
 
+/// <summary>
+/// How a buff changes between two pieces of equipment: EQUAL (drawn neutral) is NORMAL, a buff
+/// only the new piece has is ADD, one only the worn piece has is DEL. TOTAL_STATUS_NUM counts the
+/// kinds of change.
+/// </summary>
 public enum BUFF_COMPARE_STATUS
 {
     NORMAL = 0,
     UP = 1,
     DOWN = 2,
     END = 3,
+    EQUAL = NORMAL,
+    ADD = 3,
+    DEL = 4,
+    TOTAL_STATUS_NUM = 5,
 }
 
 public enum BUFF_EQUIP_ATTRIBUTE

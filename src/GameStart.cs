@@ -86,13 +86,19 @@ public class GameStart : MonoBehaviour
                 Const.WITH_ENCRYPT = false;                
 			}
 
+            // The asset lists (what is shipped, what was downloaded) must be read before the first
+            // window loads anything.
+            AssetUpdateManager.Init();
+
 			GamePlugin.PluginRegister();
             Manager.ManagerInit();
             MsgManager.AddListener(MsgHelper.Action("system", "reload"), Reload);
 			MsgManager.AddListener("Login_uiwindow:action_close:end", DestroyLogin);
 
-            SocketNet.Init("socket.game.example", 27500);
+            // The endpoint of the settings file (Const.SetContent), which Connect falls back to.
+            SocketNet.Init(Const.s_init_host, Const.s_init_port);
             // 替换域名
+            UrlReplaceModel.Init();
             UrlReplaceModel.StartReplaceUrl();
             while (!UrlReplaceModel.m_url_replace_over)
             {

@@ -37,6 +37,20 @@ public struct RallyHistory
 
 public struct RallyWarSlot
 {
+    // m_status: 0 occupied, 1 reserved for one member, 2 open, 3 locked, 4 limited (RallyWarView).
+    public const int SLOT_OCCUPIED = 0;
+    public const int SLOT_WAITING = 1;
+    public const int SLOT_SHORT = 2;
+    public const int SLOT_LOCKED = 3;
+    public const int SLOT_FULL = 4;
+    // m_display_order: RallyWarView sorts the slots by it, smallest first.
+    public const int DISPLAY_ORDER_NORMAL = 0;
+    public const int DISPLAY_ORDER_SELF = 1;
+    public const int DISPLAY_ORDER_OTHER = 2;
+    public const int DISPLAY_ORDER_WAITING = 3;
+    public const int DISPLAY_ORDER_LOCKED = 4;
+    public const int DISPLAY_ORDER_FULL = 5;
+
     public long m_uid;
     public long m_action_id;
     public string m_uname;

@@ -1,9 +1,7 @@
-using GameBaseData;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ZeroMsg;
 
 /// <summary>
 /// One digging option of the gem mine, merged from the level's static data and the player's saved
@@ -34,6 +32,12 @@ public class GemMineDetail {
 }
 
 public class GemMineModel {
+
+    // GetDiggingStatus values: no dig running (the last one has come to an end and been
+    // collected), digging, and done but not yet collected.
+    public const int DIGGING_COME_TO_END = 0;
+    public const int DIGGING_GOING = 1;
+    public const int DIGGING_DONE_UNRECEIVE = 2;
 
     /// <summary>
     /// An end_time of 0 means no dig is recorded. Otherwise the result depends only on whether the
@@ -87,12 +91,12 @@ public class GemMineModel {
     public static List<GemMineDetail> GetGemMineDetailList()
     {
         List<GemMineDetail> result = new List<GemMineDetail>();
-        int level = BuildingModel.GetMaxLevel((int)BUILDING_ID.GEM_MINE);
+        int level = BuildingModel.GetMaxLevel((int)BUILDING_ID.GEMS_MINE);
         GameBaseData.GemMine gem_mine_background_data = new GameBaseData.GemMine();
         DocmBaseData.GemFactory gem_mine_docm_data = new DocmBaseData.GemFactory();
-        if (GameData.TryGetGemMineById(level, out gem_mine_background_data))
+        if (GameData.TryGetGemMineById(level, ref gem_mine_background_data))
         {
-            if (DocmData.TryGetGemFactoryDictById(level, out gem_mine_docm_data))
+            if (DocmData.TryGetGemFactoryDictById(level, ref gem_mine_docm_data))
             {
                 for (int i = 0; i < gem_mine_background_data.list.Count; i++)
                     result.Add(ParseGemMineDetal(gem_mine_background_data.list[i], gem_mine_docm_data.name_list[i], i));

@@ -1,9 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using BaseData;
-using GameBaseData;
-using DocmBaseData;
+using static GameBaseData;
+using static DocmBaseData;
 
 public class GiftModel
 {

@@ -39,7 +39,7 @@ public class GuardTowerCtl : BuildingBaseCtl
         // type happens before base.action_open needs it.
         if (hash_param.ContainsKey("building_pos") == false)
         {
-            int building_pos = BuildingModel.GetPosByType((int)pos_type.BTYP_WATCH_TOWER);
+            int building_pos = BuildingModel.GetPosByType((int)BUILDING_FUNCTION_TYPE.WATCH_TOWER);
             hash_param.Add("building_pos", building_pos);
         }
 		yield return StartCoroutine(base.action_open(hash_param));
@@ -152,7 +152,7 @@ public class GuardTowerCtl : BuildingBaseCtl
 				MdNetParam mdnp = ActionModel.RequestActionInfo(action_id);
                 yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
                 int err_code = NetProtocol.GetErrCode(mdnp);
-				if(err_code != (int)NetProtocol.CoreErrno.COM_errOK)
+				if(err_code != (int)ERR_CODE.SUCCESS)
 				{
 					yield break;
 				}
@@ -201,7 +201,7 @@ public class GuardTowerCtl : BuildingBaseCtl
 				MdNetParam mdnp = ActionModel.RequestActionInfo(m_income_attack_action_id);
 				yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
                 int err_code = NetProtocol.GetErrCode(mdnp);
-				if(err_code != (int)NetProtocol.CoreErrno.COM_errOK)
+				if(err_code != (int)ERR_CODE.SUCCESS)
 				{
 					yield break;
 				}

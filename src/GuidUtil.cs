@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using GameBaseData;
 using UnityEngine;
 /// <summary>
 /// Walks the guide steps of one stage read from the guide configuration; the step list is built

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
 using System;
 
 /// <summary>
@@ -91,7 +90,7 @@ public class HeroModel
 		int max_id = 0;
 		GameBaseData.BasicRange range = new GameBaseData.BasicRange ();
 		// Without a range row, both bounds stay 0 when passed to the icon lookup.
-		if (GameData.TryGetBasicRangeById (ParamType.HeroAvatar, ref range)) {
+		if (GameData.TryGetBasicRangeById ((int)BASIC_RANGE_TYPE.RANGE_HERO_ICON_ID, ref range)) {
 			// The range list is read as minimum first and maximum second.
 			min_id = range.list [0];
 			max_id = range.list [1];

@@ -54,7 +54,7 @@ public class HeroSettingContactCtl : WindowBaseCtl
         hash_table.Add("content", val);
         hash_table.Add("call_back", MsgHelper.Action("Mail", "action_open"));
         Hashtable call_back_param = new Hashtable();
-        call_back_param.Add("status", (int)MailStatus.MAIL_READ_STATUS);
+        call_back_param.Add("status", (int)REPORT_MAIL_TAB.MAIL);
         call_back_param.Add("need_update", true);
         hash_table.Add("call_back_param", call_back_param);
         MsgManager.Broadcast(MsgHelper.Action("MailWrite", "action_open"), hash_table);

@@ -248,16 +248,16 @@ public class HeroSkillAddCtl : WindowBaseCtl
         // dragon, and any other value is monster.
         if (m_skill_type == 0)
         {
-            map.Add("src_type", (int)Enum_SourceUi.HERO_SKILL_ADD);
+            map.Add("src_type", (int)HELP_INFO_SRC_TYPE.SKILL);
 
         }
-        else if (m_skill_type == (int)Enum_SkillType.DRAGON)
+        else if (m_skill_type == (int)SKILL_TYPE.DRAGON)
         {
-            map.Add("src_type", (int)Enum_SourceUi.DRAGON_SKILL_ADD);
+            map.Add("src_type", (int)HELP_INFO_SRC_TYPE.DRAGON_SKILL);
         }
         else
         {
-            map.Add("src_type", (int)Enum_SourceUi.MONSTER_SKILL_ADD);
+            map.Add("src_type", (int)HELP_INFO_SRC_TYPE.MONSTER_SKILL);
         }
         map.Add("id", (long)m_skill_detail.m_brief.m_id);
         map.Add("lv", m_skill_detail.m_brief.m_cur_point);

@@ -2,10 +2,19 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using GameBaseData;
+using static GameBaseData;
 
 
 public class HeroSkillModel{
+	/// <summary>
+	/// HeroSkillBrief.m_status as the lord's skill tree reads it: STATUS_UNLOCK can be upgraded,
+	/// STATUS_MAX is at its top point; anything else is locked.
+	/// </summary>
+	public enum SKILL_STATUS{
+		STATUS_UNLOCK = (int)HeroSkillBrief.Status.AVAILABLE,
+		STATUS_MAX = (int)HeroSkillBrief.Status.LEARNED,
+	}
+
 	private static Callback<NetParam> s_success_callback;
 	private static Callback<NetParam> s_extra_success_callback;
 	private static Callback<NetParam> s_fail_callback;
@@ -19,13 +28,13 @@ public class HeroSkillModel{
 		GameBaseData.Skill skill_data = new GameBaseData.Skill();
 		int player_level = UserData.GetUserLevel();
         //检查是否含有此skill信息
-		if(!GameData.TryGetLordSkillById(id, out skill_data)){
+		if(!GameData.TryGetLordSkillById(id, ref skill_data)){
 			return ret;
 		}
 		ret.m_id = id;
 		ret.m_cur_point = UserData.GetHeroSkillPoint(id);
 		ret.m_top_point = skill_data.a.a0;
-		if(DocmData.TryLordSkillById(id, out skill_docm)){
+		if(DocmData.TryLordSkillById(id, ref skill_docm)){
 			ret.m_name = skill_docm.name;
 			ret.m_desc = skill_docm.desc;
 		}
@@ -99,7 +108,7 @@ public class HeroSkillModel{
 		DocmBaseData.DragonSkill skill_docm = new DocmBaseData.DragonSkill();
 		GameBaseData.Skill skill_data = new GameBaseData.Skill();
         //检查是否含有此skill信息
-		if(!GameData.TryGetDragonSkillById(id, out skill_data)){
+		if(!GameData.TryGetDragonSkillById(id, ref skill_data)){
 			return ret;
 		}
 		int dragon_level = DragonModel.GetSelfDragonBrief().m_level;
@@ -107,7 +116,7 @@ public class HeroSkillModel{
 		ret.m_id = id;
 		ret.m_cur_point = UserData.GetDragonSkillPoint(id);
 		ret.m_top_point = skill_data.a.a0;
-		if(DocmData.TryDragonSkillById(id, out skill_docm)){
+		if(DocmData.TryDragonSkillById(id, ref skill_docm)){
 			ret.m_name = skill_docm.name;
 			ret.m_desc = skill_docm.desc;
 		}
@@ -175,7 +184,7 @@ public class HeroSkillModel{
 		DocmBaseData.DragonMonsterSkill skill_docm = new DocmBaseData.DragonMonsterSkill();
 		GameBaseData.Skill skill_data = new GameBaseData.Skill();
         //检查是否含有此skill信息
-		if(!GameData.TryGetDragonSkillMonsterById(id, out skill_data)){
+		if(!GameData.TryGetDragonSkillMonsterById(id, ref skill_data)){
 			return ret;
 		}
 		int dragon_level = DragonModel.GetSelfDragonBrief().m_level;
@@ -183,7 +192,7 @@ public class HeroSkillModel{
 		ret.m_id = id;
 		ret.m_cur_point = UserData.GetMonsterSkillPoint(id);
 		ret.m_top_point = skill_data.a.a0;
-		if(DocmData.TryDragonMonsterSkillById(id, out skill_docm)){
+		if(DocmData.TryDragonMonsterSkillById(id, ref skill_docm)){
 			ret.m_name = skill_docm.name;
 			ret.m_desc = skill_docm.desc;
 		}
@@ -265,15 +274,15 @@ public class HeroSkillModel{
 		float ret = 0;
 		Skill skill_data = new Skill();
 		if(skill_type == (int)SkillType.LORD){
-			if(!GameData.TryGetLordSkillById(id, out skill_data)){
+			if(!GameData.TryGetLordSkillById(id, ref skill_data)){
 				return ret;
 			}
 		}else if(skill_type == (int)SkillType.DRAGON_MONSTER_SKILL){
-			if(!GameData.TryGetDragonSkillMonsterById(id, out skill_data)){
+			if(!GameData.TryGetDragonSkillMonsterById(id, ref skill_data)){
 				return ret;
 			}
 		}else if(skill_type == (int)SkillType.DRAGON){
-			if(!GameData.TryGetDragonSkillById(id, out skill_data)){
+			if(!GameData.TryGetDragonSkillById(id, ref skill_data)){
 				return ret;
 			}
 		}
@@ -412,7 +421,7 @@ public class HeroSkillModel{
 		}
 		int skill_id = skill_dict[show_pos].a;
 		Skill skill_data = new Skill();
-		if(!GameData.TryGetLordSkillById(skill_id, out skill_data) ||
+		if(!GameData.TryGetLordSkillById(skill_id, ref skill_data) ||
 			!skill_dict.ContainsKey(show_pos)){
 			return ret;
 		}
@@ -428,7 +437,7 @@ public class HeroSkillModel{
 		// No ContainsKey guard here; the position must exist in the dragon show dictionary.
 		int skill_id = skill_dict[show_pos].a;
 		Skill skill_data = new Skill();
-		if(!GameData.TryGetDragonSkillById(skill_id, out skill_data)){
+		if(!GameData.TryGetDragonSkillById(skill_id, ref skill_data)){
 			return ret;
 		}
 		ret.m_brief = GetDragonSkillBrief(skill_id, show_pos);
@@ -442,7 +451,7 @@ public class HeroSkillModel{
         Dictionary<int, ShowSkill> skill_dict = GameData.GetDragonShowSkillMonsterDict();
 		int skill_id = skill_dict[show_pos].a;
 		Skill skill_data = new Skill();
-		if(!GameData.TryGetDragonSkillMonsterById(skill_id, out skill_data)){
+		if(!GameData.TryGetDragonSkillMonsterById(skill_id, ref skill_data)){
 			return ret;
 		}
 		ret.m_brief = GetMonsterSkillBrief(skill_id, show_pos);

@@ -37,7 +37,7 @@ public class HeroUpgradeCtl : WindowBaseCtl
         List<Reward> reward_list = PlayerModel.GetLevelUpToTargetLevelReward(m_target_lv);
         for (int i = 0; i < reward_list.Count; i++)
         {
-            if (reward_list[i].m_type == (int)Enum_RewardType.LORD_SKILL_POINT)
+            if (reward_list[i].m_type == (int)REWARD_TYPE.LORD_SKILL_POINT)
             {
                 reward_list.RemoveAt(i);
                 break;

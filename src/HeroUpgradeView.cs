@@ -100,7 +100,7 @@ public class HeroUpgradeView : WindowBaseView
         // indexed name but get no content.
         if (idx >= m_reward_list.Count) return;
         // LORD_EXP entries are left unfilled, so that slot keeps whatever content it had before.
-        if (m_reward_list[idx].m_type == (int)Enum_RewardType.LORD_EXP)
+        if (m_reward_list[idx].m_type == (int)REWARD_TYPE.LORD_EXP)
         {
             return;
         }

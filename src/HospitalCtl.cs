@@ -7,7 +7,7 @@ using UnityEngine;
 /// into the param table, then hands it to the view through RenderView.
 /// </summary>
 public class HospitalCtl : BuildingBaseCtl {
-    private TroopBrief m_last_select_troop = null;
+    private TroopBrief m_last_select_troop;
     private int m_cur_idx = -1;
 
     public override IEnumerator action_open(Hashtable hash_param) {

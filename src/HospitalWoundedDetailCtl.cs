@@ -10,7 +10,7 @@ using System;
 public class HospitalWoundedDetailCtl : WindowBaseCtl
 {
 	int m_last_troop_id = 0;
-	TroopDetail m_detail = null;
+	TroopDetail m_detail;
 
 	public override IEnumerator action_open(Hashtable hash_param) 
 	{

@@ -11,8 +11,8 @@ public class HospitalWoundedDetailView : WindowBaseView
 	//UIPlaytween
 	UIPlayTween play_tween;
 
-	TroopDetail m_detail = null;
-	TroopWoundedBrief m_brief = null;
+	TroopDetail m_detail;
+	TroopWoundedBrief m_brief;
 	TroopBuff m_buff;
 
 	TabGroup tab_requirements_status_group = new TabGroup();
@@ -201,16 +201,16 @@ public class HospitalWoundedDetailView : WindowBaseView
 	{
 		string _type = string.Empty;
 		switch (type) {
-		case (int)CLASS_TROOP.INFANTRY:
+		case (int)TROOP_CATEGORY.INFANTRY:
 			_type = "0";
 			break;
-		case (int)CLASS_TROOP.CAVALRY:
+		case (int)TROOP_CATEGORY.CAVALRY:
 			_type = "Sky";
 			break;
-		case (int)CLASS_TROOP.RANGED:
+		case (int)TROOP_CATEGORY.REMOTE:
 			_type = "Ground";
 			break;
-		case (int)CLASS_TROOP.STRATEGY:
+		case (int)TROOP_CATEGORY.SIEGE:
 			_type = "3";
 			break;
 		}

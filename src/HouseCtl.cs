@@ -9,7 +9,7 @@ using UnityEngine;
 /// </summary>
 public class HouseCtl : BuildingBaseCtl
 {
-	private HouseBrief m_house_brief = null;
+	private HouseBrief m_house_brief = new HouseBrief();
 
 	public override IEnumerator action_init(Hashtable map)
 	{

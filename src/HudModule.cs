@@ -1,4 +1,3 @@
-using Debugger;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
@@ -326,11 +325,11 @@ public class HudModule : TimerHandler
             m_action_queue_module.addActionData(val);
             if(val.m_type == ActionQueueType.TIPS)
             {
-                ClientLogger.Info("Content:" + Datas.getArString(FloatWordData.Instance.getData(val.m_tip_content_type)));
+                Debuger.Log("Content:" + Datas.getArString(FloatWordData.Instance.getData(val.m_tip_content_type)));
             }
             else if(val.m_type == ActionQueueType.POP_WINDOW)
             {
-                ClientLogger.Info("WindowName:" + val.m_popwindow_name);
+                Debuger.Log("WindowName:" + val.m_popwindow_name);
             }
         }       
     }
@@ -488,7 +487,7 @@ public class HudModule : TimerHandler
         ht.Add("special_id", (int)WorldUI.MAP_UI);
         ht.Add("mytab", data.m_id);
 
-        ClientLogger.Log("selectAllance asdf:" + data.m_id);
+        Debuger.Log("selectAllance asdf:" + data.m_id);
 
         ScreenController sc = ScreenController.getInstance();
         sc.showScreen(GameDefines.SCREEN_CITY, ht);
@@ -535,7 +534,7 @@ public class HudModule : TimerHandler
             }
             catch(System.Exception e)
             {
-                ClientLogger.Error("HudModule getColorResult FormatContent error,has special char(<>)?,please check it.");    
+                Debuger.LogError("HudModule getColorResult FormatContent error,has special char(<>)?,please check it.");    
             }
             
             return result;
@@ -567,7 +566,7 @@ public class HudModule : TimerHandler
             }
             catch(System.Exception e)
             {
-                ClientLogger.Error(e.ToString()+"\ncolorOb:"+colorOb+"\nHudModule getColorResult FormatContent error,has special char(<>)?,please check it.");
+                Debuger.LogError(e.ToString()+"\ncolorOb:"+colorOb+"\nHudModule getColorResult FormatContent error,has special char(<>)?,please check it.");
             }
             return result;
         }

@@ -308,6 +308,7 @@ public enum MARCH_TYPE
     REINFORCE_FORTRESS = 18,      // 集结到要塞
     
     NONE = 19,
+    REINFORCE_FAR = 20,           // reinforcing a throne from afar
 }
 
 public enum MARKET_FILTER_TYPE
@@ -499,6 +500,10 @@ public enum PAGE_STATE
     WAR_PAGE = 0,
     WAR_DETAIL_PAGE = 1,
     HISTORY_PAGE = 2,
+    // Pages of the ForgeMatter window (its page_state): 1 parts, 3 crystals, 4 crystal suits.
+    PS_MATTER_PARTS = 1,
+    PS_CARD_BOOK = 3,
+    PS_BLACKMARKET = 4,
 }
 
 public enum PEACE_SHIELD_BROKEN_TYPE
@@ -531,7 +536,23 @@ public enum PROMPT_INFO_TYPE
     BB_SUGGEST_CANCEL,
     BR_SUGGEST_OK,
     BR_SUGGEST_CANCEL,
-    RED_GREEN
+    RED_GREEN,
+    /// <summary>
+    /// The one-button prompt of an error (the blue layout).
+    /// </summary>
+    CONFIRM_CANCEL = BLUE,
+    /// <summary>
+    /// The cancel and buy prompt with a gem cost.
+    /// </summary>
+    BUY_BUTTON = RED_GREEN,
+    /// <summary>
+    /// Two blue buttons, the right one suggested: a choice that leads on (join an alliance).
+    /// </summary>
+    BB_CHOOSE = BB_SUGGEST_OK,
+    /// <summary>
+    /// The one-button prompt of a refused action.
+    /// </summary>
+    RED_WARNING = BLUE,
 }
 
 // push notification type
@@ -665,7 +686,9 @@ public enum RELOCATE_TYPE
 public enum RENAME_TYPE
 {
     CRYSTAL_PLAN    = 0,
-    TROOP_PLAN      = 1
+    TROOP_PLAN      = 1,
+    // A crystal preset is a crystal plan.
+    PRESET          = CRYSTAL_PLAN,
 
 }
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using pelveto.protobuf;
 
 /// <summary>
 /// Shop window controller: loads products and promotions, runs purchases, maps purchase errors to

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameMessage;
 
 public class IronThroneModel
 {
@@ -27,9 +26,9 @@ public class IronThroneModel
         if (JSONObject.IsValid(iron_throne_detail))
         {
             JSONObject tile_detail = iron_throne_detail[tile_id.ToString()];
-            tile_data.m_type = (int)MAP_OBJECT_TYPE.IRON_THRONE;
+            tile_data.m_type = MapTileBase.TYPE.IRON_THRONE;
             // The name is looked up as a capital-type tile on the super throne server.
-            tile_data.m_manor_name = ManorModel.GetManorName((int)MAP_OBJECT_TYPE.CAPITAL, tile_id, Const.SUPER_THRONE_SVR_ID.ToString());
+            tile_data.m_manor_name = ManorModel.GetManorName(MapTileBase.TYPE.CAPITAL, tile_id, Const.SUPER_THRONE_SVR_ID.ToString());
             tile_data.m_owner_data = ManorModel.GetManorOwnerData(iron_throne_detail[tile_id.ToString()]["owner"]);
             tile_data.m_al_brief = ManorModel.GetManorAlliance(iron_throne_detail[tile_id.ToString()]["al_info"]);
             tile_data.m_player_coord = Util.IntToCoord(tile_data.m_owner_data.m_city_pos);

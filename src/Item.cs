@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using GameMessage;
 using UnityEngine;
 /// <summary>
 /// Plain data holder for one item's configuration and the amount the player owns of it. The fields
@@ -7,6 +6,23 @@ using UnityEngine;
 /// </summary>
 public class Item
 {
+    /// <summary>
+    /// Chest ids that stand for no real chest: RAW_REWARD_PACK shows a server reward list as the
+    /// content of a chest.
+    /// </summary>
+    public enum ItemType
+    {
+        RAW_REWARD_PACK = 0,
+    }
+
+    /// <summary>
+    /// What an item is spent for; RESOLVE breaks equipment down.
+    /// </summary>
+    public enum ITEMFROM
+    {
+        RESOLVE = 0,
+    }
+
     public int m_id;
     public string m_name;
     public string m_desc;

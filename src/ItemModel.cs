@@ -2,13 +2,17 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using GameBaseData;
-using DocmBaseData;
-using JsonFx.Json;
+using static GameBaseData;
+using static DocmBaseData;
 using UnityEngine;
 
 public class ItemModel
 {
+    /// <summary>
+    /// Item id of the hammer that demolishes a building (BuildingModel.RequestRemove).
+    /// </summary>
+    public const int ITEM_HAMMER = 0;
+
     //////////////////////////////////////////////////////////////////////
     // static interface
     //////////////////////////////////////////////////////////////////////

@@ -127,7 +127,7 @@ public class JailExecutePopCtl : WindowBaseCtl
 		MdNetParam mdnp = DragonModel.RequestDragonKill(m_jail_detail.m_uid, m_item);
 		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
 		int err_code = NetProtocol.GetErrCode(mdnp, true);
-		if (err_code != (int)DefinePb.ErrCode.ERROR_CODE_OK)
+		if (err_code != (int)ERR_CODE.SUCCESS)
 		{
 			yield break;
 		}

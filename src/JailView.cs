@@ -282,15 +282,15 @@ public class JailView : BuildingBaseView
 		// expired and is shown as zero.
 		long time = brief.m_jail_action_time.m_end_time - TimerManager.GameTime();
 		int str_id = 0;
-		if (brief.m_dragon_status == (int)DRAGON_STATUS.DRAGON_STAUS_RESISTJAIL)
+		if (brief.m_dragon_status == (int)DRAGON_STATUS.WAIT_KILL)
 		{
 			str_id = 55031;
 		}
-		else if (brief.m_dragon_status == (int)DRAGON_STATUS.DRAGON_STAUS_CONTACTYOU)
+		else if (brief.m_dragon_status == (int)DRAGON_STATUS.WAIT_RELEASE)
 		{
 			str_id = 55023;
 		}
-		else if (brief.m_dragon_status == (int)DRAGON_STATUS.DRAGON_STAUS_CAPTURE)
+		else if (brief.m_dragon_status == (int)DRAGON_STATUS.BEING_ESCORT)
 		{
 			str_id = 55024;
 		}
@@ -384,9 +384,9 @@ public class JailView : BuildingBaseView
         }
         m_ui_container["jail_detail_page"]["window_top_root"]["title_desc"].text = data.name;
 
-        m_ui_container["capture_bg"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG.ICON_BG_HEROBIG);
-        m_ui_container["show_captured_status"]["tielian_sp1"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG.ICON_BG_QUEST_DRAGON_SEAL);
-        m_ui_container["show_captured_status"]["tielian_sp2"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG.ICON_BG_QUEST_DRAGON_SEAL);
+        m_ui_container["capture_bg"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.JAIL_BG);
+        m_ui_container["show_captured_status"]["tielian_sp1"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.JAIL_DECORATE);
+        m_ui_container["show_captured_status"]["tielian_sp2"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_BG, (int)ICON_BG_ID.JAIL_DECORATE);
 
         SetJailDetailScrollView(hash_param);
         m_ui_container["jail_detail_page"]["footer"].sortingLayerID = (int)SortingLayer.QUEST_BUBBLE;
@@ -466,15 +466,15 @@ public class JailView : BuildingBaseView
         long time = m_jail_detail.m_jail_action_time.m_end_time - TimerManager.GameTime();
 
         string cur_status_desc = string.Empty;
-        if (m_jail_detail.m_dragon_status == (int)DRAGON_STATUS.DRAGON_STAUS_RESISTJAIL)
+        if (m_jail_detail.m_dragon_status == (int)DRAGON_STATUS.WAIT_KILL)
         {
             cur_status_desc = DocmData.GetLabel(47370);
         }
-        else if (m_jail_detail.m_dragon_status == (int)DRAGON_STATUS.DRAGON_STAUS_CONTACTYOU)
+        else if (m_jail_detail.m_dragon_status == (int)DRAGON_STATUS.WAIT_RELEASE)
         {
             cur_status_desc = DocmData.GetLabel(47368);
         }
-        else if (m_jail_detail.m_dragon_status == (int)DRAGON_STATUS.DRAGON_STAUS_CAPTURE)
+        else if (m_jail_detail.m_dragon_status == (int)DRAGON_STATUS.BEING_ESCORT)
         {
             cur_status_desc = DocmData.GetLabel(47369);
         }
@@ -502,7 +502,7 @@ public class JailView : BuildingBaseView
 		{
                 MdNetParam param = LoginModel.RequestLoginGet("jailview RefreshCaptureDetailProgressBar", true);
                 NetProtocol.AsyncRequest(param);
-            if (m_jail_detail.m_dragon_status == (int)DRAGON_STATUS.DRAGON_STAUS_CONTACTYOU)
+            if (m_jail_detail.m_dragon_status == (int)DRAGON_STATUS.WAIT_RELEASE)
             {
                 MsgManager.Broadcast(MsgHelper.Action("JailExecutePop", "action_close"), null);
                 MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_detail_back_btn"), new Hashtable());
@@ -539,7 +539,7 @@ public class JailView : BuildingBaseView
     {
         m_can_execute_hero_tab_group.SetTab("can_execute_hero_tab_status");
 
-        if (m_jail_detail.m_dragon_status == (int)DRAGON_STATUS.DRAGON_STAUS_RESISTJAIL)
+        if (m_jail_detail.m_dragon_status == (int)DRAGON_STATUS.WAIT_KILL)
         {
             m_ui_container["execute_hero_status"].SetTab();
         }

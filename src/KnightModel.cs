@@ -279,7 +279,7 @@ public class KnightModel {
 			}
 			// When there is no first buff row, the description falls back to the fixed text "0.5".
 			if (null != first_buff.list) {
-				var effect_num = first_buff.list[0].list[1] * (1 + BuffModel.GetTotalBuff(201,true)/10000);
+				float effect_num = first_buff.list[0].list[1] * (1 + BuffModel.GetTotalBuff(201,true)/10000);
 				effect_num = DataUtil.GetBuffRewardRealVal(first_buff.list[0].list[3], (int)effect_num);
 				position.m_desc = DocmData.GetEscLabel(doc_str, effect_num.ToString());
 			}else{

@@ -1,4 +1,3 @@
-using Facebook.Unity;
 using System;
 using System.Collections;
 using System.Collections.Generic;

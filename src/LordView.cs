@@ -390,7 +390,7 @@ public class LordView : WindowBaseView
 		}
         m_ui_container["city_info"]["desc"].text = DocmData.GetLabel(47246) + " " + UserData.GetCityName();
         m_ui_container["force_info"]["desc"].text = Util.LongValueToCommaString(m_pd.m_force);
-		m_ui_container["castle_info"]["desc"].text = BuildingModel.GetMaxLevelByFunction((int)Building_Function.Castle).ToString();
+		m_ui_container["castle_info"]["desc"].text = BuildingModel.GetMaxLevelByFunction((int)BUILDING_FUNCTION.CASTLE).ToString();
 		m_ui_container["vip_level_info"]["desc"].text = m_pd.m_vip_level.ToString();	
 		
 		// Cancels any countdown still running before a new one may start, so refreshing the tab

@@ -315,7 +315,7 @@ public class MailListInfoCtl : WindowBaseCtl
                 // MailParam is reused as a value and copied into the list on Add, so overwriting
                 // its fields on the next pass does not change entries already queued.
                 mp.m_mail_id = id;
-                mp.m_op_type = (int)MAIL_OP_TYPE.DELETE;
+                mp.m_op_type = (int)MAIL_OP_TYPE.SINGLE;
                 mp_list.Add(mp);
             }
 
@@ -361,8 +361,8 @@ public class MailListInfoCtl : WindowBaseCtl
                 m_content = DocmData.GetTipsContentLabel(179),
                 m_icon_name = DataUtil.GetIconName(ICON_TYPE.ICON_MISSING, 18),
                 m_music = (int)MUSIC.TIP_TEXT,
-                m_tip_type = (int)TIP_TYPE.Text_Icon,
-                m_content_type = (int)TIP_CONTENT_TYPE.Mail_Read
+                m_tip_type = (int)TIP_TYPE.NORMAL,
+                m_content_type = (int)TIP_CONTENT_TYPE.NORMAL_SUCC
             });
 
             m_detail_mail_list = MailModel.GetDetailMailList(m_mail_brief);
@@ -419,7 +419,7 @@ public class MailListInfoCtl : WindowBaseCtl
         Hashtable temp_param = new Hashtable();
         // Only alliance mail fills in the recipient; for other types the writer opens with no
         // preset parameters.
-        if (m_mail_type == (int)MAIL_DISPLAY_TYPE.ALLIANCE_MAIL)
+        if (m_mail_type == (int)MAIL_DISPLAY_TYPE.ALLIANCE)
         {
             List<string> address_list = new List<string>();
             AllianceDetail ad = AllianceModel.GetSelfAlliance();

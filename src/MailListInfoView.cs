@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DataCenter;
 
 /// <summary>
 /// View for the mail inbox list: renders each pooled row, tracks edit mode and the set of selected

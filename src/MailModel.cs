@@ -8,6 +8,64 @@ using System.Linq;
 // 不涵盖奖励(时间且可能太多先不做)
 public class MailModel
 {
+	/// <summary>
+	/// "type" of the MailWrite window: Mail_Type_Sys is the system mail to customer service, sent to
+	/// its fixed address (MailWriteCtl, type 4).
+	/// </summary>
+	public enum MailType
+	{
+		Mail_Type_Sys = 4,
+	}
+
+	/// <summary>
+	/// "uid" of the MailWrite window for a mail to one of the game's own desks rather than a player
+	/// (a uid above 0 is a player): Customer_Service is the support desk.
+	/// </summary>
+	public enum RuleType
+	{
+		Customer_Service = 0,
+	}
+
+	/// <summary>
+	/// Display types of the mails that the detail page shows one at a time (MailDetailView), under
+	/// the numbers of MAIL_DISPLAY_TYPE that the server sends. Player mail (0) and support mail
+	/// (10) have the conversation page instead. Normal, the encourage mail, is a thread of one mail
+	/// and has no paging; the event mails carry an event brief.
+	/// </summary>
+	public enum MAIL_DISPLAY_TYPE
+	{
+		AllianceMail = (int)global::MAIL_DISPLAY_TYPE.ALLIANCE,
+		Battle = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_NOTICE,
+		AIEnemy = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_ACTIVITY,
+		Normal = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_ENCOURAGE,
+		Exploration = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_EVENT,
+		CrowEvent = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_HOLIDAY,
+		NormalMail = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_NEW_PLAYER_AL,
+		Achieve = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_ALLIANCE_ENCOURAGE,
+		AllianceInvite = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_ALLIANCE_INVITE,
+		Rebel = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_LEAVE_ALLIANCE,
+		ThemeMail = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_ALLIANCE_THEME_EVENT,
+		KVKStage = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_KVK_THEME_EVENT,
+		ThemeRank = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_SUPER_THRONE_EVENT,
+		ProsperityHistory = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_BLACKSTORE,
+		BattleReview = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_IRON_THRONE_EVENT,
+		AVAMail = (int)global::MAIL_DISPLAY_TYPE.SYSTEM_CAPITAL_EVENT,
+	}
+
+	/// <summary>
+	/// Where a mail's jump button leads (MailDetail.m_jump_type, "jmp_type" of the mail text; 0 is
+	/// no jump), numbered like MAIL_JUMP_TYPE, the targets that MailDetailCtl.action_jump_btn opens.
+	/// </summary>
+	public enum MAIL_JUMP_TYPE
+	{
+		ALLIANCE_CENTRE = (int)global::MAIL_JUMP_TYPE.FACE_BOOK,
+		ROAM_CENTRE = (int)global::MAIL_JUMP_TYPE.IAP,
+		CAMP = (int)global::MAIL_JUMP_TYPE.EVENT,
+		SCIENCE_CENTRE = (int)global::MAIL_JUMP_TYPE.ACCOUNT,
+		TRAINING_CENTRE = (int)global::MAIL_JUMP_TYPE.NORMAL_URL,
+		MARCH_CENTRE = (int)global::MAIL_JUMP_TYPE.HOW_TO_PLAY,
+	}
+
 	// 一次请求发送的最多邮件数量
 	const int m_max_request_num_once = 40;
 

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using DataCenter;
 
 /// <summary>
 /// Controller for the compose screen: collects prefill values from the open map and passes a fixed
@@ -9,6 +8,11 @@ using DataCenter;
 /// </summary>
 public class MailWriteCtl : WindowBaseCtl
 {
+	/// <summary>
+	/// Name this window is registered under (GamePlugin).
+	/// </summary>
+	public const string plugin_name = "MailWrite";
+
 	private int m_send_type;
 	private string iap_content;
 

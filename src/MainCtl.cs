@@ -1518,7 +1518,7 @@ public class MainCtl : WindowBaseCtl
         }
         else
         {
-            ActionDetail rally_ad = RallyWarModel.GetRallyMainAction(id);
+            ActionDetail rally_ad = RallyWarModel.GetRallyMainAction(id, RallyWarModel.GetRallyStatus(id));
             if (rally_ad.m_action_id == ActionDetail.INVALID_ACTION_ID)
             {
                 rally_ad = RallyWarModel.GetRallyMainActionForReinforce(id, 2);
@@ -1737,8 +1737,8 @@ public class MainCtl : WindowBaseCtl
 
     IEnumerator action_building_queue_status(Hashtable map)
     {
-        int max_num = BuildingModel.GetMaxBuildingNum((int)BUILDING_TYPE.SECOND_QUEUE);
-        int cur_num = BuildingModel.GetCurBuildingNum((int)BUILDING_TYPE.SECOND_QUEUE);
+        int max_num = BuildingModel.GetMaxBuildingNum(AREA.ALL);
+        int cur_num = BuildingModel.GetCurBuildingNum(AREA.ALL);
 
         AddParam(map, "max_num", max_num);
         AddParam(map, "cur_num", cur_num);
@@ -1891,12 +1891,12 @@ public class MainCtl : WindowBaseCtl
     #region 活动期间的按钮
     IEnumerator action_svr_theme_event_update(Hashtable hash_param)
     {
-        ThemeEventStatusDetail status_detail = ThemeEventModel.GetThemeEventStatus(ThemeEventType.KVK_DEF);
-        ThemeEventStatusDetail alliance_status_detail = ThemeEventModel.GetThemeEventStatus(ThemeEventType.KVK_AL);
-        ThemeEventStatusDetail kvk_status_detail = ThemeEventModel.GetThemeEventStatus(ThemeEventType.KVK_C);
-        ThemeEventStatusDetail skvk_status_detail = ThemeEventModel.GetThemeEventStatus(ThemeEventType.KVK_SUPER);
-        ThemeEventStatusDetail ava_status_detail = ThemeEventModel.GetThemeEventStatus(ThemeEventType.TYPOGRAM);
-        ThemeEventStatusDetail iron_throne_status = ThemeEventModel.GetThemeEventStatus(ThemeEventType.IRON_THRONE);
+        ThemeEventStatusDetail status_detail = ThemeEventModel.GetThemeEventStatus(ThemeEventConst.THEME_COMA_EVENT_TYPE);
+        ThemeEventStatusDetail alliance_status_detail = ThemeEventModel.GetThemeEventStatus(ThemeEventConst.ALLIANCE_THEME_EVENT_TYPE);
+        ThemeEventStatusDetail kvk_status_detail = ThemeEventModel.GetThemeEventStatus(ThemeEventConst.KINGDOM_EVENT_TYPE);
+        ThemeEventStatusDetail skvk_status_detail = ThemeEventModel.GetThemeEventStatus(ThemeEventConst.SKVK_EVENT_TYPE);
+        ThemeEventStatusDetail ava_status_detail = ThemeEventModel.GetThemeEventStatus(ThemeEventConst.AVA_EVENT_TYPE);
+        ThemeEventStatusDetail iron_throne_status = ThemeEventModel.GetThemeEventStatus(ThemeEventConst.IRON_THRONE_EVETN_TYPE);
         bool has_building = BuildingModel.HasBuilding((int)BUILDING_FUNCTION.EVENT_BUILDING);
         AddParam(hash_param, "has_building", has_building);
         AddParam(hash_param, "status_detail", status_detail);

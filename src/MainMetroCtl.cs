@@ -379,8 +379,7 @@ public class MainMetroCtl : WindowBaseCtl
     }
     private bool IsWindowActive(string window_name)
     {
-        Plugin plugin = PluginManager.GetPlugin(window_name);
-        MonoBehaviour ctl = (MonoBehaviour)plugin.GetController(false);
+        MonoBehaviour ctl = Manager.GetPluginCtl(window_name);
         // A missing controller counts as not active.
         if (!ctl)
         {

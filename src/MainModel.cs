@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UdpLib;
 
 /// <summary>
 /// Per-category summary of a player's actions; m_action_list holds the actions of that category.
@@ -31,6 +30,16 @@ public struct ActionCateoryStatus
 /// </summary>
 public class MainModel
 {
+    /// <summary>
+    /// The main screen's action queues as ActionModel walks them: the first category and one past
+    /// the last (ACTION_CATEGORY numbers them from 1).
+    /// </summary>
+    public enum ActionCategory
+    {
+        TypeBuild = (int)ACTION_CATEGORY.BUILD,
+        TypeNum = (int)ACTION_CATEGORY.MARCH + 1,
+    }
+
     public static WIN_TYPE_CATEGORY WIN_TYPE
     {
         get
@@ -118,7 +127,7 @@ public class MainModel
         }
         else
         {
-            int center_level_by_function = BuildingModel.GetMaxLevelByFunction((int)BUILDING_FUNCTION_TYPE.COUNCIL);
+            int center_level_by_function = BuildingModel.GetMaxLevelByFunction((int)BUILDING_FUNCTION_TYPE.CASTLE);
             ret = (center_level_by_function > 0) ? true : false;
         }
         return ret;
@@ -139,7 +148,7 @@ public class MainModel
             {
                 // A city wall found by GetTrainBuildingFunction opens the wall window instead of
                 // the training window.
-                if (train_function == (int)BUILDING_FUNCTION_TYPE.CITYWALL)
+                if (train_function == (int)BUILDING_FUNCTION_TYPE.FORT)
                 {
                     param.m_action_name = MsgHelper.Action("Citywall", "action_open");
                 }
@@ -173,9 +182,9 @@ public class MainModel
     {
         int ret = -1;
 
-        List<int> function_list = new List<int> { (int)BUILDING_FUNCTION_TYPE.TRAIN, (int)BUILDING_FUNCTION_TYPE.TRAIN_TROOP, 
-                                                  (int)BUILDING_FUNCTION_TYPE.TRAIN_SIEGE, (int)BUILDING_FUNCTION_TYPE.TRAIN_SPECIAL, 
-                                                  (int)BUILDING_FUNCTION_TYPE.CITYWALL};
+        List<int> function_list = new List<int> { (int)BUILDING_FUNCTION_TYPE.CAMP_INF, (int)BUILDING_FUNCTION_TYPE.CAMP_ARC, 
+                                                  (int)BUILDING_FUNCTION_TYPE.CAMP_SIE, (int)BUILDING_FUNCTION_TYPE.CAMP_CAV, 
+                                                  (int)BUILDING_FUNCTION_TYPE.FORT};
 
         for (int index = 0; index < function_list.Count; index++)
         {

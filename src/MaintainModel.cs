@@ -209,7 +209,7 @@ public class MaintainModel {
     public static bool IsCurSvrInMaintain(int sid)
     {
         MaintainInfo maintain_info = GetMaintainBySid(sid);
-        if (maintain_info.m_status == (int)MAINTAIN_STATUS.BAN ||
+        if (maintain_info.m_status == (int)MAINTAIN_STATUS.MAINTAINING ||
             maintain_info.m_begin_time <= TimerManager.GameTime() && maintain_info.m_end_time > TimerManager.GameTime())
             return true;
 

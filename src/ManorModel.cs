@@ -94,7 +94,7 @@ public class ManorModel {
 
 			data.m_notice = DataUtil.ReFormatString (throneInfo [tile_id.ToString()] ["notice"].str);
 			if (string.IsNullOrEmpty (data.m_notice)) {
-				data.m_notice = DocmData.GetLabel (GGLabel.L59029);
+				data.m_notice = DocmData.GetLabel (Label.L59029);
 			}
 		}
 
@@ -122,7 +122,7 @@ public class ManorModel {
             data.m_notice = DataUtil.ReFormatString(throneInfo[tile_id.ToString()]["notice"].str);
             if (string.IsNullOrEmpty(data.m_notice))
             {
-                data.m_notice = DocmData.GetLabel(GGLabel.L59029);
+                data.m_notice = DocmData.GetLabel(Label.L59029);
             }
         }
 
@@ -573,7 +573,7 @@ public class ManorModel {
             }
 
             if (i > 0) {
-				str = DocmData.GetEscLabel(GGLabel.L60051, str + "&" + buff_info);
+				str = DocmData.GetEscLabel(Label.L60051, str + "&" + buff_info);
             }
             else {
                 str = buff_info;
@@ -690,9 +690,9 @@ public class ManorModel {
         if (!DocmData.TryGetTitleDescById(target_desc_id, ref docmData)) {
             docmData.name = id.ToString();
         }
-        if(title.m_id == 1 && title.gender_type == AvatarModel.female){
+        if(title.m_id == 1 && title.gender_type == (int)GENDER_TYPE.WOMAN){
             if(title.m_kid == title.m_title_sid){
-                title.m_name = DocmData.GetLabel(GGLabel.L60241);
+                title.m_name = DocmData.GetLabel(Label.L60241);
             }else{
                 title.m_name = docmData.name;
             }
@@ -840,7 +840,7 @@ public class ManorModel {
         buff.m_id = data [0].n1;
         buff.m_bonus = data [1].n1;
 		buff. m_bound_type = BuffInfoModel.GetBuffRewardTypeById (buff.m_id);
-		if (buff.m_bound_type == ConstBP.PERCENT_BONUS_MODULE) {
+		if (buff.m_bound_type == (int)BUFF_REWARD_TYPE.PERCENT) {
 			buff.m_bonus = buff.m_bonus / 100f;
 		}
         return buff;
@@ -850,7 +850,7 @@ public class ManorModel {
 		buff.m_id = data.list[0];
 		buff.m_bonus = data.list[1];
 		buff. m_bound_type = BuffInfoModel.GetBuffRewardTypeById (buff.m_id);
-		if (buff.m_bound_type == ConstBP.PERCENT_BONUS_MODULE) {
+		if (buff.m_bound_type == (int)BUFF_REWARD_TYPE.PERCENT) {
 			buff.m_bonus = buff.m_bonus / 100f;
 		}
 		return buff;
@@ -996,7 +996,7 @@ public class ManorModel {
 	public static ActionDetail GetThroneAssignAction(Int64 action_id, 
 		ENCAMP_TYPE encamp_type = ENCAMP_TYPE.THRONE)
 	{
-		ActionDetail action = ActionModel.GetActionDetail(action_id,ConstAction.REINFORCE);
+		ActionDetail action = ActionModel.GetActionDetail(action_id,ActionType.ACTION_RELATION_TYPE_ALL);
 		if (action.m_action_id == ActionDetail.INVALID_ACTION_ID)
 		{
 			ManorTileNeedData manor_tile_data = GetManorTileNeedData(Const.THRONE_POS,MapModel.GetMapSvrId(),encamp_type);
@@ -1008,7 +1008,7 @@ public class ManorModel {
 	public static ActionDetail GetThroneReinforceAction(Int64 action_id, 
 		ENCAMP_TYPE encamp_type = ENCAMP_TYPE.THRONE)
 	{
-		ActionDetail action = ActionModel.GetActionDetail(action_id, ConstAction.REINFORCE);
+		ActionDetail action = ActionModel.GetActionDetail(action_id, ActionType.ACTION_RELATION_TYPE_ALL);
 		if (action.m_action_id == ActionDetail.INVALID_ACTION_ID)
 		{
 
@@ -1028,7 +1028,7 @@ public class ManorModel {
 	}
 	public static ActionDetail GetCapitalOrIronThroneReinforceAction(Int64 action_id)
 	{
-		ActionDetail action = ActionModel.GetActionDetail(action_id, ConstAction.REINFORCE);
+		ActionDetail action = ActionModel.GetActionDetail(action_id, ActionType.ACTION_RELATION_TYPE_ALL);
 		if (action.m_action_id == ActionDetail.INVALID_ACTION_ID) {
 			foreach (int pos in Const.MAP_CAPITAL_POS_LIST) {
                 ManorTileNeedData manor_tile_data = CapitalModel.GetCapitalTileNeedData (pos, MapModel.GetMapSvrId());
@@ -1118,11 +1118,11 @@ public class ManorModel {
                 int element_id = -1;
                 switch (type) {
                     case MapTileBase.TYPE.OCCUPY_MAIN_CITY:
-                        element_id = BasicFactorID.FORTRESS_REINFORCE_TROOP_NUM_LIMIT;
+                        element_id = (int)GAME_BASIC_FACTOR.MAX_PROVINCE_TROOP;
                         break;
                     case MapTileBase.TYPE.THRONE:
                     case MapTileBase.TYPE.SUPER_THRONE_TILE:
-                        element_id = BasicFactorID.THRONE_REINFORCE_TROOP_NUM_LIMIT;
+                        element_id = (int)GAME_BASIC_FACTOR.MAX_THRONE_TROOP;
                         break;
                 }
                 stationTroop.m_troop_max_num = GameData.GetBasicFactor(element_id);
@@ -1273,10 +1273,10 @@ public class ManorModel {
     public static int SortTitle(Title title) {
         int type_sort = 0;
         switch (title.m_type) {
-            case TITLE_TYPE.ARCHITECTURE:
+            case (int)TITLE_TYPE.ARCHITECTURE:
                 type_sort = 60;
                 break;
-            case TITLE_TYPE.MILITARY:
+            case (int)TITLE_TYPE.MILITARY:
                 type_sort = 40;
                 break;
         }
@@ -1432,12 +1432,12 @@ public class ManorModel {
         MdNetParam param;
         int map_sid = MapModel.GetMapSvrId();
         if (map_sid == Const.SUPER_THRONE_SVR_ID){
-            param = new MdNetParam(Const.s_server_url, "get_super_throne_info", MdNetProgress.GET_MANOR_INFORMATION, false, false, false, false, false);
+            param = new MdNetParam(Const.s_server_url, "get_super_throne_info", (int)REQUEST_TYPE.MANOR_INFO, false, false, false, false, false);
 			param.AddParam("key0",tile_id);
             param.AddParam("key1",map_sid);
         }
         else {
-            param = new MdNetParam (Const.s_server_url, "get_throne_info", MdNetProgress.GET_MANOR_INFORMATION, false, false, false, false, false);
+            param = new MdNetParam (Const.s_server_url, "get_throne_info", (int)REQUEST_TYPE.MANOR_INFO, false, false, false, false, false);
 			param.AddParam("key0",tile_id);
             param.AddParam("key1",map_sid);
         }
@@ -1447,14 +1447,14 @@ public class ManorModel {
 		MdNetParam param;
 		if (svr_id == Const.SUPER_THRONE_SVR_ID)
 		{
-			param = new MdNetParam (Const.s_server_url, "get_super_throne_info", MdNetProgress.GET_MANOR_INFORMATION, false, false, false, false, false);
+			param = new MdNetParam (Const.s_server_url, "get_super_throne_info", (int)REQUEST_TYPE.MANOR_INFO, false, false, false, false, false);
 			param.AddParam("key0",pos);
 			param.AddParam("key1",svr_id);
 		
 		}
 		else
 		{
-			param = new MdNetParam (Const.s_server_url, "get_throne_info", MdNetProgress.GET_MANOR_INFORMATION, false, false, false, false, false);
+			param = new MdNetParam (Const.s_server_url, "get_throne_info", (int)REQUEST_TYPE.MANOR_INFO, false, false, false, false, false);
 			param.AddParam("key0",pos);
 			param.AddParam("key1",svr_id);
 			
@@ -1462,7 +1462,7 @@ public class ManorModel {
 		return param;
 	}
 	public static MdNetParam RequestSetTax(int tex) {
-		MdNetParam param = new MdNetParam (Const.s_server_url, "throne_tax_set", MdNetProgress.GET_MANOR_INFORMATION, false, false, false, false, false);
+		MdNetParam param = new MdNetParam (Const.s_server_url, "throne_tax_set", (int)REQUEST_TYPE.MANOR_INFO, false, false, false, false, false);
 		tex++;
 		param.AddParam ("key0", tex);
 		param.AddParam ("op_sid",MapModel.GetMapSvrId());
@@ -1479,16 +1479,16 @@ public class ManorModel {
     }
 
     public static MdNetParam RequestChangeNotice(string notice) {
-        MdNetParam param = new MdNetParam (Const.s_server_url, "change_kingdom_notice", MdNetProgress.GET_MANOR_INFORMATION, false, false, false, false, false);
+        MdNetParam param = new MdNetParam (Const.s_server_url, "change_kingdom_notice", (int)REQUEST_TYPE.MANOR_INFO, false, false, false, false, false);
         param.AddParam ("key0", DataUtil.FormatString(notice));
         return param;
     }
     public static MdNetParam RequestAllTitleInfo() {
-        MdNetParam param = new MdNetParam(Const.s_server_url, "get_all_title_info", MdNetProgress.GET_ALL_TITLE_INFORMATION, false, false, false, false, false);
+        MdNetParam param = new MdNetParam(Const.s_server_url, "get_all_title_info", (int)REQUEST_TYPE.TITLE, false, false, false, false, false);
         return param;
     }
     public static MdNetParam RequestSetMainTitle(Int64 title_id,int effect = 1) {
-        MdNetParam param = new MdNetParam(Const.s_server_url, "set_main_title", MdNetProgress.GET_ALL_TITLE_INFORMATION, false, false, false, false, false);
+        MdNetParam param = new MdNetParam(Const.s_server_url, "set_main_title", (int)REQUEST_TYPE.TITLE, false, false, false, false, false);
         param.AddParam("key0",title_id);
         param.AddParam("key1",effect);
         return param;

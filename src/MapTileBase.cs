@@ -7,6 +7,21 @@ using System.Collections.Generic;
 /// </summary>
 public struct MapTileBase
 {
+	/// <summary>
+	/// Tile types (m_tile_type) of the manors that can be occupied: the province city and the
+	/// throne and fortress keep their server types' numbers; on a capital server tile (server
+	/// type 18) 24 is the capital and 25 the iron throne, as the map views read them.
+	/// </summary>
+	public static class TYPE
+	{
+		public const int OCCUPY_MAIN_CITY = (int)SVR_WILD_TYPE.PROVINCE;
+		public const int THRONE = (int)SVR_WILD_TYPE.THRONE;
+		public const int FORTRESS = (int)SVR_WILD_TYPE.FORTRESS;
+		public const int CAPITAL = 24;
+		public const int IRON_THRONE = 25;
+		public const int SUPER_THRONE_TILE = 26;
+	}
+
 	//格子id
 	public int m_tile_id;
 	//城区id

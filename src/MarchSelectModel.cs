@@ -1176,7 +1176,7 @@ public class MarchSelectModel
 	{
 		// Checks run in order: castle, transport slots, then range and kingdom. Without a castle,
 		// the start city position gets its own error code.
-		bool is_exist_castle = BuildingModel.GetMaxLevelByFunction(Building.BUILDING_FUNCTION_TYPE_CASTLE) > 0;
+		bool is_exist_castle = BuildingModel.GetMaxLevelByFunction((int)BUILDING_FUNCTION_TYPE.CASTLE) > 0;
 		if (!is_exist_castle) {
 			int target_coord_id = CityModel.CoordToId(target_coord);
 			if (target_coord_id == CityModel.TASS_START_PLAYER_CITY_POS_ID) {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DG.Tweening;
-using JsonFx.Json;
 using UnityEngine;
 
 /// <summary>

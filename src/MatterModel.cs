@@ -745,7 +745,7 @@ public class MatterModel
             m.m_ebb_list = EquipmentModel.ParseGameEquipBuffBriefList(data.buff.dict);
         }
 
-        if (data.r != null)
+        if (data.r.r0 != null || data.r.r1 != null)
         {
             m.m_require_list = DataUtil.ParseRequireList(data.r).m_require_list;
         }

@@ -24,7 +24,7 @@ public class MdNetParam:NetParam
 	public MdNetParam(
 		string host,
 		string command, 
-		int request_type,
+		int request_type = 0,
 		bool can_abandon = false,
 		bool abandon_other = false,
 		bool is_socket = false,

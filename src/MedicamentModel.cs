@@ -445,7 +445,7 @@ public class MedicamentModel
 	// 进行中的合成药剂列表
 	public static List<ActionDetail> GetRefiningMedicamentActionList()
 	{
-		List<ActionDetail> refining_action_list = ActionModel.GetActionDetailList(ACTION_TYPE.COMPOSE_MEDICAMENT);		
+		List<ActionDetail> refining_action_list = ActionModel.GetActionDetailList((int)ACTION_TYPE.COMPOSE_MEDICAMENT);		
 		return refining_action_list;
 	}
 
@@ -500,7 +500,7 @@ public class MedicamentModel
 		// Brewing time is divided by one plus the compose-time buff, read in hundredths of a
 		// percent, then floored. For example, 3600 seconds with a buff of 5000 (50%) gives 3600 /
 		// 1.5 = 2400 seconds.
-		result.m_time_cost = Util.FloorToLong(result.m_time_cost/(1+BuffModel.GetTotalBuff(BuffModel.BUFF_TYPE.MEDICAMENT_COMPOSE_TIME_PCT)/10000f));
+		result.m_time_cost = Util.FloorToLong(result.m_time_cost/(1+BuffModel.GetTotalBuff((int)BUFF_TYPE.REFINE_MEDICAMENT_SPEED)/10000f));
 		
 		result.m_gem_cost = RefineMedicamentGem(result);
 		return result;
@@ -527,19 +527,19 @@ public class MedicamentModel
 	//药剂合成药剂栏位上限
 	public static int GetRefineMaterialUnlockedSlotNum()
 	{
-		return BuffModel.GetTotalBuff(BuffModel.BUFF_TYPE.MEDICAMENT_COMPOSE_MATERIAL_SLOT_NUM);
+		return BuffModel.GetTotalBuff((int)BUFF_TYPE.REFINE_MATERIAL_NUM_LIMIT);
 	}
 
 	//使用药剂个数上限
 	public static int GetActiveMedicamentQueueNum()
 	{
-		return BuffModel.GetTotalBuff(BuffModel.BUFF_TYPE.MEDICAMENT_USE_QUEUE_NUM);
+		return BuffModel.GetTotalBuff((int)BUFF_TYPE.ACTIVE_MEDICAMENT_NUM_LIMIT);
 	}
 
 	//合成药剂队列数上限
 	public static int GetRefineMedicamentQueueNum()
 	{
-		return BuffModel.GetTotalBuff(BuffModel.BUFF_TYPE.MEDICAMENT_COMPOSE_QUEUE_NUM);
+		return BuffModel.GetTotalBuff((int)BUFF_TYPE.REFINE_MEDICAMENT_NUM_LIMIT);
 	}
 	
 	public static bool HasRefineMedicamentQueueCanUse()
@@ -553,7 +553,7 @@ public class MedicamentModel
 	//超魔结晶原料栏位上限
 	public static int GetStripeCoreSlotNum()
 	{
-		return BuffModel.GetTotalBuff(BuffModel.BUFF_TYPE.MONSTER_CORE_DISSOLVE_SLOT_NUM);
+		return BuffModel.GetTotalBuff((int)BUFF_TYPE.PEELING_CORE_NUM_LIMIT);
 	}
 
 	public static Medicament ParseMedicament(JSONObject medicament_json, long svr_id)
@@ -891,7 +891,7 @@ public class MedicamentModel
 				// The dissolve time uses the same rule as brewing time: the base divided by (1 +
 				// buff / 10000), floored. For example, 1000 seconds with a 2500 buff gives 1000 /
 				// 1.25 = 800.
-				cord.m_stripe_time = Util.FloorToLong(cord.m_stripe_time/(1+BuffModel.GetTotalBuff(BuffModel.BUFF_TYPE.MONSTER_CORE_DISSOLVE_TIME_PCT)/10000f));
+				cord.m_stripe_time = Util.FloorToLong(cord.m_stripe_time/(1+BuffModel.GetTotalBuff((int)BUFF_TYPE.PEELING_CORE_SPEED)/10000f));
 			}
 		}
 

@@ -204,7 +204,7 @@ public class NetParamCtlModel : MonoBehaviour
             NetParam task = sqt.m_param;
             // Allows a grace of 5 time units past the request's own timeout; for example, begin
             // 100 with timeout 10 fails once the game time passes 115.
-            long max_delay = sqt.m_begin_time + task.m_time_out + 5;
+            long max_delay = sqt.m_begin_time + (long)task.m_time_out + 5;
             if (max_delay < TimerManager.GameTime())
             {
                 time_out_list.Add(sqt);

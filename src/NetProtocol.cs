@@ -4,6 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class NetProtocol {
+  /// <summary>
+  /// Error codes of a request's answer (GetErrCode): RT_OK is the answer of a request that succeeded.
+  /// </summary>
+  public enum Err {
+    RT_OK = 0,
+  }
+
   public static int AsyncRequest(NetParam param) {
     MaintainInfo maintain = MaintainModel.GetMaintain();
     // Request type 12 skips maintenance, tutorial and debug checks.

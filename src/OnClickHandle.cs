@@ -1,5 +1,4 @@
 using UnityEngine;
-using JsonFx.Json;
 using Spine.Unity;
 using System.Collections;
 using System.Text;

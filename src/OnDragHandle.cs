@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Spine.Unity;
-using JsonFx.Json;
 
 public class OnDragHandle : MonoBehaviour {
   void OnDrag(Vector2 delta) {

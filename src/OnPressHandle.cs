@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Spine.Unity;
-using JsonFx.Json;
 using System.Text;
 
 public class OnPressHandle : MonoBehaviour {

@@ -30,8 +30,8 @@ public class PlayerAddExpView : WindowBaseView
         m_ui_container.Prepare(needAddWidgetObj);
         m_play_tween = m_trans.GetComponent<UIPlayTween>();
         m_play_tween.tweenTarget = m_trans.gameObject;
-        // Row height is 170 in a single vertical column with no mask.
-        m_exp_item_list.Init(m_ui_container["hero_buy_experience_list_panel"].transform, m_ui_container["hero_buy_experience_list_root"].transform, null, 170f, 0f, 1, InstantianObjList.ScrollDirection.Vertical, bIsAddMask: false);
+        // Row height is 170 in a single vertical column.
+        m_exp_item_list.Init(m_ui_container["hero_buy_experience_list_panel"].transform, m_ui_container["hero_buy_experience_list_root"].transform, null, 170f, 0f, 1, InstantianObjList.ScrollDirection.Vertical, force_bounds: false);
         m_exp_item_list.SetDynamic(SetExpItemValue);
     }
 

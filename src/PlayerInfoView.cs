@@ -78,7 +78,7 @@ public class PlayerInfoView : WindowBaseView
     //dragon animation
     Animation m_dragon_animation = null;
 
-    PlayerDetail m_player_detail = null;
+    PlayerDetail m_player_detail;
     List<Rank> m_rank_list = null;
     List<AchievementBrief> m_achievement_list = null;
     const string EQUIPMENT_ITEM_NAME = "equipment_item";
@@ -356,7 +356,7 @@ public class PlayerInfoView : WindowBaseView
             DocmBaseData.AlliancePosition alliance_position = new DocmBaseData.AlliancePosition();
             string poi_name = string.Empty;
             // If the position id is not found, the position text is built from an empty name.
-            if (DocmData.TryAlliancePositionById(m_player_detail.m_alliance_position_id, out alliance_position))
+            if (DocmData.TryAlliancePositionById(m_player_detail.m_alliance_position_id, ref alliance_position))
             {
                 poi_name = alliance_position.name;
             }
@@ -718,7 +718,7 @@ public class PlayerInfoView : WindowBaseView
         GameBaseData.Achievement achievement = new GameBaseData.Achievement();
         // The row name starts with the achievement id so the row can be found by id later.
         trans.name = Util.AddParam(brief.m_id) + "achievement_item";
-        if (GameData.TryGetAchievementById(brief.m_id, out achievement))
+        if (GameData.TryGetAchievementById(brief.m_id, ref achievement))
         {
             box["brief_name"].text = AchievementModel.GetAchievementName(brief.m_id);
             // Stage is passed as stage - 1, so stage 1 reads the first description entry.
@@ -851,7 +851,7 @@ public class PlayerInfoView : WindowBaseView
         DocmBaseData.PlayerInfo stats_info = new DocmBaseData.PlayerInfo();
         // If the "group-index" key has no entry, the name is left empty but the value is still
         // shown.
-        if (DocmData.TryGetPlayerInfoById(title_item.m_doc_str, out stats_info))
+        if (DocmData.TryGetPlayerInfoById(title_item.m_doc_str, ref stats_info))
         {
             m_ui_container[trans]["name_desc"].text = stats_info.name;
         }
@@ -1146,7 +1146,7 @@ public class PlayerInfoView : WindowBaseView
                 //BALANCE
                 DocmBaseData.BuffInfo docm_buff = new DocmBaseData.BuffInfo();
                 string all_rewards = buff.m_id.ToString();
-                if (DocmData.TryBuffInfoById(buff.m_id, out docm_buff))
+                if (DocmData.TryBuffInfoById(buff.m_id, ref docm_buff))
                 {
                     all_rewards = docm_buff.all_rewards;
                 }
@@ -1180,7 +1180,7 @@ public class PlayerInfoView : WindowBaseView
             // Slots are found by name: the position prefix followed by "equipment_item".
             item_root = m_ui_container[Util.AddParam(dragon_equip_pos.m_pos) + EQUIPMENT_ITEM_NAME];
 
-            if (dragon_equip_pos.m_status == DRAGON_EQUIP_STATUS.DRAGON_HAS_EQUIP)
+            if (dragon_equip_pos.m_status == (int)EQUIP_STATUS.NORMAL)
             {
                 var player_equip = equip_list[i].m_svr_equip;
                 var docm_info = EquipmentModel.GetGameEquipment(player_equip.m_id);
@@ -1189,7 +1189,7 @@ public class PlayerInfoView : WindowBaseView
                 // The quality frame is chosen by the equipment's level.
                 item_root["equipment_status"]["item_quality"].icon = DataUtil.GetIconName((int)ICON_TYPE.ITEM, player_equip.m_level);
             }
-            else if (dragon_equip_pos.m_status == DRAGON_EQUIP_STATUS.DRAGON_NO_EQUIP)
+            else if (dragon_equip_pos.m_status == (int)EQUIP_STATUS.NO_EQUIP)
             {
                 item_root["no_equipment_status"].SetTab();
                 item_root["no_equipment_status"]["item_icon"].icon = DataUtil.GetIconName(ICON_TYPE.EUIPMENT_DEFAULT_TYPE, dragon_equip_pos.m_pos);

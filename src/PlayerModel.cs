@@ -517,7 +517,7 @@ public class PlayerModel{
 			//默认称号没有名字
 			int desc_id 		= id;
 			DocmBaseData.TitleDesc title_desc = new DocmBaseData.TitleDesc();
-			if(DocmData.TryGetTitleDescById(desc_id, out title_desc) == false){
+			if(DocmData.TryGetTitleDescById(desc_id, ref title_desc) == false){
 				// If there is no text entry, the name falls back to the numeric id so the title
 				// still shows a label.
 				title_desc.name = id.ToString();
@@ -669,7 +669,7 @@ public class PlayerModel{
 			GameBaseData.LordExp next_level_up_exp 	= new GameBaseData.LordExp();
 			// LordExp rows are keyed by level; row level+1 holds the total exp needed to reach
 			// that level, so level+2 checks whether two levels fit.
-			if(GameData.TryGetLordExpById(detail.m_level + 2, out next_level_up_exp)){
+			if(GameData.TryGetLordExpById(detail.m_level + 2, ref next_level_up_exp)){
 				if(detail.m_exp >= next_level_up_exp.a0){
 					return true;
 				}
@@ -697,7 +697,7 @@ public class PlayerModel{
 	
 	private static bool CanLevelUpFromLvWithExp(int level, long exp ){
 		GameBaseData.LordExp info 	= new GameBaseData.LordExp();
-		if(GameData.TryGetLordExpById(level + 1, out info) ){
+		if(GameData.TryGetLordExpById(level + 1, ref info) ){
 			if(exp >= info.a0){
 				return true;
 			}
@@ -769,7 +769,7 @@ public class PlayerModel{
 		int min_icon_index = 0;
 		int max_icon_index = 0;
 		GameBaseData.BasicRange range = new GameBaseData.BasicRange();
-		if(GameData.TryGetBasicRangeById(5, out range)){
+		if(GameData.TryGetBasicRangeById(5, ref range)){
 			// Range row 5 gives the first and last default avatar indexes; if it is missing, both
 			// stay 0.
 			min_icon_index = range.list[0];
@@ -837,7 +837,7 @@ public class PlayerModel{
 			
 			detail.m_level_up_exp 				= 0;
 			GameBaseData.LordExp info = new GameBaseData.LordExp();
-			if(GameData.TryGetLordExpById(detail.m_level + 1, out info)){
+			if(GameData.TryGetLordExpById(detail.m_level + 1, ref info)){
 				detail.m_level_up_exp 			= info.a0;					//当前等级升级需要的经验
 			}
 			detail.m_force 						= data["force"].l;
@@ -946,7 +946,7 @@ public class PlayerModel{
 			detail.m_total_point		= 0;								//从0级到当前等级一共获取的点数
 
 			GameBaseData.LordExp total_point = new GameBaseData.LordExp();
-			if(GameData.TryGetLordExpById(detail.m_level, out total_point)){
+			if(GameData.TryGetLordExpById(detail.m_level, ref total_point)){
 				detail.m_total_point 	= total_point.a1;
 			}
 			
@@ -958,7 +958,7 @@ public class PlayerModel{
 			else if(detail.m_level < detail.m_top_level){
 				GameBaseData.LordExp next_level_up_exp 	= new GameBaseData.LordExp();
 				GameBaseData.LordExp cur_exp 			= new GameBaseData.LordExp();
-				if(GameData.TryGetLordExpById(detail.m_level+1, out next_level_up_exp) && GameData.TryGetLordExpById(detail.m_level, out cur_exp)){
+				if(GameData.TryGetLordExpById(detail.m_level+1, ref next_level_up_exp) && GameData.TryGetLordExpById(detail.m_level, ref cur_exp)){
 					// Progress inside the current level is counted from the current level's
 					// threshold. Example: thresholds 1000 and 1600 with exp 1200 give 600 needed
 					// and 200 held.

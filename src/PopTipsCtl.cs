@@ -1,8 +1,3 @@
-using Blueprint.Net;
-using DataAccess;
-using DataAccess.EventCarrier;
-using GameDataReader;
-using SLua;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -68,7 +68,7 @@ public class PreAssetDownLoadModel
      */
     private static void action_check_world_map_pre_download(Hashtable map)
     {
-        int maxLVOfMonstermuseum = BuildingModel.GetMaxLevelByFunction(BuildingFunction.MONSTER_MUSEUM);
+        int maxLVOfMonstermuseum = BuildingModel.GetMaxLevelByFunction(BuildingModel.FUNC_CASTLE);
         // World map resources are fetched only once the monster museum is above level 2.
         if (maxLVOfMonstermuseum > 2)
         {
@@ -81,7 +81,7 @@ public class PreAssetDownLoadModel
      */
     private static void action_check_dragon_pre_download(Hashtable map)
     {
-        int dragonLab_max_lv = BuildingModel.GetMaxLevelByFunction(BuildingFunction.DRAGON_STONES);
+        int dragonLab_max_lv = BuildingModel.GetMaxLevelByFunction(BuildingModel.FUNC_QINTYPE);
         // Dragon resources are fetched only once at least one dragon stones building exists.
         if (dragonLab_max_lv > 0)
         {

@@ -5,6 +5,17 @@ using UnityEngine;
 public class PromptInfoCtl : WindowBaseCtl
 {
     /// <summary>
+    /// The "prompt_type" button layouts: 1 one centred button with "ok_callback", 3 the blue
+    /// pair, whose left and right buttons run "left_callback" and "right_callback".
+    /// </summary>
+    public enum PROMPT_TYPE
+    {
+        CENTER = 1,
+        LEFT_RIGHT = 3,
+        LEFT_RIGHT_CALLBACK = LEFT_RIGHT,
+    }
+
+    /// <summary>
     /// Set only for prompt types 2 and 7; other types keep the value from the last open.
     /// </summary>
     private int cost_gems;

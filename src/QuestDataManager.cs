@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using JsonFx.Json;
 
 /// <summary>
 /// Quests grouped by category, plus the recommended quest when m_has_recommend is set.

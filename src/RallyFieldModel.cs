@@ -1,8 +1,5 @@
 using System.Collections.Generic;
-using DocmBaseData;
-using IxnelixGameCore;
 using UnityEngine;
-using Debuger = IxnelixGameCore.Debuger;
 
 public class RallyFieldModel
 {

@@ -1,4 +1,3 @@
-using Protocol;
 using System;
 using System.Collections;
 using System.Collections.Generic;

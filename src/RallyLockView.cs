@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using UILibarary.Plugin.BaseClass;
 using UnityEngine;
 
 public class RallyLockView : WindowBaseView

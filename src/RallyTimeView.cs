@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using UILibarary.Plugin.BaseClass;
 using UnityEngine;
 
 public class RallyTimeView : WindowBaseView

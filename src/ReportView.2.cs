@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using DataLook;
-using NetWork;
-using Debuger;
 
 public partial class ReportView : WindowBaseView
 {
+	// Reward slots of a reward row, as in the map tile windows.
+	private static int reward_show_count = 4;
+
 	/// <summary>
 	/// Builds the bonus rewards row from the extra reward list of either the aggression or the
 	/// dispatch report.

@@ -1,10 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NewDragonAPI;
-using DragonProtocol;
-using Protocol;
-using CommandResultLib;
-using TitanDragon.Processors;
 
 
 public partial class ReportView : WindowBaseView

@@ -1,9 +1,5 @@
 using UnityEngine;
-using DataLookup;
-using Datas;
-using NetWork;
 using System;
-using GameDataCache;
 
 public partial class ReportView : WindowBaseView {
 

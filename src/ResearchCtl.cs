@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using SimpleDataModel;
 
 public class ResearchCtl : BuildingBaseCtl
 {
@@ -46,13 +45,13 @@ public class ResearchCtl : BuildingBaseCtl
         {
             // When no caller supplied a position, the screen is bound to the research college
             // building.
-            int building_pos = BuildingModel.GetPosByType((int)BUILDING_TYPE.RESEARCH_COLLEGE);
+            int building_pos = BuildingModel.GetPosByType((int)BUILDING_FUNCTION_TYPE.RESEARCH);
             hash_param.Add("building_pos", building_pos);
         }
 
         yield return StartCoroutine(base.action_open(hash_param));
 
-        m_page_status = (int)RESEARCH_ACTION.LIST; //page_status: 0-科技列表 1-科技树 2-科技详情
+        m_page_status = (int)RESEARCH_PAGE_TYPE.RESEARCH_LIST_PAGE; //page_status: 0-科技列表 1-科技树 2-科技详情
         if (hash_param.ContainsKey("page_status"))
         {
             m_page_status = (int)hash_param["page_status"];
@@ -60,13 +59,13 @@ public class ResearchCtl : BuildingBaseCtl
 
         // The detail page needs "tech_id". Its category is remembered so that going back lands on
         // the matching tree.
-        if (m_page_status == (int)RESEARCH_ACTION.DETAIL)
+        if (m_page_status == (int)RESEARCH_PAGE_TYPE.RESEARCH_DETAIL_PAGE)
         {
             int tech_id = (int)hash_param["tech_id"];
             m_last_click_type = ResearchModel.GetResearchCategory(tech_id);
             AddParam(hash_param, "tech_id", tech_id);
         }
-        else if (m_page_status == (int)RESEARCH_ACTION.LIST)
+        else if (m_page_status == (int)RESEARCH_PAGE_TYPE.RESEARCH_LIST_PAGE)
         {
             // The list page starts from cleared parameters, so nothing from a previous detail or
             // tree view carries over.
@@ -105,7 +104,7 @@ public class ResearchCtl : BuildingBaseCtl
     //-------------------------------------------
     IEnumerator action_research_list_page(Hashtable hash_param)
     {
-        m_status = (int)RESEARCH_ACTION_STATUS.LIST;
+        m_status = (int)RESEARCH_PAGE_TYPE.RESEARCH_LIST_PAGE;
 
         int nCurGleam = UserData.GetGems();
         AddParam(hash_param, "gems", nCurGleam);
@@ -249,7 +248,7 @@ public class ResearchCtl : BuildingBaseCtl
     /// 从科技列表页发来的科技详情弹窗请求
     IEnumerator action_open_research_detail(Hashtable map)
     {
-        m_status = (int)RESEARCH_ACTION_STATUS.DETAIL;
+        m_status = (int)RESEARCH_PAGE_TYPE.RESEARCH_DETAIL_PAGE;
 
         int tech_id = (int)map["tech_id"];
         m_cur_tech_id = tech_id;
@@ -284,7 +283,7 @@ public class ResearchCtl : BuildingBaseCtl
 	{
         // A detail page opened directly by a caller closes the whole screen. One reached from a
         // tree goes back to that tree.
-        if (m_page_status == (int)RESEARCH_ACTION.DETAIL)
+        if (m_page_status == (int)RESEARCH_PAGE_TYPE.RESEARCH_DETAIL_PAGE)
         {
             MsgManager.Broadcast(MsgHelper.Action("Research", "action_close"), new Hashtable());
         }
@@ -357,8 +356,8 @@ public class ResearchCtl : BuildingBaseCtl
         int idx = int.Parse(Util.GetParamList(target_btn.name)[0]);
         ResearchBrief research_brief = m_tech_list[idx];
 
-        // Only nodes in the CAN state open details. Any other state shows the prerequisite tip.
-        if (research_brief.m_node_status == (int)RESEARCH_NODE_STATUS.CAN)
+        // Only nodes in the NORMAL state open details. Any other state shows the prerequisite tip.
+        if (research_brief.m_node_status == (int)RESEARCH_NODE_STATUS.NORMAL)
         {
             Hashtable map = new Hashtable();
             map.Add("tech_id", research_brief.m_id);
@@ -548,7 +547,7 @@ public class ResearchCtl : BuildingBaseCtl
             }
         }
 
-        m_status = (int)RESEARCH_ACTION_STATUS.TREE;
+        m_status = (int)RESEARCH_PAGE_TYPE.RESEARCH_TREE_PAGE;
 		// Returning to a tree keeps its scroll position (re_pos false). Entering from the list
 		// resets it (true below).
 		AddParam(hash_param, "re_pos", false);
@@ -592,7 +591,7 @@ public class ResearchCtl : BuildingBaseCtl
             }
         }
 
-        m_status = (int)RESEARCH_ACTION_STATUS.TREE;
+        m_status = (int)RESEARCH_PAGE_TYPE.RESEARCH_TREE_PAGE;
         AddParam(hash_param, "re_pos", true);
         AddParam(hash_param, "last_oprate_tech_dic", ResearchModel.m_last_oprate_tech_dic);
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DocmBaseData;
-using GameBaseData;
+using static DocmBaseData;
+using static GameBaseData;
 
 /// <summary>
 /// Static helpers over the player's research state; combines static research config with the

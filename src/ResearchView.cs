@@ -83,11 +83,11 @@ public class ResearchView : BuildingBaseView
         }
 
         int open_page_status = (int)map["page_status"];
-        if (open_page_status == (int)RESEARCH_PAGE_STATUS.PAGE_STATUS_DETAIL)
+        if (open_page_status == (int)RESEARCH_PAGE_TYPE.RESEARCH_DETAIL_PAGE)
         {
             MsgManager.Broadcast(MsgHelper.Action("Research", "action_open_research_detail"), map);
         }
-        else if (open_page_status == (int)RESEARCH_PAGE_STATUS.PAGE_STATUS_LIST)
+        else if (open_page_status == (int)RESEARCH_PAGE_TYPE.RESEARCH_LIST_PAGE)
         {
             MsgManager.Broadcast(MsgHelper.Action("Research", "action_research_list_page"), map);
         }
@@ -403,7 +403,7 @@ public class ResearchView : BuildingBaseView
                 desc = Util.LongValueToString((long)val);
             }
         }
-        else if (type == (int)WishData.BENEFIT_TYPE.DECREASE_WISHING_START_TIME)
+        else if (type == (int)BUFF_REWARD_TYPE.TIME)
         {
             desc = "-" + Util.SecToHMS((int)val);
         }
@@ -649,14 +649,14 @@ public class ResearchView : BuildingBaseView
 
             if (line_key_map.ContainsKey(line_key))
             {
-                if (rb.m_node_status == (int)TECH_TREE_NODE_STATUS.NEED_HIDE)
+                if (rb.m_node_status == (int)RESEARCH_NODE_STATUS.HIDE)
                 {
                     m_ui_container[item_root]["tech_tree_line_root"][line_key].active = false;
                 }
                 else
                 {
                     bool unlock = rb.m_is_unlock
-                                  && rb.m_node_status == (int)TECH_TREE_NODE_STATUS.NORMAL;
+                                  && rb.m_node_status == (int)RESEARCH_NODE_STATUS.NORMAL;
                     m_ui_container[item_root]["tech_tree_line_root"][line_key]["unlock_status"].active = unlock;
                     m_ui_container[item_root]["tech_tree_line_root"][line_key]["lock_status"].active = !unlock;
                 }
@@ -668,7 +668,7 @@ public class ResearchView : BuildingBaseView
                 if (key.Contains(common_line_key))
                 {
 
-                    if (rb.m_node_status == (int)TECH_TREE_NODE_STATUS.NEED_HIDE)
+                    if (rb.m_node_status == (int)RESEARCH_NODE_STATUS.HIDE)
                     {
                         if (CanCommonLineHide(list, key))
                         {
@@ -678,7 +678,7 @@ public class ResearchView : BuildingBaseView
                     else
                     {
                         bool unlock = (m_ui_container[common_line_key_map[key]]["unlock_status"].active || rb.m_is_unlock)
-                                        && rb.m_node_status == (int)TECH_TREE_NODE_STATUS.NORMAL;
+                                        && rb.m_node_status == (int)RESEARCH_NODE_STATUS.NORMAL;
                         m_ui_container[common_line_key_map[key]]["unlock_status"].active = unlock;
                         m_ui_container[common_line_key_map[key]]["lock_status"].active = !unlock;
                     }
@@ -798,7 +798,7 @@ public class ResearchView : BuildingBaseView
         {
             ResearchBrief rb = list[i];
 
-            if (rb.m_node_status == (int)TECH_TREE_NODE_STATUS.NEED_HIDE)
+            if (rb.m_node_status == (int)RESEARCH_NODE_STATUS.HIDE)
             {
                 continue;
             }
@@ -819,7 +819,7 @@ public class ResearchView : BuildingBaseView
             m_ui_container[item_tran]["lock_status"].active = false;
             m_ui_container[item_tran]["researching_status"].active = false;
 
-            if (rb.m_node_status == (int)TECH_TREE_NODE_STATUS.NORMAL)
+            if (rb.m_node_status == (int)RESEARCH_NODE_STATUS.NORMAL)
             {
                 m_ui_container[item_tran]["normal_status"].SetTab();
                 m_ui_container[item_tran]["normal_status"]["tech_name_desc"].text = rb.m_name;
@@ -856,7 +856,7 @@ public class ResearchView : BuildingBaseView
                     m_ui_container[item_tran]["can_upgrade_status"].active = true;
                 }
             }
-            else if (rb.m_node_status == (int)TECH_TREE_NODE_STATUS.COMMON)
+            else if (rb.m_node_status == (int)RESEARCH_NODE_STATUS.LOCK)
             {
                 
                 m_ui_container[item_tran]["common_info_tab_group"]["lock_status"].SetTab();
@@ -864,7 +864,7 @@ public class ResearchView : BuildingBaseView
                 m_ui_container[item_tran]["common_info_tab_group"]["lock_status"]["lock_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ICON_SMALL_TEXTURE, 78);
             }
 
-            if (!rb.m_is_unlock || rb.m_node_status == (int)TECH_TREE_NODE_STATUS.COMMON)
+            if (!rb.m_is_unlock || rb.m_node_status == (int)RESEARCH_NODE_STATUS.LOCK)
             {
                 UiUtil.SetLockMask(m_ui_container[item_tran].transform);
             }
@@ -883,7 +883,7 @@ public class ResearchView : BuildingBaseView
         {
             int idx = int.Parse(index_str);
             ResearchBrief rb = list[idx];
-            can_hide = can_hide && rb.m_node_status == (int)TECH_TREE_NODE_STATUS.NEED_HIDE;
+            can_hide = can_hide && rb.m_node_status == (int)RESEARCH_NODE_STATUS.HIDE;
         }
 
         return can_hide;

@@ -1,6 +1,4 @@
 using UnityEngine;
-using DocmBaseData;
-using GameBaseData;
 
 /// <summary>
 /// Builds the production summary shown for a resource building of a given function type and level.

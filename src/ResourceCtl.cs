@@ -85,10 +85,10 @@ public class ResourceCtl : WindowBaseCtl
             case (int)RESOURCE_ID.WOOD:
                 m_cur_type = BUTTON_TYPE.RESOURCE_WOOD;
                 break;
-            case (int)RESOURCE_ID.STONE:
+            case (int)RESOURCE_ID.STRONE:
                 m_cur_type = BUTTON_TYPE.RESOURCE_STONE;
                 break;
-            case (int)RESOURCE_ID.IRON:
+            case (int)RESOURCE_ID.ORE:
                 m_cur_type = BUTTON_TYPE.RESOURCE_IRON;
                 break;
         }
@@ -218,7 +218,7 @@ public class ResourceCtl : WindowBaseCtl
         // With the bulk-use bonus active and at least 5 owned, the multi-use dialog takes over the
         // request; its callback refreshes this screen without scrolling, and the rapid-use
         // counters are left unchanged.
-        if (BuffModel.GetTotalBuff((int)MASTER_BUFF_ID.ALL_RESOURCE_MUL_USE_ITEM, true) > 0 && ItemModel.GetItemOwn(item_id) >= 5)
+        if (BuffModel.GetTotalBuff((int)BUFF_TYPE.RESOURCE_ITEM_OPEN_MORE, true) > 0 && ItemModel.GetItemOwn(item_id) >= 5)
         {
             Hashtable second_param = new Hashtable();
             second_param.Add("re_pos", false);
@@ -362,11 +362,11 @@ public class ResourceCtl : WindowBaseCtl
 
     public IEnumerator action_stone_tab(Hashtable hash_param)
     {
-        if (m_last_select_resoruce_id != (int)RESOURCE_ID.STONE || m_is_first)
+        if (m_last_select_resoruce_id != (int)RESOURCE_ID.STRONE || m_is_first)
         {
             m_save_item_list = ItemModel.GetItemsByFunction((int)ITEM_FUNC_TYPE.STONE, true);
             m_is_first = false;
-            if(m_is_desc_order_list[(int)RESOURCE_ID.STONE])
+            if(m_is_desc_order_list[(int)RESOURCE_ID.STRONE])
             {
                 Util.ReverseOrder<Item>(ref m_save_item_list);
             }
@@ -377,7 +377,7 @@ public class ResourceCtl : WindowBaseCtl
             UpdateResourceList(ref m_save_item_list, new_list);
         }
         
-        m_last_select_resoruce_id = (int)RESOURCE_ID.STONE;
+        m_last_select_resoruce_id = (int)RESOURCE_ID.STRONE;
         ClearParam(hash_param);
 
         m_repos = true;
@@ -399,11 +399,11 @@ public class ResourceCtl : WindowBaseCtl
 
     public IEnumerator action_iron_tab(Hashtable hash_param)
     {
-        if (m_last_select_resoruce_id != (int)RESOURCE_ID.IRON || m_is_first)
+        if (m_last_select_resoruce_id != (int)RESOURCE_ID.ORE || m_is_first)
         {
             m_save_item_list = ItemModel.GetItemsByFunction((int)ITEM_FUNC_TYPE.IRON, true);
             m_is_first = false;
-            if(m_is_desc_order_list[(int)RESOURCE_ID.IRON])
+            if(m_is_desc_order_list[(int)RESOURCE_ID.ORE])
             {
                 Util.ReverseOrder<Item>(ref m_save_item_list);
             }
@@ -413,7 +413,7 @@ public class ResourceCtl : WindowBaseCtl
             List<Item> new_list = ItemModel.GetItemsByFunction((int)ITEM_FUNC_TYPE.IRON, true, true);
             UpdateResourceList(ref m_save_item_list, new_list);
         }
-        m_last_select_resoruce_id = (int)RESOURCE_ID.IRON;
+        m_last_select_resoruce_id = (int)RESOURCE_ID.ORE;
         ClearParam(hash_param);
 
         m_repos = true;

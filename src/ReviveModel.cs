@@ -214,7 +214,7 @@ public class ReviveModel {
     /// </summary>
     static public bool HasReachReviveQueueNumLimit() {
         int cur_reviving_queue_num = GetRevivingQueueCount();
-        int max_queue_num = BuffModel.GetTotalBuff((int)TID.BUFF_MAX_ALTAR_REVIVE);
+        int max_queue_num = BuffModel.GetTotalBuff((int)BUFF_TYPE.ALTAR_REVIVE_QUEUE_LIMIT);
         return cur_reviving_queue_num >= max_queue_num;
     }
 

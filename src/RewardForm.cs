@@ -1,5 +1,4 @@
 using UnityEngine;
-using JsonFx.Json;
 
 /// <summary>
 /// Its presence on a clicked button redirects the click to the reward dialog.

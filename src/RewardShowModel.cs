@@ -85,7 +85,7 @@ public class RewardShowModel {
         // The first entry that is either an open-chest show or carries this chest id is taken. The
         // loop variable then replaces the list with that entry.
         for (int i = 0, imax = reward_show_data.list_count; i < imax; ++i) {
-            if (reward_show_data[i]["type"].n1 == (int)show_type.OPEN_CHEST) {
+            if (reward_show_data[i]["type"].n1 == (int)REWARD_SHOW_TYPE.OPEN_CHEST) {
                 reward_show_data = reward_show_data[i];
                 break;
             }
@@ -99,8 +99,8 @@ public class RewardShowModel {
         result.m_get_type = reward_show_data["get_type"].n1;
         if (result.m_get_type == (int)RewardGetType.REWARD_TYPE_CHEST) {
             // An open-chest show takes its chest from info.lord_image and always counts one chest.
-            result.m_chest = result.m_show_type == (int)show_type.OPEN_CHEST ? ItemModel.GetChestById(reward_show_data["info"]["lord_image"]["id"].n1) : ItemModel.GetChestById(reward_show_data["info"]["chest"]["id"].n1);
-            result.m_chest_num = result.m_show_type == (int)show_type.OPEN_CHEST ? 1 : reward_show_data["info"]["chest"]["num"].n1;
+            result.m_chest = result.m_show_type == (int)REWARD_SHOW_TYPE.OPEN_CHEST ? ItemModel.GetChestById(reward_show_data["info"]["lord_image"]["id"].n1) : ItemModel.GetChestById(reward_show_data["info"]["chest"]["id"].n1);
+            result.m_chest_num = result.m_show_type == (int)REWARD_SHOW_TYPE.OPEN_CHEST ? 1 : reward_show_data["info"]["chest"]["num"].n1;
             result.m_reward_list = new List<Reward>();
             for (int i = 0; i < reward_show_data["reward"].list_count; ++i) {
                 result.m_reward_list.Add(DataUtil.ParseReward(reward_show_data["reward"][i]));

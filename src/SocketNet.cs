@@ -557,7 +557,7 @@ public class SocketNet : MonoBehaviour
 			NetParam param = tmp.Value;
 			// Times come from TimerManager.GameTime, in its own units; a request expires once
 			// begin + time_out is in the past.
-			long exp_time = param.m_begin_time + param.m_time_out;
+			long exp_time = param.m_begin_time + (long)param.m_time_out;
 			if(exp_time < TimerManager.GameTime())
 			{
 				m_delete_seq_list.Add(param);

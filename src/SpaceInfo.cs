@@ -5,6 +5,28 @@ using UnityEngine;
 /// </summary>
 public struct SpaceInfo
 {
+	// m_status, as FreeObjHandle draws it: 0 an empty plot, 2 and 4 a build running (the
+	// building with its in-building overlay), 3 a standing building, 5 one placed ahead of time.
+	public const int STATUS_BUILDING = 2;
+	public const int STATUS_NONE = 3;
+	public const int STATUS_DECORATING = 4;
+
+	// m_type of the castle's plot; the age change shows it as building.
+	public const int TYPE_CASTLE = 3;
+
+	// m_show_bubble: the bubble art is "<building id>-bubble-<n>", shown for n above 0.
+	public const int BUBBLE_NONE = -1;
+	public const int BUBBLE_AVAILABLE = 1;
+	public const int BUBBLE_FREE = 2;
+
+	// Ids in m_extra_list, each an animation "<building>-extra-p<id>" of that building.
+	public const int EXTRA_FREE = 0;
+	public const int EXTRA_WORKING = 1;
+	public const int EXTRA_ONFORGE = 1;
+	public const int EXTRA_BROKEN = 3;
+	public const int EXTRA_FIRE_DOOR1 = 1;
+	public const int EXTRA_FIRE_DOOR2 = 2;
+
 
 	public int m_id;
 	public int m_status;

@@ -1,9 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using btlsvr_clt_side_proto;
-using proto_enum;
 using System.Collections.Generic;
-using GameUI;
 
 /// <summary>
 /// spped up view for action

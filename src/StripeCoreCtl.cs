@@ -1,5 +1,4 @@
 using System.Collections;
-using GameUI;
 
 public class StripeCoreCtl : WindowBaseCtl 
 {

@@ -1,8 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Framework;
-using JsonFx.Json;
-using ConfigStruct;
 using System;
 using System.Collections.Generic;
 
@@ -540,6 +537,8 @@ public enum GIFT_TYPES
     GIFT = 0,
     POINTS = 1
 }
+// Repeat of SelfResult in SelfResult.cs (the copy the event code reads, which stays in).
+#if REPEATED_DEFINITION
 
 public struct SelfResult
 {
@@ -551,6 +550,9 @@ public struct SelfResult
     public int m_donate_people;
     public int m_rank;
 }
+#endif
+// Repeat of EventReward in EventModel.cs (the copy the event code reads, which stays in).
+#if REPEATED_DEFINITION
 
 public struct EventReward
 {
@@ -561,6 +563,7 @@ public struct EventReward
     public string m_vipOpen;
     public List<Reward> m_itemList;
 }
+#endif
 
 public struct HistoryDetail
 {
@@ -628,6 +631,17 @@ public struct HeroCaptorBrief
 
 public struct HeroSkillBrief
 {
+    /// <summary>
+    /// m_status of a skill, numbered as the skill windows read it (SKILL_STATUS, DragonSkillView:
+    /// 0 can be learned, 1 locked by its requirements, 2 at its top point).
+    /// </summary>
+    public enum Status
+    {
+        AVAILABLE = 0,
+        LOCKED = 1,
+        LEARNED = 2,
+    }
+
     public int m_id;
     public int m_cur_point;
     public int m_top_point;
@@ -701,6 +715,8 @@ public struct FortressPeaceTime
     public long m_begin_time;	            //!< 开始时间
     public long m_end_time;		            //!< 结束时间
 }
+// Repeat of GemMineDetail in GemMineModel.cs (the same fields, which stays in).
+#if REPEATED_DEFINITION
 
 public struct GemMineDetail
 {
@@ -719,6 +735,7 @@ public struct GemMineDetail
     public long m_end_time;
     public int m_level;
 }
+#endif
 
 public struct HeroSkillDetail
 {
@@ -791,6 +808,10 @@ public enum GUIDE_TYPE : int
     KNIGHT = 4,         //添加骑士
     OCCUPY_RESOURCE = 5,    //占领资源
     ASSIGN_HERO_SKILL = 6, //天赋加点
+    // Quest guide types of the QuestGuide window (BaseGuideUtil): 150 points at a building site
+    // already under construction, 152 at a research in the research list.
+    CONSTRUCTION_DELETE = 150,
+    LAST_OPERATE_RESEARCH = 152,
 }
 
 public enum GUIDE_UI_TYPE: int
@@ -927,6 +948,8 @@ public enum GOAL_TYPE : int
     OWN=0,      // 点击领取奖励
     OPRATE=1    // 点击前往界面
 }
+// Repeat of Matter in MatterModel.cs (the fuller copy, which stays in).
+#if REPEATED_DEFINITION
 
 /// <summary>
 /// The int argument is ignored; this constructor only exists because a struct constructor needs a
@@ -948,6 +971,9 @@ public struct Matter
     public int id;
     public long num;
 }
+#endif
+// Repeat of Reward in GameStructs.2.cs (the fuller copy, which stays in).
+#if REPEATED_DEFINITION
 
 /// <summary>
 /// Same shape as Matter (type, id, count) but with prefixed field names; moving data between them
@@ -968,6 +994,7 @@ public struct Reward
     public int m_id;
     public long m_num;
 }
+#endif
 
 public enum GENDER_TYPE : int
 {

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameBaseData;
-using DocmBaseData;
+using static GameBaseData;
+using static DocmBaseData;
 
 /// <summary>
 /// Keeps the current player's kingdom title list in a static cache, filled by UpdateTitleList.
@@ -27,8 +27,8 @@ public class SuperManorModel
 
         if (JSONObject.IsValid(super_throne_json))
         {
-            data.m_type = NodeData.NODE_SUPER_THRONE;
-            data.m_manor_name = ManorModel.GetManorName(NodeData.NODE_SUPER_THRONE, tile_id, Const.SUPER_THRONE_SVR_ID.ToString());
+            data.m_type = MapTileBase.TYPE.SUPER_THRONE_TILE;
+            data.m_manor_name = ManorModel.GetManorName(MapTileBase.TYPE.SUPER_THRONE_TILE, tile_id, Const.SUPER_THRONE_SVR_ID.ToString());
             data.m_owner_data = ManorModel.GetManorOwnerData(super_throne_json[tile_id.ToString()]["owner"]);
             data.m_al_brief = ManorModel.GetManorAlliance(super_throne_json[tile_id.ToString()]["al_info"]);
 
@@ -115,7 +115,7 @@ public class SuperManorModel
         t.m_id = id;
 
         KingdomTitle base_data = new KingdomTitle();
-        GameData.TryGetKingdomTitleById(t.m_id, out base_data);
+        GameData.TryGetKingdomTitleById(t.m_id, ref base_data);
 
         // Reads only type from the default KingdomTitle when the lookup fails; whether that type
         // counts as self-use is not decided here.
@@ -143,7 +143,7 @@ public class SuperManorModel
 
         TitleDesc desc = new TitleDesc();
         // With no text for the title, the name falls back to its id.
-        if (!DocmData.TryGetKingdomTitleDescById(t.m_id, out desc))
+        if (!DocmData.TryGetKingdomTitleDescById(t.m_id, ref desc))
         {
             desc.name = t.m_id.ToString();
         }
@@ -250,10 +250,10 @@ public class SuperManorModel
 			
 			switch (type)
 			{
-				case NodeData.NODE_KING_CAPITAL:
+				case MapTileBase.TYPE.CAPITAL:
 					factor_type = (int)Const.BASIC_FACTOR_KEY.CAPITAL_TROOP_NUM_MAX;
 					break;
-				case NodeData.NODE_SUPER_THRONE:
+				case MapTileBase.TYPE.SUPER_THRONE_TILE:
 					factor_type = (int)Const.BASIC_FACTOR_KEY.KICK_TROOP_NUM_MAX;
 					break;
 				default:

@@ -13,5 +13,14 @@ public enum TITLE_TYPE
 	SERVER_OVERLORD = 7,
 	OVERLORD = 8,
 	CAPITAL = 9,
+	// Sort groups of ManorModel.SortTitle.
+	ARCHITECTURE = 10,
+	MILITARY = 11,
+	// The same types as the buff list names them (PlayerInfoView tests the same numbers): a
+	// manor or super-manor title, the iron throne's and the capital's.
+	MANOR = KINGDOM,
+	MANOR_CITY = SUPERKINGDOM,
+	IRON_THRONE = OVERLORD,
+	CAPITAL_BANNER = CAPITAL,
 	
 }

@@ -747,7 +747,7 @@ public class TaskModel
                     BuildingAttribute hos_attr = BuildingModel.GetBuildingAttrByType((int)(CONSTANT.FUNCTION_TYPE.HOSPITAL));
                     icon_name = DataUtil.GetIconName(ICON_TYPE.BUILDING, hos_attr.m_icon_id);
                     //检测是否将要完成任务
-                    HospitalBreif heal_info = HospitalModel.GetHealingBreif();
+                    TroopHealBrief heal_info = HospitalModel.GetHealingBreif();
                     if (heal_info.m_id == condition.m_target_id)
                     {
                         condition.m_is_finishing = true;

@@ -4,6 +4,10 @@ using System.Collections.Generic;
 /// </summary>
 public struct Title
 {
+	/// <summary>
+	/// m_id of a Title that stands for no title.
+	/// </summary>
+	public const int INVALID_ID = -1;
 
 	public int m_id;
 	public string m_name;

@@ -1,8 +1,7 @@
 using System;
 using System.Collections.Generic;
-using GameBaseData;
-using DocmBaseData;
-using SaveLocal;
+using static GameBaseData;
+using static DocmBaseData;
 
 public class TradeFairModel
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using GameBaseData;
+using static GameBaseData;
 
 public partial class TrainModel {
 
@@ -157,7 +157,7 @@ public partial class TrainModel {
 			Requirement requirement_temp;
 
 			// 预解析时，去除拥有量限制，训练资源
-			if (td.m_requirement_status == (int)REQUIREMENT_STATUS.UNDETERMINED) {
+			if (td.m_requirement_status == (int)REQUIREMENT_STATUS.LACK_PRECONDITION) {
 				// Each loop over requirements runs backwards so that RemoveAt does not shift
 				// entries that have not been visited yet.
 				for (int i = td.m_requirement.Count - 1; i >= 0; i--) {
@@ -171,7 +171,7 @@ public partial class TrainModel {
 						break;
 					}
 				}
-			} else if (td.m_requirement_status == (int)REQUIREMENT_STATUS.MEETED) {
+			} else if (td.m_requirement_status == (int)REQUIREMENT_STATUS.OK) {
 				// The cap starts at the population limit and is lowered by each resource that runs
 				// out first. The last resource to lower it is marked as the limit.
 				int max_population_num = GetTrainPopulation (td.m_attribute.m_function_type);
@@ -320,7 +320,7 @@ public partial class TrainModel {
 				train.m_icon_name = DataUtil.GetIconName(ICON_TYPE.TROOP, train.m_id);
 				
 				DocmBaseData.Troop doc_troop = new DocmBaseData.Troop();
-				if( !DocmData.TryGetTroopById(train.m_id, out doc_troop) ){
+				if( !DocmData.TryGetTroopById(train.m_id, ref doc_troop) ){
 					doc_troop.name = train.m_id.ToString();
 				}
 				train.m_name = doc_troop.name;
@@ -357,7 +357,7 @@ public partial class TrainModel {
 			train.m_icon_name = DataUtil.GetIconName(ICON_TYPE.TROOP, train.m_id);
 			
 			DocmBaseData.Troop doc_troop = new DocmBaseData.Troop();
-			if( !DocmData.TryGetTroopById(train.m_id, out doc_troop) ){
+			if( !DocmData.TryGetTroopById(train.m_id, ref doc_troop) ){
 				doc_troop.name = train.m_id.ToString();
 			}
 			train.m_name = doc_troop.name;
@@ -579,7 +579,7 @@ public partial class TrainModel {
 		tb.m_can_train = DataUtil.IsRequireMeeted (data.r, 0);
 
         DocmBaseData.Troop troop = new DocmBaseData.Troop();
-		if( !DocmData.TryGetTroopById(tb.m_id, out troop) ){
+		if( !DocmData.TryGetTroopById(tb.m_id, ref troop) ){
 			troop.name = tb.m_id.ToString();
 		}
 		tb.m_name = troop.name;
@@ -608,7 +608,7 @@ public partial class TrainModel {
 		tb.m_can_train = DataUtil.IsRequireMeeted (data.r, 0);
 		
 		DocmBaseData.Troop troop = new DocmBaseData.Troop();
-		if( !DocmData.TryGetTroopById(tb.m_id, out troop) ){
+		if( !DocmData.TryGetTroopById(tb.m_id, ref troop) ){
 			troop.name = tb.m_id.ToString();
 		}
 		tb.m_name = troop.name;
@@ -645,12 +645,12 @@ public partial class TrainModel {
         if (weak_list.Count > 0) {
 			// A type id missing from the text data falls back to the id as a string, so the UI
 			// never shows a blank name.
-			if( !DocmData.TryGetTroopTypeById(weak_list[0], out troop_type) ){
+			if( !DocmData.TryGetTroopTypeById(weak_list[0], ref troop_type) ){
 				troop_type.name = weak_list[0].ToString();
 			}
             td.m_attribute.m_weak_vs = troop_type.name;
             for (int i = 1, len = weak_list.Count; i < len; i++) {
-                if (!DocmData.TryGetTroopTypeById(weak_list[i], out troop_type)) {
+                if (!DocmData.TryGetTroopTypeById(weak_list[i], ref troop_type)) {
                     troop_type.name = weak_list[i].ToString();
                 }
                 td.m_attribute.m_weak_vs += DocmData.GetEscLabel(28, troop_type.name);
@@ -664,14 +664,14 @@ public partial class TrainModel {
 
         if (strong_vs_list.Count > 0)
         {
-            if (!DocmData.TryGetTroopTypeById(strong_vs_list[0], out troop_type))
+            if (!DocmData.TryGetTroopTypeById(strong_vs_list[0], ref troop_type))
             {
                 troop_type.name = strong_vs_list[0].ToString();
             }
             td.m_attribute.m_strong_vs = troop_type.name;
             for (int i = 1, len = strong_vs_list.Count; i < len; i++)
             {
-                if (!DocmData.TryGetTroopTypeById(strong_vs_list[i], out troop_type))
+                if (!DocmData.TryGetTroopTypeById(strong_vs_list[i], ref troop_type))
                 {
                     troop_type.name = strong_vs_list[i].ToString();
                 }
@@ -679,7 +679,7 @@ public partial class TrainModel {
             }
         }
 
-        if (!DocmData.TryGetTroopTypeById(td.m_attribute.m_category, out troop_type)) {
+        if (!DocmData.TryGetTroopTypeById(td.m_attribute.m_category, ref troop_type)) {
 			troop_type.name = td.m_attribute.m_category.ToString();
 		}
 		td.m_attribute.m_category_desc = troop_type.name;
@@ -716,7 +716,7 @@ public partial class TrainModel {
 		td.m_own = UserData.GetTroopNum (td.m_id);
 
 		DocmBaseData.Troop troop = new DocmBaseData.Troop();
-		if( !DocmData.TryGetTroopById(td.m_id, out troop) ){
+		if( !DocmData.TryGetTroopById(td.m_id, ref troop) ){
 			troop.name = td.m_id.ToString();
 		}
 		td.m_name = troop.name;
@@ -750,7 +750,7 @@ public partial class TrainModel {
         Troop troop = new Troop();
         // A missing id returns 0 time. This lookup is by id, unlike GetBaseTrainTime, which
         // indexes by position.
-        if (!GameData.TryGetTroopById(troop_id, out troop))
+        if (!GameData.TryGetTroopById(troop_id, ref troop))
         {
             return 0;
         }
@@ -762,7 +762,7 @@ public partial class TrainModel {
 
         // delta is a multiplier from the global training-time reduction, applied on top of the
         // per-troop speed buffs.
-        float delta = BuffModel.GetTimeReducePercentBuff((int)BUFF_TYPE.TROOP_TRAIN_TIME_REDUCE);//全部兵种的训练时间
+        float delta = BuffModel.GetTimeReducePercentBuff((int)BUFF_TYPE.TRAIN_TIME_REDUCE_PERCENT);//全部兵种的训练时间
 
         // Speed buffs divide and delta multiplies. With base 1000, buff 2500 and delta 0.9, the
         // result is 1000 / 1.25 * 0.9 = 720, rounded up.
@@ -771,7 +771,7 @@ public partial class TrainModel {
 
     public static int GetTrainPopulation (int function_type) {
         // This default applies only to function types outside the four camps. The global
-        // TROOP_POPULATION buff is added either way.
+        // POPULATION_CAPICATY buff (all troop kinds) is added either way.
         BUFF_TYPE buff_type = BUFF_TYPE.INFANTRY_TRAIN_SPEED;
         switch ((BUILDING_FUNCTION_TYPE)function_type) {
             case BUILDING_FUNCTION_TYPE.CAMP_ARC:
@@ -791,7 +791,7 @@ public partial class TrainModel {
         int max_num = BuffModel.GetTotalBuff((int)buff_type);
 
         //添加全部兵种增减加成
-        max_num += BuffModel.GetTotalBuff((int)BUFF_TYPE.TROOP_POPULATION);
+        max_num += BuffModel.GetTotalBuff((int)BUFF_TYPE.POPULATION_CAPICATY);
 
         return max_num;
     }

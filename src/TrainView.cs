@@ -3,7 +3,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using ClientServiceProtocol;
 
 /// <summary>
 /// View for the training screen. Each view_ handler draws the table built by the controller handler

@@ -84,7 +84,7 @@ public class TroopDetailCtl : WindowBaseCtl
 
         // Stops on any server error, so the callback is sent and the window closed only after a
         // successful dismiss.
-        if (NetProtocol.GetErrCode(mdnp) != (int)ERR_CODE.ERR_FAIL_NONE)
+        if (NetProtocol.GetErrCode(mdnp) != (int)ERR_CODE.SUCCESS)
         {
             yield break;
         }

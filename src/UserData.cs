@@ -986,7 +986,7 @@ public class UserData
         // last recorded one. Otherwise the cached m_cur_basic is returned unchanged.
         if (null != data && m_last_update_base_seq < data.m_seq_num) // data is update
         {
-            m_cur_basic.m_coord = new GameBaseData.Coord();
+            m_cur_basic.m_coord = new Coord();
             if (null != data && data.m_data.list_count > 0)
             {
                 // Only the first city in the list is read. An empty list leaves m_cur_basic with

@@ -15,12 +15,12 @@ public class WatchTowerModel
         }
 
         // 所有action
-        List<ActionDetail> all_action_list = ActionModel.GetActionDetailListByRelation((int)ACTION_SEND_RATO_TYPE.OTHER);
+        List<ActionDetail> all_action_list = ActionModel.GetActionDetailListByRelation(ActionType.ACTION_RELATION_TYPE_OTHER);
         // 所有的城内action
-        List<ActionDetail> all_city_detail_list = ActionModel.GetActionDetailListByRelation((int)ACTION_SEND_RATO_TYPE.OTHER_OUR_CITY);
+        List<ActionDetail> all_city_detail_list = ActionModel.GetActionDetailListByRelation(ActionType.ACTION_RELATION_TYPE_SELF_ALLIANCE);
 
         // 遍历所有的大地图action
-        List<ActionDetail> all_action_on_map_list = ActionModel.GetActionDetailListByRelation((int)ACTION_SEND_RATO_TYPE.OTHER_MAP);
+        List<ActionDetail> all_action_on_map_list = ActionModel.GetActionDetailListByRelation(ActionType.ACTION_RELATION_TYPE_OTHER_ALLIANCE);
 
         //移除无效数据
         for (int i = all_action_on_map_list.Count - 1; i >= 0; i--)
@@ -88,7 +88,7 @@ public class WatchTowerModel
         // hostile. The map pass below corrects occupy types.
         for (int i = 0; i < all_action_list.Count; i++)
         {
-            if (all_action_list[i].m_action_status == (int)ACTION_STATUS_TYPE.ACTION_RUNNING)
+            if (all_action_list[i].m_action_status == (int)ACTION_STATUS.INPROGRESS)
             {
                 if (all_action_list[i].m_action_type == (int)ACTION_TYPE.RANDOM_RETURN ||
                     all_action_list[i].m_action_type == (int)ACTION_TYPE.RANDOM_RUN ||
@@ -130,7 +130,7 @@ public class WatchTowerModel
 
             int action_type = action.m_action_type;
 
-            if (action.m_action_status == (int)ACTION_STATUS_TYPE.ACTION_RUNNING
+            if (action.m_action_status == (int)ACTION_STATUS.INPROGRESS
                 && (action_type == (int)ACTION_TYPE.OCCUPY_KING_CIVIL
                     || action_type == (int)ACTION_TYPE.OCCUPY_KING_CIVIL_BACK
                     || action_type == (int)ACTION_TYPE.OCCUPY_IRON_THRONE
@@ -203,7 +203,7 @@ public class WatchTowerModel
                     }
                 }
             }
-            else if (action.m_action_status == (int)ACTION_STATUS_TYPE.ACTION_RUNNING && action_type == (int)ACTION_TYPE.RANDOM_RETURN)
+            else if (action.m_action_status == (int)ACTION_STATUS.INPROGRESS && action_type == (int)ACTION_TYPE.RANDOM_RETURN)
             { 
                 //随机攻击城识别也放在这里
 
@@ -235,14 +235,14 @@ public class WatchTowerModel
     public static List<ActionDetail> GetFriendlyList()
     {
         // 所有action
-        List<ActionDetail> all_action_list = ActionModel.GetActionDetailListByRelation((int)ACTION_SEND_RATO_TYPE.OTHER);
+        List<ActionDetail> all_action_list = ActionModel.GetActionDetailListByRelation(ActionType.ACTION_RELATION_TYPE_OTHER);
 
         List<ActionDetail> info_list = new List<ActionDetail>();
 
         // 获取所有自己联盟Action
         for (int i = 0; i < all_action_list.Count; i++)
         {
-            if (all_action_list[i].m_action_status == (int)ACTION_STATUS_TYPE.ACTION_RUNNING)
+            if (all_action_list[i].m_action_status == (int)ACTION_STATUS.INPROGRESS)
             {
                 if (IsFriendlyActionType(all_action_list[i]))
                 {

@@ -316,14 +316,14 @@ public class WorldmapTileCtl : WindowBaseCtl
             {
                 // Station troop info is read from the model with key 1L. The reinforce button
                 // fetches building troop info from the server first for flag and tower tiles.
-                AllianceBuildingStationTroop building_station_troop = AllianceBuildingModel.GetAllianceBuildingStationTroop(1L);
+                StationTroop building_station_troop = AllianceBuildingModel.GetAllianceBuildingStationTroop(1L);
                 bool has_dragon = building_station_troop.m_has_dragon;
 				UnityEngine.Debug.LogError(" has_dragon = " + has_dragon);
                 map.Add("has_dragon", has_dragon);
             }
             if (m_mtb.m_server_type == (int)EMAPTYPE.EMAPTYPE_ALLIANCE_FLAG && type == MARCH_TYPE.REINFORCE)
 			{
-                AllianceBuildingStationTroop building_station_troop = AllianceBuildingModel.GetAllianceBuildingStationTroop(1L);
+                StationTroop building_station_troop = AllianceBuildingModel.GetAllianceBuildingStationTroop(1L);
                 bool has_dragon = building_station_troop.m_has_dragon;
                 map.Add("has_dragon", has_dragon);
 			}
