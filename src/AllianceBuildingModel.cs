@@ -10,6 +10,32 @@ public class AllianceBuildingModel
     public const long FUNCTIONAL_BUILDING = 1;
     public const long RESOURCE_BUILDING = 2;
 
+    /// <summary>
+    /// AllianceBuildingDetail.m_client_building_status, the numbers that
+    /// ServerBuildingStatusToClientBuildingStatus gives: 0 not active and its requirements unmet,
+    /// 1 it can be activated, 2 members donate, 3 the build's requirements are unmet, 4 it can be
+    /// built, 5 it is being built, 6 built at its top level.
+    /// </summary>
+    public enum ClientBuildingStatus
+    {
+        UNABLE_USE = 0,
+        CAN_BUILD = 1,
+        IN_BUILD = 2,
+        UNDO = 3,
+        BUILD_FINISH = 4,
+        DESTROY = 5,
+        WAR_STATE = 6,
+    }
+
+    /// <summary>
+    /// Icon ids (ICON_TYPE.ALLIANCE_BUILDING) besides the buildings' own ids, which start at 1:
+    /// the house shown for a resource building not yet started.
+    /// </summary>
+    public enum ClientBuildingType
+    {
+        BUILD_HOUSE = 0,
+    }
+
     /// public functions//////
     public AllianceBuildingModel()
     {

@@ -9,6 +9,15 @@ public static class BuffModel
 	public const int BUFF_EFFECT_ID_COLLECT_MARCH_NUM = (int)BUFF_TYPE.QUEUE_NUM;
 
 	/// <summary>
+	/// Buffs by what they change. REINFORCE_DISTANCE_ADD widens, in parts per 10000, how far a
+	/// player may march to join a rally (the rally field shows the same buff 188).
+	/// </summary>
+	public enum BuffType
+	{
+		REINFORCE_DISTANCE_ADD = BUFF_TYPE.MARCH_DISTANCE,
+	}
+
+	/// <summary>
 	/// Sums the player's buff value for buff_id. has_hero picks which buff list is read. Returns 0
 	/// when the list is null, invalid or too short.
 	/// </summary>
