@@ -13,6 +13,17 @@ public class ActionModel
     public const int ACTION_LAND_DECORATION = (int)ACTION_TYPE.REMOVE_OBSTACLE;
     public const int ACTION_ALCHEMIZE = 93;
 
+    // Which action lists the march windows search (the relations of ActionType): a march's detail,
+    // speed-up or recall may be of any list, searched in order from the player's own; the count of
+    // transports and scouts that may not be sent again is taken over the player's own marches.
+    public const int MARCH_DETAIL = ActionType.ACTION_RELATION_TYPE_ALL;
+    public const int COMMAND_BRIEF = ActionType.ACTION_RELATION_TYPE_ALL;
+    public const int ACTION_CAN_NOT_RECALL = ActionType.ACTION_RELATION_TYPE_SELF;
+    /// <summary>
+    /// The item a march is recalled with; without it, its price in gems is paid instead.
+    /// </summary>
+    public const int RECALL_ACTION_ITEM_ID = 306;
+
     public static void Clear()
     {
         // Fresh lists rather than Clear(), so lists handed out earlier by reference are not

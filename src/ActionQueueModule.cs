@@ -24,6 +24,13 @@ public struct ActionParam
 /// </summary>
 public struct ActionParamMarch
 {
+    /// <summary>
+    /// Which of ActionModel's action lists hold a rally war's main actions: those of the player's
+    /// alliance attack, those of other alliances against it are defended.
+    /// </summary>
+    public const int TYPE_MARCH_ATTACK = ActionType.ACTION_RELATION_TYPE_SELF_ALLIANCE;
+    public const int TYPE_MARCH_DEFEND = ActionType.ACTION_RELATION_TYPE_OTHER_ALLIANCE;
+
     public int m_target_wild_type;      
     public int m_target_wild_level;
     public long m_total_force;

@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using DataTable;
 
 public class AllianceBuildingDetailView : WindowBaseView {
 	private UIPlayTween m_play_tween = null;

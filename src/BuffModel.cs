@@ -14,7 +14,7 @@ public static class BuffModel
 	/// </summary>
 	public enum BuffType
 	{
-		REINFORCE_DISTANCE_ADD = BUFF_TYPE.MARCH_DISTANCE,
+		REINFORCE_DISTANCE_ADD = (int)BUFF_TYPE.MARCH_DISTANCE,
 	}
 
 	/// <summary>

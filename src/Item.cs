@@ -23,6 +23,32 @@ public class Item
         RESOLVE = 0,
     }
 
+    // Function types of the items that grant a march buff; as with every buff item the function
+    // type is the buff id (BUFF_TYPE), so the march windows also read the player's buff totals by
+    // them (BuffModel.GetTotalBuff). The troops a march may take are MAX_MARCH scaled by
+    // MARCH_SIZE in parts per 10000, as the rally field and the buff list show them.
+    public const int ITEM_FUNCTION_TYPE_MAX_MARCH = (int)BUFF_TYPE.TROOP_SIZE;
+    public const int ITEM_FUNCTION_TYPE_MARCH_SIZE = (int)BUFF_TYPE.MARCH_QUEUE_SIZE;
+    public const int ITEM_FUNCTION_TYPE_RALLY_MARCH_SIZE_ADD = (int)BUFF_TYPE.RALLY_WAR_TROOP_SIZE;
+    public const int ITEM_FUNCTION_TYPE_MAX_MARCH_QUEUE = (int)BUFF_TYPE.EACH_TROOP_SIZE;
+    public const int ITEM_FUNCTION_TYPE_MAX_VALID_MARCH_QUEUE = (int)BUFF_TYPE.ASSIGN_QUEUE_NUM;
+    public const int ITEM_FUNCTION_TYPE_MARCH_LOAD_ADD = (int)BUFF_TYPE.TROOP_LOAD;
+    public const int ITEM_FUNCTION_TYPE_VALID_TRANSPORT = (int)BUFF_TYPE.TRANSPORT_QUEUE_NUM;
+    public const int ITEM_FUNCTION_TYPE_TRANSFER_DISTANCE_ADD = (int)BUFF_TYPE.MARCH_DISTANCE;
+    public const int ITEM_FUNCTION_TYPE_ENABLE_PEACE_STATE = (int)BUFF_TYPE.PEACE_TIME;
+    // March speed, in parts per 10000: transports, marches in general, the dragon's, the
+    // reinforcements', the rallies', the gathering marches' and the rally reinforcements'; the
+    // last two speed up crossing the desert (water) tiles, all marches and gathering ones.
+    public const int ITEM_FUNCTION_TYPE_MARCH_SPEED_INCREASE_TRANSPORT = (int)BUFF_TYPE.TRANSPORT_SPEED;
+    public const int ITEM_FUNCTION_TYPE_MARCH_SPEED_INCREASE_USUAL = (int)BUFF_TYPE.MARCH_SPEED;
+    public const int ITEM_FUNCTION_TYPE_DRAGON_MARCH_SPEED = (int)BUFF_TYPE.HERO_MARCH_TIME;
+    public const int ITEM_FUNCTION_TYPE_MARCH_INCREASE_MARCH = (int)BUFF_TYPE.REINFORCE_SPEED_UP_PERCENT;
+    public const int ITEM_FUNCTION_TYPE_RALLY_INCREASE_MARCH = (int)BUFF_TYPE.RALLY_WAR_SPEED;
+    public const int ITEM_FUNCTION_TYPE_GATHER_MARCH = (int)BUFF_TYPE.GATHERING_MARCH_SPEED;
+    public const int ITEM_FUNCTION_TYPE_THRONE_RALLY_REINFORCE_MARCH = (int)BUFF_TYPE.RALLY_REINFORCE_SPEED_UP;
+    public const int ITEM_FUNCTION_TYPE_MARCH_SPEED_INCREASE_MARCH_FACTOR = (int)BUFF_TYPE.DESERT_MARCH_SPEED_UP;
+    public const int ITEM_FUNCTION_TYPE_MARCH_SPEED_INCREASE_MARCHING = (int)BUFF_TYPE.DESERT_OCCUPY_SPEED;
+
     public int m_id;
     public string m_name;
     public string m_desc;

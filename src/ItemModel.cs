@@ -1787,7 +1787,7 @@ public class ItemModel
         }
 
         result.m_require_list = new List<Requirement>();
-        RequireList require_list = DataUtil.ParseRequireList(data.r, 0, 0.0f, 0, 0.0f);
+        CheckRequirement require_list = DataUtil.ParseRequireList(data.r, 0, 0.0f, 0, 0.0f);
         result.m_require_list = require_list.m_require_list;
 
         return result;

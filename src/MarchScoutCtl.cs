@@ -22,7 +22,7 @@ public class MarchScoutCtl : WindowBaseCtl
         // Uses a clone, so later changes to the live map tile do not alter the target of this
         // dialog.
         m_map_tile_base = m_map_tile_base.GetClone();
-		m_march_param.m_march_type = (int)ProtocolEnum.MARCH_TYPE.MT_RECON;
+		m_march_param.m_march_type = (int)MARCH_TYPE.SCOUT;
 		m_march_param.m_target_coord = m_map_tile_base.m_tile_coord;
 		// The march time is computed here only to show it; it is computed again before each send.
 		m_march_param.m_cost_time = MarchSelectModel.GetMarchTime(ref m_march_param, ref m_march_param.m_buff);
@@ -73,7 +73,7 @@ public class MarchScoutCtl : WindowBaseCtl
 	{
 		// Check order decides which message the player sees first: research, newbie protection,
 		// own peace protection, target protection, march limit, then scout cost.
-		if(ResearchModel.GetLevel((int)EnumResearch.RT_RECON) <= 0)
+		if(ResearchModel.GetLevel((int)RESEARCH_ID.SCOUT) <= 0)
 		{
 			DocmBaseData.ErrInfo err_info;
 			
@@ -211,7 +211,7 @@ public class MarchScoutCtl : WindowBaseCtl
     IEnumerator action_ok_add_reource(Hashtable hash_param)
     {
         Hashtable map2 = new Hashtable();
-        map2.Add("resource_id", (int)EnumResource.RT_WOOD);
+        map2.Add("resource_id", (int)RESOURCE_ID.WOOD);
 
         Dictionary<int, long> require_dic = new Dictionary<int, long>();
         for (int i = 0; i < m_march_param.m_resource_list.Count; i++)

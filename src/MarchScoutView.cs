@@ -49,11 +49,11 @@ public class MarchScoutView : WindowBaseView
 		DataUtil.SetBtnInnerInfo(m_ui_container["scout_time_root"].transform);
 		m_ui_container["scout_icon"].icon = DataUtil.GetIconName((int)ICON_TYPE.HERO, (int)ProtocolEnum.RESOURCE_TYPE.RT_INVESTIGATION_ICON);
 
-        if (map_tile_base.m_server_type == (int)ProtocolEnum.MAP_TILE_TYPE.MTT_ORESOURCE)
+        if (map_tile_base.m_server_type == (int)SVR_WILD_TYPE.RESOURCE_STATION)
         {
             m_ui_container["scout_desc"].text = DocmData.GetLabel(33142);
         }
-        else if (map_tile_base.m_server_type == (int)ProtocolEnum.MAP_TILE_TYPE.MTT_FARMSTEAD)
+        else if (map_tile_base.m_server_type == (int)SVR_WILD_TYPE.CAMP)
         {
             m_ui_container["scout_desc"].text = DocmData.GetLabel(33143);
         }
@@ -61,7 +61,7 @@ public class MarchScoutView : WindowBaseView
         {
             m_ui_container["scout_desc"].text = DocmData.GetLabel(33042);
         }
-        m_ui_container["require_root"]["gold_sp"].icon = DataUtil.GetIconName((ICON_TYPE.RESOURCE_MIN_ICON), (int)PROTOCOL.RESOURCE_TYPE.RT_WOOD);
+        m_ui_container["require_root"]["gold_sp"].icon = DataUtil.GetIconName((ICON_TYPE.RESOURCE_MIN_ICON), (int)RESOURCE_MIN_ICON_ID.WOOD);
         SetFontStatus();
 
         Coord coord = map_tile_base.m_tile_coord;

@@ -29,6 +29,13 @@ public class RallyFieldModel
 
 public struct RallyWarDetail
 {
+    /// <summary>
+    /// The two sides of a rally war, as RallyWarModel and the rally war window number them (the
+    /// window's "status" and a joining march's m_side): 0 the attackers, 1 the defenders.
+    /// </summary>
+    public const int TYPE_ATTACKER_RALLY_WAR = 0;
+    public const int TYPE_DEFENDER_RALLY_WAR = 1;
+
     public ActionDetail m_main_action;
     public Dictionary<long, ActionDetail> m_slot_action_hash;
     public ParamRallyCityInfo m_defender_city;

@@ -139,7 +139,7 @@ public class TradeFairModel
         {
             // Entry depends only on the requirement's m_meeted flag; a missing trading pit config
             // logs an error and denies entry.
-            RequireData req_data = DataUtil.ParseRequire(trading_pit.req, 0f);
+            Requirement req_data = DataUtil.ParseRequire(trading_pit.req, 0f);
             can_enter = req_data.m_meeted;
         }
         else
