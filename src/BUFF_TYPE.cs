@@ -1,7 +1,7 @@
 /// <summary>
 /// Every member has an explicit number, so an int from data maps to a member by value, and
 /// renumbering changes what every stored or received number means. The numbers have gaps (174,
-/// 214–241 and others are unused), so a cast can yield an unnamed value.
+/// 216–241 and others are unused), so a cast can yield an unnamed value.
 /// </summary>
 public enum BUFF_TYPE
 {
@@ -245,6 +245,8 @@ public enum BUFF_TYPE
     DESERT_COLLECT_SPEED = 211,
     REWARD_CONQUEST = 212,
     REWARD_CORPSE = 213,
+    BUFF_BATCH_USE_BUILDING_TRAINNING_ITEM_BOX = 214,
+    BUFF_BATCH_USE_DRAGON_TRAINNING_ITEM_BOX = 215,
     GATHERING_MARCH_SPEED = 242,
     KVK_MOVE_END_TIME = 246,
     DRAGON_KILL_BY_SELF = 264,
@@ -302,5 +304,10 @@ public enum BUFF_TYPE
     EQUIP_FORGE_LVL = SOUL_EQUIP_FORGE_LV,
     SOUL_EXCLUSIVE_SLOT_NUM = FRAGMENT_SLOT_NUM,
     MULTIPLE_PLANS = CRYSTAL_PLAN_COUNT,
+    // The names the shop uses for the privileges that let an item be used several at once (the
+    // multi-use window is capped by the same buffs).
+    BUFF_BATCH_USE_DRAGON_TAKEOFF_SPEEDUP_ITEM = RESOURCE_ITEM_OPEN_MORE,
+    BUFF_BATCH_USE_DRGON_FREE_EXP_POTION_5 = DRAGON_POINT_MAX_NUM,
+    BUFF_BATCH_USE_VIP_POINT_POTION = VIP_POINT_MAX_NUM,
     END = 500,
 }

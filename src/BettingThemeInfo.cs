@@ -6,6 +6,20 @@ using System.Collections.Generic;
 /// </summary>
 public struct BettingThemeInfo
 {
+    /// <summary>
+    /// Where a theme stands (m_status). The list sorts by status, so the open themes come first,
+    /// then those waiting for their result, then the closed ones; BetInvalid is also the winner
+    /// of a theme whose result is not out yet.
+    /// </summary>
+    public enum BettingStatus
+    {
+        BetInvalid = 0,
+        BetNow = 1,
+        BetWaitingResult = 2,
+        BetClose = 3,
+        BetTomorrow = 4,
+    }
+
     public long m_id;                      //竞猜id
     public string m_icon_name;              //竞猜图标
     public string m_title;                 //竞猜标题

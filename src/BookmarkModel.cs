@@ -114,10 +114,10 @@ public class BookmarkModel
 			m_sid = PlayerModel.GetSelfPlayerDetail().m_svr_id,
 			m_pos = CityModel.GetCurrId(),
 			m_coord = CityModel.GetCurrCoord(),
-			m_type = (int)BOOKMARK_TYPE.BOOKMARK_TYPE_SELF,
+			m_type = (int)BOOKMARK_TYPE.SELF,
 			m_name = UserData.GetUserName(),
 			m_editable = false,
-			m_icon_name = DataUtil.GetIconName(ICON_TYPE.BOOKMARK_FLAG, (int)BOOKMARK_TYPE.BOOKMARK_TYPE_SELF)
+			m_icon_name = DataUtil.GetIconName(ICON_TYPE.BOOKMARK_FLAG, (int)BOOKMARK_TYPE.SELF)
 		};
 	}
 

@@ -107,7 +107,7 @@ public class BountyModel
 					Reward reward = DataUtil.ParseReward(reward_list[j]);
 					// Gold rewards are moved to the front of each stage list; the others keep
 					// their JSON order.
-					if (reward.m_type == (int)ITEM_TYPE.GOLD)
+					if (reward.m_type == (int)REWARD_TYPE.GOLD)
 					{
 						rewards.Insert(0, reward);
 					}
@@ -174,7 +174,7 @@ public class BountyModel
 				for (int j = 0; j < reward_list.list_count; j++)
 				{
 					Reward reward = DataUtil.ParseReward(reward_list[j]);
-					if(reward.m_type ==(int) ITEM_TYPE.GOLD)
+					if(reward.m_type ==(int)REWARD_TYPE.GOLD)
 					{
 						rewards.Insert(0, reward);
 					}
@@ -724,7 +724,7 @@ public class BountyModel
 			for (int j = 0; j < reward_list.list_count; j++)
 			{
 				Reward reward = DataUtil.ParseReward(reward_list[j]);
-				if (reward.m_type == (int)ITEM_TYPE.GOLD)
+				if (reward.m_type == (int)REWARD_TYPE.GOLD)
 				{
 					rewards.Insert(0, reward);
 				}

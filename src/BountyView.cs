@@ -20,7 +20,7 @@ public class BountyView : WindowBaseView
 
     private CameraView m_bounty_detail_scroll_view = new CameraView();
 
-    private BountyDetail m_bounty_detail = null;
+    private BountyDetail m_bounty_detail = new BountyDetail();
     private List<object> m_bounty_goal_data = new List<object>();
 
     public BountyView()

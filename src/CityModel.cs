@@ -3,6 +3,10 @@ using System.Collections.Generic;
 
 public class CityModel
 {
+    /// <summary>
+    /// The position id (CoordToId) a player's city has before it is placed on the world map.
+    /// </summary>
+    public const int TASS_START_PLAYER_CITY_POS_ID = 0;
     public static bool AgeChangeOver = true;
     static int m_curr_base = 0;
     static int m_scene_base_id = -1;

@@ -11,6 +11,14 @@ public class DataManager
 {
     public static int RESPONSE_LENGTH = 102400;//max bytes of socket receive
     public static bool WRITE_PROTOCOL = true;  //write protocol to data file
+    /// <summary>
+    /// The shop's plugin name, where its async requests report back.
+    /// </summary>
+    public const string DIR_SHOP = Const.DIR_SHOP;
+    /// <summary>
+    /// The table of the reward windows that the server asks the client to show.
+    /// </summary>
+    public const string DIR_DATA_SVR_REWARD_WINDOW_NEW = "svr_reward_window_new";
 
     //保证所有数据准备完毕，再让界面更新
     static bool s_login_over = false;   //loadding data

@@ -5,6 +5,11 @@ using DWORD = System.UInt32;
 
 public class DragonModel
 {
+    /// <summary>
+    /// The option of RequestDragonSuicide that uses (or, while one is active, cancels) a kill
+    /// potion the player owns: nothing is paid.
+    /// </summary>
+    public const int POTION_OPT_TYPE_USE = 0;
     static long m_user_update_seq = 0;
     static DragonDetail m_dragon_detail;
     public static string	m_dragon_item_name = "hero_img";

@@ -8,5 +8,11 @@ public enum EVENT_STATUS
     INVALID 	= -1,
     PREVIEW 	= 0,
     GOING 		= 1,
-    END 		= 2
+    END 		= 2,
+    /// <summary>
+    /// The names the event list and detail pages use: EMPTY is an event that does not exist
+    /// (INVALID), NORMAL one that is running (GOING).
+    /// </summary>
+    EMPTY 		= INVALID,
+    NORMAL 		= GOING,
 };

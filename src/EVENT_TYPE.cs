@@ -21,5 +21,16 @@ public enum EVENT_TYPE
 	SKVK_THEME				= 1002,
 	AVA_THEME				= 1003,
 	IRON_THRONE_THEME		= 1004,
-	MILESTONE_EVENT			= 1005
+	MILESTONE_EVENT			= 1005,
+	/// <summary>
+	/// The kinds whose reward notices get a title of their own (EventModel.GetEventTypeTitle);
+	/// nothing pins their numbers, so they follow MILESTONE_EVENT in the order they are named.
+	/// </summary>
+	AVA						= 1006,
+	SVR_THEME_ACTIVITY		= 1007,
+	CORP_RESOURCE_ACTIVITY	= 1008,
+	ALLIANCE_WAR			= 1009,
+	SCIENTIST_CHALLENGE		= 1010,
+	ALLIANCE_RESOURCES_RECOVERY = 1011,
+	RECHARGE_ACTIVITY		= 1012,
 };

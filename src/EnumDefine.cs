@@ -247,6 +247,7 @@ public enum ERR_CODE
     /// </summary>
     SUCCESS                 = 0,
     OK                      = SUCCESS,
+    ERR_CODE_NONE           = SUCCESS,
     CONFIRM_DELETE_MAILS    = 8,
     /// <summary>
     /// Codes from 10000 upward are grouped by range: 10000s here, 20000s next, then 30001 and the
@@ -333,6 +334,7 @@ public enum ERR_CODE
     SVR_CHANGE_JOIN_ALLIANCE = 10183,
     JOIN_ALLIANCE = 10184,
     OVER_MAX_MARCH_DISTACE = 10185,
+    MARCH_OUT_OF_RANGE = OVER_MAX_MARCH_DISTACE, // a transport beyond its reach or kingdom
     RESEARCH_NOT_BUILD = 10186, //未建造研究院
     FORGE_NOT_BUILD = 10187,    //未建造锻造场
     CITYWALL_NOT_BUILD = 10188, //未建造城墙
@@ -362,12 +364,14 @@ public enum ERR_CODE
 
 
     CASTAL_LEVEL_NOT_ENOUGH = 10212, // 城堡等级不够
+    CANT_NOT_TRANSPORT_TO_UNLEVELUP_CASTLE = CASTAL_LEVEL_NOT_ENOUGH, // transport without a castle, to the start position
 
     CANT_UNLOCK_PERSONAL_SLOT = 10214,     //个人队列位都已开
     EDIT_IN_MAIN_SCENE = 10215,    //在主场景
 
     TRANSPORT_NO_HOTEL = 10216,   //目标没有聚集地运输失败
     TRANSPORT_SIZE_LIMIT = 10217,  //超过运输上限
+    MARCH_TSANSPORT_LIMIT = TRANSPORT_SIZE_LIMIT,
     NO_FREE_KNIGHT = 10218,  //没有空闲骑士
     RESOURCE_LACK_CLIENT = 10219, //客户端资源不足提示
     RALLY_WAR_UNLOCK_DRAGON = 10220, //全服领主战还有一条龙未解锁
@@ -501,6 +505,7 @@ public enum ERR_CODE
 
     // 客户端错误码10001-29999
     TRANSPORT_COORD_INVALID = 20000,	// 不可运输荒地
+    CANT_NOT_TRANSPORT_TO_NOBODY = TRANSPORT_COORD_INVALID, // transport without a castle, to a tile of no one
     /// <summary>
     /// Coordinate-validity codes are kept together at 20000 to 20004.
     /// </summary>

@@ -57,7 +57,7 @@ public class EventRewardTipCtl : WindowBaseCtl
 	{
 		// Asks for one system mail from this notice's sender and mail id before opening the mail
 		// detail.
-		MdNetParam param = MailModel.RequestSecondMailList((int)MAIL_TYPE.SYSTEM,
+		MdNetParam param = MailModel.RequestSecondMailList((int)MAIL_DISPLAY_TYPE.SYSTEM_EVENT,
 		                                                   m_tip_detail.m_mail_sender_id,
 		                                                   UserData.GetUserId(),
 		                                                   m_tip_detail.m_mail_id,
@@ -71,7 +71,7 @@ public class EventRewardTipCtl : WindowBaseCtl
 			yield break;
 		}
 		
-		DetailMailList cur_detail_mail_list = MailModel.GetDetailMailList((int)MAIL_TYPE.SYSTEM);
+		DetailMailList cur_detail_mail_list = MailModel.GetDetailMailList((int)MAIL_DISPLAY_TYPE.SYSTEM_EVENT);
 		
 		MailBrief cur_mail_brief = new MailBrief();
 		MailDetail mail_detail = new MailDetail();
@@ -95,7 +95,7 @@ public class EventRewardTipCtl : WindowBaseCtl
 		ht.Add("cache_detail_mail", cur_detail_mail_list);
 		ht.Add("mail_detail", mail_detail);
 		ht.Add("idx_in_list", 0);
-		ht.Add("mail_type", (int)MAIL_TYPE.SYSTEM);
+		ht.Add("mail_type", (int)MAIL_DISPLAY_TYPE.SYSTEM_EVENT);
 		ht.Add("mail_brief", cur_mail_brief);
 		ht.Add("open_from_event", true);
 		

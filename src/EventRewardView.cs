@@ -145,7 +145,7 @@ public class EventRewardView : WindowBaseView
 		m_ui_container[trans]["name_desc"].text = reward.m_name;
 		// Items go through RewardUtil for their icon; every other resource type is handed to the
 		// widget directly.
-		if (reward.m_type == (int)DataCenter._RES_TYPE.ITEM)
+		if (reward.m_type == (int)REWARD_TYPE.ITEM)
 		{
 			RewardUtil.SetReward(m_ui_container[trans]["reward_icon"].transform, reward, true, true, true);
 		}

@@ -3,6 +3,15 @@ using System.Collections.Generic;
 public class FuncOpenModel
 {
     /// <summary>
+    /// Feature switches that the model's callers name, beside TYPE_FUNC_OPEN's (0) and the port
+    /// (2); nothing pins ACHIEVE, the achievements, so it takes the next free number.
+    /// </summary>
+    public enum PREDEF_FUNC_ID
+    {
+        ACHIEVE = 1,
+    }
+
+    /// <summary>
     /// The server value 1 means the feature is switched off, so the mapping is inverted: 1 gives
     /// false and anything else gives true. A missing table or key also gives true, which means open
     /// by default.

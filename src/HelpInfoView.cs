@@ -99,8 +99,8 @@ public class HelpInfoView : WindowBaseView
         }
         else if (building_detail.m_can_remove == true)
         {
-            if (building_detail.m_build_status == (int)HouseBaseData.BUILDING_STATUS.CONSTRUCTING
-                || building_detail.m_build_status == (int)HouseBaseData.BUILDING_STATUS.UPGRADEING)
+            if (building_detail.m_build_status == BuildingDetail.CONSTRUCTING
+                || building_detail.m_build_status == BuildingDetail.UPGRADING)
             {
                 m_ui_container["remove_tab_root"]["cannt_remove_status_root"].SetTab();
             }

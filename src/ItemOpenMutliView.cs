@@ -28,14 +28,14 @@ public class ItemOpenMutliView : WindowBaseView
     private int m_cur_select_num = 0;
     private string m_cur_page = "";
     private int m_max_item_num = 0;
-    private SpeedUpBase m_speedup_base = null;
+    private SpeedUpBase m_speedup_base;
     private Item m_item = null;
     private long cost_time = 0;
     private long end_time = 0;
     private long begin_time = 0;
     private long free_time = 0;
     private int m_resource_type = 0;
-    private TimeQuestDetail m_vip_quest = null;
+    private TimeQuestDetail m_vip_quest;
 
     public ItemOpenMutliView()
     {

@@ -306,7 +306,7 @@ public class LotteryView : WindowBaseView {
                 for (int i = 0; i < best_prize_count; ++i)
                 {
                     LotteryNormalBigItem item = m_lottery_info.m_big_list[i];
-                    ServerBrief brief = null;
+                    ServerBrief brief = new ServerBrief();
                     Transform prize_trans = m_ui_container["normal_best_prize_item_root"][Util.AddParam(i) + "best_prize_item"].transform;
                     Transform prize_level_lb_trans = m_ui_container[prize_trans]["prize_level_lb"].transform;
                     Transform prize_level_bg_trans = m_ui_container[prize_trans]["prize_level_bg"].transform;
@@ -336,8 +336,7 @@ public class LotteryView : WindowBaseView {
                         m_ui_container[prize_trans]["prize_other_status"].active = false;
 
                         is_some_one_get = true;
-                        // The server brief is read without a null check, so an unknown m_sid here
-                        // would throw.
+                        // An unknown m_sid gives the default brief, whose name is empty.
                         brief = ServerModel.GetTileBySvrId(item.m_sid);
                         message += DocmData.GetEscLabel(32022, item.m_uname + "&" + brief.m_name + "&" + item.m_reward.m_name);
                         message += "          ";

@@ -672,8 +672,8 @@ public class MailDetailCtl : WindowBaseCtl
 
     /// <summary>
     /// Deletes a single message. The confirm dialog is opened first. The message id is then read
-    /// from the nearest ancestor whose name contains "[", and m_item_mail_id holds it for the
-    /// confirm step.
+    /// from the nearest ancestor whose name holds a parameter (Util.PARAM_SPLIT), and
+    /// m_item_mail_id holds it for the confirm step.
     /// </summary>
     public IEnumerator action_item_delete_btn(Hashtable hash_param)
     {
@@ -694,7 +694,7 @@ public class MailDetailCtl : WindowBaseCtl
         MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), map);
 
         Transform cur_tran = (Transform) hash_param["button"];
-        while (!cur_tran.name.Contains("["))
+        while (!cur_tran.name.Contains(Util.PARAM_SPLIT))
         {
             cur_tran = cur_tran.parent;
         }
@@ -859,7 +859,10 @@ public class MailDetailCtl : WindowBaseCtl
         }
 
         int item_idx= (int) hash_param["item_idx"];
-        m_detail_mail_list.m_mail_detail_list[item_idx].m_has_collect_reward = true;
+        // MailDetail is a struct: the changed copy is put back in its place.
+        MailDetail collected_mail = m_detail_mail_list.m_mail_detail_list[item_idx];
+        collected_mail.m_has_collect_reward = true;
+        m_detail_mail_list.m_mail_detail_list[item_idx] = collected_mail;
 
         Hashtable map = new Hashtable();
         map.Add("re_pos", false);
@@ -886,7 +889,7 @@ public class MailDetailCtl : WindowBaseCtl
     public IEnumerator action_item_copy_btn(Hashtable hash_param)
     {
         Transform cur_tran = (Transform) hash_param["button"];
-        while (!cur_tran.name.Contains("["))
+        while (!cur_tran.name.Contains(Util.PARAM_SPLIT))
         {
             cur_tran = cur_tran.parent;
         }
@@ -1039,7 +1042,7 @@ public class MailDetailCtl : WindowBaseCtl
     public IEnumerator action_item_translate_btn(Hashtable hash_param)
     {
         Transform cur_tran = (Transform) hash_param["button"];
-        while (!cur_tran.name.Contains("["))
+        while (!cur_tran.name.Contains(Util.PARAM_SPLIT))
         {
             cur_tran = cur_tran.parent;
         }

@@ -1612,7 +1612,7 @@ public class MailDetailView : WindowBaseView {
 	/// <param name="map"></param>
 	private IEnumerator view_item_jump_btn(Hashtable map) {
 		Transform parent = (Transform)map["button"];
-		while (!parent.name.Contains("[")) {
+		while (!parent.name.Contains(Util.PARAM_SPLIT)) {
 			parent = parent.parent;
 		}
 		List<string> param_list = Util.GetParamList(parent.name);

@@ -3,6 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 
 public class ManorModel {
+    /// <summary>
+    /// The kind of place whose stationed troops GetStationTroop reads for the throne.
+    /// </summary>
+    public const int SUSTER_BASE_INDEX_STATION_THRONE = MapTileBase.TYPE.THRONE;
     private static List<Title> m_other_svr_title_list = new List<Title>();
     //<server_id,list<Title>>
     private static Dictionary<int, List<Title>> m_all_title_dic = new Dictionary<int, List<Title>>();

@@ -2511,7 +2511,7 @@ public class MapBlockControl : CellControl
         }
         else
         {
-            PrefabCtrl.DownloadPrefab(m_ani_path + asset_name,
+            PrefabCtrl.DownloadPrefab(trans_parent, m_ani_path + asset_name,
                 delegate(GameObject obj)
                 {
                     if (obj != null)
@@ -2560,7 +2560,7 @@ public class MapBlockControl : CellControl
         else
         {
             string asset_path = is_theme_asset ? m_map_theme_path : m_asset_path;
-            PrefabCtrl.DownloadPrefab(asset_path + asset_name,
+            PrefabCtrl.DownloadPrefab(trans_parent, asset_path + asset_name,
                 delegate(GameObject obj)
                 {
                     if (obj != null)

@@ -244,7 +244,7 @@ public class MapFortressAreaControl : CellControl
 		{
 			// On a pool miss the prefab is downloaded, added to the pool, and then taken out
 			// again, so both paths give out a pooled instance.
-			PrefabCtrl.DownloadPrefab(m_asset_path + asset_name,
+			PrefabCtrl.DownloadPrefab(trans_parent, m_asset_path + asset_name,
 				(GameObject obj) =>
 				{
 					if (obj != null)

@@ -203,7 +203,7 @@ public class MapUnderControl : CellControl
 		}
 		else
 		{
-				PrefabCtrl.DownloadPrefab(m_asset_path + asset_name , 
+				PrefabCtrl.DownloadPrefab(trans_parent, m_asset_path + asset_name , 
 				(GameObject obj) => {
 					if(obj != null)
 					{

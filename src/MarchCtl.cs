@@ -424,7 +424,7 @@ public class MarchCtl : WindowBaseCtl
                     int status = 0;
                     // The rally page opens in state 1 when there are rally defend entries,
                     // otherwise in state 0.
-                    List<long> mas = RallyWarModel.GetRallyWarDefend();
+                    List<ActionDetail> mas = RallyWarModel.GetRallyWarDefend();
                     if (mas.Count > 0)
                     {
                         status = 1;
@@ -463,7 +463,7 @@ public class MarchCtl : WindowBaseCtl
             else if (ad.m_action_status == ActionDetail.ACTION_STATUS_IN_BATTLE)
             {
                 int status = 0;
-                List<long> mas = RallyWarModel.GetRallyWarDefend();
+                List<ActionDetail> mas = RallyWarModel.GetRallyWarDefend();
                 if (mas.Count > 0)
                 {
                     status = 1;

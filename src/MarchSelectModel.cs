@@ -1180,14 +1180,14 @@ public class MarchSelectModel
 		if (!is_exist_castle) {
 			int target_coord_id = CityModel.CoordToId(target_coord);
 			if (target_coord_id == CityModel.TASS_START_PLAYER_CITY_POS_ID) {
-				return ERR_CODE.CANT_NOT_TRANSPORT_TO_UNLEVELUP_CASTLE;
+				return (int)ERR_CODE.CANT_NOT_TRANSPORT_TO_UNLEVELUP_CASTLE;
 			} else {
-				return ERR_CODE.CANT_NOT_TRANSPORT_TO_NOBODY;
+				return (int)ERR_CODE.CANT_NOT_TRANSPORT_TO_NOBODY;
 			}
 		}
 
 		if (HasReachTransportSizeLimit()) {
-			return ERR_CODE.MARCH_TSANSPORT_LIMIT;
+			return (int)ERR_CODE.MARCH_TSANSPORT_LIMIT;
 		}
 		
 		int transport_dis_limit = GameData.GetBasicFactor(Const.BASIC_INDEX_WORLD_TRANSER_MAP_RANGE);
@@ -1197,9 +1197,9 @@ public class MarchSelectModel
 		int distance_to_coord = UnityEngine.Mathf.CeilToInt(GetDistance(CityModel.IdToCoord(UserData.GetCityId()), target_coord));
 		// Transport to another kingdom is reported as out of range.
 		if (transport_dis_limit < distance_to_coord || sid != UserData.GetServerId()) {
-			return ERR_CODE.MARCH_OUT_OF_RANGE;
+			return (int)ERR_CODE.MARCH_OUT_OF_RANGE;
 		}
-		return ERR_CODE.OK;
+		return (int)ERR_CODE.OK;
 	}
 	#endregion
 	#region MarchListView get march status string helper

@@ -7,6 +7,20 @@ using System.Collections;
 /// </summary>
 public class MdNetParam:NetParam
 {
+	/// <summary>
+	/// Request types (the queue, NetParam.m_request_type) of the rally war's requests: they go in
+	/// the base queue of the player's own actions, so a success refreshes the action tables that
+	/// the rally lists are read from.
+	/// </summary>
+	public const int OnResult_void = NetPath.NET_SEND_LATER;
+	public const int Result_Rally_War_Detail = NetPath.NET_SEND_LATER;
+	public const int Result_Rally_War_History = NetPath.NET_SEND_LATER;
+	/// <summary>
+	/// The queue of the rank pages: a number no other request uses, so a rank page waits only
+	/// behind another rank page and its answer refreshes no other table.
+	/// </summary>
+	public const int Result_Rank = 2;
+
 	public int refresh_type;
 	private static StringBuilder m_url_builder=new StringBuilder(Const.GET_PARAM_LENGTH);
 	private static StringBuilder m_encry_builder=new StringBuilder(Const.GET_PARAM_LENGTH);

@@ -10,6 +10,8 @@ public class MsgHelper
 
     // Action names: the method that the plugin's controller runs.
     public const string ACTION_CLOSE = "action_close";
+    public const string ACTION_OPEN = "action_open";
+    public const string ACTION_REFRESH = "action_refresh";
     public const string ACTION_SEARCH_BTN = "action_search_btn";
     public const string ACTION_ADD_MORE_ITEM = "action_add_more_item";
     public const string ACTION_ALL_TAB_BTN = "action_all_tab_btn";

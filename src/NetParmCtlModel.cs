@@ -8,6 +8,15 @@ using System.Collections.Generic;
 /// </summary>
 public struct SeqType
 {
+    /// <summary>
+    /// The tabs of the quest window (QuestCtl's "status"): the empire quests, and the time quests
+    /// by their server type (ETIMEQUESTTYPE, QuestModel.GetTimeQuest).
+    /// </summary>
+    public const int NORMAL_QUEST = (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_BEGIN;
+    public const int TIME_QUEST_DAILY = (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_DAILY;
+    public const int TIME_QUEST_ALLIANCE = (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_ALLIANCE;
+    public const int TIME_QUEST_VIP = (int)ETIMEQUESTTYPE.EN_TIME_QUEST_TYPE_VIP;
+
     public string m_window_name;                    //通知窗口名
     public BUTTON_TYPE m_type;                      //按钮type
     public Transform m_btn;                         //按钮trans

@@ -16,6 +16,11 @@ public class PromptInfoCtl : WindowBaseCtl
     }
 
     /// <summary>
+    /// The march recall's confirmation: the red pair with the suggested button (prompt type 5).
+    /// </summary>
+    public const int STATUS_CONFIRM_RECALL = 5;
+
+    /// <summary>
     /// Set only for prompt types 2 and 7; other types keep the value from the last open.
     /// </summary>
     private int cost_gems;

@@ -927,7 +927,7 @@ public class QuestCtl : WindowBaseCtl
     {
         Hashtable data = new Hashtable();
 
-        data.Add("prompt_type", (int)PromptInfo.PromptType.TWO_BTN);
+        data.Add("prompt_type", (int)PROMPT_TYPE.TWO_BTN);
         data.Add("content", notice_str);
         data.Add("right_callback", callback);
         MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), data);
@@ -946,7 +946,7 @@ public class QuestCtl : WindowBaseCtl
         int err_code = NetProtocol.GetErrCode(m_cur_mdnp);
 
         // Only a successful refresh reopens the window, on the same tab.
-        if (ERR_CODE.ERR_CODE_NONE != err_code)
+        if ((int)ERR_CODE.ERR_CODE_NONE != err_code)
             yield break;
 
         // request success
@@ -1116,7 +1116,7 @@ public class QuestCtl : WindowBaseCtl
 
         int err_code = NetProtocol.GetErrCode(mdnp);
 
-        if (ERR_CODE.ERR_CODE_NONE != err_code)
+        if ((int)ERR_CODE.ERR_CODE_NONE != err_code)
             yield break;
 
         // request success
@@ -1147,7 +1147,7 @@ public class QuestCtl : WindowBaseCtl
     IEnumerator action_daily_help_btn(Hashtable map)
     {
         Hashtable ht = new Hashtable();
-        ht.Add("src_type", (int)HelpInfo.HelpType.DAILY_QUEST);
+        ht.Add("src_type", (int)HELP_INFO_SRC_TYPE.DAILY_QUEST);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), ht);
         yield break;
     }
@@ -1155,7 +1155,7 @@ public class QuestCtl : WindowBaseCtl
     IEnumerator action_alliance_help_btn(Hashtable map)
     {
         Hashtable ht = new Hashtable();
-        ht.Add("src_type", (int)HelpInfo.HelpType.ALLIANCE_QUEST);
+        ht.Add("src_type", (int)HELP_INFO_SRC_TYPE.ALLIANCE_QUEST);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), ht);
         yield break;
     }
@@ -1163,7 +1163,7 @@ public class QuestCtl : WindowBaseCtl
     IEnumerator action_vip_help_btn(Hashtable map)
     {
         Hashtable ht = new Hashtable();
-        ht.Add("src_type", (int)HelpInfo.HelpType.VIP_QUEST);
+        ht.Add("src_type", (int)HELP_INFO_SRC_TYPE.VIP);
         MsgManager.Broadcast(MsgHelper.Action("HelpInfo", "action_open"), ht);
         yield break;
     }
@@ -1180,12 +1180,12 @@ public class QuestCtl : WindowBaseCtl
     }
 
     /// <summary>
-    /// Passes the reset type to the view. "type" must hold a CtlSeq.SeqType, or the cast throws.
+    /// Passes the reset type to the view. "type" must hold a SeqType, or the cast throws.
     /// </summary>
     IEnumerator action_reset_btn(Hashtable map)
     {
         // decide register status
-        CtlSeq.SeqType type = (CtlSeq.SeqType)map["type"];
+        SeqType type = (SeqType)map["type"];
 
         AddParam(map, "type", type);
 
@@ -1217,11 +1217,11 @@ public class QuestCtl : WindowBaseCtl
         // Stays -1 only if neither branch below sets it, which the first check rules out.
         int tab = -1;
         //daily quest need check vip
-        if (m_cur_btn_type == BUTTON_TYPE.QUEST_DAILY && BuffModel.GetTotalBuff((int)FEATURE_TYPE.COLLECT_ALL_DAILY_QUEST_REWARD) <= 0)
+        if (m_cur_btn_type == BUTTON_TYPE.QUEST_DAILY && BuffModel.GetTotalBuff((int)BUFF_TYPE.COLLECT_ALL_DAILY_QUEST) <= 0)
         {
 
             //判断帐号是否有等级,如果没有等级弹出vip升级界面
-            int vipLvlToInc = VipModel.GetStageMinLevel((int)FEATURE_TYPE.COLLECT_ALL_DAILY_QUEST_REWARD);
+            int vipLvlToInc = VipModel.GetStageMinLevel((int)BUFF_TYPE.COLLECT_ALL_DAILY_QUEST);
             // Below the required VIP level, the level error is shown. At or above it, VIP must be
             // inactive, so the inactive error is shown. Both errors offer to open the VIP window.
             if (VipModel.GetSelfVIPLevel() < vipLvlToInc)
@@ -1236,10 +1236,10 @@ public class QuestCtl : WindowBaseCtl
             }
         }
         //alliance quest need check vip
-        else if (m_cur_btn_type == BUTTON_TYPE.QUEST_ALLIANCE && BuffModel.GetTotalBuff((int)FEATURE_TYPE.COLLECT_ALL_ALLIANCE_QUEST_REWARD) <= 0)
+        else if (m_cur_btn_type == BUTTON_TYPE.QUEST_ALLIANCE && BuffModel.GetTotalBuff((int)BUFF_TYPE.COLLECT_ALL_ALLIANCE_QUEST) <= 0)
         {
             //判断帐号是否有等级,如果没有等级弹出vip升级界面
-            int vipLvlToInc = VipModel.GetStageMinLevel((int)FEATURE_TYPE.COLLECT_ALL_ALLIANCE_QUEST_REWARD);
+            int vipLvlToInc = VipModel.GetStageMinLevel((int)BUFF_TYPE.COLLECT_ALL_ALLIANCE_QUEST);
             // The alliance branch follows the same level-or-inactive rule, using the alliance
             // collect-all feature.
             if (VipModel.GetSelfVIPLevel() < vipLvlToInc)

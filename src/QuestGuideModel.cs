@@ -516,7 +516,8 @@ public class QuestGuideModel: MonoBehaviour
         switch (type)
         {
             case 100:
-                result = BuildingModel.GetBuildingDetail(id, level).m_build_status == 0 ? true : false;
+                // A building still to be built has no position yet (-1).
+                result = BuildingModel.GetBuildingDetail(id, level, -1).m_build_status == 0 ? true : false;
                 break;
             case 101:
                 int pos = 0;

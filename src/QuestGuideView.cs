@@ -11,7 +11,7 @@ public class QuestGuideView : WindowBaseView
     private bool m_has_init;
     private GameObject m_cur_target_click_obj;
     private float m_find_click_obj_time;
-    private BaseGuideStep m_guide_step = null;
+    private BaseGuideStep m_guide_step = new BaseGuideStep();
     private int m_quest_type = -1;
     private int m_sp_guide_id = -1;
     private float m_go_find_interval = 0.05f;

@@ -1,9 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using DocmBaseData;
-using GameBaseData;
-using Debuger = IxnelixGameCore.Debuger;
 
 public class QuestModel
 {
@@ -53,7 +50,7 @@ public class QuestModel
                 int factor_id = client_quest.a.a3;
                 DocmBaseData.Quest dc_quest = new DocmBaseData.Quest();
                 // A quest with no entry in the document data still shows, with an empty name.
-                if (DocmData.TryGetQuestById(quest_id, out dc_quest))
+                if (DocmData.TryGetQuestById(quest_id, ref dc_quest))
                 {
                     quest.m_name = dc_quest.name;
                 }
@@ -263,7 +260,7 @@ public class QuestModel
     static bool IsAvailable(int quest_id)
     {
         GameBaseData.Quest gameQuest = new GameBaseData.Quest();
-        if (!GameData.TryGetQuestById(quest_id, out gameQuest))
+        if (!GameData.TryGetQuestById(quest_id, ref gameQuest))
         {
             return false;
         }
@@ -281,7 +278,7 @@ public class QuestModel
     static bool IsClaimedPreQuest(int quest_id)
     {
         GameBaseData.Quest gameQuest = new GameBaseData.Quest();
-        if (!GameData.TryGetQuestById(quest_id, out gameQuest))
+        if (!GameData.TryGetQuestById(quest_id, ref gameQuest))
         {
             return false;
         }
@@ -349,7 +346,7 @@ public class QuestModel
         GameBaseData.Quest quest = new GameBaseData.Quest();
         // An unknown id returns a detail with only an empty reward list, so callers can still read
         // m_reward_list without a null check.
-        if (!GameData.TryGetQuestById(quest_id, out quest))
+        if (!GameData.TryGetQuestById(quest_id, ref quest))
         {
             //back to list
             return detail;
@@ -358,7 +355,7 @@ public class QuestModel
         int factor_id = quest.a.a3;
 
         DocmBaseData.Quest dc_quest = new DocmBaseData.Quest();
-        if (DocmData.TryGetQuestById(quest_id, out dc_quest))
+        if (DocmData.TryGetQuestById(quest_id, ref dc_quest))
         {
             detail.m_short_desc = dc_quest.short_desc;
             detail.m_desc = dc_quest.desc;
@@ -383,7 +380,7 @@ public class QuestModel
         detail.m_reward_list = new List<Reward>();
 
         GameBaseData.Quest quest = new GameBaseData.Quest();
-        if (!GameData.TryGetLordLevelUpById(level, out quest))
+        if (!GameData.TryGetLordLevelUpById(level, ref quest))
         {
             //back to list
             return detail;
@@ -394,7 +391,7 @@ public class QuestModel
         int factor_id = quest.a.a3;
 
         DocmBaseData.Quest dc_quest = new DocmBaseData.Quest();
-        if (DocmData.TryGetQuestById(level, out dc_quest))
+        if (DocmData.TryGetQuestById(level, ref dc_quest))
         {
             detail.m_short_desc = dc_quest.short_desc;
             detail.m_desc = dc_quest.desc;
@@ -419,7 +416,7 @@ public class QuestModel
         detail.m_reward_list = new List<Reward>();
 
         GameBaseData.Quest quest = new GameBaseData.Quest();
-        if (!GameData.TryGetDragpnLevelUpById(level, out quest))
+        if (!GameData.TryGetDragpnLevelUpById(level, ref quest))
         {
             //back to list
             return detail;
@@ -428,7 +425,7 @@ public class QuestModel
         int factor_id = quest.a.a3;
 
         DocmBaseData.Quest dc_quest = new DocmBaseData.Quest();
-        if (DocmData.TryGetQuestById(level, out dc_quest))
+        if (DocmData.TryGetQuestById(level, ref dc_quest))
         {
             detail.m_short_desc = dc_quest.short_desc;
             detail.m_desc = dc_quest.desc;
@@ -500,7 +497,7 @@ public class QuestModel
         if (quest_list.m_has_recommend)
         {
             DocmBaseData.Quest quest = new DocmBaseData.Quest();
-            if (DocmData.TryGetQuestById(quest_list.m_recommended.m_id, out quest))
+            if (DocmData.TryGetQuestById(quest_list.m_recommended.m_id, ref quest))
             {
                 return quest.short_desc;
             }
@@ -597,7 +594,7 @@ public class QuestModel
                     if (time_quest_type == 1)
                     {
                         DocmBaseData.DailyQuest q = new DocmBaseData.DailyQuest();
-                        if (DocmData.TryDailyQuestById(quest_brief.m_level, out q))
+                        if (DocmData.TryDailyQuestById(quest_brief.m_level, ref q))
                         {
                             quest_brief.m_name = q.name;
                             quest_brief.m_short_desc = q.short_desc;
@@ -616,7 +613,7 @@ public class QuestModel
                     else if (time_quest_type == 2)
                     {
                         DocmBaseData.AllianceQuest q = new DocmBaseData.AllianceQuest();
-                        if (DocmData.TryAllianceQuestById(quest_brief.m_level, out q))
+                        if (DocmData.TryAllianceQuestById(quest_brief.m_level, ref q))
                         {
                             quest_brief.m_name = q.name;
                             quest_brief.m_short_desc = q.short_desc;
@@ -633,7 +630,7 @@ public class QuestModel
                     else if (time_quest_type == 6)
                     {
                         DocmBaseData.VipQuest q = new DocmBaseData.VipQuest();
-                        if (DocmData.TryGetVipQuestById(quest_brief.m_level, out q))
+                        if (DocmData.TryGetVipQuestById(quest_brief.m_level, ref q))
                         {
                             quest_brief.m_name = q.name;
                             quest_brief.m_short_desc = q.short_desc;
@@ -739,7 +736,7 @@ public class QuestModel
             if (time_quest_type == 1)
             {
                 DocmBaseData.DailyQuest q = new DocmBaseData.DailyQuest();
-                if (DocmData.TryDailyQuestById(detail.m_level, out q))
+                if (DocmData.TryDailyQuestById(detail.m_level, ref q))
                 {
                     detail.m_name = q.name;
                     detail.m_short_desc = q.short_desc;
@@ -756,7 +753,7 @@ public class QuestModel
             else if (time_quest_type == 2)
             {
                 DocmBaseData.AllianceQuest q = new DocmBaseData.AllianceQuest();
-                if (DocmData.TryAllianceQuestById(detail.m_level, out q))
+                if (DocmData.TryAllianceQuestById(detail.m_level, ref q))
                 {
                     detail.m_name = q.name;
                     detail.m_short_desc = q.short_desc;
@@ -773,7 +770,7 @@ public class QuestModel
             else if (time_quest_type == 6)
             {
                 DocmBaseData.VipQuest q = new DocmBaseData.VipQuest();
-                if (DocmData.TryGetVipQuestById(detail.m_level, out q))
+                if (DocmData.TryGetVipQuestById(detail.m_level, ref q))
                 {
                     detail.m_name = q.name;
                     detail.m_short_desc = q.short_desc;

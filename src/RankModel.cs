@@ -238,14 +238,14 @@ public class RankModel {
 	}
 	
 	public static int GetRankShowMaxNum() {
-		return GameData.GetBasicFactor(Basic.TYPE_RANK_SHOW_MAX_NUM);
+		return GameData.GetBasicFactor(BasicFactor.TYPE_RANK_SHOW_MAX_NUM);
 	}
 	
 	public static int GetRankRequestNum() {
-		return GameData.GetBasicFactor(Basic.TYPE_RANK_REQUEST_NUM);
+		return GameData.GetBasicFactor(BasicFactor.TYPE_RANK_REQUEST_NUM);
 	}
 	
 	public static int GetRankDragShowNum() {
-		return GameData.GetBasicFactor(Basic.TYPE_RANK_DRAG_SHOW_NUM);
+		return GameData.GetBasicFactor(BasicFactor.TYPE_RANK_DRAG_SHOW_NUM);
 	}
 }

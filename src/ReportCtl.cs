@@ -1034,14 +1034,15 @@ public class ReportCtl : WindowBaseCtl
 	public IEnumerator action_defender_pos_desc(Hashtable hash_param)
 	{
 		Transform button = (Transform)hash_param["button"];
-		// The walk goes up until an ancestor's name contains "[" because the row index is encoded
-		// in that name. If no ancestor has one, button becomes null and this throws.
-		while(!button.name.Contains("["))
+		// The walk goes up until an ancestor's name holds a parameter (Util.PARAM_SPLIT) because
+		// the row index is encoded in that name. If no ancestor has one, button becomes null and
+		// this throws.
+		while(!button.name.Contains(Util.PARAM_SPLIT))
 		{
 			button = button.parent;
 		}
 		List<string> param_name = Util.GetParamList(button.name);
-		// The first bracket parameter is the row's index into the loaded detail list.
+		// The first parameter is the row's index into the loaded detail list.
 		int index = int.Parse(param_name[0]);
 		ReportDetail report_detail = m_detail_report_list.m_report_detail_list[index];
 
@@ -1054,7 +1055,7 @@ public class ReportCtl : WindowBaseCtl
 	public IEnumerator action_dragon_attack_share_btn(Hashtable hash_param)
 	{
 		Transform button = (Transform)hash_param["button"];
-		while(!button.name.Contains("["))
+		while(!button.name.Contains(Util.PARAM_SPLIT))
 		{
 			button = button.parent;
 		}

@@ -176,7 +176,7 @@ public partial class ReportView : WindowBaseView {
 					world = new DocmBaseData.World();
 					// If the world id is not found, describe_desc1 keeps whatever it held before,
 					// because there is no fallback name for this branch.
-					if(DocmData.TryGetWorldById(m_report_detail.m_source_sever_id,out world))
+					if(DocmData.TryGetWorldById(m_report_detail.m_source_sever_id,ref world))
 					{
 						m_ui_container[cur_tran]["common_pos_status"] ["describe_desc1"].text = DocmData.GetEscLabel(38066,DataUtil.GetFullUserName(world.throne_name,m_report_detail.m_target_kindom_id,string.Empty,false));
 						
@@ -479,7 +479,7 @@ public partial class ReportView : WindowBaseView {
 					string target_name = m_report_detail.m_target_server_id.ToString();
 					DocmBaseData.World world;
 					world = new DocmBaseData.World();
-					if(DocmData.TryGetWorldById(m_report_detail.m_target_server_id,out world))
+					if(DocmData.TryGetWorldById(m_report_detail.m_target_server_id,ref world))
 					{
 						target_name = world.throne_name;
 					}

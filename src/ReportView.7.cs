@@ -111,7 +111,7 @@ public partial class ReportView : WindowBaseView
 		DocmBaseData.World WorldData;
 		WorldData = new DocmBaseData.World();
 		// When the world id is unknown, the label gets an empty server name and is not skipped.
-		if(DocmData.TryGetWorldById(param_tax.m_throne_sid, out WorldData))
+		if(DocmData.TryGetWorldById(param_tax.m_throne_sid, ref WorldData))
 		{
 			server_world_name = WorldData.svr_name;
 		}
@@ -683,7 +683,7 @@ public partial class ReportView : WindowBaseView
 			total_list.AddRange(resourceData.m_extra_reward_list);
 			
 			//生成list的条目
-			instantian.Instantiate(total_list.Count , out list , true);
+			instantian.Instantiate(total_list.Count , ref list , true);
 			
 			for(int i = 0 ; i < total_list.Count ; i++)
 			{

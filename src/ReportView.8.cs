@@ -607,4 +607,75 @@ public partial class ReportView : WindowBaseView
 		m_ui_container [tab_name] ["detail_report_bg_icon"].icon = DataUtil.GetIconName (ICON_TYPE.REPORT_ILLUST, 18);
 		m_ui_container [tab_name] ["drag_item"] ["drag_desc"].text = DocmData.GetLabel (38206);
 	}
+	/// <summary>
+	/// Fills one row of the visit list (no banner row: row i is report i): the other side of the
+	/// visit and where it stands, and what the visit brought, worded as the report brief words it.
+	/// Category 2 is a visit that the player received, so the visitor is the source; otherwise the
+	/// player visited the target.
+	/// </summary>
+	public void SetVisitValue (Transform trans, int idx)
+	{
+		// The index in the name lets the row's buttons find their report.
+		trans.name = Util.AddParam (idx) + trans.name;
+		ReportDetail report_detail = m_detail_report_list.m_report_detail_list [idx];
+		ReportParamVisit report_param = (ReportParamVisit)report_detail.m_param;
+		UITransform ut = m_ui_container [trans];
+		ut ["header_info_item"] ["detail_report_id_lb"].text = DocmData.GetEscLabel (38003, Util.LongValueToCommaString (report_detail.m_id));
+		ut ["header_info_item"] ["detail_date_desc"].text = Util.GetMonthDayTime (report_detail.m_time);
+		if (report_detail.m_category == 2) {
+			ut ["player_icon"].icon = DataUtil.GetIconName (ICON_TYPE.PLAYER, report_param.m_source_avatar);
+			ut ["player_name_desc"].text = DataUtil.GetFullUserName (report_detail.m_source_user_name, report_detail.m_source_kindom_id, 
+			                                                        report_detail.m_source_alliance_name, !string.IsNullOrEmpty (report_detail.m_source_alliance_name));
+			ut ["defender_pos_desc"].text = DocmData.GetEscLabel (86, report_detail.m_source_sever_id + "&" + report_detail.m_source_coord.m_x + "&" + report_detail.m_source_coord.m_y);
+			if (report_param.m_visit_result) {
+				ut ["describe_desc"].text = DocmData.GetEscLabel (60, Util.LongValueToString (report_param.m_target_reward_num, 1, 0L));
+			} else {
+				ut ["describe_desc"].text = DocmData.GetLabel (46071);
+			}
+		} else {
+			ut ["player_icon"].icon = DataUtil.GetIconName (ICON_TYPE.PLAYER, report_param.m_target_avatar);
+			ut ["player_name_desc"].text = DataUtil.GetFullUserName (report_detail.m_target_user_name, report_detail.m_target_kindom_id, 
+			                                                        report_detail.m_target_alliance_name, !string.IsNullOrEmpty (report_detail.m_target_alliance_name));
+			ut ["defender_pos_desc"].text = DocmData.GetEscLabel (86, report_detail.m_target_server_id + "&" + report_detail.m_target_coord.m_x + "&" + report_detail.m_target_coord.m_y);
+			ut ["describe_desc"].text = DocmData.GetEscLabel (60, Util.LongValueToString (report_param.m_source_reward_num, 1, 0L));
+		}
+	}
+
+	/// <summary>
+	/// Asks for the next page of visit reports; the reply comes back through
+	/// view_add_more_visit_report.
+	/// </summary>
+	public static void AddMoreVisitReport () {
+		MsgManager.Broadcast (MsgHelper.Action ("Report", "action_add_more_visit_report"), new Hashtable ());
+	}
+
+	/// <summary>
+	/// Sets the dragging hint on the visit list's drag row.
+	/// </summary>
+	public void VisitReportDragStatus ()
+	{
+		m_ui_container ["visit_page"] ["drag_item"] ["drag_desc"].text = DocmData.GetLabel (38206);
+	}
+
+	/// <summary>
+	/// Sets the release hint on the visit list's drag row when the drag ends.
+	/// </summary>
+	public void VisitReportReleaseStatus ()
+	{
+		m_ui_container ["visit_page"] ["drag_item"] ["drag_desc"].text = DocmData.GetLabel (38173);
+	}
+
+	/// <summary>
+	/// Shows the visit list again after more reports arrived; nothing changes unless refresh_flag
+	/// is set.
+	/// </summary>
+	private void view_add_more_visit_report (Hashtable hash_param)
+	{
+		bool refresh_flag = (bool)hash_param["refresh_flag"];
+		if (refresh_flag) {
+			m_ui_container ["visit_page"] ["drag_item"] ["drag_desc"].text = DocmData.GetLabel (38166);
+			m_detail_report_list = (DetailReportList)hash_param ["detail_report_list"];
+			m_visit_report_list.SetLayerMaxIdx (m_detail_report_list.m_report_detail_list.Count, false);
+		}
+	}
 }

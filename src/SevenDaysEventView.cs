@@ -1,8 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using ConfigerHelper;
-using DataContract;
 
 public class SevenDaysEventView : WindowBaseView
 {
@@ -592,7 +590,7 @@ public class SevenDaysEventView : WindowBaseView
 
             // Only item rewards pass true as the fourth argument to SetReward. All other reward
             // types pass false.
-            if (reward.m_type == REWARD_TYPE.ITEM)
+            if (reward.m_type == (int)REWARD_TYPE.ITEM)
             {
                 RewardUtil.SetReward(m_ui_container[event_reward_trans]["icon"].transform,
                                      reward,

@@ -5,6 +5,15 @@ using System;
 
 public class ShopCtl : WindowBaseCtl
 {
+		/// <summary>
+		/// The least seconds an item request takes before its reply is handled, so that the
+		/// button's pending state is seen.
+		/// </summary>
+		private const float WAIT_TIME_TINY = 0.9f;
+		/// <summary>
+		/// Chests owned from which the open window offers to open several at once.
+		/// </summary>
+		private const int TEN_ITEM_OPEN = 10;
 		private ITEM_CATEGORY cur_button = ITEM_CATEGORY.NONE;
 		private ItemButton.TAB_TYPE cur_tab = ItemButton.TAB_TYPE.NONE;
 		private BUTTON_TYPE m_cur_btn_type;
@@ -88,7 +97,7 @@ public class ShopCtl : WindowBaseCtl
 				m_is_window_closed = false;
 
 				Hashtable param = new Hashtable ();
-				param.Add ("btn_type",(int)MENU_TYPE.MORE);
+				param.Add ("btn_type",(int)menuItem.MENU_TYPE.MORE);
 				MsgManager.Broadcast(MsgHelper.Action("refresh","action_menu_window_open"),param);
 
 				yield return false;
@@ -160,7 +169,7 @@ public class ShopCtl : WindowBaseCtl
 				RenderView(hash_param);
 
 				Hashtable param = new Hashtable ();
-				param.Add ("btn_type",(int)MENU_TYPE.MORE);
+				param.Add ("btn_type",(int)menuItem.MENU_TYPE.MORE);
 				MsgManager.Broadcast(MsgHelper.Action("refresh","action_menu_window_closed"),param);
 
 				yield break;
@@ -460,7 +469,7 @@ public class ShopCtl : WindowBaseCtl
 				// 使用加速减少巨龙卸下时间 数量大于等于5 且当前版本实现
 				if((use_item.m_function_type>=ITEM_FUNCTION.SPEEDUP_DRAGON_TAKEOFF_1_TYPE && 
 					    use_item.m_function_type<=ITEM_FUNCTION.SPEEDUP_DRAGON_TAKEOFF_5_TYPE) &&
-					BuffModel.GetTotalBuff(BUFF_TYPE.BUFF_BATCH_USE_DRAGON_TAKEOFF_SPEEDUP_ITEM) > 0 && use_item.m_own >= 5)
+					BuffModel.GetTotalBuff((int)BUFF_TYPE.BUFF_BATCH_USE_DRAGON_TAKEOFF_SPEEDUP_ITEM) > 0 && use_item.m_own >= 5)
 				{
 						map.Add("item_id",id);
 						map.Add("type",ITEM_OPEN_MUTLI_TYPE.ITEM_OPEN_TYPE_DRAGON_TAKEOFF);
@@ -487,7 +496,7 @@ public class ShopCtl : WindowBaseCtl
 						// The batch window opens only when all of these hold: the buff is active,
 						// at least 5 items are owned, and one item does not bring the dragon to
 						// max level on its own. Otherwise a single item is used directly.
-						if(BuffModel.GetTotalBuff(BUFF_TYPE.BUFF_BATCH_USE_DRGON_FREE_EXP_POTION_5) > 0 && 
+						if(BuffModel.GetTotalBuff((int)BUFF_TYPE.BUFF_BATCH_USE_DRGON_FREE_EXP_POTION_5) > 0 && 
 							use_item.m_own >= 5 && needExpToMaxLevel > point)
 						{
 								map.Add("item_id",id);
@@ -706,7 +715,7 @@ public class ShopCtl : WindowBaseCtl
 						// stage points to exceed one potion's reward. For example, if 900 points
 						// are needed, a potion gives 1000 and 6 are owned, the single-use path is
 						// taken.
-						if(BuffModel.GetTotalBuff(BUFF_TYPE.BUFF_BATCH_USE_VIP_POINT_POTION) > 0 &&
+						if(BuffModel.GetTotalBuff((int)BUFF_TYPE.BUFF_BATCH_USE_VIP_POINT_POTION) > 0 &&
 						   use_item.m_own >= 5 && needPoint > point)
 						{
 								map.Add("item_id",id);
@@ -846,10 +855,10 @@ public class ShopCtl : WindowBaseCtl
 										//使用教孄泰尔的大法师门徒学习って冠军之战 :Function_number（10031）文本条目50751 
 										//使用教萨林的指导とfree for all :Function_number（10055）文本条目71405
 										bool isTrainBufferUse = ((use_item.m_function_type == ITEM_FUNCTION.TRAINING_BUFFER_TYPE && 
-												BuffModel.GetTotalBuff(BUFF_TYPE.BUFF_BATCH_USE_BUILDING_TRAINNING_ITEM_BOX) > 0) ||
+												BuffModel.GetTotalBuff((int)BUFF_TYPE.BUFF_BATCH_USE_BUILDING_TRAINNING_ITEM_BOX) > 0) ||
 													((use_item.m_function_type == ITEM_FUNCTION.TRAINING_BUFFER_TYPE_DI || 
 													use_item.m_function_type == ITEM_FUNCTION.TRAINING_BUFFER_TYPE_FREE_FOR_ALL) &&
-													BuffModel.GetTotalBuff(BUFF_TYPE.BUFF_BATCH_USE_DRAGON_TRAINNING_ITEM_BOX) > 0));
+													BuffModel.GetTotalBuff((int)BUFF_TYPE.BUFF_BATCH_USE_DRAGON_TRAINNING_ITEM_BOX) > 0));
 										// Batch opening needs the matching buff and more than one
 										// chest. The limit is the smaller of the buff value and
 										// the chest count. For example, a buff of 10 with 4 chests
@@ -857,9 +866,9 @@ public class ShopCtl : WindowBaseCtl
 										if(isTrainBufferUse && chestItem.m_own > 1){
 												int use_limit;
 												if(chestItem.m_function_type == ITEM_FUNCTION.OPEN_BUILDING_TRAINING_CHEST){
-														use_limit = BuffModel.GetTotalBuff(BUFF_TYPE.BUFF_BATCH_USE_BUILDING_TRAINNING_ITEM_BOX);
+														use_limit = BuffModel.GetTotalBuff((int)BUFF_TYPE.BUFF_BATCH_USE_BUILDING_TRAINNING_ITEM_BOX);
 												}else{
-														use_limit = BuffModel.GetTotalBuff(BUFF_TYPE.BUFF_BATCH_USE_DRAGON_TRAINNING_ITEM_BOX);
+														use_limit = BuffModel.GetTotalBuff((int)BUFF_TYPE.BUFF_BATCH_USE_DRAGON_TRAINNING_ITEM_BOX);
 												}
 												use_limit = Mathf.Min(use_limit,chestItem.m_own);
 												param.Add("use_limit",use_limit);

@@ -68,11 +68,11 @@ public class ShopView : WindowBaseView
         play_tween.tweenTarget = m_trans.gameObject;
 
         //初始化item list
-        m_normal_item_list.Init(m_ui_container["normal_item_list_panel"].transform, m_ui_container["items_normal_list_root"].transform, null);
-        m_my_normal_item_list.Init(m_ui_container["my_normal_item_list_panel"].transform, m_ui_container["items_my_normal_list_root"].transform, null);
+        m_normal_item_list.Init(m_ui_container["normal_item_list_panel"].transform, m_ui_container["items_normal_list_root"].transform, (GameObject)null);
+        m_my_normal_item_list.Init(m_ui_container["my_normal_item_list_panel"].transform, m_ui_container["items_my_normal_list_root"].transform, (GameObject)null);
 
-        m_chest_item_list.Init(m_ui_container["chest_item_list_panel"].transform, m_ui_container["items_chest_list_root"].transform, null);
-        m_my_chest_item_list.Init(m_ui_container["my_chest_item_list_panel"].transform, m_ui_container["items_my_chest_list_root"].transform, null);
+        m_chest_item_list.Init(m_ui_container["chest_item_list_panel"].transform, m_ui_container["items_chest_list_root"].transform, (GameObject)null);
+        m_my_chest_item_list.Init(m_ui_container["my_chest_item_list_panel"].transform, m_ui_container["items_my_chest_list_root"].transform, (GameObject)null);
 
         //初始化reward item list
         List<InstantianObjList.Item> node_list = new List<InstantianObjList.Item>();

@@ -832,7 +832,7 @@ public class SvrMapBlockControl : CellControl
         }
         else
         {
-            PrefabCtrl.DownloadPrefab(this.m_svr_map_asset_path + asset_name, delegate(GameObject obj)
+            PrefabCtrl.DownloadPrefab(trans_parent, this.m_svr_map_asset_path + asset_name, delegate(GameObject obj)
             {
                 if (obj != null)
                 {

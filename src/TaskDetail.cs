@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataModelDefine;
 
 /// <summary>
 /// Value type: call Init before merging, since the lists are null by default. Call

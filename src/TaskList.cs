@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DataModelDefine;
 
 /// <summary>
 /// Call Init before use; the list is null by default.

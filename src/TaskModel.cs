@@ -50,7 +50,7 @@ public class TaskModel
     public static bool NeedShowTaskNotiStatus()
     {
         // 堡垒等级在10级以下进行任务提示
-        return (BuildingModel.GetMaxLevelByFunction((int)CONSTANT.FUNCTION_TYPE.CASTLE) < GameData.GetBasicFactor(COST_TYPE.TASK_SHOW_LEVEL));
+        return (BuildingModel.GetMaxLevelByFunction((int)CONSTANT.FUNCTION_TYPE.CASTLE) < GameData.GetBasicFactor(BasicFactor.TYPE_TASK_SHOW_LEVEL));
     }
 
     private static void handle_svr_task_update(Hashtable param)
@@ -645,7 +645,7 @@ public class TaskModel
                         // The "as" cast gives null when the action's param is of another type, and
                         // reading m_id then throws. This assumes every action in list 1 carries an
                         // ActionParamBuild.
-                        if ((act_detail.m_param as ActionParamBuild).m_id == attr.m_id)
+                        if (((ActionParamBuild)act_detail.m_param).m_id == attr.m_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -663,7 +663,7 @@ public class TaskModel
                     List<ActionDetail> list = ActionModel.GetActionDetailList(20);
                     foreach (ActionDetail act_detail in list)
                     {
-                        if ((act_detail.m_param as ActionParamBuild).m_id == attr.m_id)
+                        if (((ActionParamBuild)act_detail.m_param).m_id == attr.m_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -681,7 +681,7 @@ public class TaskModel
                     foreach (ActionDetail act_detail in list)
                     {
                         //检测是否将要完成任务
-                        if ((act_detail.m_param as ActionParamResearch).m_id == condition.m_target_id)
+                        if (((ActionParamResearch)act_detail.m_param).m_id == condition.m_target_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -733,7 +733,7 @@ public class TaskModel
                     List<ActionDetail> list = ActionModel.GetActionDetailList(4);
                     foreach (ActionDetail act_detail in list)
                     {
-                        if ((act_detail.m_param as ActionParamTroop).m_id == condition.m_target_id)
+                        if (((ActionParamTroop)act_detail.m_param).m_id == condition.m_target_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -763,7 +763,7 @@ public class TaskModel
                     List<ActionDetail> list = ActionModel.GetActionDetailList(5);
                     foreach (ActionDetail act_detail in list)
                     {
-                        if ((act_detail.m_param as ActionParamTroop).m_id == condition.m_target_id)
+                        if (((ActionParamTroop)act_detail.m_param).m_id == condition.m_target_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -779,7 +779,7 @@ public class TaskModel
                     List<ActionDetail> list = ActionModel.GetActionDetailList(19);
                     foreach (ActionDetail act_detail in list)
                     {
-                        if ((act_detail.m_param as ActionParamTroop).m_id == condition.m_target_id)
+                        if (((ActionParamTroop)act_detail.m_param).m_id == condition.m_target_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -994,7 +994,7 @@ public class TaskModel
                     List<ActionDetail> list = ActionModel.GetEquipForgeActionDetailList();
                     foreach (ActionDetail act_detail in list)
                     {
-                        if ((act_detail.m_param as ActionParamEquip).m_game_id == condition.m_target_id)
+                        if (((ActionParamEquip)act_detail.m_param).m_game_id == condition.m_target_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -1017,7 +1017,7 @@ public class TaskModel
                     List<ActionDetail> list = ActionModel.GetActionDetailList(1);
                     foreach (ActionDetail act_detail in list)
                     {
-                        if ((act_detail.m_param as ActionParamBuild).m_id == hos_attr.m_id)
+                        if (((ActionParamBuild)act_detail.m_param).m_id == hos_attr.m_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -1040,7 +1040,7 @@ public class TaskModel
                     List<ActionDetail> list = ActionModel.GetActionDetailList(1);
                     foreach (ActionDetail act_detail in list)
                     {
-                        if ((act_detail.m_param as ActionParamBuild).m_id == hos_attr.m_id)
+                        if (((ActionParamBuild)act_detail.m_param).m_id == hos_attr.m_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -1078,7 +1078,7 @@ public class TaskModel
                     List<ActionDetail> list = ActionModel.GetActionDetailList(1);
                     foreach (ActionDetail act_detail in list)
                     {
-                        if ((act_detail.m_param as ActionParamBuild).m_id == hos_attr.m_id)
+                        if (((ActionParamBuild)act_detail.m_param).m_id == hos_attr.m_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -1198,7 +1198,7 @@ public class TaskModel
                     List<ActionDetail> list = ActionModel.GetActionDetailList(1);
                     foreach (ActionDetail act_detail in list)
                     {
-                        if ((act_detail.m_param as ActionParamBuild).m_id == hos_attr.m_id)
+                        if (((ActionParamBuild)act_detail.m_param).m_id == hos_attr.m_id)
                         {
                             condition.m_is_finishing = true;
                             break;
@@ -1233,7 +1233,7 @@ public class TaskModel
                     List<ActionDetail> list = ActionModel.GetActionDetailList(1);
                     foreach (ActionDetail act_detail in list)
                     {
-                        if ((act_detail.m_param as ActionParamBuild).m_id == hos_attr.m_id)
+                        if (((ActionParamBuild)act_detail.m_param).m_id == hos_attr.m_id)
                         {
                             condition.m_is_finishing = true;
                             break;

@@ -5,6 +5,17 @@ public struct TaskStatusMgr
     public int m_status;
     public bool m_force_update;
 
+    /// <summary>
+    /// Starts with no table read yet (sequence 0) and the given overall status.
+    /// </summary>
+    public TaskStatusMgr(int status)
+    {
+        m_seqno = 0;
+        m_utime = 0;
+        m_status = status;
+        m_force_update = false;
+    }
+
     public void Init()
     {
         m_seqno = 0;

@@ -4,6 +4,15 @@ using System.Collections.Generic;
 /// </summary>
 public struct TimeQuestDetail
 {
+	/// <summary>
+	/// m_status values, the server's time quest statuses (ETIME_QUEST_STSTUS): COMPLETE is a
+	/// finished quest whose reward waits to be collected.
+	/// </summary>
+	public enum STATUS
+	{
+		COMPLETE = (int)ETIME_QUEST_STSTUS.EN_TIME_QUEST_STATUS_FINISH,
+	}
+
 
 	public int m_idx;
 	public int m_cost;
