@@ -11,6 +11,14 @@ using UnityEngine;
 /// </summary>
 public class DocmData {
     /// <summary>
+    /// Ids of the labels with parameters (GetEscLabel) that the code names: LVCN is "Lv. level".
+    /// </summary>
+    public enum EscEnumType
+    {
+        LVCN = 14,
+    }
+
+    /// <summary>
     /// This single shared instance holds every loaded table for the whole process.
     /// </summary>
     static DocmBaseData data = new DocmBaseData();

@@ -144,7 +144,7 @@ public class DragonModel
 
         detail.m_name = json["name"].str;
         detail.m_level = (int)json["lv"].l;
-        detail.m_top_level = BuffModel.GetTotalBuff((int)HeroBuff.maxlevel, true);
+        detail.m_top_level = BuffModel.GetTotalBuff((int)BUFF_TYPE.DRAGON_LEVEL_LIMIT, true);
         detail.m_exp = json["exp"].l;
         if (detail.m_level == 0) { Debuger.LogError("GetSelfHeroDetail: error hero level"); }
         else if (detail.m_level < detail.m_top_level)
@@ -234,7 +234,7 @@ public class DragonModel
         }
         int   max_em = UserData.GetHeroMaxEnergy();
         int   cur_em = UserData.GetHeroEnergy();
-        float base_factor = GameData.GetBasicFactor((int)BasicFactorType.dragon_weaken_limit_rate) / 10000.0f;
+        float base_factor = GameData.GetBasicFactor((int)GAME_BASIC_FACTOR.DRAGON_WEAK_BLOOD_PERCENT) / 10000.0f;
 
         // The weaken limit is stored in units of 1/10000. When it is unset or zero, the limit
         // falls back to 20% energy, and the dragon counts as weak at or below that ratio.
@@ -664,7 +664,7 @@ public class DragonModel
     {
         long exp = GetSelfDragonExp();
         int cur_level = GetSelfDragonLevel();
-        int top_dragon_lv = BuffModel.GetTotalBuff((int)HeroBuff.maxlevel, true);
+        int top_dragon_lv = BuffModel.GetTotalBuff((int)BUFF_TYPE.DRAGON_LEVEL_LIMIT, true);
         // Once exp reaches the top-level threshold, the only thing that decides is whether the
         // level is still below the top.
         if (exp >= GetDragonLevelExp(top_dragon_lv))
@@ -690,7 +690,7 @@ public class DragonModel
         {
             long exp = GetSelfDragonExp();
             int curLevel = GetSelfDragonLevel();
-            int topDragonLv = BuffModel.GetTotalBuff((int)HeroBuff.maxlevel, true);
+            int topDragonLv = BuffModel.GetTotalBuff((int)BUFF_TYPE.DRAGON_LEVEL_LIMIT, true);
             // A second level-up needs two levels of room below the top, and exp reaching the
             // threshold of the level after next.
             if (curLevel <= topDragonLv - 2)
@@ -717,7 +717,7 @@ public class DragonModel
 
 
         long exp = GetSelfDragonExp();
-        int topDragonLv = BuffModel.GetTotalBuff((int)HeroBuff.maxlevel, true);
+        int topDragonLv = BuffModel.GetTotalBuff((int)BUFF_TYPE.DRAGON_LEVEL_LIMIT, true);
         if (exp >= GetDragonLevelExp(topDragonLv))
         {
             return topDragonLv;
@@ -753,7 +753,7 @@ public class DragonModel
     public static bool HasReachedMaxLevel()
     {
         int level = DragonModel.GetSelfDragonLevel();
-        int maxLevel = BuffModel.GetTotalBuff((int)HeroBuff.maxlevel, true);
+        int maxLevel = BuffModel.GetTotalBuff((int)BUFF_TYPE.DRAGON_LEVEL_LIMIT, true);
         return level >= maxLevel;
     }
 
@@ -761,7 +761,7 @@ public class DragonModel
     {
         long exp = GetSelfDragonExp() + (long)more_exp;
         int cur_level = GetSelfDragonLevel();
-        int top_dragon_lv = BuffModel.GetTotalBuff((int)HeroBuff.maxlevel, true);
+        int top_dragon_lv = BuffModel.GetTotalBuff((int)BUFF_TYPE.DRAGON_LEVEL_LIMIT, true);
         if (exp >= GetDragonLevelExp(top_dragon_lv))
         {
             return (cur_level < top_dragon_lv);
@@ -967,7 +967,7 @@ public class DragonModel
     {
         CheckRequirement require_result = new CheckRequirement();
         Dragon hero = new Dragon();
-        require_result.m_check_result = (int)CheckRequireRet.Ret_Reached;
+        require_result.m_check_result = DataUtil.ACTION_REQUIRE_RESOURCE;
         require_result.m_require_list = new List<Requirement>();
         if(GameData.TryGetDragon(ref hero))
         {

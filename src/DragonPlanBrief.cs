@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameBaseData;
-using GameFramework;
-using ClientServerCommunication;
 
 /// <summary>
 /// One dragon equipment plan, named through label 47292 filled with the plan id. The equipment list

@@ -10,9 +10,9 @@ public class DragonPopView : WindowBaseView
 {
     private UIPlayTween play_tween = null;
 
-    private LevelHelpInfo m_help_info=null;
+    private LevelHelpInfo m_help_info = new LevelHelpInfo();
 
-    private ActionDetail m_building_action = null;
+    private ActionDetail m_building_action = new ActionDetail();
 
     public DragonPopView()
     {

@@ -43,7 +43,7 @@ public class DragonUpgradeCtl : WindowBaseCtl
         {
             // Only the first dragon experience entry is removed, because of the break; the loop
             // exits right after RemoveAt, so the shifted index is never read.
-            if (m_reward_list[i].m_type == (int)Reward.Enum_Reward_Type.DRAGON_EXP)
+            if (m_reward_list[i].m_type == (int)REWARD_TYPE.DRAGON_EXP)
             {
                 m_reward_list.RemoveAt(i);
                 break;

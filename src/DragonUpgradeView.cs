@@ -221,8 +221,8 @@ public class DragonUpgradeView : WindowBaseView
         {
             return;
         }
-        if (m_reward_list[idx].m_type != (int)Reward.Enum_Reward_Type.HERO_EXP ||
-            m_reward_list[idx].m_type != (int)Reward.Enum_Reward_Type.DRAGON_EXP
+        if (m_reward_list[idx].m_type != (int)REWARD_TYPE.LORD_EXP ||
+            m_reward_list[idx].m_type != (int)REWARD_TYPE.DRAGON_EXP
             )
         {
             m_ui_container[go]["icon"].reward = m_reward_list[idx];

@@ -234,6 +234,11 @@ public enum Enum_Music {
 	/// </summary>
 	current_msg_sound,
 	common_msg_sound,
+
+	/// <summary>
+	/// Implicit: 188. The sound of a refused action (a building that cannot be placed).
+	/// </summary>
+	wuxiao,// 无效
 }
 
 /// <summary>

@@ -148,7 +148,7 @@ public class FreeMapView : SceneBaseView
             // Only type 0 objects in the BUILDED state are announced as buildings.
             foreach (var item in m_space_hash)
             {
-                if (item.Value.m_obj_info.m_type == 0 && item.Value.m_obj_info.m_status == (int)BUILDING_STATE.BUILDED)
+                if (item.Value.m_obj_info.m_type == 0 && item.Value.m_obj_info.m_status == (int)SPACE_STATUS.BUILDED)
                 {
                     Hashtable hash = new Hashtable();
                     hash.Add("building", item.Value.gameObject);
@@ -164,7 +164,7 @@ public class FreeMapView : SceneBaseView
             //设置UI层级
             Util.SetLayer(this.gameObject, this.gameObject.layer);
 
-            int castle_pos = BuildingModel.GetPosByType((int)BuildingType.CASTLE);
+            int castle_pos = BuildingModel.GetPosByType((int)BUILDING_FUNCTION.CASTLE);
             Transform castle = m_ui_container[Util.AddParam(castle_pos) + m_static_block_name].transform;
             // This test happens after indexing the container. It helps only if the lookup returns
             // null rather than throwing.
@@ -346,7 +346,7 @@ public class FreeMapView : SceneBaseView
         // in its data changed.
         if (map.ContainsKey("build_done_anim") && (bool)map["build_done_anim"])
         {
-            int castle_pos = BuildingModel.GetPosById((int)BuildingConstant.CASTLE);
+            int castle_pos = BuildingModel.GetPosById((int)BUILDING_ID.CASTLE_STONE);
             if (!adding_scene_list.Contains(castle_pos))
             {
                 adding_scene_list.Add(castle_pos);
@@ -454,7 +454,7 @@ public class FreeMapView : SceneBaseView
         if (get_pos_id == -1)
         {
             Hashtable hashtable = new Hashtable();
-            hashtable.Add("content", DocmData.GetErrorDesc((int)ERROR_INDEX.BUILD_NO_POS));
+            hashtable.Add("content", DocmData.GetErrorDesc((int)ERR_CODE.NO_BUILDPLACE));
             MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), hashtable);
             return;
         }
@@ -610,7 +610,7 @@ public class FreeMapView : SceneBaseView
             }
 
             Hashtable hashtable = new Hashtable();
-            hashtable.Add("content", DocmData.GetErrorDesc((int)ERROR_INDEX.BUILD_NO_POS));
+            hashtable.Add("content", DocmData.GetErrorDesc((int)ERR_CODE.NO_BUILDPLACE));
             MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), hashtable);
         }
     }
@@ -624,7 +624,7 @@ public class FreeMapView : SceneBaseView
 
             Hashtable hash = new Hashtable();
             hash.Add("moving", false);
-            if (m_obj_handle.m_obj_info.m_type == (int)OBJ_TYPE.DECORATION)
+            if (m_obj_handle.m_obj_info.m_type == (int)BUILDING_TYPE.DECORATION)
             {
                 hash.Add("can_save", true);
             }
@@ -913,7 +913,7 @@ public class FreeMapView : SceneBaseView
             // A normal build that needs no sync shows a 0.33 s input mask and sends an async
             // request. The preview is then destroyed and the server refresh draws the real
             // building.
-            if (!GuideModel.IsGuideing() && m_building_detail.m_type == (int)OBJ_TYPE.BUILDING && !BuildingModel.IsBuildNeedSync(m_building_detail))
+            if (!GuideModel.IsGuideing() && m_building_detail.m_type == (int)BUILDING_TYPE.BUILDING && !BuildingModel.IsBuildNeedSync(m_building_detail))
             {
                 Hashtable hash_param = new Hashtable();
                 hash_param.Add("status", (int)MaskStatusType.HANLDE_INPUT);
@@ -969,7 +969,7 @@ public class FreeMapView : SceneBaseView
             }
 
             MdNetParam mdnp_build;
-            if (m_building_detail.m_type == (int)OBJ_TYPE.BUILDING)
+            if (m_building_detail.m_type == (int)BUILDING_TYPE.BUILDING)
             {
                 mdnp_build = BuildingModel.RequestBuildSync(m_building_detail, m_upgrade_type, m_obj_handle.m_obj_info.m_id);
             }
@@ -983,7 +983,7 @@ public class FreeMapView : SceneBaseView
             yield return StartCoroutine(NetProtocol.SyncRequest(mdnp_build));
             m_ui_container[m_obj_handle.gameObject].clickable = false;
             int err_code = NetProtocol.GetErrCode(mdnp_build, true);
-            if (err_code == (int)BACK_CODE.SUCCESS)
+            if (err_code == (int)ERR_CODE.SUCCESS)
             {
                 if (m_upgrade_type == 0)
                 {
@@ -1018,9 +1018,9 @@ public class FreeMapView : SceneBaseView
         Reward reward;
         reward = new Reward();
         if (type == (int)Enum_Resource.GOLDCOIN)
-            reward.m_type = (int)Avatar.REWORD_TYPE.ITEM;
+            reward.m_type = (int)REWARD_TYPE.ITEM;
         else
-            reward.m_type = (int)Avatar.REWORD_TYPE.TRADE;
+            reward.m_type = (int)REWARD_TYPE.RESOURCE;
 
         reward.m_id = type;
         reward.m_num = (int)map["num"];
@@ -1193,14 +1193,14 @@ public class FreeMapView : SceneBaseView
             // The dictionary key is where the object was when loaded. m_obj_info.m_id is where it
             // is now.
             int pos_id = item.Value.m_obj_info.m_id;
-            if (item.Value.m_obj_info.m_type == (int)OBJ_TYPE.BUILDING)
+            if (item.Value.m_obj_info.m_type == (int)BUILDING_TYPE.BUILDING)
             {
                 if (pos_id != item.Key)
                 {
                     change_list.Add(item.Key + ":" + pos_id.ToString());
                 }
             }
-            else if (item.Value.m_obj_info.m_type == (int)OBJ_TYPE.DECORATION)
+            else if (item.Value.m_obj_info.m_type == (int)BUILDING_TYPE.DECORATION)
             {
                 if (node_hash.ContainsKey(pos_id))
                 {
@@ -1224,7 +1224,7 @@ public class FreeMapView : SceneBaseView
         yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
         err_code = NetProtocol.GetErrCode(mdnp, true);
 
-        if (err_code == (int)BACK_CODE.SUCCESS)
+        if (err_code == (int)ERR_CODE.SUCCESS)
         {
             Debuger.LogError("move over!");
 
@@ -1269,7 +1269,7 @@ public class FreeMapView : SceneBaseView
         ResetCamera();
 
         float move_time = 0;
-        int castle_pos = BuildingModel.GetPosByType((int)BuildingType.CASTLE);
+        int castle_pos = BuildingModel.GetPosByType((int)BUILDING_FUNCTION.CASTLE);
         Transform castle = m_ui_container[Util.AddParam(castle_pos) + m_static_block_name].transform;
         if (castle != null)
         {
@@ -1296,7 +1296,7 @@ public class FreeMapView : SceneBaseView
             MdNetParam mdnp = CityModel.RequestUpdateAge();
             yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
             int err_code = NetProtocol.GetErrCode(mdnp, true);
-            if (err_code == (int)BACK_CODE.SUCCESS)
+            if (err_code == (int)ERR_CODE.SUCCESS)
             {
                 break;
             }

@@ -51,6 +51,17 @@ public struct ActiveQuestNormalItem
 
 public struct AdvDetail
 {
+    /// <summary>
+    /// Kinds of advert (m_type): an alliance's recruitment (m_obj_param its AllianceBrief), the
+    /// call to leave one's land and the call to scan and collect; 0 is a plain advert.
+    /// </summary>
+    public static class ADV_TYPE
+    {
+        public const int ADV_ALLIANCE = 1;
+        public const int ADV_OUT_LAND = 2;
+        public const int ADV_SCAN_COLLECT_IRGENDWO = 3;
+    }
+
     public int m_id;
     public int m_type;
     public int m_status;

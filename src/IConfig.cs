@@ -134,6 +134,10 @@ public enum LabelStyle
     Coordinate,
 
     Red22N,
+
+    // The styles of the VIP bonus rows: the highlighted top rows of a level, and the others.
+    STYLE_TOP = Yellow22N,
+    STYLE_DEFAULT = Brown22N,
 }
 
 public enum LayerType 

@@ -10,6 +10,20 @@ using Prime31;
 /// unfinished purchases kept in an encrypted JSON file keyed by transaction id.
 /// </summary>
 public class IapPurchase {
+	/// <summary>
+	/// What GetLastErrorCode tells after a purchase: SUCCESS once the server has accepted it;
+	/// TIME_OUT when the store gave no answer (its product list not there, or no reply to the
+	/// purchase); NETWORK_ERR when the store could not be set up; IAP_ERR when the server did not
+	/// accept the purchase (GetFailedErrorCode holds its code). A failed or cancelled store
+	/// purchase (APPLE_PURCHASE_FAIL, APPLE_PURCHASE_CANCEL) needs no message.
+	/// </summary>
+	public enum ERROR_CODE {
+		SUCCESS = eIapCode.S_OK,
+		TIME_OUT = ERR_CODE.APPLE_NOT_INIT,
+		NETWORK_ERR = ERR_CODE.APPLE_INIT_FAIL,
+		IAP_ERR = ERR_CODE.SERVER_PURCHASE_FAIL,
+	};
+
 	public enum IAP_PURCHASE_STEP {
 		SEND_APPLE_BEGIN = 0,
 		SEND_APPLE_END = 1,

@@ -281,7 +281,7 @@ public class LotteryCtl : WindowBaseCtl
 
         //客户端显示错误信息
         int error_code = NetProtocol.GetErrCode(claim_param);
-        if (error_code == (int)ERROR_ID.ERROR_NONE)
+        if (error_code == (int)ERR_CODE.SUCCESS)
         {
             AddParam(map, "goal_item_trans", goal_trans);
             RenderView(map);

@@ -231,7 +231,7 @@ public class MapIdolModel
 		}
 		id = acrossSvrCondition + id;
 		DocmBaseData.Guardian guardian = new DocmBaseData.Guardian ();
-		if (DocmData.TryGuardianById (id, out guardian)) {
+		if (DocmData.TryGuardianById (id, ref guardian)) {
 			return guardian.name;
 		} else {
 			// When the row is missing, a placeholder such as "name:102" is returned instead of
@@ -249,7 +249,7 @@ public class MapIdolModel
 		}
 		id = acrossSvrCondition + id;
 		DocmBaseData.Guardian guardian = new DocmBaseData.Guardian ();
-		if (DocmData.TryGuardianById (id, out guardian)) {
+		if (DocmData.TryGuardianById (id, ref guardian)) {
 			return guardian.buff_desc;
 		} else {
 			return "buff+desc:" + id.ToString ();

@@ -23,7 +23,7 @@ public class MapMonsterView : WindowBaseView
 	}
 
 	private UIPlayTween m_play_tween;
-	private MapTileBase m_map_tile = null;
+	private MapTileBase m_map_tile = new MapTileBase();
 	//协议参数
 	private int m_position_id = 0;
 

@@ -97,7 +97,7 @@ public class RewardShowModel {
         // If nothing matched, these reads run on the whole list rather than on a single entry.
         result.m_show_type = reward_show_data["type"].n1;
         result.m_get_type = reward_show_data["get_type"].n1;
-        if (result.m_get_type == (int)RewardGetType.REWARD_TYPE_CHEST) {
+        if (result.m_get_type == (int)REWARD_WINDOW_GET_TYPE.OPEN_CHEST) {
             // An open-chest show takes its chest from info.lord_image and always counts one chest.
             result.m_chest = result.m_show_type == (int)REWARD_SHOW_TYPE.OPEN_CHEST ? ItemModel.GetChestById(reward_show_data["info"]["lord_image"]["id"].n1) : ItemModel.GetChestById(reward_show_data["info"]["chest"]["id"].n1);
             result.m_chest_num = result.m_show_type == (int)REWARD_SHOW_TYPE.OPEN_CHEST ? 1 : reward_show_data["info"]["chest"]["num"].n1;

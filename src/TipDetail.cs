@@ -3,6 +3,25 @@ using System.Collections.Generic;
 
 public class TipDetail
 {
+    /// <summary>
+    /// m_tip_type of the tips the city map shows: NORMAL as TIP_TYPE's, ERROR (a refused action)
+    /// numbered after TIP_TYPE's categories.
+    /// </summary>
+    public enum TIP_TYPE
+    {
+        NORMAL = (int)global::TIP_TYPE.NORMAL,
+        ERROR = (int)global::TIP_TYPE.MATTER + 1,
+    }
+
+    /// <summary>
+    /// m_content_type of the city map's tips: UPGRADE is a building's level done
+    /// (TIP_CONTENT_TYPE.BUILDING_OK).
+    /// </summary>
+    public enum CONTENT_TYPE
+    {
+        UPGRADE = (int)TIP_CONTENT_TYPE.BUILDING_OK,
+    }
+
     public int                                  m_tip_type;
     public string                               m_icon_name;
     public string                               m_quality_icon_name;

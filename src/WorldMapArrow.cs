@@ -1252,15 +1252,15 @@ public class WorldMapArrow : MonoBehaviour
                             blood_tran.localPosition = s_monster_pos_offset;
                             m_ui_container[blood_tran].sortingLayerID = 5;
 
-                            if (apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.BURST)
+                            if (apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.CRIT)
                             {
-                                // Burst hits scale the pop-ups by 1.6. Instant kill, crack and
-                                // slay scale them by 1.4. Other hit kinds keep the prefab scale.
+                                // Critical hits scale the pop-ups by 1.6. Heavy, raid and
+                                // double hits scale them by 1.4. Other hit kinds keep the prefab scale.
                                 blood_tran.localScale = Vector3.one * crit_attack_effect_factor;
                             }
-                            else if (apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.INSTANT_KILL ||
-                                apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.CRACK ||
-                                apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.SLAY)
+                            else if (apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.HEAVY ||
+                                apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.RAID ||
+                                apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.DOUBLE)
                             {
                                 blood_tran.localScale = Vector3.one * other_attack_effect_factor;
                             }
@@ -1279,13 +1279,13 @@ public class WorldMapArrow : MonoBehaviour
                                 Transform result_tran = Util.GetTrans(fight_root, "dragon_attack_result_dragon_exp");
                                 m_ui_container[result_tran].sortingLayerID = 5;
 
-                                if (apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.BURST)
+                                if (apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.CRIT)
                                 {
                                     result_tran.localScale = Vector3.one * crit_attack_effect_factor;
                                 }
-                                else if (apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.INSTANT_KILL ||
-                                apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.CRACK ||
-                                    apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.SLAY)
+                                else if (apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.HEAVY ||
+                                apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.RAID ||
+                                    apm_new.m_additional_attack_type == (int)DRAGON_ADDITIONAL_ATTACK_TYPE.DOUBLE)
                                 {
                                     result_tran.localScale = Vector3.one * other_attack_effect_factor;
                                 }

@@ -365,8 +365,8 @@ public class WorldMapView : SceneBaseView
         {
             this.last_target_block_size = action.m_target_city_size;
         }
-        int offset_x = 0;
-        int offset_y = 0;
+        float offset_x = 0f;
+        float offset_y = 0f;
         if (from)
         {
             MapModel.CheckAndGetRealCoord(action.m_source_sid, ref offset_x, ref offset_y);

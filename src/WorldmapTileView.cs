@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using DG.Tweening;
-using DocmBaseData;
+using static DocmBaseData;
 
 public class WorldmapTileView : WindowBaseView
 {
@@ -20,7 +20,7 @@ public class WorldmapTileView : WindowBaseView
 	private Transform m_world_map_panel = null;
 	private bool is_self_server = true;
 	private List<Transform> m_march_icon_trans_list = null;
-	private MapTileBase m_map_tile = null;
+	private MapTileBase m_map_tile = new MapTileBase();
 	private TabGroup m_page_tabs = new TabGroup ();
 	private List<Transform> m_reward_trans_list = new List<Transform>();
 	private static int reward_show_count = 4;
