@@ -1,13 +1,14 @@
 /// <summary>
 /// Action numbers (ActionDetail.m_action_type) as the server sends them, and the relations that
 /// ActionModel keeps its action lists by. The relations index ActionModel's lists (0 to
-/// ACTION_RELATION_TYPE_COUNT - 1); ALL searches them in that order. Plain int constants, since
+/// ACTION_RELATION_TYPE_COUNT - 1); ALL, the first number past them (callers such as TrainView and
+/// SpeedUpCtl pass it as 4), searches them in that order. Plain int constants, since
 /// callers compare them with m_action_type and use the relations as case labels and defaults.
 /// </summary>
 public class ActionType
 {
     #region relation
-    public const int ACTION_RELATION_TYPE_ALL = -1;
+    public const int ACTION_RELATION_TYPE_ALL = 4;
     public const int ACTION_RELATION_TYPE_SELF = 0;
     public const int ACTION_RELATION_TYPE_OTHER = 1;
     public const int ACTION_RELATION_TYPE_SELF_ALLIANCE = 2;

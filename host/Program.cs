@@ -1,0 +1,133 @@
+// The start: does the Unity player's part and no more (DESIGN.md, "Layout"). It makes the scene's
+// "Game" object with GameStart, runs the frame loop in real time, and reads lines from standard
+// input: tap PATH, type PATH TEXT, wait SECONDS, screen, quit. A PATH starts at an open window's
+// root (e.g. Login_uiwindow/login_btn).
+using System;
+using System.Collections.Concurrent;
+using System.Diagnostics;
+using System.Threading;
+using UnityEngine;
+
+static class Program
+{
+	const float FRAME = 1f / 30f;
+
+	static int Main()
+	{
+		GameObject game = new GameObject("Game");
+		GameStart start = game.AddComponent<GameStart>();
+		start.m_base_font = new Font[0];
+
+		BlockingCollection<string> lines = new BlockingCollection<string>();
+		new Thread(() =>
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				lines.Add(line);
+			}
+			lines.CompleteAdding();
+		}) { IsBackground = true }.Start();
+
+		Stopwatch clock = Stopwatch.StartNew();
+		double last = 0, wait_until = 0;
+		while (!Engine.QuitRequested)
+		{
+			double now = clock.Elapsed.TotalSeconds;
+			Engine.Step((float)Math.Min(now - last, 0.25));
+			last = now;
+			if (now >= wait_until)
+			{
+				string line;
+				if (lines.TryTake(out line))
+				{
+					wait_until = Run(line.Trim(), now);
+				}
+				else if (lines.IsCompleted)
+				{
+					break;
+				}
+			}
+			Thread.Sleep(Math.Max(0, (int)((last + FRAME - clock.Elapsed.TotalSeconds) * 1000)));
+		}
+		return 0;
+	}
+
+	/// <summary>Runs one command; returns the time before which no further command runs.</summary>
+	static double Run(string line, double now)
+	{
+		string[] words = line.Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+		{
+			return now;
+		}
+		switch (words[0])
+		{
+			case "tap":
+				GameObject target = Find(words[1]);
+				if (target == null) break;
+				if (Engine.IsPlaceholder(target) && target.GetComponent<OnClickHandle>() == null)
+				{
+					target.AddComponent<OnClickHandle>();
+				}
+				UICamera.Notify(target, "OnPress", true);
+				UICamera.Notify(target, "OnPress", false);
+				UICamera.Notify(target, "OnClick", null);
+				break;
+			case "type":
+				GameObject field = Find(words[1]);
+				if (field == null) break;
+				UIInput input = field.GetComponent<UIInput>();
+				input.value = words.Length > 2 ? words[2] : string.Empty;
+				input.Submit();
+				break;
+			case "wait":
+				return now + double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
+			case "screen":
+				foreach (Transform window in WindowManager.GetActiveWindow())
+				{
+					Print(window, 0);
+				}
+				Console.Out.Flush();
+				break;
+			case "quit":
+				Engine.Quit();
+				break;
+			default:
+				Console.Error.WriteLine("unknown command: " + line);
+				break;
+		}
+		return now;
+	}
+
+	static GameObject Find(string path)
+	{
+		int slash = path.IndexOf('/');
+		string root = slash < 0 ? path : path.Substring(0, slash);
+		foreach (Transform window in WindowManager.GetActiveWindow())
+		{
+			if (window.name == root)
+			{
+				Transform found = slash < 0 ? window : window.Find(path.Substring(slash + 1));
+				if (found != null) return found.gameObject;
+			}
+		}
+		Console.Error.WriteLine("no object at " + path);
+		return null;
+	}
+
+	/// <summary>Prints an active object, its label text and sprite name, and its children, indented by depth.</summary>
+	static void Print(Transform trans, int depth)
+	{
+		if (!trans.gameObject.activeSelf) return;
+		string text = trans.name;
+		// GetComponents, unlike GetComponent, adds nothing to a placeholder.
+		foreach (UILabel label in trans.GetComponents<UILabel>()) text += " \"" + label.text + "\"";
+		foreach (UISprite sprite in trans.GetComponents<UISprite>()) text += " [" + sprite.spriteName + "]";
+		Console.WriteLine(new string(' ', depth * 2) + text);
+		for (int i = 0; i < trans.childCount; i++)
+		{
+			Print(trans.GetChild(i), depth + 1);
+		}
+	}
+}
