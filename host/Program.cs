@@ -1,9 +1,11 @@
 // The start: does the Unity player's part and no more (DESIGN.md, "Layout"). It makes the scene's
 // "Game" object with GameStart, runs the frame loop in real time, and reads lines from standard
 // input: tap PATH, type PATH TEXT, wait SECONDS, screen, quit. A PATH starts at an open window's
-// root (e.g. Login_uiwindow/login_btn).
+// root (e.g. Login_uiwindow/login_btn) or at the current scene's (FreeMap_scene/...); screen prints
+// the current scene (the town...) and the open windows.
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Threading;
 using UnityEngine;
@@ -66,9 +68,11 @@ static class Program
 			case "tap":
 				GameObject target = Find(words[1]);
 				if (target == null) break;
-				if (Engine.IsPlaceholder(target) && target.GetComponent<OnClickHandle>() == null)
+				// GetComponents, unlike GetComponent, adds nothing to a placeholder.
+				if (Engine.IsPlaceholder(target))
 				{
-					target.AddComponent<OnClickHandle>();
+					if (target.GetComponents<OnClickHandle>().Length == 0) target.AddComponent<OnClickHandle>();
+					Engine.KeepComponents(target);
 				}
 				UICamera.Notify(target, "OnPress", true);
 				UICamera.Notify(target, "OnPress", false);
@@ -84,9 +88,9 @@ static class Program
 			case "wait":
 				return now + double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
 			case "screen":
-				foreach (Transform window in WindowManager.GetActiveWindow())
+				foreach (Transform root in Roots())
 				{
-					Print(window, 0);
+					Print(root, 0);
 				}
 				Console.Out.Flush();
 				break;
@@ -100,11 +104,21 @@ static class Program
 		return now;
 	}
 
+	/// <summary>The current scene (the town, the world map...), then the open windows.</summary>
+	static List<Transform> Roots()
+	{
+		List<Transform> roots = new List<Transform>();
+		Transform scene = Manager.GetUIRoot().Find("scene_root/" + SceneManager.GetCurScene() + SceneManager.SCENE_END);
+		if (scene != null && SceneManager.GetCurScene().Length > 0) roots.Add(scene);
+		roots.AddRange(WindowManager.GetActiveWindow());
+		return roots;
+	}
+
 	static GameObject Find(string path)
 	{
 		int slash = path.IndexOf('/');
 		string root = slash < 0 ? path : path.Substring(0, slash);
-		foreach (Transform window in WindowManager.GetActiveWindow())
+		foreach (Transform window in Roots())
 		{
 			if (window.name == root)
 			{

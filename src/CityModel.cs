@@ -40,7 +40,7 @@ public class CityModel
         // The bubble positions are loaded once and then shared by every base. If loading fails,
         // the field stays null and the next switch tries again.
         if (m_bubble_pos_data != null) return; //已经加载过了
-        TextAsset bubble_text = (TextAsset)ResourceManager.Load(m_plugin_path + "BuildingBubblePos");
+        TextAsset bubble_text = ResourceManager.Load(m_plugin_path + "BuildingBubblePos") as TextAsset;
         if (bubble_text != null)
         {
             m_bubble_pos_data = new JSONObject(bubble_text.text);

@@ -788,6 +788,7 @@ public class ContactsModel
 
                         friend.m_mark = temp.m_mark;
                         friend.m_is_favor = temp.m_is_favor;
+                        friend.m_show_name = GetFriendShowName(friend.m_name, friend.m_mark);
                         // Remove before Add because Add throws on an existing key.
                         m_friend_dic.Remove(friend.m_id);
                     }

@@ -748,18 +748,27 @@ public class DataUtil
         require.m_type = (int)list[0];
         require.m_id = (int)list[1];
         require.m_require = list[2];
+        // m_require keeps the table's cost; the reduction stays apart in m_reduce_resource, as the
+        // callers divide by (1 + m_reduce_resource) themselves (TrainModel, the train views).
         require.m_reduce_resource = reduce_resource;
-        if (require.m_type == (int)REWARD_TYPE.RESOURCE && reduce_resource > 0f)
-        {
-            // A resource reduction of 0.25 makes 100 into 80 (100 / 1.25).
-            require.m_require = (long)Math.Ceiling(require.m_require / (1f + reduce_resource));
-        }
         require.m_name = GetRewardName(require.m_type, require.m_id);
         require.m_icon_name = GetRequireIconName(require.m_type, require.m_id);
         require.m_own = GetRequireOwn(require.m_type, require.m_id);
-        require.m_meeted = require.m_own >= require.m_require;
+        require.m_meeted = require.m_own >= ReducedRequire(require);
         require.m_desc = require.m_name;
         return require;
+    }
+
+    /// <summary>
+    /// What a requirement asks for after the resource reduction: 0.25 makes 100 into 80 (100 / 1.25).
+    /// </summary>
+    private static long ReducedRequire(Requirement require)
+    {
+        if (require.m_type == (int)REWARD_TYPE.RESOURCE && require.m_reduce_resource > 0f)
+        {
+            return (long)Math.Ceiling(require.m_require / (1f + require.m_reduce_resource));
+        }
+        return require.m_require;
     }
 
     public static Requirement ParseRequire(JSONObject json)
@@ -809,6 +818,8 @@ public class DataUtil
                 return UserData.GetUserMaterialNum(id);
             case REWARD_TYPE.HERO_ENERGY:
                 return UserData.GetHeroEnergy();
+            case REWARD_TYPE.HERO_LEVEL:
+                return DragonModel.GetSelfDragonLevel();
             default:
                 return 0;
         }
@@ -1029,9 +1040,10 @@ public class DataUtil
         for (int i = 0; i < require_list.Count; i++)
         {
             Requirement require = require_list[i];
-            if (require.m_type == (int)REWARD_TYPE.RESOURCE && require.m_require > require.m_own)
+            long need = ReducedRequire(require);
+            if (require.m_type == (int)REWARD_TYPE.RESOURCE && need > require.m_own)
             {
-                int gem = SingleResourceToGem(require.m_require - Math.Max(0L, require.m_own));
+                int gem = SingleResourceToGem(need - Math.Max(0L, require.m_own));
                 if (require.m_reduce_gem > 0f)
                 {
                     gem = (int)Math.Ceiling(gem / (1f + require.m_reduce_gem));
@@ -1416,8 +1428,8 @@ public class DataUtil
             item["item_icon_sp"].icon = require.m_icon_name;
             item["name_desc"].text = require.m_name;
             string value = show_own
-                ? Util.LongValueToString(require.m_own, 1, 0) + "/" + Util.LongValueToString(require.m_require, 1, 0)
-                : Util.LongValueToString(require.m_require, 1, 0);
+                ? Util.LongValueToString(require.m_own, 1, 0) + "/" + Util.LongValueToString(ReducedRequire(require), 1, 0)
+                : Util.LongValueToString(ReducedRequire(require), 1, 0);
             item["requirement_item_status"]["meet_status"].active = require.m_meeted;
             item["requirement_item_status"]["not_meet_status"].active = !require.m_meeted;
             if (require.m_meeted)

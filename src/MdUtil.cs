@@ -146,16 +146,13 @@ public class MdUtil
 
     #region coordinates
     /// <summary>
-    /// Whether (x, y) lies on the world map; show_tip tells the player when it does not.
+    /// Whether (x, y) lies on the world map. It opens no prompt, whatever show_tip says: the map
+    /// layers ask it for every cell around the camera, off the map too, and a caller that tells
+    /// the player opens its own.
     /// </summary>
     public static bool CheckCoordVaild(int x, int y, bool show_tip = true)
     {
-        bool valid = x >= 1 && x <= WORLD_MAP_WIDTH && y >= 1 && y <= WORLD_MAP_HEIGHT;
-        if (!valid && show_tip)
-        {
-            MsgUtil.OpenErrorWindow(GetCoordErrorDesc());
-        }
-        return valid;
+        return x >= 1 && x <= WORLD_MAP_WIDTH && y >= 1 && y <= WORLD_MAP_HEIGHT;
     }
 
     /// <summary>

@@ -844,18 +844,17 @@ public class QuestModel
     {
         JSONObject time_quest_idx = UserData.GetTimeQuestIdx();
 
-        // Only can_collect is checked for presence, but the values are read from collect.
         if (time_quest_idx == null || !time_quest_idx.HasField("can_collect")) return false;
 
-        if (time_quest_idx["collect"][0].n1 == 1)
+        if (time_quest_idx["can_collect"][0].n1 == 1)
         {
             return true;
         }
-        if (time_quest_idx["collect"][1].n1 == 1 && UserData.GetAllianceId() > 0)
+        if (time_quest_idx["can_collect"][1].n1 == 1 && UserData.GetAllianceId() > 0)
         {
             return true;
         }
-        if (time_quest_idx["collect"][2].n1 == 1 && VipModel.IsSelfVipActive())
+        if (time_quest_idx["can_collect"][2].n1 == 1 && VipModel.IsSelfVipActive())
         {
             return true;
         }

@@ -26,7 +26,7 @@ public class ServerModel
     private static int m_max_server_id = int.MinValue;
     private static int m_min_server_id = int.MaxValue;
 
-    private static Dictionary<int, ServerBrief> m_server_hash;
+    private static Dictionary<int, ServerBrief> m_server_hash = new Dictionary<int, ServerBrief>();
 
     #endregion
     public ServerModel()

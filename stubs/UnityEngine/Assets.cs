@@ -146,7 +146,9 @@ namespace UnityEngine
 		/// The asset at dataPath/Resources/path.* (any extension): text and bytes files load as a
 		/// TextAsset, images as a Texture2D (or Sprite), prefabs and sounds as blank placeholders.
 		/// A GameObject, Texture2D, Sprite, Font or AudioClip asked for by type and not shipped loads
-		/// as a blank placeholder; anything else not shipped is null.
+		/// as a blank placeholder; anything else not shipped is null. A folder that the project ships
+		/// with files in it holds all of its assets: what it lacks is null, as in Unity (so code that
+		/// loads numbered assets until the first missing one stops there).
 		public static Object Load(string path, Type type)
 		{
 			if (path == null) return null;
@@ -154,7 +156,7 @@ namespace UnityEngine
 			string key = path.ToLowerInvariant() + "|" + type.FullName;
 			if (s_loaded.TryGetValue(key, out Object cached) && !cached.m_destroyed) return cached;
 			Object asset = LoadFile(path, type);
-			if (asset == null) asset = Placeholder(path, type);
+			if (asset == null && !InShippedFolder(path)) asset = Placeholder(path, type);
 			if (asset != null) s_loaded[key] = asset;
 			return asset;
 		}
@@ -184,6 +186,12 @@ namespace UnityEngine
 				if (asset != null && type.IsInstanceOfType(asset)) return asset;
 			}
 			return null;
+		}
+
+		static bool InShippedFolder(string path)
+		{
+			string dir = Path.GetDirectoryName(Path.Combine(Application.dataPath, "Resources", path.Replace('\\', '/')));
+			return Directory.Exists(dir) && Directory.GetFiles(dir).Length > 0;
 		}
 
 		static string LastPart(string path)

@@ -106,6 +106,12 @@ namespace UnityEngine
 		/// a child found on a placeholder, an image...).
 		public static bool IsPlaceholder(Object obj) { return !ReferenceEquals(obj, null) && obj.m_placeholder; }
 
+		/// Ends the adding of components on demand on a placeholder object: from now on it carries
+		/// just the components it has, as a prefab's object does (a missing child is still made). The
+		/// host calls it on a tapped placeholder once it has given it a button's OnClickHandle, so
+		/// that a script which tests for an optional component (RewardForm) finds none.
+		public static void KeepComponents(GameObject go) { go.m_components_kept = true; }
+
 		/// Calls OnApplicationPause(paused) on the active scripts, as the player does when it goes to
 		/// the background and back.
 		public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused, true); }

@@ -118,11 +118,14 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// Set by Engine.KeepComponents: the placeholder's components are all it carries.
+		internal bool m_components_kept;
+
 		/// On a placeholder, a component it lacks is added (when the type can be added at all).
 		internal Component GetOrAddOnPlaceholder(Type type)
 		{
 			Component c = GetComponentNoPlaceholder(type);
-			if (c == null && m_placeholder && !m_destroyed && Engine.CanAddToPlaceholder(type)) c = AddComponent(type);
+			if (c == null && m_placeholder && !m_components_kept && !m_destroyed && Engine.CanAddToPlaceholder(type)) c = AddComponent(type);
 			return c;
 		}
 
