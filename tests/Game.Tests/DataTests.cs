@@ -271,6 +271,8 @@ public class DataTests
         TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
         listener.Start();
         AsynchronousClient client = AsynchronousClient.Instance();
+        // The client is one per process: what an earlier test's game received stays in it.
+        client.ClearAllPackage();
         try
         {
             List<NetWorkState> states = new List<NetWorkState>();
