@@ -49,6 +49,18 @@ public class UIPlayTween : MonoBehaviour
 	bool mForward = true;
 
 	/// <summary>
+	/// One that a placeholder gains on demand stands for the play tween of a window prefab, which
+	/// hides the window when it is played back.
+	/// </summary>
+	void Awake()
+	{
+		if (Engine.IsPlaceholder(gameObject))
+		{
+			disableWhenFinished = DisableCondition.DisableAfterReverse;
+		}
+	}
+
+	/// <summary>
 	/// Plays the target's tweens forward (true) or in reverse (false); playDirection Reverse turns
 	/// this round and Toggle plays each tween the other way from where it stands.
 	/// </summary>
