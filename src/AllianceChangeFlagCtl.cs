@@ -179,7 +179,7 @@ public class AllianceChangeFlagCtl : WindowBaseCtl
 
         m_last_select_id = cur_select_id;
 
-        // Clears the incoming parameters so only cur_idx and cur_id go to the view.
+        // Clears the parameters of an earlier render before cur_idx and cur_id are added for the view.
         ClearParam(hash_param);
 
         AddParam(hash_param, "cur_idx", cur_select_idx);

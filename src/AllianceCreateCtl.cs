@@ -18,8 +18,8 @@ public class AllianceCreateCtl : WindowBaseCtl
         {
             m_select_language = (int)map["language_id"];
         }
-        // The map is cleared after reading language_id so only the icon and label text reach the
-        // view.
+        // The parameters of an earlier render are cleared after reading language_id, before the icon
+        // and label text are added for the view.
         ClearParam(map);
         AddParam(map, "language_icon", DataUtil.GetIconName(ICON_TYPE.ALLIANCE_ICON, 11));
         AddParam(map, "language_desc", AllianceModel.GetLanguageDesc(m_select_language));

@@ -61,8 +61,8 @@ public class AllianceStoreCtl : WindowBaseCtl
 		m_selected_catalog_type = CATALOG_COMBAT;
 		m_cur_btn_type = BUTTON_TYPE.NONE;
 
-		// Opening drops any caller keys after close_callback is read, then asks for the list to be
-		// re-positioned.
+		// Opening drops the parameters of an earlier render after close_callback is read, then asks
+		// for the list to be re-positioned.
 		ClearParam(map);
 		AddParam(map,"re_pos",true);
 

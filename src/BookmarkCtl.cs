@@ -61,8 +61,8 @@ public class BookmarkCtl : WindowBaseCtl
 			re_pos = (bool)((bool)map["re_pos"]);
 		}
 
-		// The map is cleared before the view params are added, so only the three flags reach
-		// view_open, and any "status" sent by a caller never reaches the view.
+		// The params of an earlier render are cleared before the three flags are added for
+		// view_open.
 		this.ClearParam(map);
 		this.AddParam(map, "reset", reset);
 		this.AddParam(map, "re_pos", re_pos);

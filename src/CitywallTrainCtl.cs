@@ -106,7 +106,7 @@ public class CitywallTrainCtl : WindowBaseCtl
     /// <returns></returns>
     IEnumerator action_item_stats_btn(Hashtable map)
     {
-        // Clears the incoming map so that only the troop id reaches the view.
+        // Clears the parameters of an earlier render before the troop id is added for the view.
         ClearParam(map);
         AddParam(map, "troop_id", m_last_troop_id);
         RenderView(map);

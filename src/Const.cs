@@ -196,7 +196,11 @@ public class Const
     /// </summary>
     public const int FREE_MAP_WIDTH = 100;
     public const int FREE_MAP_HEIGHT = 100;
-    public const int TILETYPE_HYPSOGRAPHY_WATER = 2;
+    /// <summary>
+    /// The water among the terrain kinds of a tile (WILD_NORMAL_TYPE 0 to 11, as
+    /// MapModel.GetTileTypeByPos gives them to the march's road): the lake.
+    /// </summary>
+    public const int TILETYPE_HYPSOGRAPHY_WATER = (int)WILD_NORMAL_TYPE.LAKE;
     /// <summary>
     /// The server of the super throne.
     /// </summary>

@@ -72,6 +72,14 @@ public class DynamicItemPool
                 GameObject go = (GameObject)Object.Instantiate(template.gameObject);
                 item = go.transform;
             }
+            else if ((template = m_root.Find(name)) != null)
+            {
+                // The root's own row of that name, as its prefab holds the templates (a window
+                // without its prefab makes it on demand): kept hidden as the template.
+                AddItem(template, true);
+                m_pool_dic[name].Remove(template);
+                item = ((GameObject)Object.Instantiate(template.gameObject)).transform;
+            }
             else
             {
                 item = new GameObject(name).transform;

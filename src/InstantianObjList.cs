@@ -190,6 +190,12 @@ public class InstantianObjList
                     create_item_width = bounds.size.x;
                 }
             }
+            // A template without widgets measures nothing; the caller's row size stands then.
+            if (create_item_height <= 0f)
+            {
+                create_item_height = height;
+                create_item_width = weight;
+            }
         }
         else
         {

@@ -1,6 +1,7 @@
 /// <summary>
-/// Items (game_item ids) that the equipment code names. Numbered in the order the code first
-/// uses them, after the highest item id the code writes out (1024).
+/// Items (game_item ids) that the equipment code names. ADD_EQUIP_GRID is the id the pack's
+/// unlock cell counts (ForgePackView); the others are numbered in the order the code first uses
+/// them, after the highest item id the code writes out (1024).
 /// </summary>
 public class ItemData
 {
@@ -9,7 +10,7 @@ public class ItemData
         /// <summary>
         /// Unlocks one group of equipment grids.
         /// </summary>
-        ADD_EQUIP_GRID = 1025,
+        ADD_EQUIP_GRID = 217,
         /// <summary>
         /// Takes a crystal of level 1 to 3 out of its slot.
         /// </summary>

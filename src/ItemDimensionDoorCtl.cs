@@ -36,8 +36,7 @@ public class ItemDimensionDoorCtl : WindowBaseCtl
 		callback_action = (string)map["callback"];
 		callback_param = (Hashtable)map["callback_param"];
 		List<province> province_list = ItemModel.GetProvinceList();
-		// Clears the incoming map before re-adding only the keys the view reads, so the opener's
-		// confirm/cancel/callback entries are not passed on to the view.
+		// Clears the parameters of an earlier render before re-adding the keys the view reads.
 		ClearParam(map);
 		// Defaults the selection to the first province; an empty list from ItemModel throws here,
 		// so the dialog needs at least one province.

@@ -18,11 +18,12 @@ public class ItemType
     }
 
     /// <summary>
-    /// Items for the player's own changes.
+    /// Items for the player's own changes: the ids that the shop's use and the rename requests
+    /// (UserData.ChangePlayerName, ChangeBaseName) pin.
     /// </summary>
     public enum PERSONAL_SPECIAL
     {
-        USER_NICK_CHANGE = 10001,
-        CASTLE_RENAME = 10002,
+        USER_NICK_CHANGE = 6,
+        CASTLE_RENAME = 8,
     }
 }

@@ -59,6 +59,15 @@ public class ListItemPool
             }
         }
 
+        // A template the pool lacks is looked up under the list root by name, as a missing child
+        // is (none there in a built prefab, whose templates all went to the pool).
+        Transform found = ret == null ? m_list_root.Find(name) : null;
+        if (found != null)
+        {
+            found.parent = m_tmp_root;
+            return AddItem(name);
+        }
+
         return ret;
     }
 

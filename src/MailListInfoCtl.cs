@@ -82,7 +82,7 @@ public class MailListInfoCtl : WindowBaseCtl
             yield break;
         }
 
-        // The incoming table is cleared so only the three keys below reach the view.
+        // The parameters of an earlier render are cleared before the three keys below are added.
         ClearParam(hash_param);
 
         AddParam(hash_param, "detail_mail_list", m_detail_mail_list);

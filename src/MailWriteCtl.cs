@@ -100,8 +100,8 @@ public class MailWriteCtl : WindowBaseCtl
 		if (map.ContainsKey ("call_back_param")) {
 			call_back_param = (Hashtable)map ["call_back_param"];
 		}
-		// The map is cleared and refilled so the view receives only these keys; title and is_re
-		// are read but never passed on.
+		// The parameters of an earlier render are cleared before these keys are added; title and
+		// is_re are read but not added.
 		ClearParam (map);
 		AddParam (map, "type", this.m_send_type);
 		AddParam (map, "address", address);

@@ -1,13 +1,30 @@
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// View of the main window over the town (the "Main" plugin): the player's head (icon, name,
-/// level and power) and the gems. Each view_ handler draws the Hashtable that MainCtl's action of
-/// the same suffix builds; MainCtl's other actions have no handler here and draw nothing.
+/// level and power), the gems and the queue of running actions. Each view_ handler draws the
+/// Hashtable that MainCtl's action of the same suffix builds; MainCtl's other actions have no
+/// handler here and draw nothing.
 /// </summary>
 public class MainView : WindowBaseView
 {
+    /// <summary>
+    /// The buttons a queue row has, one shown at a time.
+    /// </summary>
+    private static readonly string[] s_button_names = { "free_type", "help_type", "speed_up_type", "view_type", "view_fighting_type", "recall_type", "confirm_type" };
+
+    private InstantianObjList m_action_list = new InstantianObjList();
+    private List<Transform> m_refresh_trans_list = new List<Transform>();
+
+    public override void view_init(Hashtable map)
+    {
+        base.view_init(map);
+        m_action_list.Init(m_ui_container["action_queue_root"]["action_list_panel"].transform, m_ui_container["action_queue_root"]["action_list_root"].transform,
+            null, 60f, 0f, 1, InstantianObjList.ScrollDirection.Vertical, false);
+    }
+
     /// <summary>
     /// action_update_user_info: "user" is the player's PlayerDetail, "has_remain_point" whether
     /// skill points wait to be spent (the tip on the head).
@@ -30,5 +47,57 @@ public class MainView : WindowBaseView
     {
         m_ui_container["gems_lb"].text = Util.LongValueToCommaString((int)map["gems"]);
         yield break;
+    }
+
+    /// <summary>
+    /// action_refresh_progress_status: "acs_dic" holds the queue of each action category (its count
+    /// on the category's tab), "cateory" the one listed. A row a running action, named by its id
+    /// ("action id_d_queue_item"), with its time left and the button of what it offers, named
+    /// after MainCtl's action for it (free_type, help_type, speed_up_type ...).
+    /// </summary>
+    public IEnumerator view_refresh_progress_status(Hashtable map)
+    {
+        Dictionary<int, ActionCateoryStatus> acs_dic = (Dictionary<int, ActionCateoryStatus>)map["acs_dic"];
+        UITransform queue_root = m_ui_container["action_queue_root"];
+        foreach (KeyValuePair<int, ActionCateoryStatus> pair in acs_dic)
+        {
+            queue_root[Util.AddParam(pair.Key) + "cateory_btn"]["num_lb"].text = pair.Value.m_action_num.ToString();
+        }
+        List<ActionDetail> action_list = acs_dic[(int)map["cateory"]].m_action_list;
+        m_refresh_trans_list.Clear();
+        m_action_list.GopInstantiate(action_list.Count, ref m_refresh_trans_list, false, false, null);
+        for (int i = 0; i < action_list.Count; i++)
+        {
+            Transform row = m_refresh_trans_list[i];
+            row.name = Util.AddParam(action_list[i].m_action_id) + "queue_item";
+            m_ui_container[row]["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, action_list[i].m_time_end - TimerManager.GameTime()));
+            string button_name = ButtonName(ActionModel.GetActionButtonType(action_list[i]));
+            for (int j = 0; j < s_button_names.Length; j++)
+            {
+                m_ui_container[row][s_button_names[j]].active = s_button_names[j] == button_name;
+            }
+        }
+        yield break;
+    }
+
+    private static string ButtonName(int button_type)
+    {
+        switch (button_type)
+        {
+            case (int)ActionButtonType.BTN_TYPE_FREESPEEDUP:
+                return "free_type";
+            case (int)ActionButtonType.BTN_TYPE_HELP:
+                return "help_type";
+            case (int)ActionButtonType.BTN_TYPE_VIEW:
+                return "view_type";
+            case (int)ActionButtonType.BTN_TYPE_IN_FIGHT:
+                return "view_fighting_type";
+            case (int)ACTION_BUTTON_TYPE.RECALL:
+                return "recall_type";
+            case (int)ACTION_BUTTON_TYPE.CONFIRM:
+                return "confirm_type";
+            default:
+                return "speed_up_type";
+        }
     }
 }

@@ -221,6 +221,7 @@ public class MapModel
         tile.m_tile_type = GetInt(basic, 2);
         tile.m_server_type = GetSvrWildTypeByTileType(tile.m_tile_type);
         tile.m_tile_level = GetInt(basic, 3);
+        tile.m_wild_base = GetWildBase(tile.m_tile_type, tile.m_tile_level);
         tile.m_status = GetInt(basic, 4);
         tile.m_force = GetLong(basic, 5);
         int icon_id = GetInt(basic, 6);
@@ -368,6 +369,7 @@ public class MapModel
         tile.m_tile_coord = CityModel.IdToCoord(tile_id);
         tile.m_tile_type = GetTileTypeByPos(tile.m_tile_coord.m_x, tile.m_tile_coord.m_y);
         tile.m_server_type = GetSvrWildTypeByTileType(tile.m_tile_type);
+        tile.m_wild_base = GetWildBase(tile.m_tile_type, tile.m_tile_level);
         tile.m_server_id = m_map_svr_id;
         tile.m_belong_type = (int)TILE_BELONG_TYPE.NORMAL;
         tile.m_city_tile_id = tile_id;
@@ -565,6 +567,38 @@ public class MapModel
         return tile.m_alliance_building_id > 0
             || tile.m_server_type == (int)SVR_WILD_TYPE.AL_WAR_BUILDING
             || tile.m_server_type == (int)SVR_WILD_TYPE.AL_RSS_BUILDING;
+    }
+
+    /// <summary>
+    /// What the wild table (wild_res, keyed by tile type) gives a tile type at a level: who gets
+    /// its reward (reward_get_way, ERESOUCEGETWAY), how many may gather on it at once
+    /// (max_gather_player_num), the tile type it is drawn as (display_tile_id, else its own) and
+    /// its rewards (reward: one list of [type, id, num] for each level, the last one past the last
+    /// level). A tile type without a row has no reward.
+    /// </summary>
+    public static WildBase GetWildBase(int tile_type, int level)
+    {
+        WildBase wild = new WildBase();
+        wild.m_display_tile_id = tile_type;
+        wild.m_without_lv = IsWildWithoutLevel(tile_type);
+        wild.m_reward_list = new List<Reward>();
+        JSONObject row = EquipData.GetWildResById(tile_type);
+        if (row == null)
+        {
+            return wild;
+        }
+        wild.m_reward_get_way = row.HasField("reward_get_way") ? row["reward_get_way"].AsInt() : 0;
+        wild.m_max_gather_player_num = row.HasField("max_gather_player_num") ? row["max_gather_player_num"].AsInt() : 0;
+        if (row.HasField("display_tile_id"))
+        {
+            wild.m_display_tile_id = row["display_tile_id"].AsInt();
+        }
+        JSONObject reward = row["reward"];
+        if (JSONObject.IsValid(reward) && reward.list_count > 0)
+        {
+            wild.m_reward_list = DataUtil.ParseRewardList(reward[Mathf.Clamp(level - 1, 0, reward.list_count - 1)]);
+        }
+        return wild;
     }
 
     public static string TileName(int tile_type)

@@ -168,8 +168,6 @@ public class MarchEffectCtl : WindowBaseCtl
         // The row name carries the parameters that SetShopItem prefixes; list[1] is the item id,
         // list[0] the row index.
         List<string> list = Util.GetParamList(button.parent.parent.parent.name);
-        // Clears the map after the button has been read from it, so the button must be taken out
-        // first.
         ClearParam(map);
         int item_id = int.Parse(list[1]);
         m_last_item_id = item_id;

@@ -150,8 +150,6 @@ public class QuestCtl : WindowBaseCtl
 
         // data to view
         ClearParam(map);
-        // ClearParam has already removed the caller's keys, so the defaults read above must be
-        // taken before it runs.
         AddParam(map, "status", status);
         AddParam(map, "re_pos", re_pos);
         AddParam(map, "empire_list", empire_list);

@@ -191,8 +191,7 @@ public class RankCtl : WindowBaseCtl
         }
         rank_detail = RankModel.GetRankDetail(this.m_rank_type);
         this.m_total_page = rank_detail.m_total_page_num;
-        // The map is cleared and rebuilt from scratch, so keys the caller sent (such as "button")
-        // never reach RenderView alongside the loaded detail.
+        // The parameters of an earlier render are cleared before the loaded detail is added.
         this.ClearParam(map);
         base.AddParam(map, "newhand_alliance", AllianceModel.GetSelfAlliance().m_for_newhand);
         base.AddParam(map, "rank_class", this.m_rank_class);

@@ -46,11 +46,10 @@ public class ReportCtl : WindowBaseCtl
 			m_report_type = m_report_detail.m_type;
 			m_report_id = m_report_detail.m_id;
 		}
-		// The chat flag is captured before ClearParam wipes the table. After that, only status,
-		// type, id and the flag are re-added for the view.
+		// The chat flag is captured before ClearParam. After that, status, type, id and the flag
+		// are re-added for the view.
 		var b_chat =  hash_param.ContainsKey("chat") ? true : false;
-		// Every other key, including idx and the cache list, is dropped from what the view sees.
-		// The view only gets the values re-added below.
+		// The parameters of an earlier render are dropped; the view reads the values re-added below.
 		ClearParam(hash_param);
 		AddParam(hash_param, "status", status);
 		AddParam(hash_param, "report_type", m_report_type);

@@ -297,7 +297,7 @@ public class ResourceCtl : WindowBaseCtl
 
         ResourceListBrief recource_list_brief = ResourceModel.GetResourceListBrief();
 
-        // The incoming keys are cleared after reading, so only the keys set below reach the view.
+        // The parameters of an earlier render are cleared before the keys below are set for the view.
         ClearParam(hash_param);
         AddParam(hash_param, "recource_id_list", ResourceModel.GetUnlockResouceIdList());
         AddParam(hash_param, "require_dic", m_require_dic);

@@ -57,8 +57,8 @@ public class TrainCtl : BuildingBaseCtl
 		{
 			m_cur_status = (int)hash_param["train_status"];
 		}
-		// Every key this handler needs is read before this point. After the clear, only
-		// open_elves, train_status and re_position are passed on.
+		// Every key this handler needs is read before this point. After the clear,
+		// open_elves, train_status and re_position are added for the view.
 		ClearParam(hash_param);
 		AddParam(hash_param, "open_elves", true);
 		AddParam(hash_param, "train_status", m_cur_status);

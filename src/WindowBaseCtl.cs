@@ -1,6 +1,8 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -87,6 +89,11 @@ public class WindowBaseCtl : MonoBehaviour
     }
 
     /// <summary>
+    /// The keys that AddParam has put into each Hashtable, which ClearParam takes out again.
+    /// </summary>
+    private static readonly ConditionalWeakTable<Hashtable, List<string>> s_added_keys = new ConditionalWeakTable<Hashtable, List<string>>();
+
+    /// <summary>
     /// Puts a value for the view into the Hashtable, replacing an earlier value of that key.
     /// </summary>
     public void AddParam(Hashtable map, string key, object value)
@@ -96,24 +103,26 @@ public class WindowBaseCtl : MonoBehaviour
             return;
         }
         map[key] = value;
+        s_added_keys.GetOrCreateValue(map).Add(key);
     }
 
     /// <summary>
-    /// Empties the Hashtable of every parameter, the caller's and those added before, so that the
-    /// view gets only what is added after; the name of the action stays.
+    /// Takes the parameters that AddParam put in before out of the Hashtable, so that the view
+    /// gets only what is added after; the caller's own keys and the name of the action stay, for
+    /// the action to read.
     /// </summary>
     public void ClearParam(Hashtable map)
     {
-        if (map == null)
+        List<string> added;
+        if (map == null || !s_added_keys.TryGetValue(map, out added))
         {
             return;
         }
-        object action = map[ACTION_KEY];
-        map.Clear();
-        if (action != null)
+        foreach (string key in added)
         {
-            map[ACTION_KEY] = action;
+            map.Remove(key);
         }
+        added.Clear();
     }
 
     /// <summary>

@@ -38,8 +38,7 @@ public class WorldmapTileCtl : WindowBaseCtl
     {
     	yield return StartCoroutine(base.action_open(hash_param));
 
-    	// Drops any parameters left from the last open, so only the values added below reach
-    	// RenderView.
+    	// Drops any parameters added for an earlier render; the caller's "position_id" stays.
     	ClearParam(hash_param);
 
     	m_position_id = (int)hash_param["position_id"];

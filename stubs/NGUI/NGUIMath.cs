@@ -58,6 +58,12 @@ public static class NGUIMath
 
 		if (!is_set)
 		{
+			// A blank placeholder (a part of a prefab that is not shipped, such as a list's row
+			// template) measures as one widget of the default size, as the prefab's parts have one.
+			if (Engine.IsPlaceholder(content.gameObject))
+			{
+				return new Bounds(Vector3.zero, new Vector3(100f, 100f, 0f));
+			}
 			return new Bounds(Vector3.zero, Vector3.zero);
 		}
 		return new Bounds((vmin + vmax) * 0.5f, vmax - vmin);

@@ -1,7 +1,8 @@
 // Stand-in for Unity's engine API (UnityEngine): Transform, the hierarchy (parent, children, sibling
 // order, Find by path) and the position, rotation and scale of each object, locally and in the world
 // (world values computed from the parents, as the engine does). On a placeholder, Find of a child
-// that is not there makes a blank placeholder child (DESIGN.md, "Assets").
+// that is not there makes a blank placeholder child (DESIGN.md, "Assets"), which holds one blank
+// child "item" (the row template that a list's root holds as its first child).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -143,6 +144,8 @@ namespace UnityEngine
 					GameObject go = GameObject.CreateAsset(part, true);
 					go.layer = t.gameObject.layer;
 					go.transform.AttachTo(t);
+					// Its first child, as a list root's prefab holds its row template there.
+					GameObject.CreateAsset("item", true).transform.AttachTo(go.transform);
 					Engine.RefreshActive(go);
 					next = go.transform;
 				}

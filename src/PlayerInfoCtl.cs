@@ -1,0 +1,111 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// Controller of the player info window (PlayerInfoView): the player's own detail, or another
+/// player's ("player_id") asked from the server, opened on the tab that "status" names
+/// (PLAYERINFO_TABINDEX, the stats tab by default); the view asks for each tab it shows.
+/// </summary>
+public class PlayerInfoCtl : WindowBaseCtl
+{
+	private PlayerDetail m_player_detail;
+
+	public override IEnumerator action_open(Hashtable hash_param)
+	{
+		yield return StartCoroutine(base.action_open(hash_param));
+
+		int user_id = UserData.GetUserId();
+		if (hash_param.ContainsKey("player_id"))
+		{
+			user_id = (int)hash_param["player_id"];
+		}
+
+		if (user_id == UserData.GetUserId())
+		{
+			m_player_detail = PlayerModel.GetSelfPlayerDetail();
+		}
+		else
+		{
+			MdNetParam param = PlayerModel.RequestPlayerDetail(user_id);
+			yield return StartCoroutine(NetProtocol.SyncRequest(param));
+			if (NetProtocol.GetErrCode(param) != 0)
+			{
+				yield break;
+			}
+			m_player_detail = PlayerModel.GetOtherPlayerDetail();
+		}
+
+		int status = (int)PLAYERINFO_TABINDEX.STATS;
+		if (hash_param.ContainsKey("status"))
+		{
+			status = (int)hash_param["status"];
+		}
+		AddParam(hash_param, "status", status);
+		AddParam(hash_param, "player_detail", m_player_detail);
+		AddParam(hash_param, "rank_list", RankModel.GetSelfRankList(user_id));
+		AddParam(hash_param, "achievement_list", AchievementModel.GetAchievementShowList(user_id));
+		RenderView(hash_param);
+	}
+
+	public override IEnumerator action_close(Hashtable hash_param)
+	{
+		RenderView(hash_param);
+		yield break;
+	}
+
+	IEnumerator action_stats_tab_btn(Hashtable hash_param)
+	{
+		AddRePos(hash_param);
+		RenderView(hash_param);
+		yield break;
+	}
+
+	/// <summary>
+	/// The buffs shown in the profile, by their display category (the groups the view titles).
+	/// </summary>
+	IEnumerator action_buff_detail_tab_btn(Hashtable hash_param)
+	{
+		Dictionary<int, List<BuffReward>> profile_buff = new Dictionary<int, List<BuffReward>>();
+		for (int i = 0; i <= 8; i++)
+		{
+			profile_buff.Add(i, BuffInfoModel.GetPlayerBuffList(i));
+		}
+		AddRePos(hash_param);
+		AddParam(hash_param, "profile_buff", profile_buff);
+		RenderView(hash_param);
+		yield break;
+	}
+
+	IEnumerator action_dragon_tab_btn(Hashtable hash_param)
+	{
+		AddRePos(hash_param);
+		RenderView(hash_param);
+		yield break;
+	}
+
+	IEnumerator action_ach_tab_btn(Hashtable hash_param)
+	{
+		AddRePos(hash_param);
+		RenderView(hash_param);
+		yield break;
+	}
+
+	IEnumerator action_title_tab_btn(Hashtable hash_param)
+	{
+		AddRePos(hash_param);
+		RenderView(hash_param);
+		yield break;
+	}
+
+	/// <summary>
+	/// A tab button tapped in the window brings no "re_pos": its list starts from the top.
+	/// </summary>
+	void AddRePos(Hashtable hash_param)
+	{
+		if (!hash_param.ContainsKey("re_pos"))
+		{
+			AddParam(hash_param, "re_pos", true);
+		}
+	}
+}

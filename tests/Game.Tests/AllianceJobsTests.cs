@@ -1,0 +1,275 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The alliance part's windows as the program opens them from the main city's alliance button,
+/// against the server stand-in's shipped tables (the player is in svr_alliance's alliance, which
+/// svr_alliance_list, svr_al_assist and svr_al_shop go with; a player without one gets
+/// svr_alliance_recommended): what they show and the requests their buttons send.
+/// </summary>
+public class AllianceJobsTests
+{
+    /// <summary>Logs in and taps the main city's alliance button.</summary>
+    static Harness OpenAlliance(string plugin = "Alliance", Dictionary<string, string> tables = null)
+    {
+        Harness game = Harness.Start(tables);
+        game.Login();
+        game.Tap("MainMetro_uiwindow/main_alliance_btn");
+        game.WaitUntil(() => game.IsOpen(plugin));
+        game.Wait(0.5f);
+        return game;
+    }
+
+    /// <summary>The same for a player who is in no alliance (svr_player's aid 0), with more tables.</summary>
+    static Harness OpenWithoutAlliance(string plugin, params string[] name_json)
+    {
+        JSONObject player = new JSONObject(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_player.json")));
+        player.SetField("aid", 0);
+        player.SetField("alpos", 0);
+        Dictionary<string, string> tables = new Dictionary<string, string>();
+        tables.Add("svr_player", player.ToString());
+        for (int i = 0; i < name_json.Length; i += 2)
+        {
+            tables.Add(name_json[i], name_json[i + 1]);
+        }
+        return OpenAlliance(plugin, tables);
+    }
+
+    /// <summary>Taps a button and waits until the window is open and drawn.</summary>
+    static Dictionary<string, string> Open(Harness game, string button, string plugin)
+    {
+        game.Tap(button);
+        game.WaitUntil(() => game.IsOpen(plugin));
+        game.Wait(0.5f);
+        return game.Labels(plugin);
+    }
+
+    /// <summary>
+    /// Text into a form's field. The window prefabs carry a FormParam on the fields whose values
+    /// a button's form hands to its action; a placeholder has none, so the field gets one here.
+    /// </summary>
+    static void Fill(Harness game, string path, string text)
+    {
+        GameObject field = game.Find(path);
+        if (field.GetComponents<FormParam>().Length == 0)
+        {
+            field.AddComponent<FormParam>();
+        }
+        game.Type(path, text);
+    }
+
+    /// <summary>
+    /// The text of a label that the view wrote but a SetTab() hid: on a placeholder window every
+    /// widget made on demand is a sibling of the tabs, so switching a tab hides them all.
+    /// </summary>
+    static string Text(Harness game, string path)
+    {
+        return game.Find(path).GetComponent<UILabel>().text;
+    }
+
+    /// <summary>Whether the server got that command with those params ("key0=1").</summary>
+    static bool Sent(Harness game, string command, params string[] pairs)
+    {
+        return game.ServerLines.Exists(line => line.Split(' ')[0] == command
+            && Array.TrueForAll(pairs, pair => (line + " ").Contains(" " + pair + " ")));
+    }
+
+    [Fact]
+    public void AllianceWindowShowsThePlayersAllianceAndReloadsIt()
+    {
+        using (Harness game = OpenAlliance())
+        {
+            Dictionary<string, string> labels = game.Labels("Alliance");
+            Assert.Equal("K1 [SOK]Silver Oaks", labels["alliance_main_page/alliance_name_lb"]);
+            Assert.Equal("482,300", labels["alliance_main_page/alliance_force_lb"]);
+            Assert.Equal("Leader: Aldric", labels["alliance_main_page/alliance_leader_lb"]);
+            Assert.Equal("12/50", labels["alliance_main_page/alliance_member_lb"]);
+            Assert.Equal("Language: English", labels["alliance_main_page/language_lb"]);
+            Assert.Equal("Gather at dawn.", labels["write_info/manager_root/alliance_notice_desc"]);
+            Assert.True(Sent(game, "login_get", "key0=alliance info"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AllianceListShowsTheSearchedAlliancesAndARowTheirDetails()
+    {
+        using (Harness game = OpenAlliance())
+        {
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/al_list_btn", "AllianceListInfo");
+            Assert.True(Sent(game, "alliance_search", "key0=2", "key1=1"));
+            const string ROW = "member_list_root/1_d_alliacne_info_item/";
+            Assert.EndsWith("K1 [DWR]Dawn Riders", labels[ROW + "name_desc"]);
+            Assert.Equal("Leader: Edric", labels[ROW + "chancellor_desc"]);
+            Assert.Equal("8/50", labels[ROW + "count_desc"]);
+            Assert.Equal("120,500", labels[ROW + "force_desc"]);
+
+            labels = Open(game, "AllianceListInfo_uiwindow/" + ROW.TrimEnd('/'), "AllianceDetails");
+            Assert.Equal("K1 [DWR]Dawn Riders", labels["alliance_name_lb"]);
+            Assert.Equal("Language: English", labels["language_lb"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AssistanceFetchesTheMembersRequests()
+    {
+        using (Harness game = OpenAlliance())
+        {
+            Open(game, "Alliance_uiwindow/alliance_request_list_item", "AllianceAssistance");
+            game.WaitUntil(() => Sent(game, "alliance_assist_get"));
+            game.Wait(0.5f);
+            const string ROW = "AllianceAssistance_uiwindow/requirement_list_root/1000102_d_2_d_1_d_transport_item/";
+            Assert.Equal("Corin", Text(game, ROW + "name_desc"));
+            Assert.Equal("2 km", Text(game, ROW + "distance_desc"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void NoticeBoardShowsTheNoticeAndSavesTheEditedOne()
+    {
+        using (Harness game = OpenAlliance())
+        {
+            Open(game, "Alliance_uiwindow/edit_notice_btn", "AllianceNoticeBoard");
+            Assert.Equal("Gather at dawn.", Text(game, "AllianceNoticeBoard_uiwindow/alliance_desc_lb"));
+            Assert.Equal("Announcement", Text(game, "AllianceNoticeBoard_uiwindow/window_title_desc"));
+            game.Tap("AllianceNoticeBoard_uiwindow/desc_edit_button");
+            Fill(game, "AllianceNoticeBoard_uiwindow/itme_text_box", "Gather at noon.");
+            game.Tap("AllianceNoticeBoard_uiwindow/desc_save_button");
+            game.WaitUntil(() => Sent(game, "alliance_notice_change", "key0=Gather at noon."));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ManagementPageOpensTheDescriptionAndTheNameWhichSaveTheNewOnes()
+    {
+        using (Harness game = OpenAlliance())
+        {
+            game.Tap("Alliance_uiwindow/manage_btn");
+            game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page_title"));
+            Assert.Equal("Alliance Management", game.Labels("Alliance")["alliance_management_page_title"]);
+
+            Open(game, "Alliance_uiwindow/alliance_description_btn", "AllianceDescription");
+            Assert.Equal("Oaks stand together.", Text(game, "AllianceDescription_uiwindow/display_desc"));
+            Fill(game, "AllianceDescription_uiwindow/alliance_desc_lb", "Oaks grow slowly.");
+            game.Tap("AllianceDescription_uiwindow/desc_save_button");
+            game.WaitUntil(() => Sent(game, "alliance_desc_change", "key0=Oaks grow slowly."));
+
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/name_change_btn", "AllianceChangeName");
+            Assert.Equal("Silver Oaks", labels["change_name_page/change_name_label"]);
+            Fill(game, "AllianceChangeName_uiwindow/change_name_label", "Golden Oaks");
+            game.Tap("AllianceChangeName_uiwindow/change_name_btn");
+            game.WaitUntil(() => Sent(game, "alliance_name_change", "key0=Golden Oaks"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ChangeFlagListsTheFlagsAndSendsTheChosenOne()
+    {
+        using (Harness game = OpenAlliance())
+        {
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_change_icon_btn", "AllianceChangeFlag");
+            Assert.Equal("Alliance Flag", labels["AllianceChange_window_center/title_lb"]);
+            // game_op_conf's six flags; the alliance has flag 3, the fifth is chosen.
+            game.Tap("AllianceChangeFlag_uiwindow/flag_change_list_root/4_d_5_d_flag_change_list_item");
+            game.Tap("AllianceChangeFlag_uiwindow/buy_use_btn");
+            game.WaitUntil(() => Sent(game, "alliance_flag_change", "key0=5"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void StoreShowsItsItemsAndACatalogStarMarksAnItem()
+    {
+        using (Harness game = OpenAlliance())
+        {
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_store_list_item", "AllianceStore");
+            Assert.Equal("350", labels["store_page/loyalty_lb"]);
+            Assert.EndsWith("5-Minute Speed-up", labels["store_list_root/200_d_0_d_store_item/name_lb"]);
+            Assert.Equal("300", labels["store_list_root/200_d_0_d_store_item/price_lb"]);
+
+            game.Tap("AllianceStore_uiwindow/catalog_tab_btn");
+            game.WaitUntil(() => game.Labels("AllianceStore").ContainsKey("catalog_list_root/601_d_0_d_catalog_item/name_lb"));
+            Assert.Equal("3", game.Labels("AllianceStore")["catalog_list_root/601_d_0_d_catalog_item/star_num_lb"]);
+            // The star button sits four levels below its row.
+            game.Tap("AllianceStore_uiwindow/catalog_list_root/601_d_0_d_catalog_item/star_root/star_status/star_bg/member_star_tab_btn");
+            game.WaitUntil(() => Sent(game, "alliance_shop_mark", "key0=601"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void BuildingsWindowListsTheAlliancesBuildings()
+    {
+        using (Harness game = OpenAlliance())
+        {
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_building_list_item", "AllianceBuildingMain");
+            // game_alliance_building's building 1 as svr_al_building has it: built, at X:100 Y:105.
+            const string ROW = "buff_building_list_root/1_d_buff_building_item/building_state_group/building_has_pos_status/";
+            Assert.Equal("Alliance Fortress", labels[ROW + "building_name"]);
+            Assert.Equal("#1 X:100 Y:105", labels[ROW + "pos_btn"]);
+            Assert.Equal("(Active)", labels[ROW + "building_status"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void WithoutAllianceTheRecommendedOnesShowAndTheSelectedOneIsAskedToJoin()
+    {
+        using (Harness game = OpenWithoutAlliance("AllianceRecommend"))
+        {
+            Assert.True(Sent(game, "alliance_recommend"));
+            const string ROW = "recommend_list_root/102_d_alliance_recommend_item";
+            Dictionary<string, string> labels = game.Labels("AllianceRecommend");
+            Assert.Equal("K1 [IWF]Iron Wolves", labels[ROW + "/name_desc"]);
+            Assert.Equal("Leader: Dagny", labels[ROW + "/chancellor_desc"]);
+            Assert.Equal("910,000", labels[ROW + "/force_desc"]);
+
+            game.Tap("AllianceRecommend_uiwindow/" + ROW + "/alliance_recommend_select_click");
+            game.Tap("AllianceRecommend_uiwindow/join_alliance_btn");
+            game.WaitUntil(() => Sent(game, "alliance_join", "key0=102", "key1=0"));
+
+            labels = Open(game, "AllianceRecommend_uiwindow/" + ROW, "AllianceDetails");
+            Assert.Equal("Leader: Dagny", labels["leader_name_lb"]);
+            Assert.Equal("30/50", labels["member_lb"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void CreateSendsTheNewAlliancesNameTagAndDescription()
+    {
+        using (Harness game = OpenWithoutAlliance("AllianceRecommend"))
+        {
+            Dictionary<string, string> labels = Open(game, "AllianceRecommend_uiwindow/create_btn", "AllianceCreate");
+            Assert.Equal("Any language", labels["select_language_lb"]);
+            Fill(game, "AllianceCreate_uiwindow/create_alliance_name_insert", "Golden Oaks");
+            Fill(game, "AllianceCreate_uiwindow/create_alliance_nickname_insert", "GOK");
+            Fill(game, "AllianceCreate_uiwindow/create_alliance_desc_insert", "Oaks grow slowly.");
+            game.Tap("AllianceCreate_uiwindow/can_create_btn");
+            game.WaitUntil(() => Sent(game, "alliance_create", "key0=Golden Oaks", "key1=GOK", "key2=Oaks grow slowly.", "key3=0"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void NewhandQuitTipLeadsToTheRecommendedAlliances()
+    {
+        // svr_login's flag for a new player whom the alliance for new players let go.
+        JSONObject login = new JSONObject(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_login.json")));
+        login.SetField("new_player_al_leave_flag", 1);
+        using (Harness game = OpenWithoutAlliance("AllianceNewhandQuitTip", "svr_login", login.ToString()))
+        {
+            Assert.True(game.Shows("AllianceNewhandQuitTip_uiwindow/tip_page"));
+            Open(game, "AllianceNewhandQuitTip_uiwindow/ok_btn", "AllianceRecommend");
+            game.WaitUntil(() => Sent(game, "alliance_recommend") && !game.IsOpen("AllianceNewhandQuitTip"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+}

@@ -1,0 +1,179 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The hero part's windows opened as the program opens them (issue 10), showing the server's
+/// tables, and the requests their buttons send. A window's list rows and tabs sit in its prefab,
+/// which is not shipped: where a view's tab group hides the part a test reads or taps (a
+/// placeholder's tabs share the window's root), the test reads the label through Text and shows
+/// the part again as the prefab's own group would leave it.
+/// </summary>
+public class HeroJobsTests
+{
+    /// <summary>Starts the game with the shipped tables and the player's fields given, and logs in.</summary>
+    private static Harness Start(params (string, long)[] player_fields)
+    {
+        JSONObject player = new JSONObject(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_player.json")));
+        foreach ((string key, long value) in player_fields)
+        {
+            player.SetField(key, value);
+        }
+        Harness game = Harness.Start(new Dictionary<string, string> { { "svr_player", player.ToString() } });
+        game.Login();
+        return game;
+    }
+
+    /// <summary>The server's last line for the command ("item_use key0=501 key1=-1 ..."), once it came.</summary>
+    private static string Line(Harness game, string command)
+    {
+        game.WaitUntil(() => game.ServerLines.Exists(l => l.StartsWith(command + " ")));
+        return game.ServerLines.FindLast(l => l.StartsWith(command + " "));
+    }
+
+    /// <summary>The text of the label at path, shown or hidden.</summary>
+    private static string Text(Harness game, string path)
+    {
+        return game.Find(path).GetComponent<UILabel>().text;
+    }
+
+    private static void Open(Harness game, string button, string plugin)
+    {
+        game.Tap(button);
+        game.WaitUntil(() => game.IsOpen(plugin));
+    }
+
+    [Fact]
+    public void TheHeroButtonOpensTheLordsProfile()
+    {
+        using (Harness game = Start(("exp", 1300L), ("force", 4321L)))
+        {
+            Open(game, "Main_uiwindow/hero_btn", "Lord");
+
+            Dictionary<string, string> lord = game.Labels("Lord");
+            Assert.Equal("Lord Lv.5", lord["exp_progress_bar/level_desc"]);
+            // Level 5 starts at 1,000 exp of game_lord_exp and level 6 at 1,600.
+            Assert.Equal("300/600", lord["exp_progress_bar/exp_desc"]);
+            Assert.Equal("4,321", lord["force_info/desc"]);
+            Assert.Equal("Not Active", lord["vip_time_info/desc"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheLordsSkillTabShowsThePointsLeftAndATappedSkillOpensItsWindow()
+    {
+        using (Harness game = Start())
+        {
+            Open(game, "Main_uiwindow/hero_btn", "Lord");
+            game.Tap("Lord_uiwindow/btn_group_root/skill_tab_btn");
+
+            // svr_buff gives 5 lord skill points (buff 204); svr_lord_skill spends 1 on skill 101.
+            game.WaitUntil(() => game.Labels("Lord").ContainsKey("left_point_root"));
+            Assert.Equal("Skill Points: 4", game.Labels("Lord")["left_point_root"]);
+            Open(game, "Lord_uiwindow/lord_skill_tree_scroll_view/0_d_tech_item", "HeroSkillAdd");
+            Dictionary<string, string> skill = game.Labels("HeroSkillAdd");
+            Assert.Equal("Sharp Blades", skill["heroskilladd_right/right_title"]);
+            Assert.Equal("1/3", skill["heroskilladd_left/progress_bar"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void HeroSkillAddSendsThePointAdded()
+    {
+        using (Harness game = Start())
+        {
+            // As the lord's skill tree opens it (the tree's nodes are the prefab's, so the test
+            // sends the tree's message itself).
+            Hashtable map = new Hashtable { { "skill_type", 0 }, { "skill_detail", HeroSkillModel.GetHeroSkillDetail(0) }, { "plan_id", 0 } };
+            game.Send("HeroSkillAdd", "action_open", map);
+            game.WaitUntil(() => game.IsOpen("HeroSkillAdd"));
+            Assert.Equal("4", game.Labels("HeroSkillAdd")["skill_normal_tab/point_desc"]);
+
+            game.Tap("HeroSkillAdd_uiwindow/skill_normal_tab/skill_normal_btn_status_root/have_status/add_skill_btn");
+            Assert.Contains("key0=101:2", Line(game, "lord_skill_upgrade_new"));
+            game.WaitUntil(() => game.Labels("HeroSkillAdd")["heroskilladd_left/progress_bar"] == "2/3");
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheLordsAddExpButtonListsTheExpItemsAndUsesOne()
+    {
+        using (Harness game = Start())
+        {
+            Open(game, "Main_uiwindow/hero_btn", "Lord");
+            Open(game, "Lord_uiwindow/profile_info/add_exp_btn", "PlayerAddExp");
+
+            string row = "PlayerAddExp_uiwindow/hero_buy_experience_list_root/501_d_item";
+            Assert.Equal("501-Lord Experience 1,000", Text(game, row + "/item_name"));
+            Assert.Equal("Own: 2", Text(game, row + "/own_lb"));
+            Assert.Equal("200/600", Text(game, "PlayerAddExp_uiwindow/level_progress_info/progress_bar/count_desc"));
+            game.Find("PlayerAddExp_uiwindow/hero_buy_experience_list_root").SetActive(true);
+            game.Tap(row + "/have_item_status/btn_root/use_btn");
+            Assert.Contains("key0=501", Line(game, "item_use"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheForceButtonOpensThePlayersInfo()
+    {
+        using (Harness game = Start(("level", 4L), ("exp", 700L), ("force_kill", 2500L)))
+        {
+            Open(game, "Main_uiwindow/force_btn", "PlayerInfo");
+
+            Dictionary<string, string> info = game.Labels("PlayerInfo");
+            Assert.Equal("Level 4", info["basic_info/level_desc"]);
+            Assert.Equal("15,230", info["info_root/force_count_info/king_force_desc"]);
+            Assert.Equal("2,500", info["info_root/kills_count_info/king_kill_desc"]);
+            Assert.EndsWith("Aldric", info["basic_info/name_desc"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void EnoughExpPopsTheLevelUpWhoseButtonCollectsIt()
+    {
+        // 1,700 exp is past level 6's 1,600 in game_lord_exp (and short of level 7's).
+        using (Harness game = Start(("exp", 1700L)))
+        {
+            game.WaitUntil(() => game.IsOpen("HeroUpgrade"));
+
+            Dictionary<string, string> upgrade = game.Labels("HeroUpgrade");
+            Assert.Equal("6", upgrade["rate_desc"]);
+            Assert.Equal("+1", upgrade["skill_point_desc"]);
+            Assert.Equal("Skill points to spend: 5", upgrade["left_point_lb"]);
+            game.Tap("HeroUpgrade_uiwindow/normal_status/ok_btn");
+            Assert.Contains("key0=6", Line(game, "lord_level_up_multiple"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheRenameItemsWindowSendsTheNewName()
+    {
+        using (Harness game = Start())
+        {
+            // As the shop's use of the rename item (id 6) opens it.
+            Hashtable map = new Hashtable { { "callback", "Shop:action_refresh" }, { "callback_param", new Hashtable() }, { "status", 0 } };
+            game.Send("EditName", "action_open", map);
+            game.WaitUntil(() => game.IsOpen("EditName"));
+            Assert.Equal("Change your lord's name", game.Labels("EditName")["change_name_title"]);
+            Assert.Equal("Aldric", Text(game, "EditName_uiwindow/change_name_input"));
+
+            // The prefab's form hands the input's text to the button as "label".
+            game.Find("EditName_uiwindow").AddComponent<Form>();
+            game.Find("EditName_uiwindow/change_name_input").AddComponent<FormParam>().m_param_key = "label";
+            game.Type("EditName_uiwindow/change_name_input", "Brianna");
+            game.Tap("EditName_uiwindow/use_status/use_btn");
+            string line = Line(game, "player_name_change");
+            Assert.Contains("key0=Brianna", line);
+            Assert.Contains("key2=6", line);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+}

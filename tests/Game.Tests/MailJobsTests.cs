@@ -1,0 +1,135 @@
+using System;
+using System.Collections.Generic;
+using Xunit;
+
+/// <summary>
+/// The mail part's windows as the program opens them from the main city, against the server
+/// stand-in's shipped tables (svr_mail_total_list, svr_mail_detail_list, svr_report_total_list,
+/// svr_report_info): what they show and the requests their buttons send.
+/// </summary>
+public class MailJobsTests
+{
+    const string MAIL_ROW = "mail_page/mail_item_list/0_d_5001_d_0_d_mail_list_item";
+    const string ALLIANCE_ROW = "mail_page/mail_item_list/1_d_5002_d_1_d_mail_list_item";
+    const string REPORT_ROW = "report_page/report_item_list/0_d_7001_d_0_d_report_list_item";
+
+    /// <summary>Logs in and opens the mail window from the main city's menu.</summary>
+    static Harness OpenMail()
+    {
+        Harness game = Harness.Start();
+        game.Login();
+        game.Tap("MainMetro_uiwindow/main_mail_btn");
+        game.WaitUntil(() => game.IsOpen("Mail") && game.Labels("Mail").ContainsKey(MAIL_ROW + "/title_lb"));
+        return game;
+    }
+
+    /// <summary>Whether the server got that command with those params ("key0=1").</summary>
+    static bool Sent(Harness game, string command, params string[] pairs)
+    {
+        return game.ServerLines.Exists(line => line.Split(' ')[0] == command
+            && Array.TrueForAll(pairs, pair => (line + " ").Contains(" " + pair + " ")));
+    }
+
+    [Fact]
+    public void MailWindowListsTheThreadsAndCountsOfTheServersTables()
+    {
+        using (Harness game = OpenMail())
+        {
+            Dictionary<string, string> labels = game.Labels("Mail");
+            Assert.Equal("K1 Brenna", labels[MAIL_ROW + "/title_lb"]);
+            Assert.Equal("I can send you 5,000 wood tomorrow.", labels[MAIL_ROW + "/content_lb"]);
+            Assert.Equal("All members gather at the hall at noon.", labels[ALLIANCE_ROW + "/content_lb"]);
+            Assert.Equal("Total: 2", labels["mail_page/total_message_desc"]);
+            Assert.Equal("2", labels["mail_tab_btn/num_lb"]);
+            Assert.Equal("1", labels["report_tab_btn/num_lb"]);
+            Assert.True(Sent(game, "mail_get"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void PlayerMailOpensItsThreadAndItsMarkStarsIt()
+    {
+        using (Harness game = OpenMail())
+        {
+            game.Tap("Mail_uiwindow/" + MAIL_ROW);
+            game.WaitUntil(() => game.IsOpen("MailDetail") && Sent(game, "mail_read"));
+            Assert.Equal("K1 Brenna", game.Labels("MailDetail")["player_mail_page/mail_page_title"]);
+            Assert.True(Sent(game, "mail_detail_get", "key0=0", "key1=10002", "key2=10001", "key3=5001"));
+
+            game.Tap("MailDetail_uiwindow/player_mail_page/mail_mark_btn");
+            game.WaitUntil(() => Sent(game, "mail_star", "key0=0:5001"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AllianceMailOpensItsListWhoseDeleteSendsTheSelectedMail()
+    {
+        using (Harness game = OpenMail())
+        {
+            // The alliance thread's mails, as mail_detail_get answers for it.
+            game.SetTable("svr_mail_detail_list", "{\"cur_page\": 1, \"total_num\": 1, \"unread_num\": 1, \"entries\": [{\"base\": [5002, 1700000100, 1, 10003,"
+                + " \"Corin\", 10001, 101, 0, 1, [], \"SOK\", 3, 1, \"Aldric\", \"\", 0, 0, 0, -1, -1], \"text\": {\"title\": \"Rally at noon\","
+                + " \"content\": \"All members gather at the hall at noon.\", \"url\": \"\", \"jmp_type\": 0}, \"reward\": [], \"collect\": 0, \"read\": 0, \"star\": 0}]}");
+            game.Tap("Mail_uiwindow/" + ALLIANCE_ROW);
+            game.WaitUntil(() => game.IsOpen("MailListInfo") && Sent(game, "mail_detail_get", "key0=1"));
+            game.Wait(0.5f);
+            const string ROW = "mail_list_page/mail_item_list/0_d_5002_d_item";
+            Dictionary<string, string> labels = game.Labels("MailListInfo");
+            Assert.Equal("Corin", labels[ROW + "/normal_mail_status/have_unread_status/title_lb"]);
+            Assert.Equal("All members gather at the hall at noon.", labels[ROW + "/normal_mail_status/have_unread_status/content_lb"]);
+
+            // Edit mode, the row's select toggle (four levels under the row), delete.
+            game.Tap("MailListInfo_uiwindow/mail_edit_btn");
+            game.Tap("MailListInfo_uiwindow/" + ROW + "/edit_mail_status/choice_root/choice_bg/mail_item_select_click_under");
+            game.Tap("MailListInfo_uiwindow/mail_delete_btn");
+            game.WaitUntil(() => Sent(game, "mail_del", "key0=0:5002"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void WriteSendsTheMailToTheTypedName()
+    {
+        using (Harness game = OpenMail())
+        {
+            game.Tap("Mail_uiwindow/mail_page/write_btn");
+            game.WaitUntil(() => game.IsOpen("MailWrite"));
+            game.Wait(0.5f);
+            Assert.Equal("Write Mail", game.Labels("MailWrite")["title"]);
+            game.Type("MailWrite_uiwindow/can_input_tab/to_input", "Brenna");
+            game.Type("MailWrite_uiwindow/content_input", "Thank you for the wood.");
+            game.Tap("MailWrite_uiwindow/send_btn");
+            game.WaitUntil(() => Sent(game, "mail_send", "key0=0", "key1=Brenna", "key3=Thank you for the wood."));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ReportTabListsTheReportsAndARowOpensTheBattleReport()
+    {
+        using (Harness game = OpenMail())
+        {
+            game.Tap("Mail_uiwindow/report_tab_btn");
+            game.WaitUntil(() => game.Labels("Mail").ContainsKey(REPORT_ROW + "/title_lb"));
+            Dictionary<string, string> labels = game.Labels("Mail");
+            Assert.Equal("Battle Report", labels[REPORT_ROW + "/title_lb"]);
+            Assert.Equal("You attacked K1 Corin", labels[REPORT_ROW + "/content_lb"]);
+            Assert.True(Sent(game, "report_get"));
+
+            game.Tap("Mail_uiwindow/" + REPORT_ROW);
+            game.WaitUntil(() => game.IsOpen("Report") && Sent(game, "op_report_get", "key0=7001"));
+            game.Wait(0.5f);
+            labels = game.Labels("Report");
+            const string FIGHT = "detail_item_list/fight_contrast_info_item(Clone)/";
+            Assert.Equal("Attack Succeeded", labels["report_title_name"]);
+            Assert.Equal("K1 Aldric", labels[FIGHT + "attack_top_info_root/attack_name"]);
+            Assert.Equal("K1 Corin", labels[FIGHT + "defender_top_info_root/defender_name"]);
+            Assert.Equal("Troops: 120", labels[FIGHT + "attacker_info/fouget_lb"]);
+            Assert.Equal("Lost: 45", labels[FIGHT + "defender_info/normal_status/killed_lb"]);
+            Assert.Equal("3,000", labels["detail_item_list/resource_info_item(Clone)/food_lb"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+}

@@ -1,0 +1,298 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Xunit;
+
+// The march windows as the program opens them: from a tile's popup on the world map (attack,
+// scout, transport, bookmark, rally), from the main city's buttons (marches, bookmarks, alliance
+// war) and from the rally field in the town; each sends its request to the server stand-in.
+public class MarchJobsTests
+{
+	// Logs in (with the test's own tables), opens the world map with the world button and taps
+	// the tile's block, as its block control broadcasts the tap; waits for the popup.
+	static Harness TileOnWorldMap(int x, int y, string plugin, Dictionary<string, string> tables = null)
+	{
+		Harness game = Harness.Start(tables);
+		game.Login();
+		game.Tap("MainMetro_uiwindow/world_map_btn");
+		game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(1000100).m_is_valid);
+		Hashtable map = new Hashtable();
+		map.Add("block", game.Find("WorldMap_scene/world_map_panel/world_map/" + x + "," + y));
+		game.Send("WorldMap", "action_block_click", map);
+		game.WaitUntil(() => game.IsOpen(plugin));
+		return game;
+	}
+
+	// Taps the button and waits for the window it opens.
+	static void Open(Harness game, string button, string plugin)
+	{
+		game.Tap(button);
+		game.WaitUntil(() => game.IsOpen(plugin));
+	}
+
+	// The label's text, shown or not: a state tab of a window without its prefab hides the
+	// siblings that the prefab keeps apart from it.
+	static string Text(Harness game, string path)
+	{
+		return game.Find(path).GetComponent<UILabel>().text;
+	}
+
+	// Waits for the server's line of the command; its params by key.
+	static Dictionary<string, string> Request(Harness game, string command)
+	{
+		game.WaitUntil(() => game.ServerLines.Any(l => l.Split(' ')[0] == command));
+		string line = game.ServerLines.Last(l => l.Split(' ')[0] == command);
+		return line.Split(' ').Skip(1).ToDictionary(p => p.Substring(0, p.IndexOf('=')), p => p.Substring(p.IndexOf('=') + 1));
+	}
+
+	[Fact]
+	public void TheAttackButtonOfACityChoosesTroopsAndSendsTheMarch()
+	{
+		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile"))
+		{
+			Open(game, "WorldmapTile_uiwindow/attack_btn", "MarchSelect");
+			// The city's 300 swordsmen against the march's limit of 200 (svr_buff_without_dragon).
+			string row = "MarchSelect_uiwindow/troops_list_panel/troop_item_list_root/0_d_0_d_item/";
+			Assert.Equal("Swordsman", Text(game, row + "item_name"));
+			Assert.Equal("300", Text(game, row + "own_num"));
+			// The page's buttons stand hidden behind a state tab (see Text): their messages.
+			game.Send("MarchSelect", "action_quick_select_btn");
+			game.WaitUntil(() => Text(game, row + "item_input") == "200");
+			game.Send("MarchSelect", "action_next_btn");
+			Dictionary<string, string> keys = Request(game, "march_attack");
+			Assert.Equal("980100", keys["key1"]);
+			Assert.Equal("200", keys["key3"]);
+			Assert.Equal("7", keys["key5"]);
+			game.WaitUntil(() => !game.IsOpen("MarchSelect"));
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheOccupyButtonOfAResourceTileSendsAGatheringMarch()
+	{
+		using (Harness game = TileOnWorldMap(101, 101, "WorldmapTile"))
+		{
+			Open(game, "WorldmapTile_uiwindow/occupy_btn", "MarchSelect");
+			game.Send("MarchSelect", "action_quick_select_btn");
+			game.WaitUntil(() => Text(game, "MarchSelect_uiwindow/troops_list_panel/troop_item_list_root/0_d_0_d_item/item_input") == "200");
+			game.Send("MarchSelect", "action_next_btn");
+			// To the lumber camp (tile type 103) with the 200 swordsmen.
+			Dictionary<string, string> keys = Request(game, "march_occupy");
+			Assert.Equal("1010101", keys["key1"]);
+			Assert.Equal("200", keys["key3"]);
+			Assert.Equal("103", keys["key5"]);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheScoutButtonShowsTheCostAndSendsTheScouts()
+	{
+		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile"))
+		{
+			Open(game, "WorldmapTile_uiwindow/scout_btn", "MarchScout");
+			// game_scout by the city's level (7).
+			Assert.Equal("700", Text(game, "MarchScout_uiwindow/normal_status/resource_num_desc"));
+			Assert.Equal("#1 X:98 Y:100", game.Labels("MarchScout")["id_desc"]);
+			game.Tap("MarchScout_uiwindow/scout_btn");
+			Dictionary<string, string> keys = Request(game, "march_scout");
+			Assert.Equal("980100", keys["key1"]);
+			Assert.Equal("700:0:0:0:0", keys["key3"]);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheTransportButtonSendsTheResourcesChosenWithTheirTax()
+	{
+		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile"))
+		{
+			Open(game, "WorldmapTile_uiwindow/transport_btn", "TransportSelect");
+			Dictionary<string, string> labels = game.Labels("TransportSelect");
+			Assert.Equal("Wood", labels["resource_list_root/2_d_item/item_name_desc"]);
+			Assert.Equal("0/50K", labels["load_progress_bar/desc"]);
+			game.Type("TransportSelect_uiwindow/resource_list_root/2_d_item/item_input", "1000");
+			Assert.Equal("1K/50K", game.Labels("TransportSelect")["load_progress_bar/desc"]);
+			game.Tap("TransportSelect_uiwindow/transport_btn");
+			// 1,000 wood, and 5% of it as the market's tax (svr_buff 83).
+			Dictionary<string, string> keys = Request(game, "transport");
+			Assert.Equal("980100", keys["key1"]);
+			Assert.Equal("0:0:1000:0:0", keys["key2"]);
+			Assert.Equal("0:0:50:0:0", keys["key3"]);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheBookmarkButtonOfATileSavesItsPlaceUnderItsName()
+	{
+		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile"))
+		{
+			Open(game, "WorldmapTile_uiwindow/book_mark_btn", "BookmarkRename");
+			Dictionary<string, string> labels = game.Labels("BookmarkRename");
+			Assert.Equal("Brennan", labels["input_lb"]);
+			Assert.Equal("#1 X:98 Y:100", labels["desc_lb"]);
+			game.Tap("BookmarkRename_uiwindow/confirm_btn");
+			Dictionary<string, string> keys = Request(game, "bookmark_add");
+			Assert.Equal("980100", keys["key0"]);
+			Assert.Equal("Brennan", keys["key1"]);
+			Assert.Equal("1", keys["key3"]);
+			game.WaitUntil(() => !game.IsOpen("BookmarkRename"));
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheBookmarkListShowsTheBookmarksAndDeletesOne()
+	{
+		using (Harness game = Harness.Start())
+		{
+			game.Login();
+			Open(game, "Main_uiwindow/bookmark_btn", "Bookmark");
+			string item = "bookmark_list_root/1_d_1010101_d_1_d_bookmark_item/";
+			game.WaitUntil(() => game.Labels("Bookmark").ContainsKey(item + "normal_item_name"));
+			Assert.Equal("Lumber Camp", game.Labels("Bookmark")[item + "normal_item_name"]);
+			Assert.Equal("#1 X:101 Y:101", game.Labels("Bookmark")[item + "normal_item_loc"]);
+			game.Tap("Bookmark_uiwindow/footer_edit_btn");
+			game.Tap("Bookmark_uiwindow/" + item.TrimEnd('/'));
+			game.Tap("Bookmark_uiwindow/footer_delete_btn");
+			Dictionary<string, string> keys = Request(game, "bookmark_del");
+			Assert.Equal("1010101", keys["key0"]);
+			Assert.Equal("1", keys["key1"]);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheMarchButtonListsTheMarchesWithTheirTargetAndTroops()
+	{
+		// One attack march (type 12) of 200 swordsmen to Brennan's Hold.
+		Dictionary<string, string> tables = new Dictionary<string, string>();
+		tables.Add("svr_action_list", "{\"7001\": {\"basic\": [7001, 10001, 1000100, 0, 20002, 980100, 0, 0, 30, 4000000000, 12, 0, 0, 0, 0, 0, 1, 1, 3, 1, 1, 1, 1],"
+			+ " \"name_info\": {\"source\": [\"Aldric\", \"Aldric's Keep\", \"\", \"\"], \"target\": [\"Brennan\", \"Brennan's Hold\", \"\", \"\"]},"
+			+ " \"param\": {\"troop\": [200, 0], \"troop_num\": 200, \"target_wild_type\": 7}}}");
+		using (Harness game = Harness.Start(tables))
+		{
+			game.Login();
+			Open(game, "Main_uiwindow/main_march_btn", "March");
+			string item = "march_list_list_root/7001_d_12_d_march_item/";
+			game.WaitUntil(() => game.Labels("March").ContainsKey(item + "march_list_target"));
+			Dictionary<string, string> labels = game.Labels("March");
+			Assert.Equal("Aldric's Marches", labels["march_list_page_title"]);
+			Assert.Equal("Attack", labels[item + "march_list_type"]);
+			Assert.Equal("Target: Brennan's Hold", labels[item + "march_list_target"]);
+			Assert.Equal("Troops: 200", labels[item + "march_list_troop_num"]);
+			Assert.Equal("#1 X:98 Y:100", labels[item + "march_list_location"]);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheRallyFieldOfTheTownShowsTheMarchesAndTroopsItAllows()
+	{
+		using (Harness game = Harness.Start())
+		{
+			game.Login();
+			// The building's collider, two levels below its place as in the prefab.
+			Open(game, "FreeMap_scene/map_obj_root/460060_d_place/main_root/block_mesh_collider", "BuildingBlockPop");
+			game.WaitUntil(() => game.Labels("BuildingBlockPop").ContainsValue("Rally"));
+			Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "RallyField");
+			Dictionary<string, string> labels = game.Labels("RallyField");
+			Assert.Equal("Lv.1 Rally Field", labels["building_info_root/building_name_desc"]);
+			// svr_buff 44 (marches) and 48 (troops in a march).
+			Assert.Equal("2", labels["march_num_item/desc"]);
+			Assert.Equal("200", labels["troops_num_item/desc"]);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheMarchNumberButtonOffersTheWarHornAndUsesIt()
+	{
+		using (Harness game = TileOnWorldMap(103, 101, "MapNest"))
+		{
+			Open(game, "MapNest_uiwindow/improve_march_num", "MarchEffect");
+			string item = "items_list_root/0_d_601_d_item/";
+			game.WaitUntil(() => game.Labels("MarchEffect").ContainsKey(item + "item_name"));
+			Dictionary<string, string> labels = game.Labels("MarchEffect");
+			Assert.Equal("601-War Horn", labels[item + "item_name"]);
+			Assert.Equal("Own: 1", labels[item + "have_item_status/own_lb"]);
+			// The use button stands three levels below its row (the controller reads the row's
+			// name from there).
+			game.Tap("MarchEffect_uiwindow/" + item + "have_item_status/btn_root/use_btn");
+			Assert.Equal("601", Request(game, "item_use")["key0"]);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheRallyButtonTakesAPreparationTimeAndSendsTheRally()
+	{
+		// A member of an alliance (the shipped player is in none).
+		JSONObject player = new JSONObject(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_player.json")));
+		player.SetField("aid", 5);
+		Dictionary<string, string> tables = new Dictionary<string, string>();
+		tables.Add("svr_player", player.ToString());
+		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile", tables))
+		{
+			Open(game, "WorldmapTile_uiwindow/rally_war_btn", "RallyTime");
+			// game_rally_war: 5, 15, 30 and 60 minutes.
+			Assert.Equal("00:15", game.Labels("RallyTime")["item_list_root/1_d_item/time_desc"]);
+			game.Tap("RallyTime_uiwindow/item_list_root/1_d_item/select_box_btn");
+			Open(game, "RallyTime_uiwindow/set_btn", "MarchSelect");
+			game.Send("MarchSelect", "action_quick_select_btn");
+			game.WaitUntil(() => Text(game, "MarchSelect_uiwindow/troops_list_panel/troop_item_list_root/0_d_0_d_item/item_input") == "200");
+			game.Send("MarchSelect", "action_next_btn");
+			Dictionary<string, string> keys = Request(game, "rally_attack");
+			Assert.Equal("980100", keys["key1"]);
+			Assert.Equal("200", keys["key3"]);
+			Assert.Equal("900", keys["key4"]);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheAllianceWarButtonShowsTheWarAndAsksForItsHistory()
+	{
+		using (Harness game = Harness.Start())
+		{
+			game.Login();
+			Open(game, "Main_uiwindow/rally_war_btn", "RallyWar");
+			Assert.Equal("Alliance War", game.Labels("RallyWar")["war_page/window_top_root/window_title_desc"]);
+			game.Tap("RallyWar_uiwindow/history_btn");
+			Request(game, "rally_history");
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheNestsRewardButtonListsItsRewardsButTheFirst()
+	{
+		using (Harness game = TileOnWorldMap(103, 101, "MapNest"))
+		{
+			Open(game, "MapNest_uiwindow/reward_btn", "NestReward");
+			// wild_res: food, then 1,000 gold; the first is the nest's supply.
+			game.WaitUntil(() => game.Labels("NestReward").ContainsValue("Gold"));
+			Assert.DoesNotContain("Food", game.Labels("NestReward").Values);
+			game.Tap("NestReward_uiwindow/ok_btn");
+			game.WaitUntil(() => !game.IsOpen("NestReward"));
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheNestsEquipButtonTellsWhatTheNestYields()
+	{
+		using (Harness game = TileOnWorldMap(103, 101, "MapNest"))
+		{
+			Open(game, "MapNest_uiwindow/equip_btn", "NestHelp");
+			// wild_res: a battlefield yields food first.
+			Dictionary<string, string> labels = game.Labels("NestHelp");
+			Assert.Equal("Gather at the Battlefield together.", labels["detail_info/prompt_desc"]);
+			Assert.Equal("Battlefield yields Food.", labels["detail_info/reward_desc"]);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+}
