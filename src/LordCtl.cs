@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Controller of the lord screen (LordView): the profile tab (status 0) with the player's detail
 /// and the skill tree tab (status 1) with the lord's skills; a tapped skill opens HeroSkillAdd, the
-/// add-exp button PlayerAddExp.
+/// add-exp button PlayerAddExp, the avatar PlayerAvatarChange.
 /// </summary>
 public class LordCtl : WindowBaseCtl
 {
@@ -90,6 +90,15 @@ public class LordCtl : WindowBaseCtl
 	IEnumerator action_add_exp_btn(Hashtable hash_param)
 	{
 		MsgManager.Broadcast(MsgHelper.Action("PlayerAddExp", "action_open"), new Hashtable());
+		yield break;
+	}
+
+	/// <summary>
+	/// The avatar opens the avatar picker on the avatar in use.
+	/// </summary>
+	IEnumerator action_player_icon_btn(Hashtable hash_param)
+	{
+		MsgManager.Broadcast(MsgHelper.Action("PlayerAvatarChange", "action_open"), new Hashtable());
 		yield break;
 	}
 }

@@ -80,6 +80,15 @@ public class MainView : WindowBaseView
         yield break;
     }
 
+    /// <summary>
+    /// action_buff_info_btn: the buff button at the top right opens the buff window.
+    /// </summary>
+    public IEnumerator view_buff_info_btn(Hashtable map)
+    {
+        MsgManager.Broadcast(MsgHelper.Action("Buff", "action_open"), new Hashtable());
+        yield break;
+    }
+
     private static string ButtonName(int button_type)
     {
         switch (button_type)

@@ -99,6 +99,21 @@ public class PlayerInfoCtl : WindowBaseCtl
 	}
 
 	/// <summary>
+	/// Another player's footer: puts the player on the black list, or takes them off it.
+	/// </summary>
+	IEnumerator action_block_btn(Hashtable hash_param)
+	{
+		MdNetParam param = BlackListModel.RequestInsertBlackList(m_player_detail.m_user_id, m_player_detail.m_user_name, m_player_detail.m_player_icon_id);
+		yield return StartCoroutine(NetProtocol.SyncRequest(param));
+	}
+
+	IEnumerator action_unblock_btn(Hashtable hash_param)
+	{
+		MdNetParam param = BlackListModel.RequestRemoveBlackList(m_player_detail.m_user_id);
+		yield return StartCoroutine(NetProtocol.SyncRequest(param));
+	}
+
+	/// <summary>
 	/// A tab button tapped in the window brings no "re_pos": its list starts from the top.
 	/// </summary>
 	void AddRePos(Hashtable hash_param)

@@ -5,4 +5,5 @@
 public enum PublicPublicMode
 {
     STORE_GROUP_BTN = 0,
+    BAG_GROUP_BTN = 1,
 }

@@ -22,7 +22,8 @@ public class WebPageHelpCtl : WindowBaseCtl
 	{
 		yield return StartCoroutine (base.action_open (hash_param));
 
-		int status = (int)hash_param ["status"];
+		// The openers (a mail's help link, a pushed survey) name no page: the help page, 0.
+		int status = hash_param.ContainsKey("status") ? (int)hash_param ["status"] : 0;
 		if (0 == status) {
 
 			PlayerModel.ClearHelpBubble();

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -70,6 +71,41 @@ public class AllianceJobsTests
         return game.Find(path).GetComponent<UILabel>().text;
     }
 
+    /// <summary>
+    /// A tap on the active child of that name, as Harness.Tap does: a list that recycles its rows
+    /// keeps the renamed ones it put back, inactive, beside the shown one, and Find takes the first.
+    /// </summary>
+    static void TapShown(Harness game, string parent, string name)
+    {
+        foreach (Transform child in game.Find(parent).transform)
+        {
+            if (child.name == name && child.gameObject.activeInHierarchy)
+            {
+                if (child.GetComponents<OnClickHandle>().Length == 0)
+                {
+                    child.gameObject.AddComponent<OnClickHandle>();
+                }
+                if (Engine.IsPlaceholder(child.gameObject))
+                {
+                    Engine.KeepComponents(child.gameObject);
+                }
+                UICamera.Notify(child.gameObject, "OnClick", null);
+                return;
+            }
+        }
+        throw new ArgumentException("no active " + name + " under " + parent);
+    }
+
+    /// <summary>
+    /// The window's labels once the one at key is drawn: a window that asks the server first
+    /// draws with the answer, some frames after it opens.
+    /// </summary>
+    static Dictionary<string, string> LabelsWith(Harness game, string plugin, string key)
+    {
+        game.WaitUntil(() => game.IsOpen(plugin) && game.Labels(plugin).ContainsKey(key));
+        return game.Labels(plugin);
+    }
+
     /// <summary>Whether the server got that command with those params ("key0=1").</summary>
     static bool Sent(Harness game, string command, params string[] pairs)
     {
@@ -89,7 +125,7 @@ public class AllianceJobsTests
             Assert.Equal("12/50", labels["alliance_main_page/alliance_member_lb"]);
             Assert.Equal("Language: English", labels["alliance_main_page/language_lb"]);
             Assert.Equal("Gather at dawn.", labels["write_info/manager_root/alliance_notice_desc"]);
-            Assert.True(Sent(game, "login_get", "key0=alliance info"));
+            game.WaitUntil(() => Sent(game, "login_get", "key0=alliance info"));
             Assert.Empty(game.Exceptions);
         }
     }
@@ -99,9 +135,10 @@ public class AllianceJobsTests
     {
         using (Harness game = OpenAlliance())
         {
-            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/al_list_btn", "AllianceListInfo");
-            Assert.True(Sent(game, "alliance_search", "key0=2", "key1=1"));
+            Open(game, "Alliance_uiwindow/al_list_btn", "AllianceListInfo");
+            game.WaitUntil(() => Sent(game, "alliance_search", "key0=2", "key1=1"));
             const string ROW = "member_list_root/1_d_alliacne_info_item/";
+            Dictionary<string, string> labels = LabelsWith(game, "AllianceListInfo", ROW + "name_desc");
             Assert.EndsWith("K1 [DWR]Dawn Riders", labels[ROW + "name_desc"]);
             Assert.Equal("Leader: Edric", labels[ROW + "chancellor_desc"]);
             Assert.Equal("8/50", labels[ROW + "count_desc"]);
@@ -121,8 +158,9 @@ public class AllianceJobsTests
         {
             Open(game, "Alliance_uiwindow/alliance_request_list_item", "AllianceAssistance");
             game.WaitUntil(() => Sent(game, "alliance_assist_get"));
-            game.Wait(0.5f);
             const string ROW = "AllianceAssistance_uiwindow/requirement_list_root/1000102_d_2_d_1_d_transport_item/";
+            // The rows come with the request's answer.
+            game.WaitUntil(() => Text(game, ROW + "name_desc").Length > 0);
             Assert.Equal("Corin", Text(game, ROW + "name_desc"));
             Assert.Equal("2 km", Text(game, ROW + "distance_desc"));
             Assert.Empty(game.Exceptions);
@@ -224,9 +262,9 @@ public class AllianceJobsTests
     {
         using (Harness game = OpenWithoutAlliance("AllianceRecommend"))
         {
-            Assert.True(Sent(game, "alliance_recommend"));
+            game.WaitUntil(() => Sent(game, "alliance_recommend"));
             const string ROW = "recommend_list_root/102_d_alliance_recommend_item";
-            Dictionary<string, string> labels = game.Labels("AllianceRecommend");
+            Dictionary<string, string> labels = LabelsWith(game, "AllianceRecommend", ROW + "/name_desc");
             Assert.Equal("K1 [IWF]Iron Wolves", labels[ROW + "/name_desc"]);
             Assert.Equal("Leader: Dagny", labels[ROW + "/chancellor_desc"]);
             Assert.Equal("910,000", labels[ROW + "/force_desc"]);
@@ -269,6 +307,103 @@ public class AllianceJobsTests
             Assert.True(game.Shows("AllianceNewhandQuitTip_uiwindow/tip_page"));
             Open(game, "AllianceNewhandQuitTip_uiwindow/ok_btn", "AllianceRecommend");
             game.WaitUntil(() => Sent(game, "alliance_recommend") && !game.IsOpen("AllianceNewhandQuitTip"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void BuildingDetailAsksForTheFortressAndShowsItsHolderAndDurability()
+    {
+        using (Harness game = Harness.Start())
+        {
+            game.Login();
+            // What a fortress tile's enter button and the alliance's fortress row broadcast.
+            Hashtable map = new Hashtable { { "pos", 1000105 }, { "sid", 1 }, { "building_id", 1L } };
+            game.Send("AllianceBuildingDetail", "action_open", map);
+            game.WaitUntil(() => Sent(game, "al_building_info_get", "key0=1", "key1=1", "key2=1000105"));
+            // svr_al_building_detail: building 1, the fortress, built and held by the player's alliance.
+            const string PAGE = "fortress_building_detail_page/";
+            const string INFO = PAGE + "fortress_info_root/fortress_basic_info_root/";
+            Dictionary<string, string> labels = LabelsWith(game, "AllianceBuildingDetail", PAGE + "window_top_root/window_title_desc");
+            Assert.Equal("Alliance Fortress", labels[PAGE + "window_top_root/window_title_desc"]);
+            Assert.Equal("SOK's Fortress", labels[INFO + "fortress_name"]);
+            Assert.Equal("#1 X:100 Y:105", labels[INFO + "fortress_location_btn"]);
+            Assert.Equal("Durability: 5,000", labels[INFO + "durability_lb"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ShareOfATileOffersTheKingdomChatAndTheChosenChatTakesIt()
+    {
+        using (Harness game = Harness.Start())
+        {
+            game.Login();
+            game.Tap("MainMetro_uiwindow/world_map_btn");
+            game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(1000100).m_is_valid);
+            // The player's city tile's popup, as a tap on its block brings it.
+            game.Send("WorldMap", "action_block_click", new Hashtable { { "block", game.Find("WorldMap_scene/world_map_panel/world_map/100,100") } });
+            game.WaitUntil(() => game.IsOpen("WorldmapTile"));
+            game.Tap("WorldmapTile_uiwindow/share_btn");
+            // Only the first row, the kingdom's chat (CHAT_CHANNEL 1), is drawn: the placeholder
+            // list's view has no height, so the alliance's chat and the recent chats stay undrawn.
+            const string LIST = "primary_page/member_list_panel/member_list_root/";
+            Dictionary<string, string> labels = LabelsWith(game, "ChatSelect", LIST + "1_d_single_list_item/name_desc");
+            Assert.Equal("Share To", labels["primary_page/window_top_root/title"]);
+            Assert.Equal("Kingdom Chat", labels[LIST + "1_d_single_list_item/name_desc"]);
+
+            TapShown(game, "ChatSelect_uiwindow/" + LIST.TrimEnd('/'), "1_d_single_list_item");
+            game.WaitUntil(() => !game.IsOpen("ChatSelect"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AllianceThemeEventFromAMailAsksForTheEventsShowsItAndSelectsATask()
+    {
+        using (Harness game = Harness.Start())
+        {
+            game.Login();
+            // What a mail about the event broadcasts: no detail, so the window asks for the events.
+            game.Send("AllianceThemeEvent", "action_open");
+            game.WaitUntil(() => Sent(game, "all_event_get"));
+            // svr_theme_al_event_list: the event going on, the alliance's points, a task to choose.
+            const string TASK = "theme_tab_root/event_root/waiting_task_root/waiting_task_item_root/12_d_waiting_task_item/";
+            Dictionary<string, string> labels = LabelsWith(game, "AllianceThemeEvent", TASK + "task_desc");
+            Assert.Equal("Alliance Event", labels["window_top_root/window_title_lb"]);
+            Assert.Equal("Alliance Showdown", labels["event_info_root/name_desc"]);
+            Assert.Equal("1200", labels["event_info_root/point_root/point_desc"]);
+            Assert.Equal("Alliances race for points.", labels["theme_tab_root/event_root/event_desc_root/event_info_desc"]);
+            Assert.Equal("Gather 100,000 resources", labels[TASK + "task_desc"]);
+            Assert.Equal("300 points", labels[TASK + "points_lb"]);
+
+            game.Tap("AllianceThemeEvent_uiwindow/" + TASK + "select_btn_tab_group/can_select_status");
+            game.WaitUntil(() => Sent(game, "al_event_select_quest", "key0=12"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AvaEventFromAMailShowsTheScoresAndTheRivalsFortress()
+    {
+        using (Harness game = Harness.Start())
+        {
+            game.Login();
+            // What a mail about the event broadcasts: no detail, so the window asks for the events.
+            game.Send("AVAThemeEvent", "action_open");
+            game.WaitUntil(() => Sent(game, "all_event_get"));
+            // svr_ava_event_list: an ended event (so no other window sees one going on).
+            Dictionary<string, string> labels = LabelsWith(game, "AVAThemeEvent", "event_info_root/name_lb");
+            Assert.Equal("Fortress Clash", labels["event_info_root/name_lb"]);
+            Assert.Equal("4,500", labels["event_info_root/point_root/point_desc"]);
+            Assert.Equal("Alliances hold fortresses for jewels.", labels["event_desc_root/event_info_desc"]);
+
+            game.Tap("AVAThemeEvent_uiwindow/theme_event_tab_group/competitor_tab_btn");
+            // The row's score tab hides its placeholder siblings, so their texts are read directly.
+            const string ROW = "theme_tab_root/competitor_root/competitor_list_root/102_d_1_d_1200120_d_competitor_item/ongoing_status/";
+            LabelsWith(game, "AVAThemeEvent", ROW + "score_status/score_lb");
+            Assert.Equal("Alliance: IWF", Text(game, "AVAThemeEvent_uiwindow/" + ROW + "name_desc"));
+            Assert.Equal("#1 X:120 Y:120", Text(game, "AVAThemeEvent_uiwindow/" + ROW + "fortress_location_btn"));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -211,4 +211,41 @@ public class CityJobsTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    [Fact]
+    public void TheMainBarShowsTheUnreadMailAndQuestCountsAndMarksTheOpenMenu()
+    {
+        using (Harness game = Harness.Start())
+        {
+            game.Login();
+            // svr_stat: 2 unread mails and 1 unread report; svr_time_quest_idx: 1 quest to start.
+            game.WaitUntil(() => game.Labels("MainMetro").ContainsKey("main_mail_btn/num_tip/num_lb"));
+            Dictionary<string, string> bar = game.Labels("MainMetro");
+            Assert.Equal("3", bar["main_mail_btn/num_tip/num_lb"]);
+            Assert.Equal("1", bar["main_quests_btn/num_tip/num_lb"]);
+            game.Tap("MainMetro_uiwindow/main_mail_btn");
+            game.WaitUntil(() => game.IsOpen("Mail"));
+            game.WaitUntil(() => game.Shows("MainMetro_uiwindow/main_mail_btn/selected_bg"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ACollectedGiftFliesAsItsIconsOverTheWindows()
+    {
+        using (Harness game = Harness.Start())
+        {
+            game.Login();
+            // svr_time_quest_idx's mystery gift: two of item 200 (its icon 8-200), so two icons fly.
+            game.Tap("Main_uiwindow/mystery_gift_root");
+            game.WaitUntil(() => game.IsOpen("MysteryGift"));
+            game.Wait(0.3f);
+            game.Tap("MysteryGift_uiwindow/can_collect_tab/can_collect_btn");
+            string icon = "Effect_uiwindow/collect_effect_root/0_d_1_d_collect_effect_item/icon";
+            game.WaitUntil(() => game.Shows(icon));
+            Assert.Equal("8-200", new UITransform(game.Find(icon).transform).icon);
+            game.WaitUntil(() => !game.Shows(icon));
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }

@@ -6,18 +6,20 @@ using Xunit;
 /// <summary>
 /// The forge part's windows opened as the program opens them (issue 11): the forge building of the
 /// town (svr_city_list 540056, game_building 41, its popup's function button), the windows its
-/// buttons open, and the requests they send, with the shipped tables (equip_material, svr_material,
-/// svr_equip_gride, game_item 217). Parts that a view's tab group hides (a placeholder's tabs
-/// share the window's root, the prefab is not shipped) are read through Text.
+/// buttons open (pack, materials, crystals, souls, parts, compose, scroll store, scroll forging),
+/// and the requests they send, with the shipped tables (equip_material, equip_crystal, equip_soul,
+/// equip_parts and their doc_ and svr_ tables, equip_scroll_type and _theme, svr_equip_gride,
+/// game_item 217). Parts that a view's tab group hides (a placeholder's tabs share the window's
+/// root, the prefab is not shipped) are read through Text.
 /// </summary>
 public class ForgeJobsTests
 {
     const int FORGE = 540056;  // the forge, level 2
 
     /// <summary>Logs in, taps the forge in the town and its popup's function button.</summary>
-    private static Harness OpenForge()
+    private static Harness OpenForge(Dictionary<string, string> tables = null)
     {
-        Harness game = Harness.Start();
+        Harness game = Harness.Start(tables);
         game.Login();
         game.Tap("FreeMap_scene/map_obj_root/" + FORGE + "_d_place/scale_root/block_mesh_collider");
         game.WaitUntil(() => game.IsOpen("BuildingBlockPop"));
@@ -29,6 +31,9 @@ public class ForgeJobsTests
 
     private static void Open(Harness game, string button, string plugin)
     {
+        // A placeholder's SetTab hides all its siblings: base_grid's status tabs hide the hub's
+        // buttons beside them, which the prefab keeps apart and shown.
+        game.Find(button).SetActive(true);
         game.Tap(button);
         game.WaitUntil(() => game.IsOpen(plugin));
     }
@@ -49,15 +54,86 @@ public class ForgeJobsTests
     [Fact]
     public void TheForgeBuildingOpensTheForgeWhoseEquipmentButtonOpensThePack()
     {
-        using (Harness game = OpenForge())
+        // svr_equip: helm 90001 (equip_equipment 1001, doc_equipment's "Iron Helm"), not worn; the
+        // hero part's tables carry the same rows, given here so that the test stands alone.
+        string equip = "{\"90001\": {\"id\": 1001, \"lv\": 1, \"end_time\": 0, \"get_time\": 100, \"status\": 0, \"pos\": 0, " +
+            "\"effect_time\": 0, \"crystal\": [], \"buff\": {}, \"base_buff\": {}, \"mistery_buff\": {}}}";
+        Dictionary<string, string> tables = new Dictionary<string, string>
+        {
+            { "svr_equip", equip },
+            { "equip_equipment", "{\"1001\": {\"b\": [1, 0, 1001, 1, [], 0, 0, 0, 0, 0, 0, 0], \"c\": [], \"buff\": [{}]}}" },
+            { "doc_equipment", "{\"1001\": {\"name\": \"Iron Helm\", \"desc\": \"A plain helm.\"}}" },
+        };
+        using (Harness game = OpenForge(tables))
         {
             Assert.Equal("Lv.2 Forge", game.Labels("Forge")["building_info_root/building_name_desc"]);
             Assert.Equal("0", Text(game, "Forge_uiwindow/base_grid/scroll_num_desc"));
 
             Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
-            Dictionary<string, string> pack = game.Labels("ForgePack");
-            Assert.Equal("Equipment", pack["forge_pack_page/window_top_root/title"]);
-            Assert.Equal("You have no equipment yet.", pack["content/equip_pack_tab_status/no_equip_pack_list_status/no_equip_desc"]);
+            string row = "ForgePack_uiwindow/equip_pack_list_root/90001_d_equip_pack_item";
+            game.WaitUntil(() => game.Shows(row));
+            Assert.Equal("Equipment", game.Labels("ForgePack")["forge_pack_page/window_top_root/title"]);
+            // The id is put before the name twice outside release builds (the basic's and the pack's).
+            Assert.Equal("1001-1001-Iron Helm", Text(game, row + "/has_equip_status/name_desc"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    /// <summary>
+    /// svr_action_list: suit forge 9101 (action type 64) of scroll theme 1 (equip_scroll_theme:
+    /// suit 1, doc_equipment_set's "Dragonbone Set"), 600 s long, ending that many seconds from now,
+    /// the alliance's help asked or not.
+    /// </summary>
+    private static Dictionary<string, string> SuitForge(long ends_in, int help_asked = 0)
+    {
+        long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        string basic = "9101,10001,1000100,0,0,0,0," + (now + ends_in - 600) + ",600," + (now + ends_in) + ",64,0," + help_asked + ",0,0,1,0,1,1,1,1,1,1";
+        string action = "{\"9101\":{\"basic\":[" + basic + "],\"name_info\":{\"source\":[\"\",\"\",\"\",\"\"],\"target\":[\"\",\"\",\"\",\"\"]},\"param\":{\"suit_id\":1}}}";
+        return new Dictionary<string, string> { { "svr_action_list", action } };
+    }
+
+    [Fact]
+    public void TheForgeShowsTheSuitBeingForgedAndItsFreeFinishSendsTheRequest()
+    {
+        // Ended a second ago: the free finish shows.
+        using (Harness game = OpenForge(SuitForge(-1)))
+        {
+            Dictionary<string, string> forge = game.Labels("Forge");
+            Assert.Equal("Forging Dragonbone Set", forge["forging_equip_info_root/forging_progress_bar/action_desc"]);
+            Assert.Equal("00:00:00", forge["forging_equip_info_root/forging_progress_bar/desc"]);
+            game.Tap("Forge_uiwindow/forging_equip_info_root/free_status/forge_free_btn");
+            string line = Line(game, "free_speed_up");
+            Assert.Contains("key0=9101", line);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheForgeAsksTheAllianceToHelpASuitBeingForged()
+    {
+        // Five minutes left, and the player is in an alliance (svr_player aid 101) that has not
+        // helped yet: the help button shows.
+        using (Harness game = OpenForge(SuitForge(300)))
+        {
+            Assert.True(game.Shows("Forge_uiwindow/forging_equip_info_root/help_status"));
+            Assert.False(game.Shows("Forge_uiwindow/forging_equip_info_root/free_status"));
+            game.Tap("Forge_uiwindow/forging_equip_info_root/help_status/forge_help_btn");
+            Assert.Contains("key0=9101", Line(game, "alliance_help_ask"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheForgeOpensTheSpeedUpOfASuitBeingForgedOnceHelpWasAsked()
+    {
+        using (Harness game = OpenForge(SuitForge(300, 1)))
+        {
+            Assert.True(game.Shows("Forge_uiwindow/forging_equip_info_root/speed_up_status"));
+            Open(game, "Forge_uiwindow/forging_equip_info_root/speed_up_status/forging_speed_up_btn", "SpeedUp");
+            // The forge's five minutes left, less the seconds gone by (none before the first).
+            game.WaitUntil(() => game.Labels("SpeedUp").ContainsKey("normal_tab/progress_bar"));
+            string left = game.Labels("SpeedUp")["normal_tab/progress_bar"];
+            Assert.True(left == "00:05:00" || left.StartsWith("00:04:"), left);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -86,6 +162,54 @@ public class ForgeJobsTests
     }
 
     [Fact]
+    public void TheForgesCrystalsListTheOwnedOnes()
+    {
+        using (Harness game = OpenForge())
+        {
+            Open(game, "Forge_uiwindow/inventory_grid/crystals_info_root", "ForgeMatter");
+            // svr_crystal: two of crystal 301 (equip_crystal, a normal crystal of doc type 30).
+            string row = "ForgeMatter_uiwindow/crystal_mat_list_root/301_d_crystal_mat_item";
+            game.WaitUntil(() => game.Shows(row));
+            Assert.Equal("Crystals", Text(game, "ForgeMatter_uiwindow/crystal_material_page/window_top_root/title"));
+            Assert.Equal("301-Ruby Shard", Text(game, row + "/name_desc"));
+            Assert.Equal("2", Text(game, row + "/num_desc"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheForgesSoulsListTheOwnedOnes()
+    {
+        using (Harness game = OpenForge())
+        {
+            Open(game, "Forge_uiwindow/inventory_grid/soul_info_root", "ForgeMatter");
+            // svr_soul: five of soul 201 (equip_soul, doc type 20, for the head).
+            string row = "ForgeMatter_uiwindow/soul_list_root/201_d_soul_part_mat_item";
+            game.WaitUntil(() => game.Shows(row));
+            Assert.Equal("Souls", Text(game, "ForgeMatter_uiwindow/soul_parts_page/window_top_root/title"));
+            Assert.Equal("201-Wyrm Soul", Text(game, row + "/name_desc"));
+            Assert.Equal("5", Text(game, row + "/num_desc"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheForgesPartsListTheOwnedOnes()
+    {
+        using (Harness game = OpenForge())
+        {
+            Open(game, "Forge_uiwindow/inventory_grid/fragment_info_root", "ForgeMatter");
+            // svr_fragment: seven of part 401 (equip_parts, doc_equipment_pieces type 40).
+            string row = "ForgeMatter_uiwindow/parts_list_root/401_d_soul_part_mat_item";
+            game.WaitUntil(() => game.Shows(row));
+            Assert.Equal("Parts", Text(game, "ForgeMatter_uiwindow/soul_parts_page/window_top_root/title"));
+            Assert.Equal("401-Wyrm Scale", Text(game, row + "/name_desc"));
+            Assert.Equal("7", Text(game, row + "/num_desc"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
     public void TheUnlockDialogBuysEquipmentGrids()
     {
         using (Harness game = Harness.Start())
@@ -106,6 +230,83 @@ public class ForgeJobsTests
             string line = Line(game, "add_equip_grid");
             Assert.Contains("key0=200", line);
             Assert.Contains("key1=4", line);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheComposeWindowComposesFourMaterialsIntoTheNextLevel()
+    {
+        // Eight of material 101, enough for a compose (four each).
+        using (Harness game = OpenForge(new Dictionary<string, string> { { "svr_material", "{\"101\": 8}" } }))
+        {
+            Open(game, "Forge_uiwindow/base_grid/compose_matter_info_root", "ForgeCompose");
+            string row = "ForgeCompose_uiwindow/mat_list_root/0_d_101_d_crystal_mat_item";
+            game.WaitUntil(() => game.Shows(row));
+            Assert.Equal("101-Iron Ore", Text(game, row + "/name_desc"));
+            Assert.Equal("8", Text(game, row + "/num_desc"));
+
+            game.Tap(row);
+            game.WaitUntil(() => game.Shows("ForgeCompose_uiwindow/compose_root"));
+            Dictionary<string, string> compose = game.Labels("ForgeCompose");
+            Assert.Equal("101-Iron Ore", compose["compose_root/source_mat/name_desc"]);
+            // equip_material 101 upgrades to 102.
+            Assert.Equal("102-Iron Ore", compose["compose_root/target_mat/name_desc"]);
+            game.Tap("ForgeCompose_uiwindow/compose_btn");
+            string line = Line(game, "compose_material");
+            Assert.Contains("key0=101", line);
+            Assert.Contains("key1=0", line);
+            // Compose all: key1 1.
+            game.Tap("ForgeCompose_uiwindow/compose_all_btn");
+            game.WaitUntil(() => game.ServerLines.Exists(l => l.StartsWith("compose_material ") && l.Contains("key1=1")));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheScrollStoreListsTheSeriesAndASeriesItsThemes()
+    {
+        using (Harness game = OpenForge())
+        {
+            Open(game, "Forge_uiwindow/base_grid/store_info_root", "ForgeScrollsStore");
+            // equip_scroll_type 1 and its doc_scroll_type name.
+            string row = "ForgeScrollsStore_uiwindow/series_list_root/1_d_series_list_item";
+            game.WaitUntil(() => game.Shows(row));
+            Assert.Equal("Dragon Arms", Text(game, row + "/name_desc"));
+            Assert.Equal("Scrolls of the arms worn against dragons.", Text(game, row + "/info_desc"));
+
+            // Its theme 1 (equip_scroll_theme, doc_equipment_sub_series).
+            game.Tap(row);
+            string theme = "ForgeScrollsStore_uiwindow/theme_list_root/1_d_theme_list_item";
+            game.WaitUntil(() => game.Shows(theme));
+            Assert.Equal("Dragon Arms", Text(game, "ForgeScrollsStore_uiwindow/select_theme_page/window_top_root/title"));
+            Assert.Equal("Dragonbone", Text(game, theme + "/name_desc"));
+
+            // Back on the series page, its bag tab: the player owns no scrolls.
+            game.Tap("ForgeScrollsStore_uiwindow/select_theme_page/theme_page_back_btn");
+            string page = "ForgeScrollsStore_uiwindow/select_series_page/";
+            game.WaitUntil(() => game.Shows(page + "select_series_tab"));
+            game.Tap(page + "bag_group_btn");
+            game.WaitUntil(() => game.Shows(page + "scrolls_design_tab") && !game.Shows(page + "select_series_tab"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheScrollForgingWindowShowsTheOwnedScrollsAndItsTabs()
+    {
+        using (Harness game = OpenForge())
+        {
+            Open(game, "Forge_uiwindow/base_grid/forge_info_root", "ForgeScrollsForge");
+            game.WaitUntil(() => game.Shows("ForgeScrollsForge_uiwindow/non_scrolls_list_status"));
+            // doc_label 49350; the player owns no scrolls (no svr scroll table).
+            Dictionary<string, string> forge = game.Labels("ForgeScrollsForge");
+            Assert.Equal("Scroll Forging", forge["window_top_root/title"]);
+            // All scrolls offer the VIP forge; the normal ones (category 0) do not.
+            string vip = "ForgeScrollsForge_uiwindow/footer/vip_forge_btn";
+            Assert.True(game.Shows(vip));
+            game.Tap("ForgeScrollsForge_uiwindow/scroll_btn_group/normal_group_btn");
+            game.WaitUntil(() => !game.Shows(vip));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -131,6 +131,7 @@ public class HeroJobsTests
             Assert.Equal("15,230", info["info_root/force_count_info/king_force_desc"]);
             Assert.Equal("2,500", info["info_root/kills_count_info/king_kill_desc"]);
             Assert.EndsWith("Aldric", info["basic_info/name_desc"]);
+            Assert.Equal("Position: Leader", info["basic_info/pos_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -173,6 +174,164 @@ public class HeroJobsTests
             string line = Line(game, "player_name_change");
             Assert.Contains("key0=Brianna", line);
             Assert.Contains("key2=6", line);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheLordsAvatarOpensTheAvatarPickerWhichBuysTheChange()
+    {
+        using (Harness game = Start())
+        {
+            Open(game, "Main_uiwindow/hero_btn", "Lord");
+            Open(game, "Lord_uiwindow/player_icon_btn", "PlayerAvatarChange");
+
+            // game_basic_range 5 gives the avatars 1 to 4; svr_player's avatar 1 is in use.
+            string list = "PlayerAvatarChange_uiwindow/player_avatar_change_list_root/";
+            Assert.True(game.Shows(list + "0_d_1_d_player_avatar_change_list_item/using_mark"));
+            Assert.True(game.Shows(list + "3_d_4_d_player_avatar_change_list_item"));
+            Assert.True(game.Shows("PlayerAvatarChange_uiwindow/cant_change_status"));
+
+            // No avatar item (216) in svr_bag: the change is bought at its 1,000 gems.
+            game.Tap(list + "1_d_2_d_player_avatar_change_list_item");
+            game.WaitUntil(() => game.Shows("PlayerAvatarChange_uiwindow/buy_use_status"));
+            Assert.Equal("1000", game.Labels("PlayerAvatarChange")["gem_desc"]);
+            game.Tap("PlayerAvatarChange_uiwindow/buy_use_status/buy_use_btn");
+            string line = Line(game, "player_avatar_change") + " ";
+            Assert.Contains(" key0=2 ", line);
+            Assert.Contains(" key1=1 ", line);
+            Assert.Contains(" key2=1000 ", line);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheAccountWindowShowsTheLoggedInAccountAndAsksForAPasswordChange()
+    {
+        using (Harness game = Start())
+        {
+            // As a mail's player-info link (jump type 4) opens it; op_account_status 2: logged in.
+            game.Send("Account", "action_open");
+            game.WaitUntil(() => game.IsOpen("Account") && game.Labels("Account").ContainsKey("current_account_info_root/cur_uid_lb"));
+            Dictionary<string, string> account = game.Labels("Account");
+            Assert.Equal("Aldric (Castle Lv.5)", account["current_account_info_root/player_name_level_desc"]);
+            Assert.Equal("UID: 10001", account["current_account_info_root/cur_uid_lb"]);
+            Assert.Contains("check_account_status", game.ServerLines);
+
+            Open(game, "Account_uiwindow/login_page/change_password_btn", "AccountPop");
+            Assert.StartsWith("change_passwd ", Line(game, "change_passwd"));
+            Assert.Equal("A mail to change your password has been sent.", game.Labels("AccountPop")["tips_page/center_desc"]);
+            game.Tap("AccountPop_uiwindow/tips_page/enter_btn");
+            game.WaitUntil(() => !game.IsOpen("AccountPop"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ANewDragonSkinPopsItsWindowWhoseButtonGoesOnToTheSkins()
+    {
+        // The server's reward window of a dragon skin gained (type 18) names svr_dragon_image's
+        // skin idx 1: Frost Wyrm of doc_dragon_skin, for 604,800 s.
+        string reward = "[{\"type\": 18, \"get_type\": 0, \"info\": {\"dragon_image\": {\"idx\": 1}}}]";
+        using (Harness game = Harness.Start(new Dictionary<string, string> { { "svr_reward_window_new", reward } }))
+        {
+            game.Login();
+            game.WaitUntil(() => game.IsOpen("ValbeReleSkin"));
+            Dictionary<string, string> skin = game.Labels("ValbeReleSkin");
+            Assert.Equal("Frost Wyrm", skin["skin_name_desc"]);
+            Assert.Equal("Time left: 7d", skin["time_tab_group/have_time_status/time_desc"]);
+
+            // The dragon is free (status 0): the button leaves for the skin changer.
+            game.Tap("ValbeReleSkin_uiwindow/change_btn");
+            game.WaitUntil(() => !game.IsOpen("ValbeReleSkin"));
+            Assert.Contains("DragonChangeSkin_uiwindow", game.Windows());
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ThePlansEquipmentSlotListsTheOwnedPiecesAndWearsOne()
+    {
+        using (Harness game = Start())
+        {
+            // As CombatMode's helmet slot (pos 1) of plan 1 opens it (the slots sit in the prefab).
+            game.Send("CombatMode", "action_open");
+            game.WaitUntil(() => game.IsOpen("CombatMode"));
+            Hashtable map = new Hashtable { { "pos", 1 }, { "plan_id", 1 }, { "callback", "CombatMode:action_refresh" } };
+            game.Send("HeroSelectEquip", "action_open", map);
+            game.WaitUntil(() => game.IsOpen("HeroSelectEquip"));
+
+            // svr_equip's piece 90001 is equip_equipment 1001, a helmet of doc_equipment.
+            Dictionary<string, string> labels = game.Labels("HeroSelectEquip");
+            Assert.Equal("Helmet", labels["window_top_root/title_desc"]);
+            Assert.Equal("1001-1001-Iron Helm", labels["select_equip_info_root/equip_name_desc"]);
+            Assert.True(game.Shows("HeroSelectEquip_uiwindow/equip_list_root/90001_d_equip_item"));
+
+            game.Tap("HeroSelectEquip_uiwindow/hero_select_equip_page/equip_can_wear_tab_status/wear_btn");
+            string line = Line(game, "set_dragon_plan_equip") + " ";
+            Assert.Contains(" key0=1 ", line);
+            Assert.Contains(" key1=90001 ", line);
+            Assert.Contains(" key2=1 ", line);
+            Assert.Contains(" key3=0 ", line);
+            game.WaitUntil(() => !game.IsOpen("HeroSelectEquip"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AnAccountIsCreatedFromTheAccountWindow()
+    {
+        // op_account_status 0: this game has no account yet.
+        using (Harness game = Harness.Start(new Dictionary<string, string> { { "op_account_status", "{\"status\": 0}" } }))
+        {
+            game.Login();
+            game.Send("Account", "action_open");
+            game.WaitUntil(() => game.IsOpen("Account") && game.Labels("Account").ContainsKey("account_root/account_desc"));
+            Assert.Equal("Bind your game to an account to keep it safe.", game.Labels("Account")["account_root/account_desc"]);
+            Open(game, "Account_uiwindow/account_page/create_btn", "AccountInput");
+
+            // The register page's form hands its inputs to the button; the button shows once both
+            // are filled, as the page's own group leaves it.
+            game.Find("AccountInput_uiwindow").AddComponent<Form>();
+            foreach (string input in new[] { "regist_mail_input_root/mail_input", "regist_password_input_root/password_input" })
+            {
+                game.Find("AccountInput_uiwindow/" + input).AddComponent<FormParam>();
+            }
+            game.Type("AccountInput_uiwindow/regist_mail_input_root/mail_input", "aldric@mail.example");
+            game.Type("AccountInput_uiwindow/regist_password_input_root/password_input", "secret");
+            game.Find("AccountInput_uiwindow/create_btn_tab_group/can_create_tab_status").SetActive(true);
+            game.Tap("AccountInput_uiwindow/create_btn_tab_group/can_create_tab_status/create_btn");
+
+            string line = Line(game, "register") + " ";
+            Assert.Contains(" key0=aldric@mail.example ", line);
+            Assert.Contains(" key1=5ebe2294ecd0e0f08eab7690d2a6ee69 ", line);
+            // The account window opens again on the account kept.
+            game.WaitUntil(() => !game.IsOpen("AccountInput") && game.Labels("Account")["account_root/account_desc"].Contains("aldric@mail.example"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AnotherPlayersInfoIsAskedForAndTheirBlockButtonSendsTheBlock()
+    {
+        using (Harness game = Start())
+        {
+            // As the map's city page opens its owner's info: Brennan (svr_player_info_list).
+            game.Send("PlayerInfo", "action_open", new Hashtable { { "player_id", 20002 } });
+            Assert.Contains("key0=20002", Line(game, "player_info_get"));
+            game.WaitUntil(() => game.IsOpen("PlayerInfo") && game.Labels("PlayerInfo").ContainsKey("basic_info/level_desc"));
+            Dictionary<string, string> info = game.Labels("PlayerInfo");
+            Assert.Equal("Level 7", info["basic_info/level_desc"]);
+            Assert.Equal("40,000", info["info_root/force_count_info/king_force_desc"]);
+            Assert.EndsWith("Brennan", info["basic_info/name_desc"]);
+
+            // The footer's buttons sit in its other-player tab, which the placeholder's tabs hide.
+            game.Find("PlayerInfo_uiwindow/footer_tab_root/block_btn").SetActive(true);
+            game.Tap("PlayerInfo_uiwindow/footer_tab_root/block_btn");
+            string line = Line(game, "blackuser_add") + " ";
+            Assert.Contains(" key0=20002 ", line);
+            Assert.Contains(" key1=Brennan ", line);
+            Assert.Contains(" key2=2 ", line);
             Assert.Empty(game.Exceptions);
         }
     }

@@ -1,11 +1,13 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Xunit;
 
 // The map's windows as the program opens them: the world map from the main city's world button
 // (its tiles from the server's svr_map_new, the answer to map_get), a tile's popup from a tap on
-// its block, and the town again from the world map.
+// its block, and the town again from the world map. The dragon's windows: the unlock popup that
+// the login's flag pops, the skill trees of a combat plan, the trial of the event list.
 public class MapJobsTests
 {
 	// Logs in and opens the world map with the world button of the main city's bar.
@@ -115,6 +117,113 @@ public class MapJobsTests
 			game.Tap("MainMetro_uiwindow/main_scene_btn");
 			game.WaitUntil(() => SceneManager.GetCurScene() == "FreeMap");
 			game.WaitUntil(() => game.Shows("FreeMap_scene/map_obj_root/480048_d_place/level/level-5"));
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	// The params of the server's count-th line of the command (waits for it).
+	static Dictionary<string, string> Keys(Harness game, string command, int count)
+	{
+		game.WaitUntil(() => game.ServerLines.Count(l => l.StartsWith(command + " ")) >= count);
+		string line = game.ServerLines.Where(l => l.StartsWith(command + " ")).ElementAt(count - 1);
+		return line.Split(' ').Skip(1).ToDictionary(p => p.Split('=')[0], p => p.Substring(p.IndexOf('=') + 1));
+	}
+
+	// The shipped player's table with one field more.
+	static string With(string table, string field, string value)
+	{
+		string json = File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", table + ".json"));
+		return "{\"" + field + "\": " + value + "," + json.Substring(json.IndexOf('{') + 1);
+	}
+
+	[Fact]
+	public void TheDragonUnlockFlagPopsTheDragonWindowWhoseButtonsUnlockIt()
+	{
+		// svr_login's dragon_unlock_flag; svr_player: the server has dragons, the player none yet.
+		using (Harness game = Harness.Start(new Dictionary<string, string> { { "svr_login", With("svr_login", "dragon_unlock_flag", "1") } }))
+		{
+			game.Login();
+			game.WaitUntil(() => game.IsOpen("DragonPop") && game.Labels("DragonPop").Count > 0);
+			Dictionary<string, string> labels = game.Labels("DragonPop");
+			// game_dragon a9: 10,000 gold and 20,000 food over an hour; the city has 12,000 and 45,000.
+			string page = "dragon_status_root/can_unlock_dragon_status/";
+			Assert.Equal("Dragon Lair", labels["title_desc"]);
+			Assert.Equal("12K/10K", labels[page + "resource_req_list/0_d_requirement_item/requirement_item_status/meet_status/item_resource_lb"]);
+			Assert.Equal("45K/20K", labels[page + "resource_req_list/1_d_requirement_item/requirement_item_status/meet_status/item_resource_lb"]);
+			Assert.Equal("01:00:00", labels[page + "btn_status_root/can_unlock_status/time_lb"]);
+			string gems = labels[page + "btn_status_root/instant_unlock_btn/gem_lb"];
+			// For resources and time nothing is paid; at once, the gems shown (key1).
+			game.Tap("DragonPop_uiwindow/" + page + "btn_status_root/can_unlock_status/unlock_btn");
+			Dictionary<string, string> request = Keys(game, "dragon_unlock", 1);
+			Assert.Equal(("0", "0"), (request["key0"], request["key1"]));
+			game.Tap("DragonPop_uiwindow/" + page + "btn_status_root/instant_unlock_btn");
+			request = Keys(game, "dragon_unlock", 2);
+			Assert.Equal(("0", gems), (request["key0"], request["key1"]));
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheCombatPlansSkillButtonOpensTheDragonSkillTreesOfThatPlan()
+	{
+		using (Harness game = Harness.Start())
+		{
+			game.Login();
+			// The prefab's tech_item_root holds only the trees' slots: no row template as a
+			// placeholder's, whose name has no show id.
+			MsgManager.AddListener("DragonSkill_uiwindow:action_init:end", new Callback<Hashtable>(map =>
+			{
+				foreach (string tree in new[] { "hero_skill_tree_scroll_view", "hero_monster_skill_tree_scroll_view" })
+				{
+					UnityEngine.Object.DestroyImmediate(game.Find("DragonSkill_uiwindow/" + tree + "/tech_item_root/item"));
+				}
+			}));
+			// As the dragon's window opens the combat plans; then plan 1's skill button.
+			game.Send("CombatMode", "action_open");
+			game.WaitUntil(() => game.IsOpen("CombatMode"));
+			game.Tap("CombatMode_uiwindow/mode_page/mode_detail_scroll_view/mode_list_panel/mode_list_root/1_d_mode_list_item/head_toolbar/skill_preset_btn");
+			game.WaitUntil(() => game.IsOpen("DragonSkill") && game.Labels("DragonSkill").ContainsKey("skill_point_desc"));
+			// svr_buff: 3 dragon skill points (buff 203), 2 monster (205); plan 1 spends none.
+			Dictionary<string, string> labels = game.Labels("DragonSkill");
+			Assert.Equal("Skill points: 3", labels["skill_point_desc"]);
+			Assert.Equal("2", labels["hero_monster_root/num_lb"]);
+			Assert.Equal("301:Flame Breath", labels["hero_skill_tree_scroll_view/0_d_tech_item/tech_name_desc"]);
+			Assert.Equal("0/3", labels["hero_skill_tree_scroll_view/0_d_tech_item/tech_level_desc"]);
+			// Scaled Hide asks for a point of Flame Breath first.
+			Assert.True(game.Shows("DragonSkill_uiwindow/hero_skill_tree_scroll_view/1_d_tech_item/lock_status"));
+			game.Tap("DragonSkill_uiwindow/monster_skill_tab_btn");
+			game.WaitUntil(() => game.Labels("DragonSkill").ContainsKey("hero_monster_skill_tree_scroll_view/0_d_tech_item/tech_name_desc"));
+			Assert.Equal("401:Beast Slayer", game.Labels("DragonSkill")["hero_monster_skill_tree_scroll_view/0_d_tech_item/tech_name_desc"]);
+			// A tapped skill opens its window on the plan's points.
+			game.Tap("DragonSkill_uiwindow/hero_monster_skill_tree_scroll_view/0_d_tech_item");
+			game.WaitUntil(() => game.IsOpen("HeroSkillAdd"));
+			Assert.Equal("Beast Slayer", game.Labels("HeroSkillAdd")["heroskilladd_right/right_title"]);
+			Assert.Equal("2", game.Labels("HeroSkillAdd")["skill_normal_tab/point_desc"]);
+			Assert.Empty(game.Exceptions);
+		}
+	}
+
+	[Fact]
+	public void TheDragonTrialShowsTheMonsterAndTheShardsAndItsBackgroundAttacks()
+	{
+		using (Harness game = Harness.Start())
+		{
+			game.Login();
+			// As the event list's enter button broadcasts it.
+			game.Send("DragonTrial", "action_open");
+			game.WaitUntil(() => game.IsOpen("DragonTrial") && game.Labels("DragonTrial").ContainsKey("monster_info_root/monster_hp_progress/desc"));
+			// svr_trial: 120 shards; the monster in normal mode, hit once of its 4 rewards;
+			// game_basic 132: 10 shards an attack.
+			Dictionary<string, string> labels = game.Labels("DragonTrial");
+			Assert.Equal("75%", labels["monster_info_root/monster_hp_progress/desc"]);
+			Assert.Equal("120", labels["dragon_trial_base_root/dragonshard_own_root/dragonshard_own_desc"]);
+			Assert.Equal("10", labels["dragon_trial_base_root/cant_free_attack_status/attack_cost_desc"]);
+			// A tap on the background attacks once more in normal mode (key0), up to 2 (key1),
+			// and the reward won flies into the list.
+			game.Tap("DragonTrial_uiwindow/trial_bg");
+			Dictionary<string, string> request = Keys(game, "trial_attack", 1);
+			Assert.Equal(("0", "2"), (request["key0"], request["key1"]));
+			game.WaitUntil(() => game.Labels("DragonTrial").Any(l => l.Key.EndsWith("_d_reward_item/reward_num") && l.Value == "*1000"));
 			Assert.Empty(game.Exceptions);
 		}
 	}
