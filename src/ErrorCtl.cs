@@ -4,8 +4,10 @@ using System.Collections;
 /// The names of the Error window (the message box that every part opens with "Error:action_open"):
 /// its plugin name and the "status" of its open params. VALID is the plain box whose buttons work;
 /// INVALID a box whose retry is of no use, which offers only the mail to support. Its "ok_btn" closes
-/// it and broadcasts "ok_callback" (with "ok_param"), or "confirm" for a CONFIRM_OK_OR_CANCEL
-/// question; its "cancel_btn" closes it and broadcasts "cancel_callback".
+/// it and broadcasts "ok_callback" (with "ok_param"), "right_callback" for a two-button box
+/// (ERROR_BUTTON_NUM.WITH_TWO_BUTTON, its right button), or "confirm" for a CONFIRM_OK_OR_CANCEL
+/// question; its "cancel_btn" (the left one) closes it and broadcasts "cancel_callback" or
+/// "left_callback".
 /// </summary>
 public class ErrorCtl : WindowBaseCtl
 {
@@ -24,8 +26,8 @@ public class ErrorCtl : WindowBaseCtl
     public override IEnumerator action_open(Hashtable map)
     {
         yield return StartCoroutine(base.action_open(map));
-        m_ok_callback = map.ContainsKey("ok_callback") ? (string)map["ok_callback"] : (string)map["confirm"];
-        m_cancel_callback = (string)map["cancel_callback"];
+        m_ok_callback = map.ContainsKey("ok_callback") ? (string)map["ok_callback"] : map.ContainsKey("right_callback") ? (string)map["right_callback"] : (string)map["confirm"];
+        m_cancel_callback = map.ContainsKey("cancel_callback") ? (string)map["cancel_callback"] : (string)map["left_callback"];
         m_ok_param = map.ContainsKey("ok_param") ? (Hashtable)map["ok_param"] : new Hashtable();
         RenderView(map);
     }

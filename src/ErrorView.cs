@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// View of the Error window, the message box of every part: its title ("err_title", else label
 /// 124) and "content", with the OK button alone, or OK and Cancel for a question
-/// (ERROR_STATUS_TYPE.CONFIRM_OK_OR_CANCEL or ERROR_BUTTON_NUM.WITH_TWO_BUTTON).
+/// (ERROR_STATUS_TYPE.CONFIRM_OK_OR_CANCEL or ERROR_BUTTON_NUM.WITH_TWO_BUTTON), whose labels
+/// "right_btn_lb" and "left_btn_lb" name when given.
 /// </summary>
 public class ErrorView : WindowBaseView
 {
@@ -27,6 +28,14 @@ public class ErrorView : WindowBaseView
         bool is_question = (map.ContainsKey("status") && (int)map["status"] == (int)ERROR_STATUS_TYPE.CONFIRM_OK_OR_CANCEL)
             || (map.ContainsKey("button_num") && (int)map["button_num"] == (int)ERROR_BUTTON_NUM.WITH_TWO_BUTTON);
         m_button_tab_group.SetTab(m_ui_container[is_question ? "two_button_status" : "one_button_status"].transform);
+        if (map.ContainsKey("right_btn_lb"))
+        {
+            m_ui_container["two_button_status"]["ok_btn"]["btn_lb"].text = (string)map["right_btn_lb"];
+        }
+        if (map.ContainsKey("left_btn_lb"))
+        {
+            m_ui_container["two_button_status"]["cancel_btn"]["btn_lb"].text = (string)map["left_btn_lb"];
+        }
         yield break;
     }
 }

@@ -106,6 +106,26 @@ public class AllianceJobsTests
         return game.Labels(plugin);
     }
 
+    /// <summary>
+    /// Whether the window's view has made the object at path ("Window_uiwindow/a/b"), shown or
+    /// hidden; unlike Find it makes no blank one, which the view would then not fill.
+    /// </summary>
+    static bool Made(string path)
+    {
+        string[] names = path.Split('/');
+        Transform trans = WindowManager.GetPluginTrans(names[0]);
+        for (int i = 1; i < names.Length && trans != null; i++)
+        {
+            Transform next = null;
+            for (int j = 0; j < trans.childCount && next == null; j++)
+            {
+                next = trans.GetChild(j).name == names[i] ? trans.GetChild(j) : null;
+            }
+            trans = next;
+        }
+        return trans != null;
+    }
+
     /// <summary>Whether the server got that command with those params ("key0=1").</summary>
     static bool Sent(Harness game, string command, params string[] pairs)
     {
@@ -160,7 +180,7 @@ public class AllianceJobsTests
             game.WaitUntil(() => Sent(game, "alliance_assist_get"));
             const string ROW = "AllianceAssistance_uiwindow/requirement_list_root/1000102_d_2_d_1_d_transport_item/";
             // The rows come with the request's answer.
-            game.WaitUntil(() => Text(game, ROW + "name_desc").Length > 0);
+            game.WaitUntil(() => Made(ROW + "name_desc"));
             Assert.Equal("Corin", Text(game, ROW + "name_desc"));
             Assert.Equal("2 km", Text(game, ROW + "distance_desc"));
             Assert.Empty(game.Exceptions);

@@ -115,7 +115,7 @@ public class ForgeJobsTests
         // helped yet: the help button shows.
         using (Harness game = OpenForge(SuitForge(300)))
         {
-            Assert.True(game.Shows("Forge_uiwindow/forging_equip_info_root/help_status"));
+            game.WaitUntil(() => game.Shows("Forge_uiwindow/forging_equip_info_root/help_status"));
             Assert.False(game.Shows("Forge_uiwindow/forging_equip_info_root/free_status"));
             game.Tap("Forge_uiwindow/forging_equip_info_root/help_status/forge_help_btn");
             Assert.Contains("key0=9101", Line(game, "alliance_help_ask"));
@@ -128,7 +128,7 @@ public class ForgeJobsTests
     {
         using (Harness game = OpenForge(SuitForge(300, 1)))
         {
-            Assert.True(game.Shows("Forge_uiwindow/forging_equip_info_root/speed_up_status"));
+            game.WaitUntil(() => game.Shows("Forge_uiwindow/forging_equip_info_root/speed_up_status"));
             Open(game, "Forge_uiwindow/forging_equip_info_root/speed_up_status/forging_speed_up_btn", "SpeedUp");
             // The forge's five minutes left, less the seconds gone by (none before the first).
             game.WaitUntil(() => game.Labels("SpeedUp").ContainsKey("normal_tab/progress_bar"));

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
@@ -57,6 +58,27 @@ public class FrameworkJobsTests
             game.Tap("Error_uiwindow/one_button_status/ok_btn");
             game.WaitUntil(() => !game.IsOpen("Error"));
             Assert.True(game.IsOpen("AMeau"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ATwoButtonBoxNamesItsButtonsAndItsRightButtonRunsTheRightCallback()
+    {
+        using (Harness game = Harness.Start())
+        {
+            game.Login();
+            // As the forge's cancel opens it: labels on both buttons, the right one confirms.
+            Hashtable box = new Hashtable { { "status", 0 }, { "content", "Cancel the forging?" },
+                { "right_callback", MsgHelper.Action("Mail", "action_open") }, { "left_btn_lb", "Back" },
+                { "right_btn_lb", "Confirm" }, { "button_num", (int)ERROR_BUTTON_NUM.WITH_TWO_BUTTON } };
+            game.Send("Error", "action_open", box);
+            game.WaitUntil(() => game.IsOpen("Error"));
+            Dictionary<string, string> labels = game.Labels("Error");
+            Assert.Equal("Confirm", labels["two_button_status/ok_btn/btn_lb"]);
+            Assert.Equal("Back", labels["two_button_status/cancel_btn/btn_lb"]);
+            game.Tap("Error_uiwindow/two_button_status/ok_btn");
+            game.WaitUntil(() => game.IsOpen("Mail") && !game.IsOpen("Error"));
             Assert.Empty(game.Exceptions);
         }
     }

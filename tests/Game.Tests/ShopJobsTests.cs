@@ -276,10 +276,8 @@ public class ShopJobsTests
     [Fact]
     public void TheDimensionDoorMovesTheCityToTheChosenProvince()
     {
-        // Item 0 is the dimension door to the shop and ItemDimensionDoor (the shipped doc_item
-        // names it for the jail's execution): one in the bag, under the door's name.
-        using (Harness game = Start(Shipped("svr_bag", t => t["item_list"]["0"] = 1),
-            Shipped("doc_item", t => t["0"]["name"] = "Dimension Door")))
+        // Item 0 is the dimension door to the shop and ItemDimensionDoor: one in the bag.
+        using (Harness game = Start(Shipped("svr_bag", t => t["item_list"]["0"] = 1)))
         {
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/my_item_group_btn");
