@@ -680,6 +680,12 @@ public class DataUtil
                     name = material.name;
                 }
                 break;
+            case REWARD_TYPE.EQUIP_SOUL:
+                name = MatterModel.GetMatterById((int)MATTER_TYPE.SOUL, (int)id).m_name;
+                break;
+            case REWARD_TYPE.EQUIP_PARTS:
+                name = MatterModel.GetMatterById((int)MATTER_TYPE.FRAGMENT, (int)id).m_name;
+                break;
         }
         if (string.IsNullOrEmpty(name))
         {
@@ -816,9 +822,14 @@ public class DataUtil
                 return UserData.GetUserCrystalNum(id);
             case REWARD_TYPE.EQUIP_MATERIAL:
                 return UserData.GetUserMaterialNum(id);
+            case REWARD_TYPE.EQUIP_SOUL:
+                return MatterModel.GetMatterById((int)MATTER_TYPE.SOUL, id).m_num;
+            case REWARD_TYPE.EQUIP_PARTS:
+                return MatterModel.GetMatterById((int)MATTER_TYPE.FRAGMENT, id).m_num;
             case REWARD_TYPE.HERO_ENERGY:
                 return UserData.GetHeroEnergy();
             case REWARD_TYPE.HERO_LEVEL:
+            case REWARD_TYPE.DRAGON_LEVEL:
                 return DragonModel.GetSelfDragonLevel();
             default:
                 return 0;

@@ -563,6 +563,13 @@ public class InstantianObjList
 
         create_item_line_num = line_num;
 
+        // A type's template is looked up under the parent by name, as a missing child is (a
+        // window without its prefab makes it then; a built prefab holds them all).
+        for (int t = 0; t < item_list.Count; t++)
+        {
+            parent.Find(item_list[t].m_name);
+        }
+
         // Children are scanned by name against every item type. Each match is pooled under that
         // type's index and hidden until GopInstantiate hands it out.
         for (int j = parent.childCount - 1; j >= 0; j--)

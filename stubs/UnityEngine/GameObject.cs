@@ -121,11 +121,17 @@ namespace UnityEngine
 		/// Set by Engine.KeepComponents: the placeholder's components are all it carries.
 		internal bool m_components_kept;
 
-		/// On a placeholder, a component it lacks is added (when the type can be added at all).
+		/// On a placeholder, a component it lacks is added (when the type can be added at all). A box
+		/// collider added so spans the screen: a scroll view reads its panel's box as the area that
+		/// shows rows, and a blank window's panel has the whole screen.
 		internal Component GetOrAddOnPlaceholder(Type type)
 		{
 			Component c = GetComponentNoPlaceholder(type);
-			if (c == null && m_placeholder && !m_components_kept && !m_destroyed && Engine.CanAddToPlaceholder(type)) c = AddComponent(type);
+			if (c == null && m_placeholder && !m_components_kept && !m_destroyed && Engine.CanAddToPlaceholder(type))
+			{
+				c = AddComponent(type);
+				if (c is BoxCollider box) box.size = new Vector3(Screen.width, Screen.height, 1f);
+			}
 			return c;
 		}
 

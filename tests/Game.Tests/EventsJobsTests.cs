@@ -269,6 +269,30 @@ public class EventsJobsTests
     }
 
     [Fact]
+    public void EventsListOpensFromAMailsLinkAndShowsTheRunningEvent()
+    {
+        // svr_city_list: the trial altar (building 63) stands in the city; svr_event_list: the solo
+        // event (type 2) runs, the others have ended.
+        using (Harness game = Start(SystemMail(3)))
+        {
+            OpenMailLink(game);
+            game.WaitUntil(() => game.IsOpen("Event"));
+            Request(game, "all_event_get");
+            string row = "event_list_root/2_d_event_list_item/normal_event_status/";
+            game.WaitUntil(() => game.Labels("Event").ContainsKey(row + "name_desc"));
+            // The list page counts down each second, on the rows of the events.
+            game.Wait(1.5f);
+            Dictionary<string, string> labels = game.Labels("Event");
+            Assert.Equal("Solo Event", labels[row + "name_desc"]);
+            Assert.Matches(@"^\d+d \d\d:\d\d:\d\d$", labels[row + "status_root/end_status/progress_bar/desc"]);
+            // A row for each listed event: the ended hard event's too.
+            Assert.True(labels.ContainsKey("event_list_root/1_d_event_list_item/normal_event_status/name_desc"));
+            Assert.False(game.IsOpen("MailDetail"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
     public void HelpPagesOpenFromAMailsLink()
     {
         using (Harness game = Start(SystemMail(6)))

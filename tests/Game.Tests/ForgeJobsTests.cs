@@ -178,6 +178,25 @@ public class ForgeJobsTests
     }
 
     [Fact]
+    public void ACrystalsDetailsShowItsNameAndItsBoostsTitle()
+    {
+        using (Harness game = OpenForge())
+        {
+            Open(game, "Forge_uiwindow/inventory_grid/crystals_info_root", "ForgeMatter");
+            string row = "ForgeMatter_uiwindow/crystal_mat_list_root/301_d_crystal_mat_item";
+            game.WaitUntil(() => game.Shows(row));
+            Open(game, row, "ForgeMatterDetails");
+            Dictionary<string, string> details = game.Labels("ForgeMatterDetails");
+            // A normal crystal (doc_label 49200), level 1.
+            Assert.Equal("Crystal", details["crystal_soul_parts_detail_page/matter_title_desc"]);
+            Assert.Equal("Lv.1 301-Ruby Shard", details["matter_base_info_root/name_desc"]);
+            // The boosts list's title row, made from its template matter_buff_title.
+            Assert.Equal("Boosts", details["matter_buff_root/matter_buff_title/boost_lb"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
     public void TheForgesSoulsListTheOwnedOnes()
     {
         using (Harness game = OpenForge())
