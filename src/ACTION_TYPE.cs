@@ -1,7 +1,7 @@
 /// <summary>
 /// Action numbers (ActionDetail.m_action_type) of the city actions and marches, as ActionModel and
 /// the guide's local actions use them: research 3, troop training 4, transport 8, reinforcement
-/// 9, occupy 13, forging 18, obstacle clearing 20, and each occupation of a map building with its
+/// 9, occupy 13, obstacle clearing 20, and each occupation of a map building with its
 /// way back as a pair. The three ALLIANCE_RALLY_* values are the states of a rally war's main
 /// action (m_action_status): marching to the gathering point, at the target, attacking (1, as
 /// ActionModel's fighting rally attackers).
@@ -21,7 +21,11 @@ public enum ACTION_TYPE
     REINFORCEMENT_BACK = 10,
     OCCUPY = 13,
     RANDOM_RETURN = 17,
-    EQUIP_FORGE = 18,
+    /// <summary>
+    /// Its one use, ForgeCtl's cancel, looks the forge up with it as ActionModel.GetActionDetail's
+    /// relation: the player's own actions.
+    /// </summary>
+    EQUIP_FORGE = ActionType.ACTION_RELATION_TYPE_SELF,
     REMOVE_OBSTACLE = 20,
     DRAGON_MARCH_RETURN = 23,
     RANDOM_RUN = 25,

@@ -124,6 +124,20 @@ public class ForgeJobsTests
     }
 
     [Fact]
+    public void TheForgeCancelsASuitBeingForgedOnceTheBoxIsConfirmed()
+    {
+        using (Harness game = OpenForge(SuitForge(300)))
+        {
+            game.Tap("Forge_uiwindow/forging_equip_info_root/forging_cancel_btn");
+            game.WaitUntil(() => game.IsOpen("Error"));
+            Assert.DoesNotContain(game.ServerLines, l => l.StartsWith("action_cancel "));
+            game.Tap("Error_uiwindow/two_button_status/ok_btn");
+            Assert.Contains("key0=9101", Line(game, "action_cancel"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
     public void TheForgeOpensTheSpeedUpOfASuitBeingForgedOnceHelpWasAsked()
     {
         using (Harness game = OpenForge(SuitForge(300, 1)))
