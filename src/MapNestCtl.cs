@@ -259,7 +259,7 @@ public class MapNestCtl : WindowBaseCtl
             if (this.m_mtb.m_server_type == 2 || this.m_mtb.m_server_type == 4)
             {
                 // On server types 2 or 4, when the reward-get way is 0 and the tile's belong type
-                // is neither 0 nor 1, a two-button confirmation is shown first. Its left button
+                // is neither 0 nor 1, a two-button confirmation is shown first. Its right button
                 // calls action_continue_attack, which resumes the attack.
                 if (this.m_mtb.m_wild_base.m_reward_get_way == 0 && this.m_mtb.m_belong_type != 0 && this.m_mtb.m_belong_type != 1)
                 {
