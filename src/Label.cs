@@ -1,21 +1,22 @@
 /// <summary>
 /// Label ids of doc_label that the code names instead of writing the number. The Lnnnnn names
-/// carry their own id; the others are numbered in the order the code first uses them.
+/// carry their own id; the others are numbered in the order the code first uses them, past the
+/// ids that the code writes as numbers (up to 71164) and LABEL's.
 /// </summary>
 public static class Label
 {
-    public const int KINGDOM_INFO_CHANGE = 1;
-    public const int CASTLE_BEEN_REMOVED = 2;
-    public const int CASTLE_BEEN_MOVED = 3;
-    public const int CASTLE_BEEN_MOVED_BACK = 4;
-    public const int DRAGON_BATTLE_RESCUE_RANSOM_1 = 5;
-    public const int DRAGON_BATTLE_RESCUE_RANSOM_MORE = 6;
-    public const int DRAGON_BATTLE_RESCUE_RANSOM_TITLE = 7;
-    public const int CONFIRM = 8;
-    public const int DRAGON_BATTLE_RELEASE_RANSOM = 9;
-    public const int TYPE_HEX_ID = 10;
-    public const int RESIDENCE_RESOURCE_ADD_ALL = 11;
-    public const int RESIDENCE_TRAIN_TIME = 12;
+    public const int KINGDOM_INFO_CHANGE = 71170;
+    public const int CASTLE_BEEN_REMOVED = 71171;
+    public const int CASTLE_BEEN_MOVED = 71172;
+    public const int CASTLE_BEEN_MOVED_BACK = 71173;
+    public const int DRAGON_BATTLE_RESCUE_RANSOM_1 = 71174;
+    public const int DRAGON_BATTLE_RESCUE_RANSOM_MORE = 71175;
+    public const int DRAGON_BATTLE_RESCUE_RANSOM_TITLE = 71176;
+    public const int CONFIRM = 71177;
+    public const int DRAGON_BATTLE_RELEASE_RANSOM = 71178;
+    public const int TYPE_HEX_ID = 71179;
+    public const int RESIDENCE_RESOURCE_ADD_ALL = 71180;
+    public const int RESIDENCE_TRAIN_TIME = 71181;
 
     public const int L15011 = 15011;
     public const int L41036 = 41036;
