@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static JobSteps;
 
 /// <summary>
 /// The events part's windows from the program's start: each opened as the program opens it,
@@ -12,35 +13,6 @@ using Xunit;
 /// </summary>
 public class EventsJobsTests
 {
-    /// <summary>
-    /// The game logged in to the main city, on the shipped tables overlaid by the test's own.
-    /// </summary>
-    static Harness Start(params (string name, string json)[] tables)
-    {
-        Dictionary<string, string> table_dict = new Dictionary<string, string>();
-        foreach (var table in tables) table_dict[table.name] = table.json;
-        Harness game = Harness.Start(table_dict);
-        game.Login();
-        return game;
-    }
-
-    static void Open(Harness game, string plugin, Action open)
-    {
-        open();
-        game.WaitUntil(() => game.IsOpen(plugin));
-        game.Wait(0.2f);
-    }
-
-    /// <summary>
-    /// The params of the server's last line for that command (waits for it).
-    /// </summary>
-    static Dictionary<string, string> Request(Harness game, string command)
-    {
-        game.WaitUntil(() => game.ServerLines.Any(l => l.StartsWith(command + " ") || l == command));
-        string line = game.ServerLines.Last(l => l.StartsWith(command + " ") || l == command);
-        return line.Split(' ').Skip(1).Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
-    }
-
     /// <summary>
     /// The shipped mail tables with mail 5001 made a system mail (display type 4) whose link
     /// button jumps by jump_type (6: the help pages).

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Xunit;
+using static JobSteps;
 
 // The march windows as the program opens them: from a tile's popup on the world map (attack,
 // scout, transport, bookmark, rally), from the main city's buttons (marches, bookmarks, alliance
@@ -36,14 +37,6 @@ public class MarchJobsTests
 	static string Text(Harness game, string path)
 	{
 		return game.Find(path).GetComponent<UILabel>().text;
-	}
-
-	// Waits for the server's line of the command; its params by key.
-	static Dictionary<string, string> Request(Harness game, string command)
-	{
-		game.WaitUntil(() => game.ServerLines.Any(l => l.Split(' ')[0] == command));
-		string line = game.ServerLines.Last(l => l.Split(' ')[0] == command);
-		return line.Split(' ').Skip(1).ToDictionary(p => p.Substring(0, p.IndexOf('=')), p => p.Substring(p.IndexOf('=') + 1));
 	}
 
 	[Fact]

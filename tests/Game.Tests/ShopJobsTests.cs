@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using Xunit;
+using static JobSteps;
 
 /// <summary>
 /// The shop part's windows from the program's start: each opened as the program opens it, showing
@@ -13,35 +14,6 @@ using Xunit;
 /// </summary>
 public class ShopJobsTests
 {
-    /// <summary>
-    /// The game logged in to the main city, on the shipped tables overlaid by the test's own.
-    /// </summary>
-    static Harness Start(params (string name, string json)[] tables)
-    {
-        Dictionary<string, string> table_dict = new Dictionary<string, string>();
-        foreach (var table in tables) table_dict[table.name] = table.json;
-        Harness game = Harness.Start(table_dict);
-        game.Login();
-        return game;
-    }
-
-    static void Open(Harness game, string plugin, Action open)
-    {
-        open();
-        game.WaitUntil(() => game.IsOpen(plugin));
-        game.Wait(0.2f);
-    }
-
-    /// <summary>
-    /// The params of the server's last line for that command (waits for it).
-    /// </summary>
-    static Dictionary<string, string> Request(Harness game, string command)
-    {
-        game.WaitUntil(() => game.ServerLines.Any(l => l.StartsWith(command + " ") || l == command));
-        string line = game.ServerLines.Last(l => l.StartsWith(command + " ") || l == command);
-        return line.Split(' ').Skip(1).Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
-    }
-
     /// <summary>
     /// A shipped table with a change, as a test's own table.
     /// </summary>

@@ -1,0 +1,40 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// The steps that the parts' job tests share: a start logged in to the main city, a window opened
+/// by the program's own way, and the params of the request that the server printed.
+/// </summary>
+public static class JobSteps
+{
+    /// <summary>
+    /// The game logged in to the main city, on the shipped tables overlaid by the test's own.
+    /// </summary>
+    public static Harness Start(params (string name, string json)[] tables)
+    {
+        Dictionary<string, string> table_dict = new Dictionary<string, string>();
+        foreach (var table in tables) table_dict[table.name] = table.json;
+        Harness game = Harness.Start(table_dict);
+        game.Login();
+        return game;
+    }
+
+    public static void Open(Harness game, string plugin, Action open)
+    {
+        open();
+        game.WaitUntil(() => game.IsOpen(plugin));
+        game.Wait(0.2f);
+    }
+
+    /// <summary>
+    /// The params of the server's last line for that command ("key0" to its value), once the
+    /// request has reached it.
+    /// </summary>
+    public static Dictionary<string, string> Request(Harness game, string command)
+    {
+        game.WaitUntil(() => game.ServerLines.Any(l => l.StartsWith(command + " ") || l == command));
+        string line = game.ServerLines.Last(l => l.StartsWith(command + " ") || l == command);
+        return line.Split(' ').Skip(1).Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
+    }
+}
