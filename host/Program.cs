@@ -68,8 +68,9 @@ static class Program
 			case "tap":
 				GameObject target = Find(words[1]);
 				if (target == null) break;
-				// GetComponents, unlike GetComponent, adds nothing to a placeholder.
-				if (Engine.IsPlaceholder(target))
+				// GetComponents, unlike GetComponent, adds nothing to a placeholder. A click handler
+				// that the object's prefab file gives it (a map tile's) takes the tap itself.
+				if (Engine.IsPlaceholder(target) && !Engine.PrefabReceives(target, "OnClick"))
 				{
 					if (target.GetComponents<OnClickHandle>().Length == 0) target.AddComponent<OnClickHandle>();
 					Engine.KeepComponents(target);
@@ -122,12 +123,38 @@ static class Program
 		{
 			if (window.name == root)
 			{
-				Transform found = slash < 0 ? window : window.Find(path.Substring(slash + 1));
+				Transform found = slash < 0 ? window : FindShown(window, path.Substring(slash + 1));
 				if (found != null) return found.gameObject;
 			}
 		}
 		Console.Error.WriteLine("no object at " + path);
 		return null;
+	}
+
+	/// <summary>
+	/// The object at path under trans, as screen shows it: of several children of one name (a
+	/// list's recycled rows) the active one; on a placeholder a child that is not there is made.
+	/// </summary>
+	static Transform FindShown(Transform trans, string path)
+	{
+		foreach (string name in path.Split('/'))
+		{
+			Transform next = null;
+			for (int i = 0; i < trans.childCount; i++)
+			{
+				Transform child = trans.GetChild(i);
+				if (child.name == name && (next == null || !next.gameObject.activeSelf && child.gameObject.activeSelf))
+				{
+					next = child;
+				}
+			}
+			trans = next != null ? next : trans.Find(name);
+			if (trans == null)
+			{
+				return null;
+			}
+		}
+		return trans;
 	}
 
 	/// <summary>Prints an active object, its label text and sprite name, and its children, indented by depth.</summary>

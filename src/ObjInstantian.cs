@@ -146,6 +146,12 @@ public class ObjInstantian
                 break;
             }
         }
+        // Every item handed out bears the template's name again, as the callers put their ids in
+        // front of it.
+        for (int i = 0; i < m_use_list.Count; i++)
+        {
+            m_use_list[i].name = m_template.name;
+        }
         if (force_reset_layout)
         {
             Layout();
@@ -323,6 +329,7 @@ public class ObjInstantian
         {
             item = m_free_list[m_free_list.Count - 1];
             m_free_list.RemoveAt(m_free_list.Count - 1);
+            item.name = m_template.name;
         }
         else
         {

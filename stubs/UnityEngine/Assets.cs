@@ -1,7 +1,8 @@
 // Stand-in for Unity's engine API (UnityEngine): Resources, AssetBundle and the asset classes
 // (TextAsset, Texture, Texture2D, Sprite, Font, AudioClip). Resources.Load reads the project's
-// shipped files under Application.dataPath + "/Resources"; a prefab or image that is not shipped
-// loads as a blank placeholder named after the last part of its path (DESIGN.md, "Assets").
+// shipped files under Application.dataPath + "/Resources" (a prefab in the stand-in's plain form
+// through PrefabFile); a prefab or image that is not shipped loads as a blank placeholder named
+// after the last part of its path (DESIGN.md, "Assets").
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -144,7 +145,8 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 
 		/// The asset at dataPath/Resources/path.* (any extension): text and bytes files load as a
-		/// TextAsset, images as a Texture2D (or Sprite), prefabs and sounds as blank placeholders.
+		/// TextAsset, images as a Texture2D (or Sprite), a prefab in the plain form as the objects it
+		/// holds (PrefabFile), other prefabs and sounds as blank placeholders.
 		/// A GameObject, Texture2D, Sprite, Font or AudioClip asked for by type and not shipped loads
 		/// as a blank placeholder; anything else not shipped is null. A folder that the project ships
 		/// with files in it holds all of its assets: what it lacks is null, as in Unity (so code that
@@ -181,17 +183,19 @@ namespace UnityEngine
 					tex.LoadImage(File.ReadAllBytes(file));
 					asset = type == typeof(Sprite) ? Sprite.Of(tex) : (Object)tex;
 				}
-				else if (ext == ".prefab") asset = Placeholder(path, typeof(GameObject));
+				else if (ext == ".prefab") asset = PrefabFile.Load(file, name);
 				else if (Array.IndexOf(s_audio_exts, ext) >= 0) asset = Placeholder(path, typeof(AudioClip));
 				if (asset != null && type.IsInstanceOfType(asset)) return asset;
 			}
 			return null;
 		}
 
+		/// A folder holds all of its assets when it holds a file other than prefabs in the plain
+		/// form (PrefabFile), which ship only the parts of a prefab that the code needs.
 		static bool InShippedFolder(string path)
 		{
 			string dir = Path.GetDirectoryName(Path.Combine(Application.dataPath, "Resources", path.Replace('\\', '/')));
-			return Directory.Exists(dir) && Directory.GetFiles(dir).Length > 0;
+			return Directory.Exists(dir) && Array.Exists(Directory.GetFiles(dir), file => !PrefabFile.IsPlain(file));
 		}
 
 		static string LastPart(string path)

@@ -112,6 +112,15 @@ namespace UnityEngine
 		/// that a script which tests for an optional component (RewardForm) finds none.
 		public static void KeepComponents(GameObject go) { go.m_components_kept = true; }
 
+		/// Whether a script that a prefab file of the project gives the object (PrefabFile) takes
+		/// that message (OnClick: the prefab's own click handler, such as a map tile's).
+		public static bool PrefabReceives(GameObject go, string method_name)
+		{
+			foreach (Component c in go.m_components)
+				if (c.m_in_prefab_file && !c.m_destroyed && c is MonoBehaviour && FindMethods(c.GetType(), method_name).Length > 0) return true;
+			return false;
+		}
+
 		/// Calls OnApplicationPause(paused) on the active scripts, as the player does when it goes to
 		/// the background and back.
 		public static void Pause(bool paused) { SendToAll("OnApplicationPause", paused, true); }

@@ -162,11 +162,13 @@ namespace UnityEngine
 			return list.ToArray();
 		}
 
-		/// On a placeholder, one it lacks is added to the object itself.
+		/// On a placeholder, one it lacks is added to the object itself, unless a prefab file gives
+		/// the object components: then what is under it is what the file and the code put there (a
+		/// map tile's search for a pending load finds none).
 		public T GetComponentInChildren<T>(bool include_inactive)
 		{
 			Component c = FindInChildren(m_transform, typeof(T), include_inactive);
-			if (c == null && m_placeholder && Engine.CanAddToPlaceholder(typeof(T))) c = GetOrAddOnPlaceholder(typeof(T));
+			if (c == null && m_placeholder && !m_components.Exists(x => x.m_in_prefab_file) && Engine.CanAddToPlaceholder(typeof(T))) c = GetOrAddOnPlaceholder(typeof(T));
 			return (T)(object)c;
 		}
 		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
@@ -309,6 +311,7 @@ namespace UnityEngine
 				if (c is Transform || c.m_destroyed) continue;
 				Component copy = Engine.CreateComponent(c.GetType(), go);
 				if (c is Behaviour b) ((Behaviour)copy).m_enabled = b.m_enabled;
+				copy.m_in_prefab_file = c.m_in_prefab_file;
 				go.m_components.Add(copy);
 				map[c] = copy;
 			}
@@ -331,6 +334,8 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject m_game_object;
+		/// Given by a prefab file of the project (PrefabFile), not made on demand.
+		internal bool m_in_prefab_file;
 
 		public GameObject gameObject { get { return m_game_object; } }
 		public Transform transform { get { return m_game_object != null ? m_game_object.transform : null; } }

@@ -149,7 +149,7 @@ namespace UnityEngine
 			return !ReferenceEquals(o, null) && map.TryGetValue(o, out Object mapped) ? mapped : v;
 		}
 
-		static FieldInfo[] FieldsToCopy(Type type)
+		internal static FieldInfo[] FieldsToCopy(Type type)
 		{
 			lock (s_copy_fields)
 			{

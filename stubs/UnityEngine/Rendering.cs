@@ -131,21 +131,33 @@ namespace UnityEngine
 		Loop = 2
 	}
 
-	/// The legacy Animation component. The project ships no animation clips, so as Unity does for
-	/// a clip it lacks, Play answers false and nothing plays.
+	/// The legacy Animation component. The project ships no animation clips. On a placeholder (a
+	/// model or widget whose prefab is not shipped) every clip asked for is a blank placeholder
+	/// clip of no length: it plays until the next frame, when Unity's animation step would end it
+	/// (a looping one plays on until stopped). On another object, as Unity does for a clip it
+	/// lacks, Play answers false and nothing plays.
 	public sealed class Animation : Behaviour
 	{
+		string m_playing;
+		int m_end_frame;
+
 		public WrapMode wrapMode { get; set; }
 
 		public bool Play(string animation)
 		{
-			Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
-			return false;
+			if (!gameObject.m_placeholder)
+			{
+				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
+				return false;
+			}
+			m_playing = animation;
+			m_end_frame = Time.frameCount + 1;
+			return true;
 		}
 		public void CrossFade(string animation) { Play(animation); }
-		public void Stop() { }
-		public bool IsPlaying(string name) { return false; }
-		public bool isPlaying { get { return false; } }
+		public void Stop() { m_playing = null; }
+		public bool IsPlaying(string name) { return isPlaying && m_playing == name; }
+		public bool isPlaying { get { return m_playing != null && (wrapMode == WrapMode.Loop || Time.frameCount < m_end_frame); } }
 	}
 
 	public struct AnimatorStateInfo

@@ -138,13 +138,13 @@ public sealed class Harness : IDisposable
 
     /// <summary>
     /// A tap on the object at path (from an open window's root, e.g. "Main_uiwindow/hero_btn"),
-    /// as the host does: a placeholder gets the OnClickHandle of the prefabs' buttons, then NGUI
-    /// delivers OnPress and OnClick.
+    /// as the host does: a placeholder gets the OnClickHandle of the prefabs' buttons (unless its
+    /// prefab file gives it a click handler of its own), then NGUI delivers OnPress and OnClick.
     /// </summary>
     public void Tap(string path)
     {
         GameObject target = Find(path);
-        if (Engine.IsPlaceholder(target))
+        if (Engine.IsPlaceholder(target) && !Engine.PrefabReceives(target, "OnClick"))
         {
             if (target.GetComponents<OnClickHandle>().Length == 0)
             {
@@ -167,7 +167,8 @@ public sealed class Harness : IDisposable
 
     /// <summary>
     /// The object at path under an open window or the current scene (path starts with its name:
-    /// "Main_uiwindow/...", "FreeMap_scene/...").
+    /// "Main_uiwindow/...", "FreeMap_scene/..."), as the host finds it: of several children of one
+    /// name (a list's recycled rows) the active one; on a placeholder a missing child is made.
     /// </summary>
     public GameObject Find(string path)
     {
@@ -182,7 +183,7 @@ public sealed class Harness : IDisposable
         {
             if (window.name == root)
             {
-                Transform found = slash < 0 ? window : window.Find(path.Substring(slash + 1));
+                Transform found = slash < 0 ? window : Child(window, path.Substring(slash + 1), true);
                 if (found != null)
                 {
                     return found.gameObject;
@@ -193,24 +194,43 @@ public sealed class Harness : IDisposable
     }
 
     /// <summary>
+    /// The object at path under trans: of several children of one name the active one; with
+    /// make, a placeholder makes a child that is not there.
+    /// </summary>
+    private static Transform Child(Transform trans, string path, bool make)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = null;
+            for (int i = 0; i < trans.childCount; i++)
+            {
+                Transform child = trans.GetChild(i);
+                if (child.name == name && (next == null || !next.gameObject.activeSelf && child.gameObject.activeSelf))
+                {
+                    next = child;
+                }
+            }
+            trans = next != null || !make ? next : trans.Find(name);
+            if (trans == null)
+            {
+                return null;
+            }
+        }
+        return trans;
+    }
+
+    /// <summary>
     /// Whether the object at path (as for Find) is there and active. Unlike Find it makes no blank
     /// child on a placeholder, so it tells what the game itself has made.
     /// </summary>
     public bool Shows(string path)
     {
-        string[] names = path.Split('/');
-        Transform trans = names[0] == Scene()?.name ? Scene() : WindowManager.GetPluginTrans(names[0]);
-        for (int i = 1; i < names.Length && trans != null; i++)
+        int slash = path.IndexOf('/');
+        string root = slash < 0 ? path : path.Substring(0, slash);
+        Transform trans = root == Scene()?.name ? Scene() : WindowManager.GetPluginTrans(root);
+        if (trans != null && slash >= 0)
         {
-            Transform next = null;
-            for (int j = 0; j < trans.childCount && next == null; j++)
-            {
-                if (trans.GetChild(j).name == names[i])
-                {
-                    next = trans.GetChild(j);
-                }
-            }
-            trans = next;
+            trans = Child(trans, path.Substring(slash + 1), false);
         }
         return trans != null && trans.gameObject.activeInHierarchy;
     }

@@ -77,6 +77,11 @@ public class HeroJobsTests
             Dictionary<string, string> skill = game.Labels("HeroSkillAdd");
             Assert.Equal("Sharp Blades", skill["heroskilladd_right/right_title"]);
             Assert.Equal("1/3", skill["heroskilladd_left/progress_bar"]);
+
+            // The point added refreshes the tree's node (the nodes are the prefab's).
+            game.Tap("HeroSkillAdd_uiwindow/skill_normal_tab/skill_normal_btn_status_root/have_status/add_skill_btn");
+            Assert.Contains("key0=101:2", Line(game, "lord_skill_upgrade_new"));
+            game.WaitUntil(() => Text(game, "Lord_uiwindow/lord_skill_tree_scroll_view/0_d_tech_item/tech_level_desc") == "2/3");
             Assert.Empty(game.Exceptions);
         }
     }
@@ -96,6 +101,44 @@ public class HeroJobsTests
             game.Tap("HeroSkillAdd_uiwindow/skill_normal_tab/skill_normal_btn_status_root/have_status/add_skill_btn");
             Assert.Contains("key0=101:2", Line(game, "lord_skill_upgrade_new"));
             game.WaitUntil(() => game.Labels("HeroSkillAdd")["heroskilladd_left/progress_bar"] == "2/3");
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ADragonThatCanLevelUpPopsItsUpgradeWhoseButtonClaimsTheLevel()
+    {
+        // A dragon of level 3 with 700 exp (level 4 of game_dragon_exp starts at 600) under a
+        // level limit of 10 (buff 195). Its window plays the model's idle clips (blank) in a loop.
+        string data = Path.Combine(Harness.Root, "stubs", "GameServer", "data");
+        JSONObject player = new JSONObject(File.ReadAllText(Path.Combine(data, "svr_player.json")));
+        player.SetField("has_dragon", 1);
+        player.AddField("dragon", new JSONObject("{\"name\": \"Cinder\", \"lv\": 3, \"exp\": 700, \"avatar\": 1, \"dragon_image\": 0, \"status\": 0, \"plan_id\": 1, \"energy\": 80, \"next_recovery_time\": 0, \"action_id\": 0, \"equip\": {}}"));
+        JSONObject buff = new JSONObject(File.ReadAllText(Path.Combine(data, "svr_buff.json")));
+        buff.list[195] = new JSONObject(10);
+        using (Harness game = Harness.Start(new Dictionary<string, string> { { "svr_player", player.ToString() }, { "svr_buff", buff.ToString() } }))
+        {
+            game.Login();
+            game.WaitUntil(() => game.IsOpen("DragonUpgrade"));
+            game.Tap("DragonUpgrade_uiwindow/ok_btn");
+            Assert.Contains("key0=4", Line(game, "dragon_level_up_multiple"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ARewardPacksChestWindowClosesByItsCloseButtonAndThePopUpsGoOn()
+    {
+        // The server's reward window of a reward pack (type 13, get type 9) pops ItemChestDetail,
+        // a window of the larger program that opens blank, then a dragon skin's window (type 18).
+        string reward = "[{\"type\": 13, \"get_type\": 9, \"reward\": [[0, 200, 2]]}, {\"type\": 18, \"get_type\": 0, \"info\": {\"dragon_image\": {\"idx\": 1}}}]";
+        using (Harness game = Harness.Start(new Dictionary<string, string> { { "svr_reward_window_new", reward } }))
+        {
+            game.Login();
+            game.WaitUntil(() => game.IsOpen("ItemChestDetail"));
+            game.Tap("ItemChestDetail_uiwindow/close_btn");
+            game.WaitUntil(() => game.IsOpen("ValbeReleSkin"));
+            Assert.False(game.IsOpen("ItemChestDetail"));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -20,12 +20,10 @@ public class MapJobsTests
 		return game;
 	}
 
-	// A tap on the tile's block, as its block control broadcasts it; waits for the popup.
+	// A tap on the tile's block (its prefab's MapBlockControl takes it); waits for the popup.
 	static Dictionary<string, string> TapTile(Harness game, int x, int y, string plugin)
 	{
-		Hashtable map = new Hashtable();
-		map.Add("block", game.Find("WorldMap_scene/world_map_panel/world_map/" + x + "," + y));
-		game.Send("WorldMap", "action_block_click", map);
+		game.Tap("WorldMap_scene/world_map_panel/world_map/" + x + "," + y);
 		game.WaitUntil(() => game.IsOpen(plugin) && game.Labels(plugin).Count > 0);
 		return game.Labels(plugin);
 	}
