@@ -104,10 +104,7 @@ public class BuildingJobsTests
         }
     }
 
-    // Placing needs the empty block_under_root of the town's placing grid (the prefab
-    // prefab/scene/FreeMap/free_obj_under_root, whose cells FreeObjHandle.SetUnderShow reads by
-    // name): shipped in the plain prefab form once the Unity stand-in reads that form.
-    [Fact(Skip = "needs prefab/scene/FreeMap/free_obj_under_root.prefab in the plain prefab form")]
+    [Fact]
     public void ANewBuildingChosenFromMainIsPlacedInTheTownAndSent()
     {
         using (Harness game = Start())
