@@ -27,6 +27,11 @@ public class MdUtil
     /// </summary>
     private static readonly string[] s_main_scene_window = { "Main", "MainMetro", "Effect" };
 
+    /// <summary>
+    /// The guides' windows: a guide closes the windows under it as it opens, and stays.
+    /// </summary>
+    private static readonly string[] s_guide_window = { "QuestGuide", "NewHandGuide" };
+
     #region scenes
     /// <summary>
     /// Closes the current scene unless it is plugin, then opens plugin with map.
@@ -206,8 +211,8 @@ public class MdUtil
     }
 
     /// <summary>
-    /// Closes every open window but those of the main scene and the one named by except (plugin
-    /// or window name).
+    /// Closes every open window but those of the main scene, the guides' and the one named by
+    /// except (plugin or window name).
     /// </summary>
     public static void CloseAllWindow(string except = "")
     {
@@ -216,7 +221,7 @@ public class MdUtil
         for (int i = 0; i < window_list.Count; i++)
         {
             string plugin = ToPlugin(window_list[i].name);
-            if (IsMainSceneWindow(plugin) || plugin == except_plugin)
+            if (IsMainSceneWindow(plugin) || plugin == except_plugin || System.Array.IndexOf(s_guide_window, plugin) >= 0)
             {
                 continue;
             }
