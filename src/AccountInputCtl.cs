@@ -6,7 +6,9 @@ using System.Collections;
 /// names (ACCOUNT_INPUT_TYPE) and sends what its pages ask of the account server, the register,
 /// login, forgotten password and binding requests, with the mail and password the page's form
 /// hands to its buttons (keys mail_input, password_input). An account that the server took is
-/// kept in the settings (AccountUtil) and the account window opened again on it.
+/// kept in the settings (AccountUtil) and the account window opened again on it; on the change
+/// page, which the login opens after a switch of account, the switch ends with the account kept
+/// or a new game.
 /// </summary>
 public class AccountInputCtl : WindowBaseCtl
 {
@@ -53,8 +55,11 @@ public class AccountInputCtl : WindowBaseCtl
 
 	public IEnumerator action_create_btn(Hashtable hash_param)
 	{
-		string mail = (string)hash_param["mail_input"];
-		string password = (string)hash_param["password_input"];
+		string mail, password;
+		if (!GetAccountInput(hash_param, out mail, out password))
+		{
+			yield break;
+		}
 		MdNetParam mdnp = AccountModel.RequestRegist(mail, password);
 		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
 		if (NetProtocol.GetErrCode(mdnp) != 0)
@@ -67,8 +72,11 @@ public class AccountInputCtl : WindowBaseCtl
 
 	public IEnumerator action_login_btn(Hashtable hash_param)
 	{
-		string mail = (string)hash_param["mail_input"];
-		string password = (string)hash_param["password_input"];
+		string mail, password;
+		if (!GetAccountInput(hash_param, out mail, out password))
+		{
+			yield break;
+		}
 		MdNetParam mdnp = AccountModel.RequestLogin(mail, password);
 		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
 		if (NetProtocol.GetErrCode(mdnp) != 0)
@@ -84,8 +92,11 @@ public class AccountInputCtl : WindowBaseCtl
 	/// </summary>
 	public IEnumerator action_binding_btn(Hashtable hash_param)
 	{
-		string mail = (string)hash_param["mail_input"];
-		string password = (string)hash_param["password_input"];
+		string mail, password;
+		if (!GetAccountInput(hash_param, out mail, out password))
+		{
+			yield break;
+		}
 		MdNetParam check = AccountModel.RequestBindingProductCheck(mail, password);
 		yield return StartCoroutine(NetProtocol.SyncRequest(check));
 		if (NetProtocol.GetErrCode(check) != 0)
@@ -151,10 +162,95 @@ public class AccountInputCtl : WindowBaseCtl
 	}
 
 	/// <summary>
-	/// Keeps the account in the settings as AccountUtil reads it (the password as its MD5, the rid
-	/// the account server sent), closes this window and opens the account window on it.
+	/// The change page, which the login opens after a switch of account (LoginCtl's
+	/// CheckSymeraAccountReplace): logs in to the account typed and keeps it; the switch ends and
+	/// the login goes on with that account.
+	/// </summary>
+	public IEnumerator action_change_login_btn(Hashtable hash_param)
+	{
+		string mail, password;
+		if (!GetAccountInput(hash_param, out mail, out password))
+		{
+			yield break;
+		}
+		MdNetParam mdnp = AccountModel.RequestLogin(mail, password);
+		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
+		if (NetProtocol.GetErrCode(mdnp) != 0)
+		{
+			yield break;
+		}
+		SaveAccount(mail, password);
+		EndAccountReplace();
+		RenderView(hash_param);
+	}
+
+	/// <summary>
+	/// The change page's new game: no account kept, and the login's init asks for a new game
+	/// (AccountModel.AccountNewGame).
+	/// </summary>
+	public IEnumerator action_new_game_btn(Hashtable hash_param)
+	{
+		AccountUtil.ClearAccount();
+		AccountModel.AccountNewGame = true;
+		EndAccountReplace();
+		RenderView(hash_param);
+		yield break;
+	}
+
+	/// <summary>
+	/// The change page's help: the help page (WebPageHelp), over this window.
+	/// </summary>
+	public IEnumerator action_help_btn(Hashtable hash_param)
+	{
+		MsgManager.Broadcast(MsgHelper.Action("WebPageHelp", "action_open"), new Hashtable());
+		RenderView(hash_param);
+		yield break;
+	}
+
+	/// <summary>
+	/// The mail and password that the page's form hands to its button. A page enables its button
+	/// only with both filled (AccountInputView); one left empty gets the account server's message
+	/// for an invalid mail or password, and no request.
+	/// </summary>
+	bool GetAccountInput(Hashtable hash_param, out string mail, out string password)
+	{
+		mail = hash_param["mail_input"] as string;
+		password = hash_param["password_input"] as string;
+		int err_code = string.IsNullOrEmpty(mail) ? (int)ERR_CODE.INVALID_MAIL : string.IsNullOrEmpty(password) ? (int)ERR_CODE.PASSWORD_FORMAT_ERR : 0;
+		if (err_code != 0)
+		{
+			Hashtable param = new Hashtable();
+			param.Add("status", 0);
+			param.Add("content", DocmData.GetErrorDesc(err_code));
+			MsgManager.Broadcast(MsgHelper.Action("Error", "action_open"), param);
+		}
+		return err_code == 0;
+	}
+
+	/// <summary>
+	/// Ends the switch of account that LoginCtl waits for, and closes this window.
+	/// </summary>
+	void EndAccountReplace()
+	{
+		ConfigUtil.ModifyField(ConfigType.IS_ACCOUNT_REPLACE, new JSONObject(false));
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
+	}
+
+	/// <summary>
+	/// Keeps the account, closes this window and opens the account window on it.
 	/// </summary>
 	void KeepAccount(string mail, string password)
+	{
+		SaveAccount(mail, password);
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
+		MsgManager.Broadcast(MsgHelper.Action("Account", "action_open"), new Hashtable());
+	}
+
+	/// <summary>
+	/// Keeps the account in the settings as AccountUtil reads it (the password as its MD5, the rid
+	/// the account server sent).
+	/// </summary>
+	void SaveAccount(string mail, string password)
 	{
 		JSONObject account = new JSONObject(JSONObject.Type.OBJECT);
 		account.AddField("mail", mail);
@@ -162,8 +258,5 @@ public class AccountInputCtl : WindowBaseCtl
 		account.AddField("rid", AccountModel.ParseAccountRid());
 		account.AddField("regist_time", TimerManager.GameTime());
 		ConfigUtil.ModifyField(ConfigType.ACCOUNT, account);
-
-		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
-		MsgManager.Broadcast(MsgHelper.Action("Account", "action_open"), new Hashtable());
 	}
 }

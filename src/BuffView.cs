@@ -202,11 +202,8 @@ public class BuffView : WindowBaseView
 		bool is_own = item.m_own > 0;
 		m_ui_container[tran]["item_use_status"].active = is_own;
 		m_ui_container[tran]["item_buy_status"].active = !is_own;
-		if (is_own)
-		{
-			m_ui_container[tran]["own_num_label"].text = DocmData.GetEscLabel(EscLabel.E48005, Util.LongValueToCommaString(item.m_own));
-		}
-		else
+		m_ui_container[tran]["own_num_label"].text = DocmData.GetEscLabel(EscLabel.E48005, Util.LongValueToCommaString(item.m_own));
+		if (!is_own)
 		{
 			m_ui_container[tran]["gem_num_desc"].text = Util.LongValueToCommaString(ItemModel.GetItemNowPrice(item.m_id));
 		}

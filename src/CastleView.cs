@@ -27,8 +27,21 @@ public class CastleView : BuildingBaseView
 			m_play_tween.Play(true);
 		}
 		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_set_building_info"), new Hashtable());
+		SetOverview((CastleListBrief)map["castle_list_brief"]);
+		yield break;
+	}
 
-		CastleListBrief brief = (CastleListBrief)map["castle_list_brief"];
+	/// <summary>
+	/// The overview's tab, which the castle's other pages also go back to: the overview again,
+	/// from the brief that CastleCtl builds anew.
+	/// </summary>
+	private void view_overview_group_btn(Hashtable map)
+	{
+		SetOverview((CastleListBrief)map["castle_list_brief"]);
+	}
+
+	private void SetOverview(CastleListBrief brief)
+	{
 		m_ui_container["city_name_lb"].text = UserData.GetBaseBasic().m_name;
 		m_ui_container["troops_num_lb"].text = Util.LongValueToCommaString(brief.troops_num);
 		m_ui_container["fort_num_lb"].text = Util.LongValueToCommaString(brief.fort_num);
@@ -46,7 +59,6 @@ public class CastleView : BuildingBaseView
 			row["name_lb"].text = resource_list[i].m_name;
 			row["production_lb"].text = DocmData.GetEscLabel(4, Util.LongValueToCommaString(resource_list[i].m_production));
 		}
-		yield break;
 	}
 
 	public override IEnumerator view_close(Hashtable map)

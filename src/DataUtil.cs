@@ -977,12 +977,12 @@ public class DataUtil
     }
 
     /// <summary>
-    /// The ids of the resources that lack for num times the requirements (all the resources
-    /// asked for when with_all); the Resource window offers them.
+    /// The resources that lack for num times the requirements (all the resources asked for when
+    /// with_all), by id, with the amount needed; the Resource window shows each against the stock.
     /// </summary>
-    public static List<int> GetRequireResourceIdList(List<Requirement> require_list, int num, bool with_all = false)
+    public static Dictionary<int, long> GetRequireResourceIdList(List<Requirement> require_list, int num, bool with_all = false)
     {
-        List<int> list = new List<int>();
+        Dictionary<int, long> list = new Dictionary<int, long>();
         if (require_list == null)
         {
             return list;
@@ -995,9 +995,9 @@ public class DataUtil
                 continue;
             }
             long need = (long)(require.m_require * (long)Math.Max(num, 1) / (require.m_reduce_resource + 1f));
-            if ((with_all || need > require.m_own) && !list.Contains(require.m_id))
+            if ((with_all || need > require.m_own) && !list.ContainsKey(require.m_id))
             {
-                list.Add(require.m_id);
+                list.Add(require.m_id, need);
             }
         }
         return list;

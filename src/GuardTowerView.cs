@@ -6,7 +6,8 @@ using System.Collections.Generic;
 /// View of the watchtower's window: two pages, the incoming attacks and the reinforcements and
 /// transports coming to the city, each a list of marches whose rows are the buttons that
 /// GuardTowerCtl reads ("action id_d_incoming_attack_list_item", "_d_reinforce_list_item",
-/// "_d_transport_list_item"), with the count of each list on its page's tab.
+/// "_d_transport_list_item"), with the count of each list on its page's tab; an incoming attack's
+/// row opens its detail page.
 /// </summary>
 public class GuardTowerView : BuildingBaseView
 {
@@ -19,12 +20,13 @@ public class GuardTowerView : BuildingBaseView
 	public override void view_init(Hashtable map)
 	{
 		base.view_init(map);
-		m_ui_container.Prepare(new string[] { "incoming_attack_page", "reinforce_transport_page", "incoming_attack_group_btn",
+		m_ui_container.Prepare(new string[] { "incoming_attack_page", "reinforce_transport_page", "incoming_attack_detail_page", "incoming_attack_group_btn",
 			"reinforce_transport_group_btn", "guard_tower_level_lb", "incoming_attack_list_panel", "incoming_attack_list_root",
 			"reinforce_transport_list_panel", "reinforce_transport_list_root" });
 		m_play_tween = m_trans.GetComponent<UIPlayTween>();
 		m_page_tab_group.AddTab(m_ui_container["incoming_attack_page"].transform);
 		m_page_tab_group.AddTab(m_ui_container["reinforce_transport_page"].transform);
+		m_page_tab_group.AddTab(m_ui_container["incoming_attack_detail_page"].transform);
 		m_incoming_attack_list.Init(m_ui_container["incoming_attack_list_panel"].transform, m_ui_container["incoming_attack_list_root"].transform,
 			null, 120f, 0f, 1, InstantianObjList.ScrollDirection.Vertical, false);
 		m_reinforce_transport_list.Init(m_ui_container["reinforce_transport_list_panel"].transform, m_ui_container["reinforce_transport_list_root"].transform,
@@ -80,6 +82,31 @@ public class GuardTowerView : BuildingBaseView
 		m_page_tab_group.SetTab(m_ui_container["reinforce_transport_page"].transform);
 		SetCount(map);
 		SetReinforceTransportList((List<ActionDetail>)map["reinforce_transport_action_list"]);
+	}
+
+	/// <summary>
+	/// A tapped incoming attack: its detail page from "action_detail", the march: who sends it, from
+	/// where (from_xy_desc) to where (to_xy_desc), the troops and when it arrives. GuardTowerCtl
+	/// draws it again on an update of the march.
+	/// </summary>
+	private void view__d_incoming_attack_list_item(Hashtable map)
+	{
+		ActionDetail action = (ActionDetail)map["action_detail"];
+		UITransform page = m_ui_container["incoming_attack_detail_page"];
+		m_page_tab_group.SetTab(page.transform);
+		page["name_lb"].text = DataUtil.GetFullUserName(action.m_source_user_name, 0, action.m_source_alliance_nickname);
+		page["from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
+		page["to_xy_desc"].text = action.m_target_crood.m_x + "," + action.m_target_crood.m_y;
+		// A rally of another alliance brings its count only (ActionModel's passive actions).
+		ActionParamMarch march = (ActionParamMarch)action.m_param;
+		long troops_num = march.m_troop_list != null && march.m_troop_list.Count > 0 ? DataUtil.GetTotalTroopNum(march.m_troop_list) : march.m_attacker.m_total_troop_num;
+		page["troops_num_lb"].text = Util.LongValueToCommaString(troops_num);
+		page["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, action.m_time_end - TimerManager.GameTime()));
+	}
+
+	private void view_incoming_attack_list_item_update(Hashtable map)
+	{
+		view__d_incoming_attack_list_item(map);
 	}
 
 	/// <summary>

@@ -17,6 +17,7 @@ public class MainView : WindowBaseView
 
     private InstantianObjList m_action_list = new InstantianObjList();
     private List<Transform> m_refresh_trans_list = new List<Transform>();
+    private List<ActionDetail> m_shown_action_list = new List<ActionDetail>();
 
     public override void view_init(Hashtable map)
     {
@@ -63,21 +64,35 @@ public class MainView : WindowBaseView
         {
             queue_root[Util.AddParam(pair.Key) + "cateory_btn"]["num_lb"].text = pair.Value.m_action_num.ToString();
         }
-        List<ActionDetail> action_list = acs_dic[(int)map["cateory"]].m_action_list;
+        m_shown_action_list = acs_dic[(int)map["cateory"]].m_action_list;
         m_refresh_trans_list.Clear();
-        m_action_list.GopInstantiate(action_list.Count, ref m_refresh_trans_list, false, false, null);
-        for (int i = 0; i < action_list.Count; i++)
+        m_action_list.GopInstantiate(m_shown_action_list.Count, ref m_refresh_trans_list, false, false, null);
+        for (int i = 0; i < m_shown_action_list.Count; i++)
+        {
+            m_refresh_trans_list[i].name = Util.AddParam(m_shown_action_list[i].m_action_id) + "queue_item";
+        }
+        UpdateQueueTime();
+        // Cancelled first, so that refreshes never stack several one-second timers.
+        CancelInvoke("UpdateQueueTime");
+        InvokeRepeating("UpdateQueueTime", 1f, 1f);
+        yield break;
+    }
+
+    /// <summary>
+    /// Each second, the time left of the listed actions and the button that each offers by then.
+    /// </summary>
+    private void UpdateQueueTime()
+    {
+        for (int i = 0; i < m_shown_action_list.Count && i < m_refresh_trans_list.Count; i++)
         {
             Transform row = m_refresh_trans_list[i];
-            row.name = Util.AddParam(action_list[i].m_action_id) + "queue_item";
-            m_ui_container[row]["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, action_list[i].m_time_end - TimerManager.GameTime()));
-            string button_name = ButtonName(ActionModel.GetActionButtonType(action_list[i]));
+            m_ui_container[row]["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, m_shown_action_list[i].m_time_end - TimerManager.GameTime()));
+            string button_name = ButtonName(ActionModel.GetActionButtonType(m_shown_action_list[i]));
             for (int j = 0; j < s_button_names.Length; j++)
             {
                 m_ui_container[row][s_button_names[j]].active = s_button_names[j] == button_name;
             }
         }
-        yield break;
     }
 
     /// <summary>

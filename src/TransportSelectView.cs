@@ -558,23 +558,23 @@ public class TransportSelectView : WindowBaseView
 	    // rounded. Example: own 5,000, send 1,000 at 10% gives 3,900.
 	    long resource_num = 0;
 		//food
-	    resource_num = (long)(m_resource_list[0].m_own - (1 + m_tax_rate_percent) * select_brief_list[0].m_own + 0.5f);
+	    resource_num = (long)(m_resource_list[1].m_own - (1 + m_tax_rate_percent) * select_brief_list[1].m_own + 0.5f);
         m_ui_container["food_info"]["food_desc"].text = Util.LongValueToString(resource_num, 1, 0);
 
 		//wood
-        resource_num = (long)(m_resource_list[1].m_own - (1 + m_tax_rate_percent) * select_brief_list[1].m_own + 0.5f);
+        resource_num = (long)(m_resource_list[2].m_own - (1 + m_tax_rate_percent) * select_brief_list[2].m_own + 0.5f);
         m_ui_container["wood_info"]["wood_desc"].text = Util.LongValueToString(resource_num, 1, 0);
 
 		//stone
-        resource_num = (long)(m_resource_list[2].m_own - (1 + m_tax_rate_percent) * select_brief_list[2].m_own + 0.5f);
+        resource_num = (long)(m_resource_list[3].m_own - (1 + m_tax_rate_percent) * select_brief_list[3].m_own + 0.5f);
         m_ui_container["rock_info"]["rock_desc"].text = Util.LongValueToString(resource_num, 1, 0);
 
 		//iron
-        resource_num = (long)(m_resource_list[3].m_own - (1 + m_tax_rate_percent) * select_brief_list[3].m_own + 0.5f);
+        resource_num = (long)(m_resource_list[4].m_own - (1 + m_tax_rate_percent) * select_brief_list[4].m_own + 0.5f);
         m_ui_container["roal_info"]["roal_desc"].text = Util.LongValueToString(resource_num, 1, 0);
 
 		//gold
-        resource_num = (long)(m_resource_list[4].m_own - (1 + m_tax_rate_percent) * select_brief_list[4].m_own + 0.5f);
+        resource_num = (long)(m_resource_list[0].m_own - (1 + m_tax_rate_percent) * select_brief_list[0].m_own + 0.5f);
         m_ui_container["gold_info"]["gold_desc"].text = Util.LongValueToString(resource_num, 1, 0);
 	}
     //--- load bar info root ---

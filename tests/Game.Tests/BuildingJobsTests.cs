@@ -99,8 +99,9 @@ public class BuildingJobsTests
 
             Open(game, "Resource", () => game.Tap("BuildingDetail_uiwindow/upgrade_btn"));
             Assert.DoesNotContain(game.ServerLines, l => l.StartsWith("building_upgrade"));
-            // ResourceCtl's cast of the resources it is handed is mended elsewhere.
-            Assert.All(game.Exceptions, e => Assert.Contains("ResourceCtl", e));
+            // The wood tab shows what lacks.
+            Assert.Contains("-20K", game.Labels("Resource").Values);
+            Assert.Empty(game.Exceptions);
         }
     }
 

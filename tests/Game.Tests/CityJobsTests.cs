@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using Xunit;
 
 // The city's windows from the program's start, opened as a player opens them: a building of the
@@ -245,6 +247,90 @@ public class CityJobsTests
             game.WaitUntil(() => game.Shows(icon));
             Assert.Equal("8-200", new UITransform(game.Find(icon).transform).icon);
             game.WaitUntil(() => !game.Shows(icon));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheMainQueueCountsDownToTheEnd()
+    {
+        // svr_action_list: the farm's upgrade to level 4, 30 s to go.
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        string actions = Action(9001, 10001, 1000100, 0, 1000100, now - 120, now + 30, 1, 1, "", "{\"pos\":" + FARM + ",\"id\":11,\"target_lv\":4}");
+        using (Harness game = JobSteps.Start(("svr_action_list", actions)))
+        {
+            string time = "action_queue_root/action_list_root/9001_d_queue_item/time_lb";
+            game.WaitUntil(() => game.Shows("Main_uiwindow/" + time));
+            string before = game.Labels("Main")[time];
+            game.Wait(3f);
+            Assert.NotEqual(before, game.Labels("Main")[time]);
+            game.Wait(30f);
+            Assert.Equal("00:00:00", game.Labels("Main")[time]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ABuffsLastItemUsedShowsNoneOwned()
+    {
+        using (Harness game = JobSteps.Start())
+        {
+            JobSteps.Open(game, "Buff", () => game.Tap("Main_uiwindow/buff_info_btn"));
+            // The March Queue buff (44), which the War Horn (601, one in svr_bag) grants.
+            game.WaitUntil(() => game.Labels("Buff").Keys.Any(k => k.StartsWith("buff_list_root/44_d_")));
+            string name = game.Labels("Buff").Keys.First(k => k.StartsWith("buff_list_root/44_d_")).Split('/')[1];
+            game.Tap("Buff_uiwindow/buff_list_root/" + name);
+            string own = "item_list_root/601_d_item/own_num_label";
+            game.WaitUntil(() => game.Labels("Buff").ContainsKey(own));
+            Assert.Equal("Owned: 1", game.Labels("Buff")[own]);
+
+            // The answer to the use carries the bag without it.
+            game.SetTable("svr_bag", "{\"item_list\": {\"1\": 1, \"200\": 4, \"300\": 3}}");
+            game.Tap("Buff_uiwindow/item_list_root/601_d_item/item_use_status/btn_root/item_use_btn");
+            game.WaitUntil(() => game.Shows("Buff_uiwindow/item_list_root/601_d_item/item_buy_status"));
+            Assert.Equal("Owned: 0", game.Labels("Buff")[own]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheWatchtowersAttackRowOpensTheAttacksDetail()
+    {
+        // svr_p_action_list: Brand of another alliance marching 100 troops on the city (type 25).
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        string attack = Action(7001, 20002, 2000200, 77, 1000100, now - 60, now + 540, 25, 3, "Brand", "{\"troop\":[100,0],\"battle_buff\":[],\"resource\":[]}");
+        using (Harness game = JobSteps.Start(("svr_p_action_list", attack)))
+        {
+            JobSteps.Open(game, "GuardTower", () => game.Tap("Main_uiwindow/attack_btn"));
+            game.Tap("GuardTower_uiwindow/incoming_attack_list_root/7001_d_incoming_attack_list_item");
+            game.WaitUntil(() => game.Shows("GuardTower_uiwindow/incoming_attack_detail_page/name_lb"));
+            Dictionary<string, string> detail = game.Labels("GuardTower");
+            Assert.Equal("Brand", detail["incoming_attack_detail_page/name_lb"]);
+            Assert.Equal("200,200", detail["incoming_attack_detail_page/from_xy_desc"]);
+            Assert.Equal("100,100", detail["incoming_attack_detail_page/to_xy_desc"]);
+            Assert.Equal("100", detail["incoming_attack_detail_page/troops_num_lb"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheCastlesOverviewTabShowsTheCityAsItStandsNow()
+    {
+        // svr_action_list: the farm's upgrade to level 4, ended, so the main queue offers its free
+        // finish.
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        string actions = Action(9001, 10001, 1000100, 0, 1000100, now - 120, now - 1, 1, 1, "", "{\"pos\":" + FARM + ",\"id\":11,\"target_lv\":4}");
+        using (Harness game = JobSteps.Start(("svr_action_list", actions)))
+        {
+            Assert.Equal("1,200/h", OpenFunction(game, CASTLE, "Castle")["production_root/1_d_production_detail/production_lb"]);
+            // The finish's answer brings the farm's new food production.
+            string city = File.ReadAllText(Path.Combine(game.DataDir, "svr_city_list.json"));
+            game.SetTable("svr_city_list", city.Replace("\"1\": [960, 1200,", "\"1\": [960, 1500,"));
+            game.Tap("Main_uiwindow/action_queue_root/action_list_root/9001_d_queue_item/free_type");
+            JobSteps.Request(game, "free_speed_up");
+            game.WaitUntil(() => ResourceModel.GetResourceListBrief().m_resource_list.Exists(r => r.m_id == (int)RESOURCE_ID.FOOD && r.m_production == 1500));
+            game.Tap("Castle_uiwindow/overview_group_btn");
+            Assert.Equal("1,500/h", game.Labels("Castle")["production_root/1_d_production_detail/production_lb"]);
             Assert.Empty(game.Exceptions);
         }
     }

@@ -378,4 +378,44 @@ public class HeroJobsTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    [Fact]
+    public void ASwitchedAccountGoesOnWithANewGame()
+    {
+        using (Harness game = JobSteps.Start())
+        {
+            game.Send("Account", "action_open");
+            game.WaitUntil(() => game.IsOpen("Account") && game.Labels("Account").ContainsKey("current_account_info_root/cur_uid_lb"));
+            Open(game, "Account_uiwindow/login_page/change_account_btn", "AccountPop");
+            // The switch reloads the game; the login opens the account page to pick another.
+            int inits = game.ServerLines.FindAll(l => l.StartsWith("init ")).Count;
+            game.Tap("AccountPop_uiwindow/chose_page/left_btn");
+            game.WaitUntil(() => game.IsOpen("AccountInput") && game.Shows("AccountInput_uiwindow/change_page"));
+
+            Open(game, "AccountInput_uiwindow/change_page/help_btn", "WebPageHelp");
+            game.Tap("AccountInput_uiwindow/change_page/new_game_btn");
+            game.WaitUntil(() => game.ServerLines.FindAll(l => l.StartsWith("init ")).Count > inits);
+            Assert.Contains(" key4=1", game.ServerLines.FindLast(l => l.StartsWith("init ")) + " ");
+            game.WaitUntil(() => DataManager.LoginOver && game.IsOpen("Main") && !game.IsOpen("AccountInput"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void CreatingAnAccountWithTheFieldsLeftEmptyTellsTheMailIsInvalid()
+    {
+        using (Harness game = JobSteps.Start(("op_account_status", "{\"status\": 0}")))
+        {
+            game.Send("Account", "action_open");
+            game.WaitUntil(() => game.IsOpen("Account") && game.Labels("Account").ContainsKey("account_root/account_desc"));
+            Open(game, "Account_uiwindow/account_page/create_btn", "AccountInput");
+            // The create button (its tab shown, as in AnAccountIsCreatedFromTheAccountWindow)
+            // tapped with nothing typed.
+            game.Find("AccountInput_uiwindow/create_btn_tab_group/can_create_tab_status").SetActive(true);
+            Open(game, "AccountInput_uiwindow/create_btn_tab_group/can_create_tab_status/create_btn", "Error");
+            Assert.StartsWith("Invalid email address.", game.Labels("Error")["content_lb"]);
+            Assert.DoesNotContain(game.ServerLines, l => l.StartsWith("register "));
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }

@@ -288,4 +288,17 @@ public class MarchJobsTests
 			Assert.Empty(game.Exceptions);
 		}
 	}
+
+	[Fact]
+	public void TransportShowsEachResourcesStockUnderItsLabel()
+	{
+		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile"))
+		{
+			Open(game, "WorldmapTile_uiwindow/transport_btn", "TransportSelect");
+			// svr_city_list: 12,000 gold, 45,000 food, 30,000 wood, 8,000 stone, 2,000 ore.
+			Assert.Equal("45K", Text(game, "TransportSelect_uiwindow/food_info/food_desc"));
+			Assert.Equal("12K", Text(game, "TransportSelect_uiwindow/gold_info/gold_desc"));
+			Assert.Empty(game.Exceptions);
+		}
+	}
 }
