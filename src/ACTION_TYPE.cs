@@ -1,10 +1,12 @@
 /// <summary>
 /// Action numbers (ActionDetail.m_action_type) of the city actions and marches, as ActionModel and
 /// the guide's local actions use them: research 3, troop training 4, transport 8, reinforcement
-/// 9, occupy 13, obstacle clearing 20, and each occupation of a map building with its
-/// way back as a pair. The three ALLIANCE_RALLY_* values are the states of a rally war's main
-/// action (m_action_status): marching to the gathering point, at the target, attacking (1, as
-/// ActionModel's fighting rally attackers).
+/// 9, occupy 13, obstacle clearing 20. The hostile marches that WatchTowerModel keeps (RANDOM_*,
+/// OCCUPY_* pairs) are ActionType's attack and rally numbers, which EffectCtl counts and
+/// WorldMapView compares as 12, 24 ... 86: each pair an attack on a map building and its rally,
+/// told apart by the same owner checks in both. The three ALLIANCE_RALLY_* values are the states
+/// of a rally war's main action (m_action_status): marching to the gathering point, at the target,
+/// attacking (1, as ActionModel's fighting rally attackers).
 /// </summary>
 public enum ACTION_TYPE
 {
@@ -20,7 +22,7 @@ public enum ACTION_TYPE
     REINFORCEMENT = 9,
     REINFORCEMENT_BACK = 10,
     OCCUPY = 13,
-    RANDOM_RETURN = 17,
+    RANDOM_RETURN = ActionType.MONSTER_RALLY,
     /// <summary>
     /// Its one use, ForgeCtl's cancel, looks the forge up with it as ActionModel.GetActionDetail's
     /// relation: the player's own actions.
@@ -28,21 +30,21 @@ public enum ACTION_TYPE
     EQUIP_FORGE = ActionType.ACTION_RELATION_TYPE_SELF,
     REMOVE_OBSTACLE = 20,
     DRAGON_MARCH_RETURN = 23,
-    RANDOM_RUN = 25,
-    RANDOM_RUN_BACK = 26,
+    RANDOM_RUN = ActionType.GENERAL_ATTACK,
+    RANDOM_RUN_BACK = ActionType.RALLY_ATTACK,
     RANDOM_OUT = 31,
-    OCCUPY_KING_CIVIL = 41,
-    OCCUPY_KING_CIVIL_BACK = 42,
-    OCCUPY_RULER_CAPITAL = 53,
-    OCCUPY_RULER_CAPITAL_BACK = 54,
-    OCCUPY_IRON_THRONE = 70,
-    OCCUPY_IRON_THRONE_BACK = 71,
-    OCCUPY_CAPITAL = 76,
-    OCCUPY_CAPITAL_BACK = 77,
-    OCCUPY_ALLIANCE_BUILDING = 81,
-    OCCUPY_ALLIANCE_BUILDING_BACK = 82,
-    OCCUPY_FORTRESS = 87,
-    OCCUPY_FORTRESS_BACK = 88,
+    OCCUPY_KING_CIVIL = ActionType.ATTACK_MANOR,
+    OCCUPY_KING_CIVIL_BACK = ActionType.ATTACK_MANOR_RALLY,
+    OCCUPY_RULER_CAPITAL = ActionType.ATTACK_SUPER_MANOR,
+    OCCUPY_RULER_CAPITAL_BACK = ActionType.ATTACK_SUPER_MANOR_RALLY,
+    OCCUPY_IRON_THRONE = ActionType.ATTACK_IRON_THRNOE,
+    OCCUPY_IRON_THRONE_BACK = ActionType.ATTACK_IRON_THRNOE_RALLY,
+    OCCUPY_CAPITAL = ActionType.ATTACK_CAPITAL,
+    OCCUPY_CAPITAL_BACK = ActionType.ATTACK_CAPITAL_RALLY,
+    OCCUPY_ALLIANCE_BUILDING = ActionType.ALLIANCE_BUILD_ACT,
+    OCCUPY_ALLIANCE_BUILDING_BACK = ActionType.ALLIANCE_BUILD_RALLY_ACT,
+    OCCUPY_FORTRESS = ActionType.ATTACK_BARRACKS,
+    OCCUPY_FORTRESS_BACK = ActionType.NPC_BARRACKS_ATTACK_RALLY,
     LOAD_GLORY_RESOURCE = 89,
     COMPOSE_MEDICAMENT = 90,
     AT_BATTLE_WAR = 91,

@@ -47,7 +47,7 @@ public class ActionType
     public const int ATTACK_MANOR_RALLY = 40;
     public const int ATTACK_SUPER_MANOR = 51;
     public const int ATTACK_SUPER_MANOR_RALLY = 52;
-    public const int ALLIANCE_BUILD_ACT = 57;
+    public const int ALLIANCE_BUILD_ACT = 85;
     public const int ALLIANCE_BUILD_RALLY_ACT = 65;
     public const int ATTACK_IRON_THRNOE = 68;
     public const int ATTACK_IRON_THRNOE_RALLY = 69;
@@ -59,20 +59,22 @@ public class ActionType
     #endregion
 
     #region marches seen on the city map (the attack animations of FreeMapCtl)
-    public const int rally_war_attack_unfriend = RALLY_ATTACK;
-    public const int rally_war_attack_friend = 25;
-    public const int rally_war_start = 26;
-    public const int rally_war_back = 17;
-    public const int rally_war_defend = 22;
-    public const int rally_war_wait = 23;
-    public const int rally_war_occupy = 13;
-    public const int rally_war_be_occupy_unfriend = 43;
+    // The rally group and the attack group that WorldMapView.CheckMusic compares as numbers, in
+    // its order: the same check on the world map.
+    public const int rally_war_attack_friend = RALLY_ATTACK;
+    public const int rally_war_attack_unfriend = ATTACK_MANOR_RALLY;
+    public const int rally_war_start = ATTACK_SUPER_MANOR_RALLY;
+    public const int rally_war_back = ALLIANCE_BUILD_RALLY_ACT;
+    public const int rally_war_defend = ATTACK_IRON_THRNOE_RALLY;
+    public const int rally_war_wait = NPC_BARRACKS_ATTACK_RALLY;
+    public const int rally_war_occupy = ATTACK_CAPITAL_RALLY;
+    public const int rally_war_be_occupy_unfriend = MONSTER_RALLY;
     public const int attack_movecity = GENERAL_ATTACK;
-    public const int attack_havecontact_attack = 58;
-    public const int mass_be_occupy_unfriend = 66;
-    public const int speed_be_occupy_unfriend = 85;
-    public const int occupy_be_occupy = 37;
-    public const int shadow_be_occupy_unfriend = 38;
-    public const int hit_relic_by_spy = 10;
+    public const int attack_havecontact_attack = ATTACK_MANOR;
+    public const int mass_be_occupy_unfriend = ATTACK_SUPER_MANOR;
+    public const int speed_be_occupy_unfriend = ATTACK_IRON_THRNOE;
+    public const int occupy_be_occupy = ATTACK_BARRACKS;
+    public const int shadow_be_occupy_unfriend = ATTACK_CAPITAL;
+    public const int hit_relic_by_spy = ALLIANCE_BUILD_ACT;
     #endregion
 }

@@ -82,6 +82,37 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
 		yield break;
 	}
 
+	/// <summary>
+	/// The forge button of a row ("scroll id_d_scrolls_equip_item", its can_forge_status): a scroll
+	/// of normal equipment (category 0) whose requirements are met and which the player owns forges
+	/// its equipment with the materials it asks for (compose_equip). The answer's scrolls and
+	/// forge action are drawn again: this page and the forge's hub behind it.
+	/// </summary>
+	public IEnumerator action_normal_can_forge_btn(Hashtable hash_param)
+	{
+		Transform row = (Transform)hash_param["button"];
+		while (!row.name.EndsWith("scrolls_equip_item"))
+		{
+			row = row.parent;
+		}
+		ScrollsEquipBrief seb = EquipmentModel.GetScrollsEquipBriefById(int.Parse(Util.GetParamList(row.name)[0]), true);
+		if (!seb.m_can_forge || seb.m_ge.m_category != (int)EquipData.EQUIP_CATEGORY.OLD_EQUIP)
+		{
+			yield break;
+		}
+
+		MdNetParam mdnp = EquipmentModel.RequestComposeEquip(seb.m_ge, seb.m_mat_list, seb.m_equip_cost);
+		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
+		if (NetProtocol.GetErrCode(mdnp) != (int)ERR_CODE.SUCCESS)
+		{
+			yield break;
+		}
+
+		RenderView(hash_param);
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_scrolls_design_page"), new Hashtable());
+		MsgManager.Broadcast(MsgHelper.Action("Forge", "action_forge_main_page"), new Hashtable());
+	}
+
 	public IEnumerator action_scrolls_design_page_back_btn(Hashtable hash_param)
 	{
 		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), new Hashtable());

@@ -34,16 +34,20 @@ public class MdUtil
 
     #region scenes
     /// <summary>
-    /// Closes the current scene unless it is plugin, then opens plugin with map.
+    /// Opens plugin with map. Another scene than the current one opens through the Cloud window,
+    /// which closes the current scene behind its clouds; the current scene opens again at once.
     /// </summary>
     private static void SwitchScene(string plugin, Hashtable map)
     {
-        string cur_scene = SceneManager.GetCurScene();
-        if (!string.IsNullOrEmpty(cur_scene) && cur_scene != plugin)
+        if (SceneManager.GetCurScene() == plugin)
         {
-            MsgManager.Broadcast(MsgHelper.Action(cur_scene, "action_close"), new Hashtable());
+            MsgManager.Broadcast(MsgHelper.Action(plugin, "action_open"), map);
+            return;
         }
-        MsgManager.Broadcast(MsgHelper.Action(plugin, "action_open"), map);
+        Hashtable cloud_map = new Hashtable();
+        cloud_map.Add("new_scene", plugin);
+        cloud_map.Add("scene_param", map);
+        MsgManager.Broadcast(MsgHelper.Action("Cloud", "action_open"), cloud_map);
     }
 
     /// <summary>

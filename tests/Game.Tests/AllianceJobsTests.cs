@@ -72,24 +72,26 @@ public class AllianceJobsTests
     }
 
     /// <summary>
-    /// A tap on the active child of that name, as Harness.Tap does: a list that recycles its rows
-    /// keeps the renamed ones it put back, inactive, beside the shown one, and Find takes the first.
+    /// A tap on the active child of that name (or on the object at path below it), as Harness.Tap
+    /// does: a list that recycles its rows keeps the renamed ones it put back, inactive, beside the
+    /// shown one, and Find takes the first.
     /// </summary>
-    static void TapShown(Harness game, string parent, string name)
+    static void TapShown(Harness game, string parent, string name, string below = null)
     {
         foreach (Transform child in game.Find(parent).transform)
         {
             if (child.name == name && child.gameObject.activeInHierarchy)
             {
-                if (child.GetComponents<OnClickHandle>().Length == 0)
+                GameObject target = below == null ? child.gameObject : child.Find(below).gameObject;
+                if (target.GetComponents<OnClickHandle>().Length == 0)
                 {
-                    child.gameObject.AddComponent<OnClickHandle>();
+                    target.AddComponent<OnClickHandle>();
                 }
-                if (Engine.IsPlaceholder(child.gameObject))
+                if (Engine.IsPlaceholder(target))
                 {
-                    Engine.KeepComponents(child.gameObject);
+                    Engine.KeepComponents(target);
                 }
-                UICamera.Notify(child.gameObject, "OnClick", null);
+                UICamera.Notify(target, "OnClick", null);
                 return;
             }
         }
@@ -424,6 +426,24 @@ public class AllianceJobsTests
             LabelsWith(game, "AVAThemeEvent", ROW + "score_status/score_lb");
             Assert.Equal("Alliance: IWF", Text(game, "AVAThemeEvent_uiwindow/" + ROW + "name_desc"));
             Assert.Equal("#1 X:120 Y:120", Text(game, "AVAThemeEvent_uiwindow/" + ROW + "fortress_location_btn"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void BuildingsWindowsRowOpensTheBuildingsDetailAndItsPositionTheWorldMapThere()
+    {
+        using (Harness game = OpenAlliance())
+        {
+            Open(game, "Alliance_uiwindow/alliance_building_list_item", "AllianceBuildingMain");
+            // svr_al_building's building 1, the fortress, at X:100 Y:105 of server 1.
+            const string LIST = "AllianceBuildingMain_uiwindow/buff_building_list_root";
+            TapShown(game, LIST, "1_d_buff_building_item");
+            game.WaitUntil(() => Sent(game, "al_building_info_get", "key0=1", "key1=1", "key2=1000105"));
+            LabelsWith(game, "AllianceBuildingDetail", "fortress_building_detail_page/window_top_root/window_title_desc");
+            TapShown(game, LIST, "1_d_buff_building_item", "building_state_group/building_has_pos_status/pos_btn");
+            game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && game.IsOpen("WorldmapTile"));
+            Assert.False(game.IsOpen("AllianceBuildingMain"));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -128,9 +128,9 @@ public class CityJobsTests
     [Fact]
     public void TheWatchtowerOpensFromTheMainCitysAttackButtonWithTheIncomingAttack()
     {
-        // svr_p_action_list: a player of another alliance (77) marching on the city (type 25).
+        // svr_p_action_list: a player of another alliance (77) attacking the city (type 12).
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        string attack = Action(7001, 20002, 2000200, 77, 1000100, now - 60, now + 540, 25, 3, "Brand", "{\"troop\":[100,0],\"battle_buff\":[],\"resource\":[]}");
+        string attack = Action(7001, 20002, 2000200, 77, 1000100, now - 60, now + 540, 12, 3, "Brand", "{\"troop\":[100,0],\"battle_buff\":[],\"resource\":[]}");
         using (Harness game = Harness.Start(new Dictionary<string, string> { { "svr_p_action_list", attack } }))
         {
             game.Login();
@@ -331,6 +331,20 @@ public class CityJobsTests
             game.WaitUntil(() => ResourceModel.GetResourceListBrief().m_resource_list.Exists(r => r.m_id == (int)RESOURCE_ID.FOOD && r.m_production == 1500));
             game.Tap("Castle_uiwindow/overview_group_btn");
             Assert.Equal("1,500/h", game.Labels("Castle")["production_root/1_d_production_detail/production_lb"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AnIncomingAttackShowsTheAttackWarning()
+    {
+        // svr_p_action_list: a player of another alliance (77) attacking the city (type 12), which
+        // the watchtower (level 1) sees.
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        string attack = Action(7001, 20002, 2000200, 77, 1000100, now - 60, now + 540, 12, 3, "Brand", "{\"troop\":[100,0],\"battle_buff\":[],\"resource\":[]}");
+        using (Harness game = JobSteps.Start(("svr_p_action_list", attack)))
+        {
+            game.WaitUntil(() => game.Shows("Effect_uiwindow/attack_warning_root"));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -44,6 +44,27 @@ public class ForgeJobsTests
         return game.Find(path).GetComponent<UILabel>().text;
     }
 
+    /// <summary>
+    /// The shown row of that name under the list: a list that recycles its rows keeps the renamed
+    /// ones it put back, inactive, beside the shown one, and Find takes the first.
+    /// </summary>
+    private static Transform ShownRow(Harness game, string list, string name)
+    {
+        foreach (Transform child in game.Find(list).transform)
+        {
+            if (child.name == name && child.gameObject.activeInHierarchy)
+            {
+                return child;
+            }
+        }
+        return null;
+    }
+
+    private static bool Shows(Transform row, string path)
+    {
+        return row != null && row.Find(path).gameObject.activeInHierarchy;
+    }
+
     /// <summary>The server's last line for the command, once it came.</summary>
     private static string Line(Harness game, string command)
     {
@@ -340,6 +361,41 @@ public class ForgeJobsTests
             Assert.True(game.Shows(vip));
             game.Tap("ForgeScrollsForge_uiwindow/scroll_btn_group/normal_group_btn");
             game.WaitUntil(() => !game.Shows(vip));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AnOwnedScrollForgesItsEquipmentAndItsRowIsDrawnWithTheAnswer()
+    {
+        // equip_scroll 1001, the scroll of the Iron Helm (equip_equipment 1001: normal equipment
+        // of six qualities, 500 gold and 600 s, asking for a material of type 10, which the
+        // shipped player has at level 1: material 101), one of it owned; equip_craft_new: the
+        // chances of the qualities with one material of level 1.
+        Dictionary<string, string> tables = new Dictionary<string, string>
+        {
+            { "equip_scroll", "{\"1001\": {\"a1\": 1001, \"a2\": 0, \"a3\": 1, \"a4\": [1], \"a5\": 0, \"a6\": 0, \"a7\": 0}}" },
+            { "equip_equipment", "{\"1001\": {\"b\": [1, 0, 1001, 1, [], 0, 500, 600, 1001, 0, 0, 0], \"c\": [[50, 10, 1]], \"buff\": [{}, {}, {}, {}, {}, {}]}}" },
+            { "equip_craft_new", "{\"1\": {\"p\": [6000, 3000, 1000, 0, 0, 0], \"t\": 0}}" },
+            { "svr_scrolls_new", "{\"1001\": {\"num\": 1, \"get_time\": 100}}" },
+        };
+        using (Harness game = OpenForge(tables))
+        {
+            Open(game, "Forge_uiwindow/base_grid/forge_info_root", "ForgeScrollsForge");
+            string list = "ForgeScrollsForge_uiwindow/scrolls_equip_list_root";
+            game.WaitUntil(() => Shows(ShownRow(game, list, "1001_d_scrolls_equip_item"), "equip_base_root/can_forge_status"));
+            // The answer's svr_scrolls_new: the scroll is used.
+            game.SetTable("svr_scrolls_new", "{\"1001\": {\"num\": 0, \"get_time\": 100}}");
+            Transform button = ShownRow(game, list, "1001_d_scrolls_equip_item").Find("equip_base_root/can_forge_status/normal_can_forge_btn");
+            button.gameObject.AddComponent<OnClickHandle>();
+            Engine.KeepComponents(button.gameObject);
+            UICamera.Notify(button.gameObject, "OnClick", null);
+            Dictionary<string, string> request = JobSteps.Request(game, "compose_equip");
+            Assert.Equal("1001", request["key0"]);   // the equipment and its scroll
+            Assert.Equal("1001", request["key1"]);
+            Assert.Equal("101", request["key2"]);    // its material
+            Assert.Equal("500", request["key5"]);    // gold
+            game.WaitUntil(() => Shows(ShownRow(game, list, "1001_d_scrolls_equip_item"), "equip_base_root/cannot_forge_status"));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -225,4 +225,19 @@ public class MapJobsTests
 			Assert.Empty(game.Exceptions);
 		}
 	}
+
+	[Fact]
+	public void TheWorldButtonChangesTheSceneBehindTheClouds()
+	{
+		using (Harness game = JobSteps.Start())
+		{
+			game.Tap("MainMetro_uiwindow/world_map_btn");
+			game.WaitUntil(() => game.IsOpen("Cloud"));
+			Assert.Equal("FreeMap", SceneManager.GetCurScene());
+			game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap");
+			Assert.True(game.IsOpen("Cloud"));
+			game.WaitUntil(() => !game.IsOpen("Cloud"));
+			Assert.Empty(game.Exceptions);
+		}
+	}
 }
