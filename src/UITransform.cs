@@ -159,11 +159,15 @@ public class UITransform
 
     // label
 
+    /// <summary>
+    /// The label's text; of an input whose label is a child, the text that label shows.
+    /// </summary>
     public string text
     {
         get
         {
-            UILabel label = Get<UILabel>();
+            UIInput[] inputs = m_trans != null ? m_trans.GetComponents<UIInput>() : new UIInput[0];
+            UILabel label = inputs.Length > 0 && inputs[0].label != null ? inputs[0].label : Get<UILabel>();
             return label != null ? label.text : string.Empty;
         }
         set

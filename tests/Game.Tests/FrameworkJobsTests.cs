@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
@@ -63,22 +62,27 @@ public class FrameworkJobsTests
     }
 
     [Fact]
-    public void ATwoButtonBoxNamesItsButtonsAndItsRightButtonRunsTheRightCallback()
+    public void ABookmarkWithoutANameShowsItsMistakeInTheBoxAndStaysOpen()
     {
         using (Harness game = Harness.Start())
         {
             game.Login();
-            // As the forge's cancel opens it: labels on both buttons, the right one confirms.
-            Hashtable box = new Hashtable { { "status", 0 }, { "content", "Cancel the forging?" },
-                { "right_callback", MsgHelper.Action("Mail", "action_open") }, { "left_btn_lb", "Back" },
-                { "right_btn_lb", "Confirm" }, { "button_num", (int)ERROR_BUTTON_NUM.WITH_TWO_BUTTON } };
-            game.Send("Error", "action_open", box);
+            // Brennan's city on the world map, its bookmark button, and the name typed away: a
+            // name of spaces is none.
+            game.Tap("MainMetro_uiwindow/world_map_btn");
+            game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(980100).m_is_valid);
+            game.Tap("WorldMap_scene/world_map_panel/world_map/98,100");
+            game.WaitUntil(() => game.IsOpen("WorldmapTile") && game.Labels("WorldmapTile").Count > 0);
+            game.Tap("WorldmapTile_uiwindow/player_city_page/book_mark_btn");
+            game.WaitUntil(() => game.IsOpen("BookmarkRename"));
+            game.Type("BookmarkRename_uiwindow/input_bar", "  ");
+            game.Tap("BookmarkRename_uiwindow/confirm_btn");
             game.WaitUntil(() => game.IsOpen("Error"));
-            Dictionary<string, string> labels = game.Labels("Error");
-            Assert.Equal("Confirm", labels["two_button_status/ok_btn/btn_lb"]);
-            Assert.Equal("Back", labels["two_button_status/cancel_btn/btn_lb"]);
-            game.Tap("Error_uiwindow/two_button_status/ok_btn");
-            game.WaitUntil(() => game.IsOpen("Mail") && !game.IsOpen("Error"));
+            Assert.Equal("Enter a name for the bookmark. 10171", game.Labels("Error")["content_lb"]);
+            game.Tap("Error_uiwindow/one_button_status/ok_btn");
+            game.WaitUntil(() => !game.IsOpen("Error"));
+            Assert.True(game.IsOpen("BookmarkRename"));
+            Assert.DoesNotContain(game.ServerLines, l => l.StartsWith("bookmark_add"));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -7,7 +6,7 @@ using Xunit;
 // The map's windows as the program opens them: the world map from the main city's world button
 // (its tiles from the server's svr_map_new, the answer to map_get), a tile's popup from a tap on
 // its block, and the town again from the world map. The dragon's windows: the unlock popup that
-// the login's flag pops, the skill trees of a combat plan, the trial of the event list.
+// the login's flag pops, the skill trees of a combat plan, the trial of the trial altar.
 public class MapJobsTests
 {
 	// Logs in and opens the world map with the world button of the main city's bar.
@@ -88,7 +87,7 @@ public class MapJobsTests
 			Assert.Equal("80.00%", labels["monster_page/monster_info/monster_hp_progress_bar/monster_hp_value_desc"]);
 			game.Tap("MapMonster_uiwindow/monster_page/book_mark_btn");
 			game.WaitUntil(() => game.IsOpen("BookmarkRename"));
-			Assert.Equal("Goblin Raider Lv.4", game.Labels("BookmarkRename")["input_lb"]);
+			Assert.Equal("Goblin Raider Lv.4", game.Labels("BookmarkRename")["input_bar/input_lb"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}
@@ -167,16 +166,8 @@ public class MapJobsTests
 		using (Harness game = Harness.Start())
 		{
 			game.Login();
-			// The prefab's tech_item_root holds only the trees' slots: no row template as a
-			// placeholder's, whose name has no show id.
-			MsgManager.AddListener("DragonSkill_uiwindow:action_init:end", new Callback<Hashtable>(map =>
-			{
-				foreach (string tree in new[] { "hero_skill_tree_scroll_view", "hero_monster_skill_tree_scroll_view" })
-				{
-					UnityEngine.Object.DestroyImmediate(game.Find("DragonSkill_uiwindow/" + tree + "/tech_item_root/item"));
-				}
-			}));
-			// As the dragon's window opens the combat plans; then plan 1's skill button.
+			// The combat plans open from the dragon's lair, which the Lua side draws (absent here):
+			// its message. Then plan 1's skill button.
 			game.Send("CombatMode", "action_open");
 			game.WaitUntil(() => game.IsOpen("CombatMode"));
 			game.Tap("CombatMode_uiwindow/mode_page/mode_detail_scroll_view/mode_list_panel/mode_list_root/1_d_mode_list_item/head_toolbar/skill_preset_btn");
@@ -185,15 +176,15 @@ public class MapJobsTests
 			Dictionary<string, string> labels = game.Labels("DragonSkill");
 			Assert.Equal("Skill points: 3", labels["skill_point_desc"]);
 			Assert.Equal("2", labels["hero_monster_root/num_lb"]);
-			Assert.Equal("301:Flame Breath", labels["hero_skill_tree_scroll_view/0_d_tech_item/tech_name_desc"]);
-			Assert.Equal("0/3", labels["hero_skill_tree_scroll_view/0_d_tech_item/tech_level_desc"]);
+			Assert.Equal("301:Flame Breath", labels["hero_skill_tree_scroll_view/tech_item_root/0_d_tech_item/tech_name_desc"]);
+			Assert.Equal("0/3", labels["hero_skill_tree_scroll_view/tech_item_root/0_d_tech_item/tech_level_desc"]);
 			// Scaled Hide asks for a point of Flame Breath first.
-			Assert.True(game.Shows("DragonSkill_uiwindow/hero_skill_tree_scroll_view/1_d_tech_item/lock_status"));
+			Assert.True(game.Shows("DragonSkill_uiwindow/hero_skill_tree_scroll_view/tech_item_root/1_d_tech_item/lock_status"));
 			game.Tap("DragonSkill_uiwindow/monster_skill_tab_btn");
-			game.WaitUntil(() => game.Labels("DragonSkill").ContainsKey("hero_monster_skill_tree_scroll_view/0_d_tech_item/tech_name_desc"));
-			Assert.Equal("401:Beast Slayer", game.Labels("DragonSkill")["hero_monster_skill_tree_scroll_view/0_d_tech_item/tech_name_desc"]);
+			game.WaitUntil(() => game.Labels("DragonSkill").ContainsKey("hero_monster_skill_tree_scroll_view/tech_item_root/0_d_tech_item/tech_name_desc"));
+			Assert.Equal("401:Beast Slayer", game.Labels("DragonSkill")["hero_monster_skill_tree_scroll_view/tech_item_root/0_d_tech_item/tech_name_desc"]);
 			// A tapped skill opens its window on the plan's points.
-			game.Tap("DragonSkill_uiwindow/hero_monster_skill_tree_scroll_view/0_d_tech_item");
+			game.Tap("DragonSkill_uiwindow/hero_monster_skill_tree_scroll_view/tech_item_root/0_d_tech_item");
 			game.WaitUntil(() => game.IsOpen("HeroSkillAdd"));
 			Assert.Equal("Beast Slayer", game.Labels("HeroSkillAdd")["heroskilladd_right/right_title"]);
 			Assert.Equal("2", game.Labels("HeroSkillAdd")["skill_normal_tab/point_desc"]);
@@ -207,8 +198,10 @@ public class MapJobsTests
 		using (Harness game = Harness.Start())
 		{
 			game.Login();
-			// As the event list's enter button broadcasts it.
-			game.Send("DragonTrial", "action_open");
+			// The trial altar's (building 63) trial button.
+			game.Tap("FreeMap_scene/map_obj_root/560048_d_place/main_root/block_mesh_collider");
+			game.WaitUntil(() => game.IsOpen("BuildingBlockPop") && game.Labels("BuildingBlockPop").ContainsValue("Trial"));
+			game.Tap("BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn");
 			game.WaitUntil(() => game.IsOpen("DragonTrial") && game.Labels("DragonTrial").ContainsKey("monster_info_root/monster_hp_progress/desc"));
 			// svr_trial: 120 shards; the monster in normal mode, hit once of its 4 rewards;
 			// game_basic 132: 10 shards an attack.

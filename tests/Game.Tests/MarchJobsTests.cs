@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -11,18 +10,32 @@ using static JobSteps;
 public class MarchJobsTests
 {
 	// Logs in (with the test's own tables), opens the world map with the world button and taps
-	// the tile's block, as its block control broadcasts the tap; waits for the popup.
+	// the tile's block; waits for the popup's page.
 	static Harness TileOnWorldMap(int x, int y, string plugin, Dictionary<string, string> tables = null)
 	{
 		Harness game = Harness.Start(tables);
 		game.Login();
 		game.Tap("MainMetro_uiwindow/world_map_btn");
 		game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(1000100).m_is_valid);
-		Hashtable map = new Hashtable();
-		map.Add("block", game.Find("WorldMap_scene/world_map_panel/world_map/" + x + "," + y));
-		game.Send("WorldMap", "action_block_click", map);
-		game.WaitUntil(() => game.IsOpen(plugin));
+		game.Tap("WorldMap_scene/world_map_panel/world_map/" + x + "," + y);
+		game.WaitUntil(() => game.IsOpen(plugin) && game.Labels(plugin).Count > 0);
 		return game;
+	}
+
+	// The buttons of a city of another alliance and of an alliance member's city on its popup.
+	const string OtherCity = "WorldmapTile_uiwindow/player_city_page/no_capture_dragon_status/unfriend_join_city_status/";
+	const string MemberCity = "WorldmapTile_uiwindow/player_city_page/no_capture_dragon_status/member_city_status/";
+
+	// The troop page's first row and its buttons.
+	const string TroopRow = "troops_list_panel/troop_item_list_root/0_d_0_d_item/";
+	const string TroopsPage = "MarchSelect_uiwindow/select_troops_page/";
+
+	// The shipped player's table with a field of the test's own.
+	static Dictionary<string, string> Player(string field, long value)
+	{
+		JSONObject player = new JSONObject(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_player.json")));
+		player.SetField(field, value);
+		return new Dictionary<string, string> { { "svr_player", player.ToString() } };
 	}
 
 	// Taps the button and waits for the window it opens.
@@ -44,15 +57,14 @@ public class MarchJobsTests
 	{
 		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile"))
 		{
-			Open(game, "WorldmapTile_uiwindow/attack_btn", "MarchSelect");
+			Open(game, OtherCity + "attack_btn", "MarchSelect");
 			// The city's 300 swordsmen against the march's limit of 200 (svr_buff_without_dragon).
-			string row = "MarchSelect_uiwindow/troops_list_panel/troop_item_list_root/0_d_0_d_item/";
-			Assert.Equal("Swordsman", Text(game, row + "item_name"));
-			Assert.Equal("300", Text(game, row + "own_num"));
-			// The page's buttons stand hidden behind a state tab (see Text): their messages.
-			game.Send("MarchSelect", "action_quick_select_btn");
-			game.WaitUntil(() => Text(game, row + "item_input") == "200");
-			game.Send("MarchSelect", "action_next_btn");
+			Dictionary<string, string> labels = game.Labels("MarchSelect");
+			Assert.Equal("Swordsman", labels[TroopRow + "item_name"]);
+			Assert.Equal("300", labels[TroopRow + "own_num"]);
+			game.Tap(TroopsPage + "quick_select_btn");
+			game.WaitUntil(() => game.Labels("MarchSelect")[TroopRow + "item_input"] == "200");
+			game.Tap(TroopsPage + "next_btn");
 			Dictionary<string, string> keys = Request(game, "march_attack");
 			Assert.Equal("980100", keys["key1"]);
 			Assert.Equal("200", keys["key3"]);
@@ -67,10 +79,10 @@ public class MarchJobsTests
 	{
 		using (Harness game = TileOnWorldMap(101, 101, "WorldmapTile"))
 		{
-			Open(game, "WorldmapTile_uiwindow/occupy_btn", "MarchSelect");
-			game.Send("MarchSelect", "action_quick_select_btn");
-			game.WaitUntil(() => Text(game, "MarchSelect_uiwindow/troops_list_panel/troop_item_list_root/0_d_0_d_item/item_input") == "200");
-			game.Send("MarchSelect", "action_next_btn");
+			Open(game, "WorldmapTile_uiwindow/resource_station_page/resource_status_root/resource_unoccupied_status/occupy_btn", "MarchSelect");
+			game.Tap(TroopsPage + "quick_select_btn");
+			game.WaitUntil(() => game.Labels("MarchSelect")[TroopRow + "item_input"] == "200");
+			game.Tap(TroopsPage + "next_btn");
 			// To the lumber camp (tile type 103) with the 200 swordsmen.
 			Dictionary<string, string> keys = Request(game, "march_occupy");
 			Assert.Equal("1010101", keys["key1"]);
@@ -85,7 +97,7 @@ public class MarchJobsTests
 	{
 		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile"))
 		{
-			Open(game, "WorldmapTile_uiwindow/scout_btn", "MarchScout");
+			Open(game, OtherCity + "scout_btn", "MarchScout");
 			// game_scout by the city's level (7).
 			Assert.Equal("700", Text(game, "MarchScout_uiwindow/normal_status/resource_num_desc"));
 			Assert.Equal("#1 X:98 Y:100", game.Labels("MarchScout")["id_desc"]);
@@ -100,9 +112,10 @@ public class MarchJobsTests
 	[Fact]
 	public void TheTransportButtonSendsTheResourcesChosenWithTheirTax()
 	{
-		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile"))
+		// A member of Brennan's alliance (102, svr_map_new).
+		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile", Player("aid", 102)))
 		{
-			Open(game, "WorldmapTile_uiwindow/transport_btn", "TransportSelect");
+			Open(game, MemberCity + "transport_btn", "TransportSelect");
 			Dictionary<string, string> labels = game.Labels("TransportSelect");
 			Assert.Equal("Wood", labels["resource_list_root/2_d_item/item_name_desc"]);
 			Assert.Equal("0/50K", labels["load_progress_bar/desc"]);
@@ -123,14 +136,16 @@ public class MarchJobsTests
 	{
 		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile"))
 		{
-			Open(game, "WorldmapTile_uiwindow/book_mark_btn", "BookmarkRename");
+			Open(game, "WorldmapTile_uiwindow/player_city_page/book_mark_btn", "BookmarkRename");
 			Dictionary<string, string> labels = game.Labels("BookmarkRename");
-			Assert.Equal("Brennan", labels["input_lb"]);
+			Assert.Equal("Brennan", labels["input_bar/input_lb"]);
 			Assert.Equal("#1 X:98 Y:100", labels["desc_lb"]);
+			// A name of the player's own replaces the owner's.
+			game.Type("BookmarkRename_uiwindow/input_bar", "Rival");
 			game.Tap("BookmarkRename_uiwindow/confirm_btn");
 			Dictionary<string, string> keys = Request(game, "bookmark_add");
 			Assert.Equal("980100", keys["key0"]);
-			Assert.Equal("Brennan", keys["key1"]);
+			Assert.Equal("Rival", keys["key1"]);
 			Assert.Equal("1", keys["key3"]);
 			game.WaitUntil(() => !game.IsOpen("BookmarkRename"));
 			Assert.Empty(game.Exceptions);
@@ -148,9 +163,9 @@ public class MarchJobsTests
 			game.WaitUntil(() => game.Labels("Bookmark").ContainsKey(item + "normal_item_name"));
 			Assert.Equal("Lumber Camp", game.Labels("Bookmark")[item + "normal_item_name"]);
 			Assert.Equal("#1 X:101 Y:101", game.Labels("Bookmark")[item + "normal_item_loc"]);
-			game.Tap("Bookmark_uiwindow/footer_edit_btn");
+			game.Tap("Bookmark_uiwindow/footer_normal_status/footer_edit_btn");
 			game.Tap("Bookmark_uiwindow/" + item.TrimEnd('/'));
-			game.Tap("Bookmark_uiwindow/footer_delete_btn");
+			game.Tap("Bookmark_uiwindow/footer_edit_status/footer_delete_btn");
 			Dictionary<string, string> keys = Request(game, "bookmark_del");
 			Assert.Equal("1010101", keys["key0"]);
 			Assert.Equal("1", keys["key1"]);
@@ -224,20 +239,16 @@ public class MarchJobsTests
 	public void TheRallyButtonTakesAPreparationTimeAndSendsTheRally()
 	{
 		// A member of an alliance (the shipped player is in none).
-		JSONObject player = new JSONObject(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_player.json")));
-		player.SetField("aid", 5);
-		Dictionary<string, string> tables = new Dictionary<string, string>();
-		tables.Add("svr_player", player.ToString());
-		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile", tables))
+		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile", Player("aid", 5)))
 		{
-			Open(game, "WorldmapTile_uiwindow/rally_war_btn", "RallyTime");
+			Open(game, OtherCity + "rally_war_btn", "RallyTime");
 			// game_rally_war: 5, 15, 30 and 60 minutes.
 			Assert.Equal("00:15", game.Labels("RallyTime")["item_list_root/1_d_item/time_desc"]);
 			game.Tap("RallyTime_uiwindow/item_list_root/1_d_item/select_box_btn");
 			Open(game, "RallyTime_uiwindow/set_btn", "MarchSelect");
-			game.Send("MarchSelect", "action_quick_select_btn");
-			game.WaitUntil(() => Text(game, "MarchSelect_uiwindow/troops_list_panel/troop_item_list_root/0_d_0_d_item/item_input") == "200");
-			game.Send("MarchSelect", "action_next_btn");
+			game.Tap(TroopsPage + "quick_select_btn");
+			game.WaitUntil(() => game.Labels("MarchSelect")[TroopRow + "item_input"] == "200");
+			game.Tap(TroopsPage + "next_btn");
 			Dictionary<string, string> keys = Request(game, "rally_attack");
 			Assert.Equal("980100", keys["key1"]);
 			Assert.Equal("200", keys["key3"]);
@@ -292,9 +303,9 @@ public class MarchJobsTests
 	[Fact]
 	public void TransportShowsEachResourcesStockUnderItsLabel()
 	{
-		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile"))
+		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile", Player("aid", 102)))
 		{
-			Open(game, "WorldmapTile_uiwindow/transport_btn", "TransportSelect");
+			Open(game, MemberCity + "transport_btn", "TransportSelect");
 			// svr_city_list: 12,000 gold, 45,000 food, 30,000 wood, 8,000 stone, 2,000 ore.
 			Assert.Equal("45K", Text(game, "TransportSelect_uiwindow/food_info/food_desc"));
 			Assert.Equal("12K", Text(game, "TransportSelect_uiwindow/gold_info/gold_desc"));
