@@ -24,17 +24,6 @@ public class ShopJobsTests
         return (table, node.ToJsonString());
     }
 
-    /// <summary>
-    /// Gives the input at path its child input_desc as its label, as the window prefabs do (the
-    /// controllers read the typed text there), showing the value the window set.
-    /// </summary>
-    static void WireInput(Harness game, string path)
-    {
-        UIInput input = game.Find(path).GetComponent<UIInput>();
-        input.label = game.Find(path + "/input_desc").GetComponent<UILabel>();
-        input.label.text = input.value;
-    }
-
     [Fact]
     public void ShopListsATabsItemsAndBuysOneOnceConfirmed()
     {
@@ -151,10 +140,6 @@ public class ShopJobsTests
             Assert.Equal("Owned: 1", labels["own_num_lb"]);
 
             string coord = "Itemlocationshift_uiwindow/cordinate/";
-            foreach (string input in new[] { "k_root/k_input", "x_root/x_input", "y_root/y_input" })
-            {
-                WireInput(game, coord + input);
-            }
             game.Type(coord + "x_root/x_input", "120");
             game.Type(coord + "y_root/y_input", "80");
             // The submit button's fifth parent holds the inputs; the move asks first (svr_list_new
