@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -6,10 +5,8 @@ using Xunit;
 
 /// <summary>
 /// The hero part's windows opened as the program opens them (issue 10), showing the server's
-/// tables, and the requests their buttons send. A window's list rows and tabs sit in its prefab,
-/// which is not shipped: where a view's tab group hides the part a test reads or taps (a
-/// placeholder's tabs share the window's root), the test reads the label through Text and shows
-/// the part again as the prefab's own group would leave it.
+/// tables, and the requests their buttons send: taps and typing on the paths the host's screen
+/// prints.
 /// </summary>
 public class HeroJobsTests
 {
@@ -33,7 +30,11 @@ public class HeroJobsTests
         return game.ServerLines.FindLast(l => l.StartsWith(command + " "));
     }
 
-    /// <summary>The text of the label at path, shown or hidden.</summary>
+    /// <summary>
+    /// The text the view wrote into the label at path, shown or not: the lord's skill nodes take
+    /// their layout from the item prefab they load (research_status_root), which is not shipped,
+    /// so the state tab that a node shows hides the node's labels.
+    /// </summary>
     private static string Text(Harness game, string path)
     {
         return game.Find(path).GetComponent<UILabel>().text;
@@ -43,6 +44,16 @@ public class HeroJobsTests
     {
         game.Tap(button);
         game.WaitUntil(() => game.IsOpen(plugin));
+    }
+
+    /// <summary>
+    /// The account window, opened by its message: the settings window that opens it is not in
+    /// this program. Waits for the label that its page shows.
+    /// </summary>
+    private static void OpenAccount(Harness game, string label)
+    {
+        game.Send("Account", "action_open");
+        game.WaitUntil(() => game.IsOpen("Account") && game.Labels("Account").ContainsKey(label));
     }
 
     [Fact]
@@ -77,30 +88,13 @@ public class HeroJobsTests
             Dictionary<string, string> skill = game.Labels("HeroSkillAdd");
             Assert.Equal("Sharp Blades", skill["heroskilladd_right/right_title"]);
             Assert.Equal("1/3", skill["heroskilladd_left/progress_bar"]);
+            Assert.Equal("4", skill["skill_normal_tab/point_desc"]);
 
-            // The point added refreshes the tree's node (the nodes are the prefab's).
-            game.Tap("HeroSkillAdd_uiwindow/skill_normal_tab/skill_normal_btn_status_root/have_status/add_skill_btn");
-            Assert.Contains("key0=101:2", Line(game, "lord_skill_upgrade_new"));
-            game.WaitUntil(() => Text(game, "Lord_uiwindow/lord_skill_tree_scroll_view/0_d_tech_item/tech_level_desc") == "2/3");
-            Assert.Empty(game.Exceptions);
-        }
-    }
-
-    [Fact]
-    public void HeroSkillAddSendsThePointAdded()
-    {
-        using (Harness game = Start())
-        {
-            // As the lord's skill tree opens it (the tree's nodes are the prefab's, so the test
-            // sends the tree's message itself).
-            Hashtable map = new Hashtable { { "skill_type", 0 }, { "skill_detail", HeroSkillModel.GetHeroSkillDetail(0) }, { "plan_id", 0 } };
-            game.Send("HeroSkillAdd", "action_open", map);
-            game.WaitUntil(() => game.IsOpen("HeroSkillAdd"));
-            Assert.Equal("4", game.Labels("HeroSkillAdd")["skill_normal_tab/point_desc"]);
-
+            // The point added refreshes the skill's window and the tree's node.
             game.Tap("HeroSkillAdd_uiwindow/skill_normal_tab/skill_normal_btn_status_root/have_status/add_skill_btn");
             Assert.Contains("key0=101:2", Line(game, "lord_skill_upgrade_new"));
             game.WaitUntil(() => game.Labels("HeroSkillAdd")["heroskilladd_left/progress_bar"] == "2/3");
+            game.WaitUntil(() => Text(game, "Lord_uiwindow/lord_skill_tree_scroll_view/0_d_tech_item/tech_level_desc") == "2/3");
             Assert.Empty(game.Exceptions);
         }
     }
@@ -151,12 +145,12 @@ public class HeroJobsTests
             Open(game, "Main_uiwindow/hero_btn", "Lord");
             Open(game, "Lord_uiwindow/profile_info/add_exp_btn", "PlayerAddExp");
 
-            string row = "PlayerAddExp_uiwindow/hero_buy_experience_list_root/501_d_item";
-            Assert.Equal("501-Lord Experience 1,000", Text(game, row + "/item_name"));
-            Assert.Equal("Own: 2", Text(game, row + "/own_lb"));
-            Assert.Equal("200/600", Text(game, "PlayerAddExp_uiwindow/level_progress_info/progress_bar/count_desc"));
-            game.Find("PlayerAddExp_uiwindow/hero_buy_experience_list_root").SetActive(true);
-            game.Tap(row + "/have_item_status/btn_root/use_btn");
+            Dictionary<string, string> labels = game.Labels("PlayerAddExp");
+            string row = "list_tab_root/hero_buy_experience_tab/hero_buy_experience_list_panel/hero_buy_experience_list_root/501_d_item/";
+            Assert.Equal("501-Lord Experience 1,000", labels[row + "item_name"]);
+            Assert.Equal("Own: 2", labels[row + "own_lb"]);
+            Assert.Equal("200/600", labels["level_progress_info/progress_bar/count_desc"]);
+            game.Tap("PlayerAddExp_uiwindow/" + row + "have_item_status/btn_root/use_btn");
             Assert.Contains("key0=501", Line(game, "item_use"));
             Assert.Empty(game.Exceptions);
         }
@@ -198,25 +192,28 @@ public class HeroJobsTests
     }
 
     [Fact]
-    public void TheRenameItemsWindowSendsTheNewName()
+    public void TheShopsRenameItemChangesTheLordsName()
     {
         using (Harness game = Start())
         {
-            // As the shop's use of the rename item (id 6) opens it.
-            Hashtable map = new Hashtable { { "callback", "Shop:action_refresh" }, { "callback_param", new Hashtable() }, { "status", 0 } };
-            game.Send("EditName", "action_open", map);
-            game.WaitUntil(() => game.IsOpen("EditName"));
-            Assert.Equal("Change your lord's name", game.Labels("EditName")["change_name_title"]);
-            Assert.Equal("Aldric", Text(game, "EditName_uiwindow/change_name_input"));
+            // The rename item (id 6, one in svr_bag) among the owned items of game_item's
+            // category 1.
+            Open(game, "MainMetro_uiwindow/main_items_btn", "Shop");
+            game.Tap("Shop_uiwindow/my_item_group_btn");
+            game.Tap("Shop_uiwindow/speedup_group_btn");
+            Open(game, "Shop_uiwindow/items_my_normal_list_root/6_d_normal_item/can_use_status/use_root/use_btn", "EditName");
+            Dictionary<string, string> labels = game.Labels("EditName");
+            Assert.Equal("Change your lord's name", labels["change_name_title"]);
+            Assert.Equal("Aldric", labels["change_name_input/label"]);
 
-            // The prefab's form hands the input's text to the button as "label".
-            game.Find("EditName_uiwindow").AddComponent<Form>();
-            game.Find("EditName_uiwindow/change_name_input").AddComponent<FormParam>().m_param_key = "label";
+            // A name other than the lord's own offers the owned item's use.
             game.Type("EditName_uiwindow/change_name_input", "Brianna");
+            Assert.True(game.Shows("EditName_uiwindow/use_status"));
             game.Tap("EditName_uiwindow/use_status/use_btn");
             string line = Line(game, "player_name_change");
             Assert.Contains("key0=Brianna", line);
             Assert.Contains("key2=6", line);
+            game.WaitUntil(() => !game.IsOpen("EditName"));
             Assert.Empty(game.Exceptions);
         }
     }
@@ -253,9 +250,8 @@ public class HeroJobsTests
     {
         using (Harness game = Start())
         {
-            // As a mail's player-info link (jump type 4) opens it; op_account_status 2: logged in.
-            game.Send("Account", "action_open");
-            game.WaitUntil(() => game.IsOpen("Account") && game.Labels("Account").ContainsKey("current_account_info_root/cur_uid_lb"));
+            // op_account_status 2: logged in.
+            OpenAccount(game, "current_account_info_root/cur_uid_lb");
             Dictionary<string, string> account = game.Labels("Account");
             Assert.Equal("Aldric (Castle Lv.5)", account["current_account_info_root/player_name_level_desc"]);
             Assert.Equal("UID: 10001", account["current_account_info_root/cur_uid_lb"]);
@@ -292,58 +288,44 @@ public class HeroJobsTests
         }
     }
 
-    [Fact]
-    public void ThePlansEquipmentSlotListsTheOwnedPiecesAndWearsOne()
+    /// <summary>
+    /// Test-only, until the stand-in has a rule for it: AccountInput's root keeps just the
+    /// components it has, as the prefab's root holds no Form (its pages do). A placeholder root
+    /// gains a Form when a tap asks for one, and a form there gathers the fields of every page,
+    /// the last page's empty ones taking the place of those typed.
+    /// </summary>
+    private static void KeepRootWithoutForm(Harness game)
     {
-        using (Harness game = Start())
-        {
-            // As CombatMode's helmet slot (pos 1) of plan 1 opens it (the slots sit in the prefab).
-            game.Send("CombatMode", "action_open");
-            game.WaitUntil(() => game.IsOpen("CombatMode"));
-            Hashtable map = new Hashtable { { "pos", 1 }, { "plan_id", 1 }, { "callback", "CombatMode:action_refresh" } };
-            game.Send("HeroSelectEquip", "action_open", map);
-            game.WaitUntil(() => game.IsOpen("HeroSelectEquip"));
+        Engine.KeepComponents(game.Find("AccountInput_uiwindow"));
+    }
 
-            // svr_equip's piece 90001 is equip_equipment 1001, a helmet of doc_equipment.
-            Dictionary<string, string> labels = game.Labels("HeroSelectEquip");
-            Assert.Equal("Helmet", labels["window_top_root/title_desc"]);
-            Assert.Equal("1001-1001-Iron Helm", labels["select_equip_info_root/equip_name_desc"]);
-            Assert.True(game.Shows("HeroSelectEquip_uiwindow/equip_list_root/90001_d_equip_item"));
-
-            game.Tap("HeroSelectEquip_uiwindow/hero_select_equip_page/equip_can_wear_tab_status/wear_btn");
-            string line = Line(game, "set_dragon_plan_equip") + " ";
-            Assert.Contains(" key0=1 ", line);
-            Assert.Contains(" key1=90001 ", line);
-            Assert.Contains(" key2=1 ", line);
-            Assert.Contains(" key3=0 ", line);
-            game.WaitUntil(() => !game.IsOpen("HeroSelectEquip"));
-            Assert.Empty(game.Exceptions);
-        }
+    /// <summary>
+    /// A game without an account yet (op_account_status 0), its account window open on the account
+    /// page, the page of AccountInput that the button opens, and the mail and password typed there.
+    /// </summary>
+    private static Harness OpenAccountInput(string button, string page)
+    {
+        Harness game = JobSteps.Start(("op_account_status", "{\"status\": 0}"));
+        OpenAccount(game, "account_root/account_desc");
+        Open(game, "Account_uiwindow/account_page/" + button, "AccountInput");
+        KeepRootWithoutForm(game);
+        string prefix = page.Substring(0, page.IndexOf('_'));
+        game.Type("AccountInput_uiwindow/" + page + "/" + prefix + "_mail_input_root/mail_input", "aldric@mail.example");
+        game.Type("AccountInput_uiwindow/" + page + "/" + prefix + "_password_input_root/password_input", "secret");
+        return game;
     }
 
     [Fact]
     public void AnAccountIsCreatedFromTheAccountWindow()
     {
-        // op_account_status 0: this game has no account yet.
-        using (Harness game = Harness.Start(new Dictionary<string, string> { { "op_account_status", "{\"status\": 0}" } }))
+        using (Harness game = OpenAccountInput("create_btn", "regist_page"))
         {
-            game.Login();
-            game.Send("Account", "action_open");
-            game.WaitUntil(() => game.IsOpen("Account") && game.Labels("Account").ContainsKey("account_root/account_desc"));
             Assert.Equal("Bind your game to an account to keep it safe.", game.Labels("Account")["account_root/account_desc"]);
-            Open(game, "Account_uiwindow/account_page/create_btn", "AccountInput");
-
-            // The register page's form hands its inputs to the button; the button shows once both
-            // are filled, as the page's own group leaves it.
-            game.Find("AccountInput_uiwindow").AddComponent<Form>();
-            foreach (string input in new[] { "regist_mail_input_root/mail_input", "regist_password_input_root/password_input" })
-            {
-                game.Find("AccountInput_uiwindow/" + input).AddComponent<FormParam>();
-            }
-            game.Type("AccountInput_uiwindow/regist_mail_input_root/mail_input", "aldric@mail.example");
-            game.Type("AccountInput_uiwindow/regist_password_input_root/password_input", "secret");
-            game.Find("AccountInput_uiwindow/create_btn_tab_group/can_create_tab_status").SetActive(true);
-            game.Tap("AccountInput_uiwindow/create_btn_tab_group/can_create_tab_status/create_btn");
+            Assert.False(game.Shows("AccountInput_uiwindow/regist_page/create_btn_tab_group/can_create_tab_status"));
+            // The create button shows once the password is typed again too.
+            game.Type("AccountInput_uiwindow/regist_page/password_enter_input_root/password_enter_input", "secret");
+            Assert.True(game.Shows("AccountInput_uiwindow/regist_page/create_btn_tab_group/can_create_tab_status"));
+            game.Tap("AccountInput_uiwindow/regist_page/create_btn_tab_group/can_create_tab_status/create_btn");
 
             string line = Line(game, "register") + " ";
             Assert.Contains(" key0=aldric@mail.example ", line);
@@ -355,12 +337,43 @@ public class HeroJobsTests
     }
 
     [Fact]
-    public void AnotherPlayersInfoIsAskedForAndTheirBlockButtonSendsTheBlock()
+    public void AnAccountIsBoundFromTheAccountWindow()
+    {
+        using (Harness game = OpenAccountInput("bind_btn", "binding_page"))
+        {
+            game.Tap("AccountInput_uiwindow/binding_page/binding_tab_group/can_binding_tab_status/binding_btn");
+            Assert.Contains(" key0=aldric@mail.example ", Line(game, "binding_product_check") + " ");
+            Assert.Contains(" key0=aldric@mail.example ", Line(game, "binding_product") + " ");
+            game.WaitUntil(() => !game.IsOpen("AccountInput"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AnAccountIsLoggedInToFromTheAccountWindow()
+    {
+        using (Harness game = OpenAccountInput("login_btn", "login_page"))
+        {
+            game.Tap("AccountInput_uiwindow/login_page/login_tab_group/can_login_tab_status/login_btn");
+            string line = Line(game, "login") + " ";
+            Assert.Contains(" key0=aldric@mail.example ", line);
+            Assert.Contains(" key1=5ebe2294ecd0e0f08eab7690d2a6ee69 ", line);
+            game.WaitUntil(() => !game.IsOpen("AccountInput"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AnotherPlayersCityOpensTheirInfoWhoseBlockButtonSendsTheBlock()
     {
         using (Harness game = Start())
         {
-            // As the map's city page opens its owner's info: Brennan (svr_player_info_list).
-            game.Send("PlayerInfo", "action_open", new Hashtable { { "player_id", 20002 } });
+            // Brennan's city at (98, 100) on the world map, then its page's profile button.
+            game.Tap("MainMetro_uiwindow/world_map_btn");
+            game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(980100).m_is_valid);
+            game.Tap("WorldMap_scene/world_map_panel/world_map/98,100");
+            game.WaitUntil(() => game.IsOpen("WorldmapTile") && game.Labels("WorldmapTile").ContainsKey("player_city_page/detail_info/player_name_desc"));
+            game.Tap("WorldmapTile_uiwindow/player_city_page/profile_btn");
             Assert.Contains("key0=20002", Line(game, "player_info_get"));
             game.WaitUntil(() => game.IsOpen("PlayerInfo") && game.Labels("PlayerInfo").ContainsKey("basic_info/level_desc"));
             Dictionary<string, string> info = game.Labels("PlayerInfo");
@@ -368,9 +381,9 @@ public class HeroJobsTests
             Assert.Equal("40,000", info["info_root/force_count_info/king_force_desc"]);
             Assert.EndsWith("Brennan", info["basic_info/name_desc"]);
 
-            // The footer's buttons sit in its other-player tab, which the placeholder's tabs hide.
-            game.Find("PlayerInfo_uiwindow/footer_tab_root/block_btn").SetActive(true);
-            game.Tap("PlayerInfo_uiwindow/footer_tab_root/block_btn");
+            // The footer's other-player tab: Brennan is not on the black list.
+            Assert.True(game.Shows("PlayerInfo_uiwindow/footer_tab_root/other_tab/block_btn"));
+            game.Tap("PlayerInfo_uiwindow/footer_tab_root/other_tab/block_btn");
             string line = Line(game, "blackuser_add") + " ";
             Assert.Contains(" key0=20002 ", line);
             Assert.Contains(" key1=Brennan ", line);
@@ -380,18 +393,43 @@ public class HeroJobsTests
     }
 
     [Fact]
+    public void TheDeveloperMenuKeepsTheUIDTypedForItsQuickLogin()
+    {
+        // The menu opens on the first start of the process only (Meau.GAME_RELOAD stays set).
+        Meau.GAME_RELOAD = false;
+        using (Harness game = Harness.Start())
+        {
+            game.WaitUntil(() => game.IsOpen("AMeau"));
+            game.Type("AMeau_uiwindow/login_uid_input", "10002");
+            game.Tap("AMeau_uiwindow/set_uid_btn");
+            game.WaitUntil(() => game.Labels("AMeau")["load_status_info_lb"] == "当前使用UID ：10002");
+            Assert.Equal(10002, ConfigUtil.GetIntField(ConfigType.QUICK_LOGIN_KEY));
+            Assert.True(ConfigUtil.GetBoolField(ConfigType.USE_QUICK_LOGIN));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    /// <summary>
+    /// The logged-in account switched from the account window: the game reloads and the login
+    /// opens AccountInput's change page to pick another. Returns the count of inits before.
+    /// </summary>
+    private static int SwitchAccount(Harness game)
+    {
+        OpenAccount(game, "current_account_info_root/cur_uid_lb");
+        Open(game, "Account_uiwindow/login_page/change_account_btn", "AccountPop");
+        int inits = game.ServerLines.FindAll(l => l.StartsWith("init ")).Count;
+        game.Tap("AccountPop_uiwindow/chose_page/left_btn");
+        game.WaitUntil(() => game.IsOpen("AccountInput") && game.Shows("AccountInput_uiwindow/change_page"));
+        KeepRootWithoutForm(game);
+        return inits;
+    }
+
+    [Fact]
     public void ASwitchedAccountGoesOnWithANewGame()
     {
         using (Harness game = JobSteps.Start())
         {
-            game.Send("Account", "action_open");
-            game.WaitUntil(() => game.IsOpen("Account") && game.Labels("Account").ContainsKey("current_account_info_root/cur_uid_lb"));
-            Open(game, "Account_uiwindow/login_page/change_account_btn", "AccountPop");
-            // The switch reloads the game; the login opens the account page to pick another.
-            int inits = game.ServerLines.FindAll(l => l.StartsWith("init ")).Count;
-            game.Tap("AccountPop_uiwindow/chose_page/left_btn");
-            game.WaitUntil(() => game.IsOpen("AccountInput") && game.Shows("AccountInput_uiwindow/change_page"));
-
+            int inits = SwitchAccount(game);
             Open(game, "AccountInput_uiwindow/change_page/help_btn", "WebPageHelp");
             game.Tap("AccountInput_uiwindow/change_page/new_game_btn");
             game.WaitUntil(() => game.ServerLines.FindAll(l => l.StartsWith("init ")).Count > inits);
@@ -402,19 +440,17 @@ public class HeroJobsTests
     }
 
     [Fact]
-    public void CreatingAnAccountWithTheFieldsLeftEmptyTellsTheMailIsInvalid()
+    public void ASwitchedAccountLogsInToTheAccountTyped()
     {
-        using (Harness game = JobSteps.Start(("op_account_status", "{\"status\": 0}")))
+        using (Harness game = JobSteps.Start())
         {
-            game.Send("Account", "action_open");
-            game.WaitUntil(() => game.IsOpen("Account") && game.Labels("Account").ContainsKey("account_root/account_desc"));
-            Open(game, "Account_uiwindow/account_page/create_btn", "AccountInput");
-            // The create button (its tab shown, as in AnAccountIsCreatedFromTheAccountWindow)
-            // tapped with nothing typed.
-            game.Find("AccountInput_uiwindow/create_btn_tab_group/can_create_tab_status").SetActive(true);
-            Open(game, "AccountInput_uiwindow/create_btn_tab_group/can_create_tab_status/create_btn", "Error");
-            Assert.StartsWith("Invalid email address.", game.Labels("Error")["content_lb"]);
-            Assert.DoesNotContain(game.ServerLines, l => l.StartsWith("register "));
+            int inits = SwitchAccount(game);
+            game.Type("AccountInput_uiwindow/change_page/change_mail_input_root/mail_input", "brenna@mail.example");
+            game.Type("AccountInput_uiwindow/change_page/change_password_input_root/password_input", "secret");
+            game.Tap("AccountInput_uiwindow/change_page/change_login_tab_group/can_change_tab_status/change_login_btn");
+            Assert.Contains(" key0=brenna@mail.example ", Line(game, "login") + " ");
+            game.WaitUntil(() => game.ServerLines.FindAll(l => l.StartsWith("init ")).Count > inits);
+            game.WaitUntil(() => DataManager.LoginOver && game.IsOpen("Main") && !game.IsOpen("AccountInput"));
             Assert.Empty(game.Exceptions);
         }
     }

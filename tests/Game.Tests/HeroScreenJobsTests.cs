@@ -29,6 +29,7 @@ public class HeroScreenJobsTests
         }
         Harness game = Harness.Start(tables);
         game.Login();
+        // Only the dragon lair, which is Lua's alone, opens CombatMode.
         game.Send("CombatMode", "action_open");
         game.WaitUntil(() => game.IsOpen("CombatMode"));
         game.Tap("CombatMode_uiwindow/back_btn");
@@ -102,6 +103,32 @@ public class HeroScreenJobsTests
             string line = Line(game, "dragon_revive");
             Assert.Contains(" key0=500 ", line);
             Assert.Contains(" key1=0 ", line);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AnEquipmentSlotListsTheOwnedPiecesAndWearsOne()
+    {
+        using (Harness game = OpenHeroPage(0))
+        {
+            // The helmet's slot (pos 1) of the dragon's plan 1.
+            game.Tap("Hero_uiwindow/equip_root/1_d_equipment_item");
+            game.WaitUntil(() => game.IsOpen("HeroSelectEquip"));
+
+            // svr_equip's piece 90001 is equip_equipment 1001, a helmet of doc_equipment.
+            Dictionary<string, string> labels = game.Labels("HeroSelectEquip");
+            Assert.Equal("Helmet", labels["window_top_root/title_desc"]);
+            Assert.Equal("1001-1001-Iron Helm", labels["select_equip_info_root/equip_name_desc"]);
+            Assert.True(game.Shows("HeroSelectEquip_uiwindow/equip_list_root/90001_d_equip_item"));
+
+            game.Tap("HeroSelectEquip_uiwindow/hero_select_equip_page/equip_can_wear_tab_status/wear_btn");
+            string line = Line(game, "set_dragon_plan_equip");
+            Assert.Contains(" key0=1 ", line);
+            Assert.Contains(" key1=90001 ", line);
+            Assert.Contains(" key2=1 ", line);
+            Assert.Contains(" key3=0 ", line);
+            game.WaitUntil(() => !game.IsOpen("HeroSelectEquip"));
             Assert.Empty(game.Exceptions);
         }
     }
