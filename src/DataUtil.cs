@@ -1471,7 +1471,8 @@ public class DataUtil
             {
                 BuffReward buff = buff_list[i];
                 item["icon"].icon = buff.m_icon_name;
-                item["name_desc"].text = buff.m_name;
+                DocmBaseData.BuffInfo info = new DocmBaseData.BuffInfo();
+                item["name_desc"].text = DocmData.TryBuffInfoById(buff.m_id, ref info) ? info.name : buff.m_id.ToString();
                 item["num_desc"].text = GetBuffNumDesc(buff.m_id, buff.m_type, (int)buff.m_val);
             }
             else if (reward_list != null && i - buff_count < reward_list.Count)

@@ -143,7 +143,7 @@ public class ForgeUnlockEquipGrideCtl : WindowBaseCtl
         // On a failed request the dialog stays open and no callback is sent.
         if (m_status == 0)//解锁
         {
-            MdNetParam net_param = EquipmentModel.RequestAddRquipGrid(need_item_num);
+            MdNetParam net_param = EquipmentModel.RequestAddRquipGrid(need_item_num, true);
 
             yield return StartCoroutine(NetProtocol.SyncRequest(net_param));
 

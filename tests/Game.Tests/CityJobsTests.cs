@@ -159,7 +159,9 @@ public class CityJobsTests
             Assert.Equal("45K", res["btn_group/food_tab/tab_selected_bg/Label"]);
             Assert.Equal("12K", res["btn_group/gold_tab/tab_selected_bg/Label"]);
             // The food item of game_item (300, 50 gems), 3 of it in svr_bag.
-            game.Tap("Resource_uiwindow/resource_list_root/300_d_50_d_item/use_status/use_root/use_btn");
+            const string ROW = "resource_list_root/300_d_50_d_item/";
+            Assert.Equal(("300-1,000 Food", "Gives 1,000 food.", "Owned: 3"), (res[ROW + "title_lb"], res[ROW + "resource_desc"], res[ROW + "own_desc"]));
+            game.Tap("Resource_uiwindow/" + ROW + "status_root/use_status/use_btn");
             game.WaitUntil(() => game.ServerLines.Exists(l => l.StartsWith("item_use ")));
             Assert.Contains("key0=300", game.ServerLines.Find(l => l.StartsWith("item_use ")));
             Assert.Empty(game.Exceptions);

@@ -51,22 +51,6 @@ public class ForgeForgingJobsTests
         return rows;
     }
 
-    /// <summary>
-    /// The text of the label at path, shown or hidden: the footer's two tab groups share one parent
-    /// on a placeholder, so each SetTab hides the other (the prefab keeps them apart).
-    /// </summary>
-    private static string Text(Harness game, string path)
-    {
-        return game.Find(path).GetComponent<UILabel>().text;
-    }
-
-    /// <summary>Shows the button's footer tab (see Text) and taps the button.</summary>
-    private static void Press(Harness game, string path)
-    {
-        game.Find(path).transform.parent.gameObject.SetActive(true);
-        game.Tap(path);
-    }
-
     /// <summary>The server's last line for the command, once it came.</summary>
     private static string Line(Harness game, string command)
     {
@@ -88,10 +72,11 @@ public class ForgeForgingJobsTests
             Assert.Equal("(202)202-Wyrm Soul   0/3", rows[6]);
             Assert.Equal("(402)402-Wyrm Scale   0/7", rows[7]);
             Assert.Equal(new[] { "(0)Gold   12000/7000", "(0)Dragon Level" }, rows.GetRange(8, 2));
-            // Neither button (the instant tab, set last, is the one a placeholder shows; see Text).
-            Assert.True(game.Shows(PAGE + "forge_footer_status/cannot_instant_status"));
-            Assert.False(game.Shows(PAGE + "forge_footer_status/can_forge_status"));
-            Assert.False(game.Shows(PAGE + "forge_footer_status/can_instant_status"));
+            // Neither button.
+            string footer = PAGE + "forge_footer_status/";
+            Assert.True(game.Shows(footer + "forge_btn_tab_group/cannot_forge_status") && game.Shows(footer + "instant_btn_tab_group/cannot_instant_status"));
+            Assert.False(game.Shows(footer + "forge_btn_tab_group/can_forge_status"));
+            Assert.False(game.Shows(footer + "instant_btn_tab_group/can_instant_status"));
             Assert.Empty(game.Exceptions);
         }
     }
@@ -118,10 +103,10 @@ public class ForgeForgingJobsTests
         {
             Assert.Contains("(202)202-Wyrm Soul   3/3", Rows(game));
             Assert.Contains("(402)402-Wyrm Scale   7/7", Rows(game));
-            string forge = PAGE + "forge_footer_status/can_forge_status/";
+            string forge = "forge_footer_status/forge_btn_tab_group/can_forge_status/";
             // 600 s a piece at game_dragon's rate 3 for the level-2 part (a20), seven pieces.
-            Assert.Equal("03:30:00", Text(game, forge + "time_info/time_desc"));
-            Press(game, forge + "suit_forging_btn");
+            Assert.Equal("03:30:00", game.Labels("ForgeForgingDetails")["suit_forging_details_page/" + forge + "time_info/time_desc"]);
+            game.Tap(PAGE + forge + "suit_forging_btn");
             // Theme 1, no gems, the gold and the seconds shown.
             string line = Line(game, "forge_soul_suit_equip");
             foreach (string param in new[] { "key0=1", "key1=0", "key2=7000", "key3=12600" })
@@ -137,10 +122,10 @@ public class ForgeForgingJobsTests
     {
         using (Harness game = OpenDetails(AllMet()))
         {
-            string instant = PAGE + "forge_footer_status/can_instant_status/";
-            Assert.Equal("210", Text(game, instant + "gem_info/gem_num_desc"));
+            string instant = "forge_footer_status/instant_btn_tab_group/can_instant_status/";
+            Assert.Equal("210", game.Labels("ForgeForgingDetails")["suit_forging_details_page/" + instant + "gem_info/gem_num_desc"]);
             // game_basic's gem reminder is 0: the gems are confirmed first.
-            Press(game, instant + "suit_instant_forging_btn");
+            game.Tap(PAGE + instant + "suit_instant_forging_btn");
             game.WaitUntil(() => game.IsOpen("PromptInfo"));
             game.Tap("PromptInfo_uiwindow/blue_suggest_ok_tab_status/right_btn");
             string line = Line(game, "forge_soul_suit_equip");

@@ -1,6 +1,6 @@
-using System.Collections;
 using System.Collections.Generic;
-using UnityEngine;
+using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 
 /// <summary>
@@ -9,8 +9,8 @@ using Xunit;
 /// buttons open (pack, materials, crystals, souls, parts, compose, scroll store, scroll forging),
 /// and the requests they send, with the shipped tables (equip_material, equip_crystal, equip_soul,
 /// equip_parts and their doc_ and svr_ tables, equip_scroll_type and _theme, svr_equip_gride,
-/// game_item 217). Parts that a view's tab group hides (a placeholder's tabs share the window's
-/// root, the prefab is not shipped) are read through Text.
+/// game_item 217). Labels that a view's state tabs hide in the windows whose prefabs are not
+/// shipped (their tabs are made beside the labels) are read through Text.
 /// </summary>
 public class ForgeJobsTests
 {
@@ -31,9 +31,6 @@ public class ForgeJobsTests
 
     private static void Open(Harness game, string button, string plugin)
     {
-        // A placeholder's SetTab hides all its siblings: base_grid's status tabs hide the hub's
-        // buttons beside them, which the prefab keeps apart and shown.
-        game.Find(button).SetActive(true);
         game.Tap(button);
         game.WaitUntil(() => game.IsOpen(plugin));
     }
@@ -42,27 +39,6 @@ public class ForgeJobsTests
     private static string Text(Harness game, string path)
     {
         return game.Find(path).GetComponent<UILabel>().text;
-    }
-
-    /// <summary>
-    /// The shown row of that name under the list: a list that recycles its rows keeps the renamed
-    /// ones it put back, inactive, beside the shown one, and Find takes the first.
-    /// </summary>
-    private static Transform ShownRow(Harness game, string list, string name)
-    {
-        foreach (Transform child in game.Find(list).transform)
-        {
-            if (child.name == name && child.gameObject.activeInHierarchy)
-            {
-                return child;
-            }
-        }
-        return null;
-    }
-
-    private static bool Shows(Transform row, string path)
-    {
-        return row != null && row.Find(path).gameObject.activeInHierarchy;
     }
 
     /// <summary>The server's last line for the command, once it came.</summary>
@@ -263,27 +239,38 @@ public class ForgeJobsTests
         }
     }
 
-    [Fact]
-    public void TheUnlockDialogBuysEquipmentGrids()
+    /// <summary>A shipped table with a change, as a test's own table.</summary>
+    private static string Shipped(string table, System.Action<JsonNode> change)
     {
-        using (Harness game = Harness.Start())
+        JsonNode node = JsonNode.Parse(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", table + ".json")));
+        change(node);
+        return node.ToJsonString();
+    }
+
+    [Fact]
+    public void TheForgeExpansionUsedOnAFullPackUnlocksEquipmentGrids()
+    {
+        // One Forge Expansion (game_item 217, a chest that can be used, of game_chest's function
+        // 31) and a full pack (svr_equip_gride: its 4 grids used).
+        using (Harness game = JobSteps.Start(
+            ("game_item", Shipped("game_item", t => { t["217"]["a1"] = 4; t["217"]["a4"] = 1; })),
+            ("game_chest", Shipped("game_chest", t => t["217"] = JsonNode.Parse("{\"a0\": 0, \"a1\": [], \"a2\": 31, \"a3\": []}"))),
+            ("svr_bag", Shipped("svr_bag", t => t["item_list"]["217"] = 1)),
+            ("svr_equip_gride", "{\"limit\": 4, \"cost\": 4}")))
         {
-            game.Login();
-            // As the shop's forge-grid item opens it when the pack is full.
-            game.Send("ForgeUnlockEquipGride", "action_open", new Hashtable());
-            game.WaitUntil(() => game.IsOpen("ForgeUnlockEquipGride"));
+            Open(game, "MainMetro_uiwindow/main_items_btn", "Shop");
+            game.Tap("Shop_uiwindow/my_item_group_btn");
+            game.Tap("Shop_uiwindow/chest_group_btn");
+            Open(game, "Shop_uiwindow/items_my_chest_list_root/217_d_chest_item/can_use_status/use_root/use_btn", "ForgeUnlockEquipGride");
 
             Dictionary<string, string> dialog = game.Labels("ForgeUnlockEquipGride");
             Assert.Equal("217-Forge Expansion", dialog["item_info/name_desc"]);
-            Assert.Equal("Own: 0", dialog["item_info/own_desc"]);
-            // game_item 217's 200 gems, at game_basic's factor 197 (10000, one to one).
-            Assert.Equal("200", dialog["buy_btn/gem_num"]);
-            // game_basic's gem reminder (factor 25) is 0: every gem price asks first.
-            Open(game, "ForgeUnlockEquipGride_uiwindow/buy_btn", "PromptInfo");
-            game.Tap("PromptInfo_uiwindow/blue_suggest_ok_tab_status/right_btn");
-            string line = Line(game, "add_equip_grid");
-            Assert.Contains("key0=200", line);
-            Assert.Contains("key1=4", line);
+            Assert.Equal("Own: 1", dialog["item_info/own_desc"]);
+            Assert.False(game.Shows("ForgeUnlockEquipGride_uiwindow/buy_btn"));
+            // The item, not gems, pays for a group of four grids.
+            game.Tap("ForgeUnlockEquipGride_uiwindow/use_btn");
+            Dictionary<string, string> request = JobSteps.Request(game, "add_equip_grid");
+            Assert.Equal(("0", "4", "217", "1"), (request["key0"], request["key1"], request["key2"], request["key3"]));
             Assert.Empty(game.Exceptions);
         }
     }
@@ -382,20 +369,17 @@ public class ForgeJobsTests
         using (Harness game = OpenForge(tables))
         {
             Open(game, "Forge_uiwindow/base_grid/forge_info_root", "ForgeScrollsForge");
-            string list = "ForgeScrollsForge_uiwindow/scrolls_equip_list_root";
-            game.WaitUntil(() => Shows(ShownRow(game, list, "1001_d_scrolls_equip_item"), "equip_base_root/can_forge_status"));
+            string row = "ForgeScrollsForge_uiwindow/scrolls_equip_list_root/1001_d_scrolls_equip_item/equip_base_root/";
+            game.WaitUntil(() => game.Shows(row + "can_forge_status"));
             // The answer's svr_scrolls_new: the scroll is used.
             game.SetTable("svr_scrolls_new", "{\"1001\": {\"num\": 0, \"get_time\": 100}}");
-            Transform button = ShownRow(game, list, "1001_d_scrolls_equip_item").Find("equip_base_root/can_forge_status/normal_can_forge_btn");
-            button.gameObject.AddComponent<OnClickHandle>();
-            Engine.KeepComponents(button.gameObject);
-            UICamera.Notify(button.gameObject, "OnClick", null);
+            game.Tap(row + "can_forge_status/normal_can_forge_btn");
             Dictionary<string, string> request = JobSteps.Request(game, "compose_equip");
             Assert.Equal("1001", request["key0"]);   // the equipment and its scroll
             Assert.Equal("1001", request["key1"]);
             Assert.Equal("101", request["key2"]);    // its material
             Assert.Equal("500", request["key5"]);    // gold
-            game.WaitUntil(() => Shows(ShownRow(game, list, "1001_d_scrolls_equip_item"), "equip_base_root/cannot_forge_status"));
+            game.WaitUntil(() => game.Shows(row + "cannot_forge_status"));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -97,7 +97,7 @@ public class FrameworkJobsTests
             game.WaitUntil(() => game.IsOpen("Resource"));
             game.Wait(0.5f);
             // The 10,000 food item (game_item 301, 200 gems), none in svr_bag: bought and used.
-            game.Tap("Resource_uiwindow/resource_list_root/301_d_200_d_item/buy_status/buy_root/buy_btn");
+            game.Tap("Resource_uiwindow/resource_list_root/301_d_200_d_item/status_root/buy_status/buy_btn");
             game.WaitUntil(() => game.IsOpen("PromptInfo"));
             Dictionary<string, string> prompt = game.Labels("PromptInfo");
             Assert.Equal("Spend gems on this item?", prompt["base_info_root/info_desc"]);

@@ -54,8 +54,15 @@ public class MailJobsTests
         {
             game.Tap("Mail_uiwindow/" + MAIL_ROW);
             game.WaitUntil(() => game.IsOpen("MailDetail") && Sent(game, "mail_read"));
-            Assert.Equal("K1 Brenna", game.Labels("MailDetail")["player_mail_page/mail_page_title"]);
             Assert.True(Sent(game, "mail_detail_get", "key0=0", "key1=10002", "key2=10001", "key3=5001"));
+            game.Wait(0.5f);
+            Dictionary<string, string> labels = game.Labels("MailDetail");
+            Assert.Equal("K1 Brenna", labels["player_mail_page/mail_page_title"]);
+            // Brenna's message in the thread's list, sent at 1700000000 (2023-11-14 22:13:20 UTC,
+            // shown in local time).
+            const string MESSAGE = "player_mail_page/mail_list_panel/mail_item_list/0_d_5001_d_1_d_mail_list_item/others_status_root/";
+            Assert.Equal("I can send you 5,000 wood tomorrow.", labels[MESSAGE + "msg_desc"]);
+            Assert.Matches("^2023-11-1[45] [0-9]{2}:[0-9]{2}:20$", labels[MESSAGE + "time_desc"]);
 
             game.Tap("MailDetail_uiwindow/player_mail_page/mail_mark_btn");
             game.WaitUntil(() => Sent(game, "mail_star", "key0=0:5001"));
@@ -75,16 +82,45 @@ public class MailJobsTests
             game.Tap("Mail_uiwindow/" + ALLIANCE_ROW);
             game.WaitUntil(() => game.IsOpen("MailListInfo") && Sent(game, "mail_detail_get", "key0=1"));
             game.Wait(0.5f);
-            const string ROW = "mail_list_page/mail_item_list/0_d_5002_d_item";
+            const string ROW = "mail_list_page/mail_item_list/0_d_5002_d_mail_list_item";
             Dictionary<string, string> labels = game.Labels("MailListInfo");
             Assert.Equal("Corin", labels[ROW + "/normal_mail_status/have_unread_status/title_lb"]);
             Assert.Equal("All members gather at the hall at noon.", labels[ROW + "/normal_mail_status/have_unread_status/content_lb"]);
+            // The row opens the mail.
+            game.Tap("MailListInfo_uiwindow/" + ROW);
+            game.WaitUntil(() => game.IsOpen("MailDetail") && game.Labels("MailDetail").ContainsKey("mail_detail_page/other_status_root/mail_detail_text"));
+            Assert.Equal("All members gather at the hall at noon.", game.Labels("MailDetail")["mail_detail_page/other_status_root/mail_detail_text"]);
+            game.Tap("MailDetail_uiwindow/mail_detail_page/mail_page_list_back_btn");
+            game.WaitUntil(() => !game.IsOpen("MailDetail") && game.Shows("MailListInfo_uiwindow/" + ROW));
 
             // Edit mode, the row's select toggle (four levels under the row), delete.
             game.Tap("MailListInfo_uiwindow/mail_edit_btn");
             game.Tap("MailListInfo_uiwindow/" + ROW + "/edit_mail_status/choice_root/choice_bg/mail_item_select_click_under");
             game.Tap("MailListInfo_uiwindow/mail_delete_btn");
             game.WaitUntil(() => Sent(game, "mail_del", "key0=0:5002"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ASystemMailShowsItsTextAndCollectsItsReward()
+    {
+        // A system mail (display type 4) of two of item 200, not collected.
+        string mail = "{\"base\": [5003, 1700000200, 4, 0, \"\", 10001, 0, 0, 4, [], \"\", 2, 1, \"Aldric\", \"\", 0, 0, 0, -1, -1],"
+            + " \"text\": {\"title\": \"A gift\", \"content\": \"For your help at the walls.\", \"url\": \"\", \"jmp_type\": 0}, \"reward\": [[0, 200, 2]], \"collect\": 0, \"read\": 0, \"star\": 0}";
+        using (Harness game = JobSteps.Start(("svr_mail_total_list", "{\"cur_page\": 1, \"total_num\": 1, \"unread_num\": 1, \"entries\": [{\"head_mail\": " + mail + ", \"unread_num\": 1, \"total_num\": 1}]}"),
+            ("svr_mail_detail_list", "{\"cur_page\": 1, \"total_num\": 1, \"unread_num\": 1, \"entries\": [" + mail + "]}")))
+        {
+            const string ROW = "mail_page/mail_item_list/0_d_5003_d_4_d_mail_list_item";
+            JobSteps.Open(game, "Mail", () => game.Tap("MainMetro_uiwindow/main_mail_btn"));
+            game.WaitUntil(() => game.Labels("Mail").ContainsKey(ROW + "/title_lb"));
+            JobSteps.Open(game, "MailDetail", () => game.Tap("Mail_uiwindow/" + ROW));
+            const string PAGE = "mail_detail_page/other_status_root/";
+            game.WaitUntil(() => game.Labels("MailDetail").ContainsKey(PAGE + "mail_detail_text"));
+            Assert.Equal("For your help at the walls.", game.Labels("MailDetail")[PAGE + "mail_detail_text"]);
+
+            game.Tap("MailDetail_uiwindow/" + PAGE + "collect_status_root/have_collect_status/collect_btn");
+            Assert.Equal("5003", JobSteps.Request(game, "mail_reward_collect")["key0"]);
             Assert.Empty(game.Exceptions);
         }
     }

@@ -109,7 +109,7 @@ public class ShopJobsTests
         using (Harness game = Start(Shipped("svr_bag", t => t["item_list"]["300"] = 6), Shipped("svr_buff", t => t[311] = 10)))
         {
             Open(game, "Resource", () => game.Tap("Main_uiwindow/1_d_resouce_item"));
-            Open(game, "ItemOpenMutli", () => game.Tap("Resource_uiwindow/resource_list_root/300_d_50_d_item/use_status/use_root/use_btn"));
+            Open(game, "ItemOpenMutli", () => game.Tap("Resource_uiwindow/resource_list_root/300_d_50_d_item/status_root/use_status/use_btn"));
             string page = "select_resource_item_page/";
             Dictionary<string, string> labels = game.Labels("ItemOpenMutli");
             Assert.Equal("300-1,000 Food", labels[page + "window_title_lb"]);
