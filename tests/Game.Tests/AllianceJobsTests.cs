@@ -1,15 +1,14 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using UnityEngine;
 using Xunit;
 
 /// <summary>
 /// The alliance part's windows as the program opens them from the main city's alliance button,
 /// against the server stand-in's shipped tables (the player is in svr_alliance's alliance, which
 /// svr_alliance_list, svr_al_assist and svr_al_shop go with; a player without one gets
-/// svr_alliance_recommended): what they show and the requests their buttons send.
+/// svr_alliance_recommended): what they show and the requests their buttons send. The alliance's
+/// theme events open from the event list's rows, the chat choice from a world map tile's share.
 /// </summary>
 public class AllianceJobsTests
 {
@@ -49,56 +48,6 @@ public class AllianceJobsTests
     }
 
     /// <summary>
-    /// Text into a form's field. The window prefabs carry a FormParam on the fields whose values
-    /// a button's form hands to its action; a placeholder has none, so the field gets one here.
-    /// </summary>
-    static void Fill(Harness game, string path, string text)
-    {
-        GameObject field = game.Find(path);
-        if (field.GetComponents<FormParam>().Length == 0)
-        {
-            field.AddComponent<FormParam>();
-        }
-        game.Type(path, text);
-    }
-
-    /// <summary>
-    /// The text of a label that the view wrote but a SetTab() hid: on a placeholder window every
-    /// widget made on demand is a sibling of the tabs, so switching a tab hides them all.
-    /// </summary>
-    static string Text(Harness game, string path)
-    {
-        return game.Find(path).GetComponent<UILabel>().text;
-    }
-
-    /// <summary>
-    /// A tap on the active child of that name (or on the object at path below it), as Harness.Tap
-    /// does: a list that recycles its rows keeps the renamed ones it put back, inactive, beside the
-    /// shown one, and Find takes the first.
-    /// </summary>
-    static void TapShown(Harness game, string parent, string name, string below = null)
-    {
-        foreach (Transform child in game.Find(parent).transform)
-        {
-            if (child.name == name && child.gameObject.activeInHierarchy)
-            {
-                GameObject target = below == null ? child.gameObject : child.Find(below).gameObject;
-                if (target.GetComponents<OnClickHandle>().Length == 0)
-                {
-                    target.AddComponent<OnClickHandle>();
-                }
-                if (Engine.IsPlaceholder(target))
-                {
-                    Engine.KeepComponents(target);
-                }
-                UICamera.Notify(target, "OnClick", null);
-                return;
-            }
-        }
-        throw new ArgumentException("no active " + name + " under " + parent);
-    }
-
-    /// <summary>
     /// The window's labels once the one at key is drawn: a window that asks the server first
     /// draws with the answer, some frames after it opens.
     /// </summary>
@@ -106,26 +55,6 @@ public class AllianceJobsTests
     {
         game.WaitUntil(() => game.IsOpen(plugin) && game.Labels(plugin).ContainsKey(key));
         return game.Labels(plugin);
-    }
-
-    /// <summary>
-    /// Whether the window's view has made the object at path ("Window_uiwindow/a/b"), shown or
-    /// hidden; unlike Find it makes no blank one, which the view would then not fill.
-    /// </summary>
-    static bool Made(string path)
-    {
-        string[] names = path.Split('/');
-        Transform trans = WindowManager.GetPluginTrans(names[0]);
-        for (int i = 1; i < names.Length && trans != null; i++)
-        {
-            Transform next = null;
-            for (int j = 0; j < trans.childCount && next == null; j++)
-            {
-                next = trans.GetChild(j).name == names[i] ? trans.GetChild(j) : null;
-            }
-            trans = next;
-        }
-        return trans != null;
     }
 
     /// <summary>Whether the server got that command with those params ("key0=1").</summary>
@@ -180,11 +109,11 @@ public class AllianceJobsTests
         {
             Open(game, "Alliance_uiwindow/alliance_request_list_item", "AllianceAssistance");
             game.WaitUntil(() => Sent(game, "alliance_assist_get"));
-            const string ROW = "AllianceAssistance_uiwindow/requirement_list_root/1000102_d_2_d_1_d_transport_item/";
+            const string ROW = "page_tab_root/requirement_page_tab/requirement_list_panel/requirement_list_root/1000102_d_2_d_1_d_transport_item/";
             // The rows come with the request's answer.
-            game.WaitUntil(() => Made(ROW + "name_desc"));
-            Assert.Equal("Corin", Text(game, ROW + "name_desc"));
-            Assert.Equal("2 km", Text(game, ROW + "distance_desc"));
+            Dictionary<string, string> labels = LabelsWith(game, "AllianceAssistance", ROW + "name_desc");
+            Assert.Equal("Corin", labels[ROW + "name_desc"]);
+            Assert.Equal("2 km", labels[ROW + "distance_root/distance_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -194,12 +123,12 @@ public class AllianceJobsTests
     {
         using (Harness game = OpenAlliance())
         {
-            Open(game, "Alliance_uiwindow/edit_notice_btn", "AllianceNoticeBoard");
-            Assert.Equal("Gather at dawn.", Text(game, "AllianceNoticeBoard_uiwindow/alliance_desc_lb"));
-            Assert.Equal("Announcement", Text(game, "AllianceNoticeBoard_uiwindow/window_title_desc"));
-            game.Tap("AllianceNoticeBoard_uiwindow/desc_edit_button");
-            Fill(game, "AllianceNoticeBoard_uiwindow/itme_text_box", "Gather at noon.");
-            game.Tap("AllianceNoticeBoard_uiwindow/desc_save_button");
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/edit_notice_btn", "AllianceNoticeBoard");
+            Assert.Equal("Gather at dawn.", labels["itme_text_box/alliance_desc_lb"]);
+            Assert.Equal("Announcement", labels["window_title_desc"]);
+            game.Tap("AllianceNoticeBoard_uiwindow/basic_detail_btn/desc_edit_button");
+            game.Type("AllianceNoticeBoard_uiwindow/itme_text_box", "Gather at noon.");
+            game.Tap("AllianceNoticeBoard_uiwindow/basic_detail_btn/edit_partent/desc_save_button");
             game.WaitUntil(() => Sent(game, "alliance_notice_change", "key0=Gather at noon."));
             Assert.Empty(game.Exceptions);
         }
@@ -214,16 +143,18 @@ public class AllianceJobsTests
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page_title"));
             Assert.Equal("Alliance Management", game.Labels("Alliance")["alliance_management_page_title"]);
 
-            Open(game, "Alliance_uiwindow/alliance_description_btn", "AllianceDescription");
-            Assert.Equal("Oaks stand together.", Text(game, "AllianceDescription_uiwindow/display_desc"));
-            Fill(game, "AllianceDescription_uiwindow/alliance_desc_lb", "Oaks grow slowly.");
-            game.Tap("AllianceDescription_uiwindow/desc_save_button");
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_description_btn", "AllianceDescription");
+            Assert.Equal("Oaks stand together.", labels["display_desc"]);
+            game.Tap("AllianceDescription_uiwindow/basic_detail_btn/desc_edit_btn");
+            game.Type("AllianceDescription_uiwindow/text_box", "Oaks grow slowly.");
+            game.Tap("AllianceDescription_uiwindow/basic_detail_btn/edit_partent/desc_save_button");
             game.WaitUntil(() => Sent(game, "alliance_desc_change", "key0=Oaks grow slowly."));
 
-            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/name_change_btn", "AllianceChangeName");
-            Assert.Equal("Silver Oaks", labels["change_name_page/change_name_label"]);
-            Fill(game, "AllianceChangeName_uiwindow/change_name_label", "Golden Oaks");
-            game.Tap("AllianceChangeName_uiwindow/change_name_btn");
+            game.Tap("AllianceDescription_uiwindow/close_button");
+            labels = Open(game, "Alliance_uiwindow/name_change_btn", "AllianceChangeName");
+            Assert.Equal("Silver Oaks", labels["change_name_page/change_name_input/change_name_label"]);
+            game.Type("AllianceChangeName_uiwindow/change_name_page/change_name_input", "Golden Oaks");
+            game.Tap("AllianceChangeName_uiwindow/change_name_page/btn_status_root/can_change_status/change_name_btn");
             game.WaitUntil(() => Sent(game, "alliance_name_change", "key0=Golden Oaks"));
             Assert.Empty(game.Exceptions);
         }
@@ -275,6 +206,11 @@ public class AllianceJobsTests
             Assert.Equal("Alliance Fortress", labels[ROW + "building_name"]);
             Assert.Equal("#1 X:100 Y:105", labels[ROW + "pos_btn"]);
             Assert.Equal("(Active)", labels[ROW + "building_status"]);
+
+            // The position leads to the world map there.
+            game.Tap("AllianceBuildingMain_uiwindow/" + ROW + "pos_btn");
+            game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && game.IsOpen("WorldmapTile"));
+            Assert.False(game.IsOpen("AllianceBuildingMain"));
             Assert.Empty(game.Exceptions);
         }
     }
@@ -309,9 +245,10 @@ public class AllianceJobsTests
         {
             Dictionary<string, string> labels = Open(game, "AllianceRecommend_uiwindow/create_btn", "AllianceCreate");
             Assert.Equal("Any language", labels["select_language_lb"]);
-            Fill(game, "AllianceCreate_uiwindow/create_alliance_name_insert", "Golden Oaks");
-            Fill(game, "AllianceCreate_uiwindow/create_alliance_nickname_insert", "GOK");
-            Fill(game, "AllianceCreate_uiwindow/create_alliance_desc_insert", "Oaks grow slowly.");
+            game.Type("AllianceCreate_uiwindow/create_alliance_name_insert", "Golden Oaks");
+            // The tag is upper-cased as it is typed.
+            game.Type("AllianceCreate_uiwindow/create_alliance_nickname_insert", "gok");
+            game.Type("AllianceCreate_uiwindow/create_alliance_desc_insert", "Oaks grow slowly.");
             game.Tap("AllianceCreate_uiwindow/can_create_btn");
             game.WaitUntil(() => Sent(game, "alliance_create", "key0=Golden Oaks", "key1=GOK", "key2=Oaks grow slowly.", "key3=0"));
             Assert.Empty(game.Exceptions);
@@ -336,12 +273,11 @@ public class AllianceJobsTests
     [Fact]
     public void BuildingDetailAsksForTheFortressAndShowsItsHolderAndDurability()
     {
-        using (Harness game = Harness.Start())
+        using (Harness game = OpenAlliance())
         {
-            game.Login();
-            // What a fortress tile's enter button and the alliance's fortress row broadcast.
-            Hashtable map = new Hashtable { { "pos", 1000105 }, { "sid", 1 }, { "building_id", 1L } };
-            game.Send("AllianceBuildingDetail", "action_open", map);
+            // The fortress's row of the alliance's buildings: svr_al_building's building 1 at X:100 Y:105.
+            Open(game, "Alliance_uiwindow/alliance_building_list_item", "AllianceBuildingMain");
+            game.Tap("AllianceBuildingMain_uiwindow/buff_building_list_root/1_d_buff_building_item");
             game.WaitUntil(() => Sent(game, "al_building_info_get", "key0=1", "key1=1", "key2=1000105"));
             // svr_al_building_detail: building 1, the fortress, built and held by the player's alliance.
             const string PAGE = "fortress_building_detail_page/";
@@ -363,32 +299,28 @@ public class AllianceJobsTests
             game.Login();
             game.Tap("MainMetro_uiwindow/world_map_btn");
             game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(1000100).m_is_valid);
-            // The player's city tile's popup, as a tap on its block brings it.
-            game.Send("WorldMap", "action_block_click", new Hashtable { { "block", game.Find("WorldMap_scene/world_map_panel/world_map/100,100") } });
-            game.WaitUntil(() => game.IsOpen("WorldmapTile"));
+            // The player's city tile's popup.
+            Open(game, "WorldMap_scene/world_map_panel/world_map/100,100", "WorldmapTile");
             game.Tap("WorldmapTile_uiwindow/share_btn");
-            // Only the first row, the kingdom's chat (CHAT_CHANNEL 1), is drawn: the placeholder
-            // list's view has no height, so the alliance's chat and the recent chats stay undrawn.
+            // The kingdom's chat (CHAT_CHANNEL 1) and the alliance's (2).
             const string LIST = "primary_page/member_list_panel/member_list_root/";
             Dictionary<string, string> labels = LabelsWith(game, "ChatSelect", LIST + "1_d_single_list_item/name_desc");
             Assert.Equal("Share To", labels["primary_page/window_top_root/title"]);
             Assert.Equal("Kingdom Chat", labels[LIST + "1_d_single_list_item/name_desc"]);
+            Assert.Equal("Alliance Chat", labels[LIST + "2_d_single_list_item/name_desc"]);
 
-            TapShown(game, "ChatSelect_uiwindow/" + LIST.TrimEnd('/'), "1_d_single_list_item");
-            game.WaitUntil(() => !game.IsOpen("ChatSelect"));
+            game.Tap("ChatSelect_uiwindow/" + LIST + "1_d_single_list_item");
+            game.WaitUntil(() => !game.IsOpen("ChatSelect") && game.IsOpen("Chat"));
             Assert.Empty(game.Exceptions);
         }
     }
 
     [Fact]
-    public void AllianceThemeEventFromAMailAsksForTheEventsShowsItAndSelectsATask()
+    public void AllianceThemeEventFromTheEventListShowsItAndSelectsATask()
     {
-        using (Harness game = Harness.Start())
+        using (Harness game = EventsJobsTests.StartAtEventList())
         {
-            game.Login();
-            // What a mail about the event broadcasts: no detail, so the window asks for the events.
-            game.Send("AllianceThemeEvent", "action_open");
-            game.WaitUntil(() => Sent(game, "all_event_get"));
+            game.Tap("Event_uiwindow/" + EventsJobsTests.EventRows + "1000_d_event_list_item/theme_event_status");
             // svr_theme_al_event_list: the event going on, the alliance's points, a task to choose.
             const string TASK = "theme_tab_root/event_root/waiting_task_root/waiting_task_item_root/12_d_waiting_task_item/";
             Dictionary<string, string> labels = LabelsWith(game, "AllianceThemeEvent", TASK + "task_desc");
@@ -406,14 +338,11 @@ public class AllianceJobsTests
     }
 
     [Fact]
-    public void AvaEventFromAMailShowsTheScoresAndTheRivalsFortress()
+    public void AvaEventFromTheEventListShowsTheScoresAndTheRivalsFortress()
     {
-        using (Harness game = Harness.Start())
+        using (Harness game = EventsJobsTests.StartAtEventList())
         {
-            game.Login();
-            // What a mail about the event broadcasts: no detail, so the window asks for the events.
-            game.Send("AVAThemeEvent", "action_open");
-            game.WaitUntil(() => Sent(game, "all_event_get"));
+            game.Tap("Event_uiwindow/" + EventsJobsTests.EventRows + "1003_d_event_list_item/theme_event_status");
             // svr_ava_event_list: an ended event (so no other window sees one going on).
             Dictionary<string, string> labels = LabelsWith(game, "AVAThemeEvent", "event_info_root/name_lb");
             Assert.Equal("Fortress Clash", labels["event_info_root/name_lb"]);
@@ -421,29 +350,11 @@ public class AllianceJobsTests
             Assert.Equal("Alliances hold fortresses for jewels.", labels["event_desc_root/event_info_desc"]);
 
             game.Tap("AVAThemeEvent_uiwindow/theme_event_tab_group/competitor_tab_btn");
-            // The row's score tab hides its placeholder siblings, so their texts are read directly.
-            const string ROW = "theme_tab_root/competitor_root/competitor_list_root/102_d_1_d_1200120_d_competitor_item/ongoing_status/";
-            LabelsWith(game, "AVAThemeEvent", ROW + "score_status/score_lb");
-            Assert.Equal("Alliance: IWF", Text(game, "AVAThemeEvent_uiwindow/" + ROW + "name_desc"));
-            Assert.Equal("#1 X:120 Y:120", Text(game, "AVAThemeEvent_uiwindow/" + ROW + "fortress_location_btn"));
-            Assert.Empty(game.Exceptions);
-        }
-    }
-
-    [Fact]
-    public void BuildingsWindowsRowOpensTheBuildingsDetailAndItsPositionTheWorldMapThere()
-    {
-        using (Harness game = OpenAlliance())
-        {
-            Open(game, "Alliance_uiwindow/alliance_building_list_item", "AllianceBuildingMain");
-            // svr_al_building's building 1, the fortress, at X:100 Y:105 of server 1.
-            const string LIST = "AllianceBuildingMain_uiwindow/buff_building_list_root";
-            TapShown(game, LIST, "1_d_buff_building_item");
-            game.WaitUntil(() => Sent(game, "al_building_info_get", "key0=1", "key1=1", "key2=1000105"));
-            LabelsWith(game, "AllianceBuildingDetail", "fortress_building_detail_page/window_top_root/window_title_desc");
-            TapShown(game, LIST, "1_d_buff_building_item", "building_state_group/building_has_pos_status/pos_btn");
-            game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && game.IsOpen("WorldmapTile"));
-            Assert.False(game.IsOpen("AllianceBuildingMain"));
+            const string ROW = "theme_tab_root/competitor_root/competitor_list_root/102_d_1_d_1200120_d_competitor_item/status_root/ongoing_status/";
+            labels = LabelsWith(game, "AVAThemeEvent", ROW + "value_root/score_status/score_lb");
+            Assert.Equal("Score: 6,000", labels[ROW + "value_root/score_status/score_lb"]);
+            Assert.Equal("Alliance: IWF", labels[ROW + "name_desc"]);
+            Assert.Equal("#1 X:120 Y:120", labels[ROW + "fortress_location_btn"]);
             Assert.Empty(game.Exceptions);
         }
     }

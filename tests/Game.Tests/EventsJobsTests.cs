@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using UnityEngine;
 using Xunit;
 using static JobSteps;
 
@@ -32,6 +31,21 @@ public class EventsJobsTests
         return tables;
     }
 
+    /// <summary>Where the event list's rows stand in its window.</summary>
+    internal const string EventRows = "event_list_page/event_list_panel/event_list_root/";
+
+    /// <summary>
+    /// The game on the shipped tables overlaid by tables, with the event list opened as a system
+    /// mail's link opens it (the list has no other opener).
+    /// </summary>
+    internal static Harness StartAtEventList(params (string, string)[] tables)
+    {
+        Harness game = Start(SystemMail(3).Concat(tables).ToArray());
+        OpenMailLink(game);
+        game.WaitUntil(() => game.Shows("Event_uiwindow/" + EventRows + "2_d_event_list_item"));
+        return game;
+    }
+
     static void OpenMailLink(Harness game)
     {
         game.Tap("MainMetro_uiwindow/main_mail_btn");
@@ -40,24 +54,6 @@ public class EventsJobsTests
         game.WaitUntil(() => game.IsOpen("MailDetail"));
         game.Wait(0.2f);
         game.Tap("MailDetail_uiwindow/jump_btn");
-    }
-
-    /// <summary>
-    /// Taps a button of a list row. A scroll list that recycles its rows can keep an inactive row
-    /// of the same name before the shown one, and Harness.Find takes the first of a name; the
-    /// hidden twin is renamed so that the tap reaches the row on screen.
-    /// </summary>
-    static void TapRow(Harness game, string list_path, string row, string button)
-    {
-        Transform list = game.Find(list_path).transform;
-        for (int i = 0; i < list.childCount; i++)
-        {
-            if (list.GetChild(i).name == row && !list.GetChild(i).gameObject.activeSelf)
-            {
-                list.GetChild(i).name = row + "_hidden";
-            }
-        }
-        game.Tap(list_path + "/" + row + "/" + button);
     }
 
     [Fact]
@@ -157,15 +153,8 @@ public class EventsJobsTests
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
             Open(game, "PostNotice", () => game.Tap("Alliance_uiwindow/comment_send_btn"));
-            // As the prefab has it: the field shows its text in alliance_desc and hands it to the
-            // send button's form under that name.
-            GameObject field = game.Find("PostNotice_uiwindow/alliancedescription_scroll_view/text_box");
-            field.GetComponent<UIInput>().label = game.Find("PostNotice_uiwindow/alliancedescription_scroll_view/alliance_desc").GetComponent<UILabel>();
-            game.Find("PostNotice_uiwindow").AddComponent<Form>();
-            field.AddComponent<FormParam>().m_param_key = "alliance_desc";
             game.Type("PostNotice_uiwindow/alliancedescription_scroll_view/text_box", "Rally");
-            game.Wait(0.2f);
-            Assert.StartsWith("[FFFFFF][D23737]5[-]/", game.Labels("PostNotice")["bg_root/text_desc"]);
+            Assert.Equal("[FFFFFF]5/100[-]", game.Labels("PostNotice")["bg_root/text_desc"]);
 
             game.Tap("PostNotice_uiwindow/send_btn");
             Assert.Equal("Rally", Request(game, "alliance_wall_add")["key0"]);
@@ -184,12 +173,14 @@ public class EventsJobsTests
             Dictionary<string, string> labels = game.Labels("SevenDaysEvent");
             Assert.Equal("Seven Days of Glory", labels["event_info_root/event_title/text"]);
             Assert.Equal("Tasks done: 1/2", labels["event_info_root/event_progress_slider/text"]);
+            // A tab a day, made from the tab template beside their root; the first day's is chosen.
+            Assert.Equal("Day 1", labels["event_layer_1_tab_group/event_layer_1_tab_root/0_d_event_layer_1_tab/tab_selected_bg/lb"]);
             Assert.Equal("Day 2", labels["event_layer_1_tab_group/event_layer_1_tab_root/1_d_event_layer_1_tab/tab_unselect_bg/lb"]);
             string row = "event_quest_list_root/0_d_0_d_12_d_event_quest_list_item";
             Assert.Equal("Train 100 troops", labels[row + "/quest_title"]);
             Assert.Equal("*2", labels[row + "/reward_list_root/reward_item(Clone)/count"]);
 
-            TapRow(game, "SevenDaysEvent_uiwindow/event_quest_list_root", "0_d_0_d_12_d_event_quest_list_item", "quest_claim_status/can_claim_root/quest_reward_btn");
+            game.Tap("SevenDaysEvent_uiwindow/event_quest_list_root/0_d_0_d_12_d_event_quest_list_item/quest_claim_status/can_claim_root/quest_reward_btn");
             Dictionary<string, string> claim = Request(game, "get_novice_event_reward");
             Assert.Equal(("1", "12", "1"), (claim["key0"], claim["key1"], claim["key2"]));
             Assert.Empty(game.Exceptions);
@@ -223,7 +214,7 @@ public class EventsJobsTests
         {
             // The claim's answer carries svr_event_reward_window: 300 points reached, the rewards in mail 5003.
             Open(game, "SevenDaysEvent", () => game.Tap("Main_uiwindow/seven_days_event_btn"));
-            TapRow(game, "SevenDaysEvent_uiwindow/event_quest_list_root", "0_d_0_d_12_d_event_quest_list_item", "quest_claim_status/can_claim_root/quest_reward_btn");
+            game.Tap("SevenDaysEvent_uiwindow/event_quest_list_root/0_d_0_d_12_d_event_quest_list_item/quest_claim_status/can_claim_root/quest_reward_btn");
             Request(game, "get_novice_event_reward");
             game.Tap("SevenDaysEvent_uiwindow/close_btn");
             // The tip waits until the main city is free.
@@ -241,16 +232,14 @@ public class EventsJobsTests
     }
 
     [Fact]
-    public void EventsListOpensFromAMailsLinkAndShowsTheRunningEvent()
+    public void EventsListOpensFromAMailsLinkAndARowTheEventsDetail()
     {
         // svr_city_list: the trial altar (building 63) stands in the city; svr_event_list: the solo
         // event (type 2) runs, the others have ended.
-        using (Harness game = Start(SystemMail(3)))
+        using (Harness game = StartAtEventList())
         {
-            OpenMailLink(game);
-            game.WaitUntil(() => game.IsOpen("Event"));
             Request(game, "all_event_get");
-            string row = "event_list_root/2_d_event_list_item/normal_event_status/";
+            string row = EventRows + "2_d_event_list_item/normal_event_status/";
             game.WaitUntil(() => game.Labels("Event").ContainsKey(row + "name_desc"));
             // The list page counts down each second, on the rows of the events.
             game.Wait(1.5f);
@@ -258,8 +247,18 @@ public class EventsJobsTests
             Assert.Equal("Solo Event", labels[row + "name_desc"]);
             Assert.Matches(@"^\d+d \d\d:\d\d:\d\d$", labels[row + "status_root/end_status/progress_bar/desc"]);
             // A row for each listed event: the ended hard event's too.
-            Assert.True(labels.ContainsKey("event_list_root/1_d_event_list_item/normal_event_status/name_desc"));
+            Assert.True(labels.ContainsKey(EventRows + "1_d_event_list_item/normal_event_status/name_desc"));
             Assert.False(game.IsOpen("MailDetail"));
+
+            // The row's shown status is its button: the solo event's detail, with the player's
+            // 1,250 points, in place of the list.
+            game.Tap("Event_uiwindow/" + row.TrimEnd('/'));
+            game.WaitUntil(() => game.Labels("Event").ContainsKey("event_detail_page/window_title_desc"));
+            labels = game.Labels("Event");
+            Assert.Equal("Solo Event", labels["event_detail_page/window_title_desc"]);
+            Assert.Equal("Normal", labels["event_detail_page/difficulty_desc"]);
+            Assert.Equal("1,250", labels["point_root/point_desc"]);
+            Assert.False(game.Shows("Event_uiwindow/" + EventRows + "2_d_event_list_item"));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -1,22 +1,23 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
 /// <summary>
 /// The theme event windows of the events part (the daily theme event, the super kingdom event and
-/// the iron throne event in the same window), opened as the event list and the theme event mails
-/// open them, against the server stand-in's svr_theme_event_list and svr_super_throne_event_list.
+/// the iron throne event in the same window), opened from their rows of the event list, against
+/// the server stand-in's svr_theme_event_list and svr_super_throne_event_list.
 /// </summary>
 public class EventsThemeJobsTests
 {
-    /// <summary>Logs in, broadcasts what the opener does and waits until the window shows key.</summary>
-    static Harness Open(string plugin, Hashtable map, string key, Dictionary<string, string> tables = null)
+    /// <summary>
+    /// The event list as a mail's link opens it, on the shipped tables overlaid by tables, and the
+    /// row of the theme event of that type tapped; waits until the window shows key.
+    /// </summary>
+    static Harness Open(string plugin, int event_type, string key, params (string, string)[] tables)
     {
-        Harness game = Harness.Start(tables);
-        game.Login();
-        game.Send(plugin, "action_open", map);
+        Harness game = EventsJobsTests.StartAtEventList(tables);
+        game.Tap("Event_uiwindow/" + EventsJobsTests.EventRows + event_type + "_d_event_list_item/theme_event_status");
         game.WaitUntil(() => game.IsOpen(plugin) && game.Labels(plugin).ContainsKey(key));
         return game;
     }
@@ -40,10 +41,9 @@ public class EventsThemeJobsTests
     }
 
     [Fact]
-    public void ThemeEventFromAMailAsksForTheEventsAndShowsItsGoals()
+    public void ThemeEventFromTheEventListShowsItsGoals()
     {
-        // What a mail about the event broadcasts: no detail, so the window asks for the events.
-        using (Harness game = Open("ThemeEvent", new Hashtable(), "event_info_root/name_lb"))
+        using (Harness game = Open("ThemeEvent", 999, "event_info_root/name_lb"))
         {
             Dictionary<string, string> labels = game.Labels("ThemeEvent");
             Assert.Equal("Gathering Frenzy", labels["event_info_root/name_lb"]);
@@ -63,18 +63,14 @@ public class EventsThemeJobsTests
     }
 
     [Fact]
-    public void ThemeEventFromAMailOnItsRankTabShowsTheRankingAndAsksAgain()
+    public void ThemeEventsRankTabAsksForTheEventsAndShowsTheRanking()
     {
-        // A mail names the rank tab once the event is past its end; the opening draws the ranking
-        // of the events it asked for, the tab's button asks again.
         const string RANK = "ongoing_rank_list_root/";
-        using (Harness game = Open("ThemeEvent", new Hashtable { { "theme_detail_page", 2 } }, RANK + "have_rank_status/rank_desc"))
+        using (Harness game = Open("ThemeEvent", 999, "event_info_root/name_lb"))
         {
-            Dictionary<string, string> labels = game.Labels("ThemeEvent");
+            Dictionary<string, string> labels = TapAsking(game, "ThemeEvent", "theme_event_tab_group/rank_tab_btn", RANK + "have_rank_status/rank_desc");
             Assert.Equal("(SOK)Bryn", labels[RANK + "rank_list_root/rank_list_panel/[10002]rank_list_item/name_desc"]);
             Assert.Equal("3,100", labels[RANK + "rank_list_root/rank_list_panel/[10002]rank_list_item/points_desc"]);
-
-            labels = TapAsking(game, "ThemeEvent", "theme_event_tab_group/rank_tab_btn", RANK + "have_rank_status/rank_desc");
             Assert.Equal("2", labels[RANK + "have_rank_status/rank_desc"]);
             Assert.Equal("Aldric", labels[RANK + "have_rank_status/name_desc"]);
             Assert.Empty(game.Exceptions);
@@ -82,10 +78,10 @@ public class EventsThemeJobsTests
     }
 
     [Fact]
-    public void SuperKingdomEventFromAMailShowsTheEventAndItsFinalRanking()
+    public void SuperKingdomEventFromTheEventListShowsTheEventAndItsFinalRanking()
     {
         const string PAGE = "skvk_theme_detail_page/";
-        using (Harness game = Open("SKVKThemeEvent", new Hashtable(), PAGE + "event_info_root/name_lb"))
+        using (Harness game = Open("SKVKThemeEvent", 1002, PAGE + "event_info_root/name_lb"))
         {
             Dictionary<string, string> labels = game.Labels("SKVKThemeEvent");
             Assert.Equal("Kingdom Clash", labels[PAGE + "event_info_root/name_lb"]);
@@ -104,14 +100,13 @@ public class EventsThemeJobsTests
     }
 
     [Fact]
-    public void IronThroneEventFromAMailLeadsToTheThroneOnTheWorldMap()
+    public void IronThroneEventFromTheEventListLeadsToTheThroneOnTheWorldMap()
     {
         // The same table with the iron throne's event_type; game_division puts kingdom 1 under
         // the throne at 2500300.
         string json = File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_super_throne_event_list.json"));
-        Dictionary<string, string> tables = new Dictionary<string, string> { { "svr_super_throne_event_list", json.Replace("\"event_type\": 0", "\"event_type\": 1") } };
         const string THRONE = "iron_throne_theme_detail_page/available_iron_throne_root/";
-        using (Harness game = Open("SKVKThemeEvent", new Hashtable { { "theme_event_type", 1004 } }, THRONE + "name_desc", tables))
+        using (Harness game = Open("SKVKThemeEvent", 1004, THRONE + "name_desc", ("svr_super_throne_event_list", json.Replace("\"event_type\": 0", "\"event_type\": 1"))))
         {
             Dictionary<string, string> labels = game.Labels("SKVKThemeEvent");
             Assert.Equal("Kingdom Clash", labels["iron_throne_theme_detail_page/event_info_root/name_lb"]);
