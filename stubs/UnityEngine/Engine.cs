@@ -188,11 +188,14 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb) RefreshBehaviour(mb);
 		}
 
+		/// Whether a placeholder gains a component of type on demand: not an abstract engine type,
+		/// and not the window's Form, which a prefab places where its inputs are gathered (one at
+		/// every parent would gather the inputs of all of a window's pages).
 		internal static bool CanAddToPlaceholder(Type type)
 		{
 			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && !type.ContainsGenericParameters
 				&& type != typeof(Component) && type != typeof(Behaviour) && type != typeof(MonoBehaviour) && type != typeof(Transform)
-				&& type != typeof(Collider) && type != typeof(Renderer);
+				&& type != typeof(Collider) && type != typeof(Renderer) && type != typeof(Form);
 		}
 
 		/// A component class by its name (for GetComponent(string)).

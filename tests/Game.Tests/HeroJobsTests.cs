@@ -289,17 +289,6 @@ public class HeroJobsTests
     }
 
     /// <summary>
-    /// Test-only, until the stand-in has a rule for it: AccountInput's root keeps just the
-    /// components it has, as the prefab's root holds no Form (its pages do). A placeholder root
-    /// gains a Form when a tap asks for one, and a form there gathers the fields of every page,
-    /// the last page's empty ones taking the place of those typed.
-    /// </summary>
-    private static void KeepRootWithoutForm(Harness game)
-    {
-        Engine.KeepComponents(game.Find("AccountInput_uiwindow"));
-    }
-
-    /// <summary>
     /// A game without an account yet (op_account_status 0), its account window open on the account
     /// page, the page of AccountInput that the button opens, and the mail and password typed there.
     /// </summary>
@@ -308,7 +297,6 @@ public class HeroJobsTests
         Harness game = JobSteps.Start(("op_account_status", "{\"status\": 0}"));
         OpenAccount(game, "account_root/account_desc");
         Open(game, "Account_uiwindow/account_page/" + button, "AccountInput");
-        KeepRootWithoutForm(game);
         string prefix = page.Substring(0, page.IndexOf('_'));
         game.Type("AccountInput_uiwindow/" + page + "/" + prefix + "_mail_input_root/mail_input", "aldric@mail.example");
         game.Type("AccountInput_uiwindow/" + page + "/" + prefix + "_password_input_root/password_input", "secret");
@@ -420,7 +408,6 @@ public class HeroJobsTests
         int inits = game.ServerLines.FindAll(l => l.StartsWith("init ")).Count;
         game.Tap("AccountPop_uiwindow/chose_page/left_btn");
         game.WaitUntil(() => game.IsOpen("AccountInput") && game.Shows("AccountInput_uiwindow/change_page"));
-        KeepRootWithoutForm(game);
         return inits;
     }
 
