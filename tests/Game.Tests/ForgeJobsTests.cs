@@ -9,8 +9,7 @@ using Xunit;
 /// buttons open (pack, materials, crystals, souls, parts, compose, scroll store, scroll forging),
 /// and the requests they send, with the shipped tables (equip_material, equip_crystal, equip_soul,
 /// equip_parts and their doc_ and svr_ tables, equip_scroll_type and _theme, svr_equip_gride,
-/// game_item 217). Labels that a view's state tabs hide in the windows whose prefabs are not
-/// shipped (their tabs are made beside the labels) are read through Text.
+/// game_item 217).
 /// </summary>
 public class ForgeJobsTests
 {
@@ -33,12 +32,6 @@ public class ForgeJobsTests
     {
         game.Tap(button);
         game.WaitUntil(() => game.IsOpen(plugin));
-    }
-
-    /// <summary>The text of the label at path, shown or hidden.</summary>
-    private static string Text(Harness game, string path)
-    {
-        return game.Find(path).GetComponent<UILabel>().text;
     }
 
     /// <summary>The server's last line for the command, once it came.</summary>
@@ -64,14 +57,15 @@ public class ForgeJobsTests
         using (Harness game = OpenForge(tables))
         {
             Assert.Equal("Lv.2 Forge", game.Labels("Forge")["building_info_root/building_name_desc"]);
-            Assert.Equal("0", Text(game, "Forge_uiwindow/base_grid/scroll_num_desc"));
+            // No scrolls: their count is not shown.
+            Assert.False(game.Shows("Forge_uiwindow/base_grid/scroll_num_desc"));
 
             Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
-            string row = "ForgePack_uiwindow/equip_pack_list_root/90001_d_equip_pack_item";
-            game.WaitUntil(() => game.Shows(row));
+            string row = "equip_pack_list_root/90001_d_equip_pack_item";
+            game.WaitUntil(() => game.Shows("ForgePack_uiwindow/" + row));
             Assert.Equal("Equipment", game.Labels("ForgePack")["forge_pack_page/window_top_root/title"]);
             // The id is put before the name twice outside release builds (the basic's and the pack's).
-            Assert.Equal("1001-1001-Iron Helm", Text(game, row + "/has_equip_status/name_desc"));
+            Assert.Equal("1001-1001-Iron Helm", game.Labels("ForgePack")[row + "/has_equip_status/name_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -155,12 +149,13 @@ public class ForgeJobsTests
         using (Harness game = OpenForge())
         {
             Open(game, "Forge_uiwindow/inventory_grid/material_info_root", "ForgeMatter");
-            string row = "ForgeMatter_uiwindow/material_mat_list_root/101_d_material_mat_item";
-            Assert.Equal("101-Iron Ore", Text(game, row + "/name_desc"));
-            Assert.Equal("3", Text(game, row + "/num_desc"));
+            string row = "material_mat_list_root/101_d_material_mat_item";
+            Dictionary<string, string> labels = game.Labels("ForgeMatter");
+            Assert.Equal("101-Iron Ore", labels[row + "/name_desc"]);
+            Assert.Equal("3", labels[row + "/num_desc"]);
 
-            Open(game, row, "ForgeMatterDetails");
-            Assert.Equal("Smelted into the blades of the forge.", Text(game, "ForgeMatterDetails_uiwindow/material_base_info_root/desc"));
+            Open(game, "ForgeMatter_uiwindow/" + row, "ForgeMatterDetails");
+            Assert.Equal("Smelted into the blades of the forge.", game.Labels("ForgeMatterDetails")["material_detail_page/material_base_info_root/desc"]);
             Open(game, "ForgeMatterDetails_uiwindow/sell_btn", "PromptInfo");
             // equip_material gives 50 gold a piece.
             Assert.Equal("Sell 3 101-Iron Ore for 150 gold?", game.Labels("PromptInfo")["base_info_root/info_desc"]);
@@ -179,11 +174,12 @@ public class ForgeJobsTests
         {
             Open(game, "Forge_uiwindow/inventory_grid/crystals_info_root", "ForgeMatter");
             // svr_crystal: two of crystal 301 (equip_crystal, a normal crystal of doc type 30).
-            string row = "ForgeMatter_uiwindow/crystal_mat_list_root/301_d_crystal_mat_item";
-            game.WaitUntil(() => game.Shows(row));
-            Assert.Equal("Crystals", Text(game, "ForgeMatter_uiwindow/crystal_material_page/window_top_root/title"));
-            Assert.Equal("301-Ruby Shard", Text(game, row + "/name_desc"));
-            Assert.Equal("2", Text(game, row + "/num_desc"));
+            string row = "crystal_mat_list_root/301_d_crystal_mat_item";
+            game.WaitUntil(() => game.Shows("ForgeMatter_uiwindow/" + row));
+            Dictionary<string, string> labels = game.Labels("ForgeMatter");
+            Assert.Equal("Crystals", labels["crystal_material_page/window_top_root/title"]);
+            Assert.Equal("301-Ruby Shard", labels[row + "/name_desc"]);
+            Assert.Equal("2", labels[row + "/num_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -214,11 +210,12 @@ public class ForgeJobsTests
         {
             Open(game, "Forge_uiwindow/inventory_grid/soul_info_root", "ForgeMatter");
             // svr_soul: five of soul 201 (equip_soul, doc type 20, for the head).
-            string row = "ForgeMatter_uiwindow/soul_list_root/201_d_soul_part_mat_item";
-            game.WaitUntil(() => game.Shows(row));
-            Assert.Equal("Souls", Text(game, "ForgeMatter_uiwindow/soul_parts_page/window_top_root/title"));
-            Assert.Equal("201-Wyrm Soul", Text(game, row + "/name_desc"));
-            Assert.Equal("5", Text(game, row + "/num_desc"));
+            string row = "soul_list_root/201_d_soul_part_mat_item";
+            game.WaitUntil(() => game.Shows("ForgeMatter_uiwindow/" + row));
+            Dictionary<string, string> labels = game.Labels("ForgeMatter");
+            Assert.Equal("Souls", labels["soul_parts_page/window_top_root/title"]);
+            Assert.Equal("201-Wyrm Soul", labels[row + "/name_desc"]);
+            Assert.Equal("5", labels[row + "/num_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -230,11 +227,12 @@ public class ForgeJobsTests
         {
             Open(game, "Forge_uiwindow/inventory_grid/fragment_info_root", "ForgeMatter");
             // svr_fragment: seven of part 401 (equip_parts, doc_equipment_pieces type 40).
-            string row = "ForgeMatter_uiwindow/parts_list_root/401_d_soul_part_mat_item";
-            game.WaitUntil(() => game.Shows(row));
-            Assert.Equal("Parts", Text(game, "ForgeMatter_uiwindow/soul_parts_page/window_top_root/title"));
-            Assert.Equal("401-Wyrm Scale", Text(game, row + "/name_desc"));
-            Assert.Equal("7", Text(game, row + "/num_desc"));
+            string row = "parts_list_root/401_d_soul_part_mat_item";
+            game.WaitUntil(() => game.Shows("ForgeMatter_uiwindow/" + row));
+            Dictionary<string, string> labels = game.Labels("ForgeMatter");
+            Assert.Equal("Parts", labels["soul_parts_page/window_top_root/title"]);
+            Assert.Equal("401-Wyrm Scale", labels[row + "/name_desc"]);
+            Assert.Equal("7", labels[row + "/num_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -282,12 +280,13 @@ public class ForgeJobsTests
         using (Harness game = OpenForge(new Dictionary<string, string> { { "svr_material", "{\"101\": 8}" } }))
         {
             Open(game, "Forge_uiwindow/base_grid/compose_matter_info_root", "ForgeCompose");
-            string row = "ForgeCompose_uiwindow/mat_list_root/0_d_101_d_crystal_mat_item";
-            game.WaitUntil(() => game.Shows(row));
-            Assert.Equal("101-Iron Ore", Text(game, row + "/name_desc"));
-            Assert.Equal("8", Text(game, row + "/num_desc"));
+            string row = "mat_list_root/0_d_101_d_crystal_mat_item";
+            game.WaitUntil(() => game.Shows("ForgeCompose_uiwindow/" + row));
+            Dictionary<string, string> labels = game.Labels("ForgeCompose");
+            Assert.Equal("101-Iron Ore", labels[row + "/name_desc"]);
+            Assert.Equal("8", labels[row + "/num_desc"]);
 
-            game.Tap(row);
+            game.Tap("ForgeCompose_uiwindow/" + row);
             game.WaitUntil(() => game.Shows("ForgeCompose_uiwindow/compose_root"));
             Dictionary<string, string> compose = game.Labels("ForgeCompose");
             Assert.Equal("101-Iron Ore", compose["compose_root/source_mat/name_desc"]);
@@ -311,17 +310,19 @@ public class ForgeJobsTests
         {
             Open(game, "Forge_uiwindow/base_grid/store_info_root", "ForgeScrollsStore");
             // equip_scroll_type 1 and its doc_scroll_type name.
-            string row = "ForgeScrollsStore_uiwindow/series_list_root/1_d_series_list_item";
-            game.WaitUntil(() => game.Shows(row));
-            Assert.Equal("Dragon Arms", Text(game, row + "/name_desc"));
-            Assert.Equal("Scrolls of the arms worn against dragons.", Text(game, row + "/info_desc"));
+            string row = "series_list_root/1_d_series_list_item";
+            game.WaitUntil(() => game.Shows("ForgeScrollsStore_uiwindow/" + row));
+            Dictionary<string, string> labels = game.Labels("ForgeScrollsStore");
+            Assert.Equal("Dragon Arms", labels[row + "/name_desc"]);
+            Assert.Equal("Scrolls of the arms worn against dragons.", labels[row + "/info_desc"]);
 
             // Its theme 1 (equip_scroll_theme, doc_equipment_sub_series).
-            game.Tap(row);
-            string theme = "ForgeScrollsStore_uiwindow/theme_list_root/1_d_theme_list_item";
-            game.WaitUntil(() => game.Shows(theme));
-            Assert.Equal("Dragon Arms", Text(game, "ForgeScrollsStore_uiwindow/select_theme_page/window_top_root/title"));
-            Assert.Equal("Dragonbone", Text(game, theme + "/name_desc"));
+            game.Tap("ForgeScrollsStore_uiwindow/" + row);
+            string theme = "theme_list_root/1_d_theme_list_item";
+            game.WaitUntil(() => game.Shows("ForgeScrollsStore_uiwindow/" + theme));
+            labels = game.Labels("ForgeScrollsStore");
+            Assert.Equal("Dragon Arms", labels["select_theme_page/window_top_root/title"]);
+            Assert.Equal("Dragonbone", labels[theme + "/name_desc"]);
 
             // Back on the series page, its bag tab: the player owns no scrolls.
             game.Tap("ForgeScrollsStore_uiwindow/select_theme_page/theme_page_back_btn");

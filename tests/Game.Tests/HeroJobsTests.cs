@@ -30,16 +30,6 @@ public class HeroJobsTests
         return game.ServerLines.FindLast(l => l.StartsWith(command + " "));
     }
 
-    /// <summary>
-    /// The text the view wrote into the label at path, shown or not: the lord's skill nodes take
-    /// their layout from the item prefab they load (research_status_root), which is not shipped,
-    /// so the state tab that a node shows hides the node's labels.
-    /// </summary>
-    private static string Text(Harness game, string path)
-    {
-        return game.Find(path).GetComponent<UILabel>().text;
-    }
-
     private static void Open(Harness game, string button, string plugin)
     {
         game.Tap(button);
@@ -94,7 +84,7 @@ public class HeroJobsTests
             game.Tap("HeroSkillAdd_uiwindow/skill_normal_tab/skill_normal_btn_status_root/have_status/add_skill_btn");
             Assert.Contains("key0=101:2", Line(game, "lord_skill_upgrade_new"));
             game.WaitUntil(() => game.Labels("HeroSkillAdd")["heroskilladd_left/progress_bar"] == "2/3");
-            game.WaitUntil(() => Text(game, "Lord_uiwindow/lord_skill_tree_scroll_view/0_d_tech_item/tech_level_desc") == "2/3");
+            game.WaitUntil(() => game.Labels("Lord").GetValueOrDefault("lord_skill_tree_scroll_view/0_d_tech_item/tech_level_desc") == "2/3");
             Assert.Empty(game.Exceptions);
         }
     }

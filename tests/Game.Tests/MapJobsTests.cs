@@ -27,11 +27,6 @@ public class MapJobsTests
 		return game.Labels(plugin);
 	}
 
-	static string Text(Harness game, string path)
-	{
-		return game.Find(path).GetComponent<UILabel>().text;
-	}
-
 	[Fact]
 	public void TheWorldButtonOpensTheWorldMapWithTheTilesAroundTheCity()
 	{
@@ -97,11 +92,9 @@ public class MapJobsTests
 	{
 		using (Harness game = WorldMap())
 		{
-			TapTile(game, 103, 101, "MapNest");
-			// The page's state tab hides its siblings: without the prefab they stand beside the
-			// name labels, so these are read whether shown or not.
-			Assert.Equal("Lv.2 Battlefield", Text(game, "MapNest_uiwindow/nest_page/city_name_desc"));
-			Assert.Equal("#1 X:103 Y:101", Text(game, "MapNest_uiwindow/nest_page/city_location_desc"));
+			Dictionary<string, string> labels = TapTile(game, 103, 101, "MapNest");
+			Assert.Equal("Lv.2 Battlefield", labels["nest_page/city_name_desc"]);
+			Assert.Equal("#1 X:103 Y:101", labels["nest_page/city_location_desc"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}

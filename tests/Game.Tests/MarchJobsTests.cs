@@ -45,13 +45,6 @@ public class MarchJobsTests
 		game.WaitUntil(() => game.IsOpen(plugin));
 	}
 
-	// The label's text, shown or not: a state tab of a window without its prefab hides the
-	// siblings that the prefab keeps apart from it.
-	static string Text(Harness game, string path)
-	{
-		return game.Find(path).GetComponent<UILabel>().text;
-	}
-
 	[Fact]
 	public void TheAttackButtonOfACityChoosesTroopsAndSendsTheMarch()
 	{
@@ -99,8 +92,9 @@ public class MarchJobsTests
 		{
 			Open(game, OtherCity + "scout_btn", "MarchScout");
 			// game_scout by the city's level (7).
-			Assert.Equal("700", Text(game, "MarchScout_uiwindow/normal_status/resource_num_desc"));
-			Assert.Equal("#1 X:98 Y:100", game.Labels("MarchScout")["id_desc"]);
+			Dictionary<string, string> labels = game.Labels("MarchScout");
+			Assert.Equal("700", labels["status_root/normal_status/resource_num_desc"]);
+			Assert.Equal("#1 X:98 Y:100", labels["id_desc"]);
 			game.Tap("MarchScout_uiwindow/scout_btn");
 			Dictionary<string, string> keys = Request(game, "march_scout");
 			Assert.Equal("980100", keys["key1"]);
@@ -307,8 +301,9 @@ public class MarchJobsTests
 		{
 			Open(game, MemberCity + "transport_btn", "TransportSelect");
 			// svr_city_list: 12,000 gold, 45,000 food, 30,000 wood, 8,000 stone, 2,000 ore.
-			Assert.Equal("45K", Text(game, "TransportSelect_uiwindow/food_info/food_desc"));
-			Assert.Equal("12K", Text(game, "TransportSelect_uiwindow/gold_info/gold_desc"));
+			Dictionary<string, string> labels = game.Labels("TransportSelect");
+			Assert.Equal("45K", labels["food_info/food_desc"]);
+			Assert.Equal("12K", labels["gold_info/gold_desc"]);
 			Assert.Empty(game.Exceptions);
 		}
 	}
