@@ -19,7 +19,8 @@ using Color_master;
 ///  36 war fire end time, 37 province id, 38 magic crystal left, 39 magic crystal rate,
 ///  40 magic crystal update time, 41 durability, 42 durability time, 43 alliance building id,
 ///  44 alliance building status, 45 durability status, 46-48 fortress builder alliance id, tag and
-///  name, 49-51 occupying alliance id, tag and name, 52 occupier name, 53 last login time.
+///  name, 49-51 occupying alliance id, tag and name, 52 occupier name, 53 last login time, 54 nest
+///  type (NEST_TYPE).
 /// Fortress buff areas come from svr_fortress_pos_list through DataRefreshCtl.
 /// </summary>
 public class MapModel
@@ -276,6 +277,7 @@ public class MapModel
         tile.m_occupy_al_name = GetStr(basic, 51);
         tile.m_occupy_uname = GetStr(basic, 52);
         tile.m_last_login_time = GetLong(basic, 53);
+        tile.m_nest_type = GetInt(basic, 54);
         if (tile.m_city_tile_id == 0)
         {
             tile.m_city_tile_id = tile.m_tile_id;

@@ -156,7 +156,7 @@ public class ForgeJobsTests
 
             Open(game, "ForgeMatter_uiwindow/" + row, "ForgeMatterDetails");
             Assert.Equal("Smelted into the blades of the forge.", game.Labels("ForgeMatterDetails")["material_detail_page/material_base_info_root/desc"]);
-            Open(game, "ForgeMatterDetails_uiwindow/sell_btn", "PromptInfo");
+            Open(game, "ForgeMatterDetails_uiwindow/material_detail_page/material_base_info_root/sell_root/sell_btn", "PromptInfo");
             // equip_material gives 50 gold a piece.
             Assert.Equal("Sell 3 101-Iron Ore for 150 gold?", game.Labels("PromptInfo")["base_info_root/info_desc"]);
             game.Tap("PromptInfo_uiwindow/blue_suggest_ok_tab_status/right_btn");

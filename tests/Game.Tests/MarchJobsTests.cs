@@ -26,6 +26,10 @@ public class MarchJobsTests
 	const string OtherCity = "WorldmapTile_uiwindow/player_city_page/no_capture_dragon_status/unfriend_join_city_status/";
 	const string MemberCity = "WorldmapTile_uiwindow/player_city_page/no_capture_dragon_status/member_city_status/";
 
+	// The nest page of an unoccupied nest, as a member of an alliance sees it.
+	const string NestPage = "MapNest_uiwindow/nest_page/";
+	const string UnoccupiedNest = NestPage + "status_root/unoccupied_status/reward_btn_tab_group/";
+
 	// The troop page's first row and its buttons.
 	const string TroopRow = "troops_list_panel/troop_item_list_root/0_d_0_d_item/";
 	const string TroopsPage = "MarchSelect_uiwindow/select_troops_page/";
@@ -215,7 +219,7 @@ public class MarchJobsTests
 	{
 		using (Harness game = TileOnWorldMap(103, 101, "MapNest"))
 		{
-			Open(game, "MapNest_uiwindow/improve_march_num", "MarchEffect");
+			Open(game, NestPage + "improve_march_num", "MarchEffect");
 			string item = "items_list_root/0_d_601_d_item/";
 			game.WaitUntil(() => game.Labels("MarchEffect").ContainsKey(item + "item_name"));
 			Dictionary<string, string> labels = game.Labels("MarchEffect");
@@ -268,9 +272,15 @@ public class MarchJobsTests
 	[Fact]
 	public void TheNestsRewardButtonListsItsRewardsButTheFirst()
 	{
-		using (Harness game = TileOnWorldMap(103, 101, "MapNest"))
+		// The nest at 103,101 of nest type 1 (basic 54), whose page offers its rewards.
+		string map = File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_map_new.json"));
+		int row = map.IndexOf("\"1030101\"");
+		int end = map.IndexOf("]}", row);
+		map = map.Substring(0, end) + ", 1" + map.Substring(end);
+		using (Harness game = TileOnWorldMap(103, 101, "MapNest", new Dictionary<string, string> { { "svr_map_new", map } }))
 		{
-			Open(game, "MapNest_uiwindow/reward_btn", "NestReward");
+			Assert.True(game.Shows(UnoccupiedNest + "reward_btn") && !game.Shows(UnoccupiedNest + "equip_btn"));
+			Open(game, UnoccupiedNest + "reward_btn", "NestReward");
 			// wild_res: food, then 1,000 gold; the first is the nest's supply.
 			game.WaitUntil(() => game.Labels("NestReward").ContainsValue("Gold"));
 			Assert.DoesNotContain("Food", game.Labels("NestReward").Values);
@@ -285,7 +295,7 @@ public class MarchJobsTests
 	{
 		using (Harness game = TileOnWorldMap(103, 101, "MapNest"))
 		{
-			Open(game, "MapNest_uiwindow/equip_btn", "NestHelp");
+			Open(game, UnoccupiedNest + "equip_btn", "NestHelp");
 			// wild_res: a battlefield yields food first.
 			Dictionary<string, string> labels = game.Labels("NestHelp");
 			Assert.Equal("Gather at the Battlefield together.", labels["detail_info/prompt_desc"]);
