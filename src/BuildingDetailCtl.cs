@@ -59,7 +59,7 @@ public class BuildingDetailCtl : BuildingBaseCtl
                 }
                 break;
             case BuildingDetail.BUILD_GEM_COST:
-                OpenFirstResourceShort();
+                OpenFirstResourceShort(m_building_detail, m_cur_plugin);
                 break;
             case BuildingDetail.QUEUE:
             case BuildingDetail.UPGRADING:
@@ -112,13 +112,7 @@ public class BuildingDetailCtl : BuildingBaseCtl
     /// </summary>
     IEnumerator action__d_requirement_item(Hashtable map)
     {
-        Transform btn = (Transform)map["button"];
-        int index = int.Parse(Util.GetParamList(btn.name)[0]);
-        Requirement require = m_building_detail.m_requirement[index];
-        if (require.m_type == (int)REWARD_TYPE.RESOURCE)
-        {
-            OpenResource(require.m_id);
-        }
+        OpenRequirementResource(m_building_detail, (Transform)map["button"], m_cur_plugin);
         yield break;
     }
 
@@ -133,25 +127,42 @@ public class BuildingDetailCtl : BuildingBaseCtl
         yield break;
     }
 
-    private void OpenFirstResourceShort()
+    /// <summary>
+    /// The Resource window for the first resource of the detail's requirements that lacks; back
+    /// from it, plugin's action_resource_callback (this window's and CreateBuilding's).
+    /// </summary>
+    public static void OpenFirstResourceShort(BuildingDetail detail, string plugin)
     {
-        for (int i = 0; i < m_building_detail.m_requirement.Count; i++)
+        for (int i = 0; i < detail.m_requirement.Count; i++)
         {
-            Requirement require = m_building_detail.m_requirement[i];
+            Requirement require = detail.m_requirement[i];
             if (require.m_type == (int)REWARD_TYPE.RESOURCE && !require.m_meeted)
             {
-                OpenResource(require.m_id);
+                OpenResource(detail, require.m_id, plugin);
                 return;
             }
         }
     }
 
-    private void OpenResource(int resource_id)
+    /// <summary>
+    /// A requirement row ("index_d_requirement_item"): one of a resource opens the Resource window
+    /// for it.
+    /// </summary>
+    public static void OpenRequirementResource(BuildingDetail detail, Transform btn, string plugin)
+    {
+        Requirement require = detail.m_requirement[int.Parse(Util.GetParamList(btn.name)[0])];
+        if (require.m_type == (int)REWARD_TYPE.RESOURCE)
+        {
+            OpenResource(detail, require.m_id, plugin);
+        }
+    }
+
+    private static void OpenResource(BuildingDetail detail, int resource_id, string plugin)
     {
         Hashtable param = new Hashtable();
         param.Add("resource_id", resource_id);
-        param.Add("require_dic", DataUtil.GetRequireResourceIdList(m_building_detail.m_requirement, 1));
-        param.Add("resource_callback", MsgHelper.Action(m_cur_plugin, "action_resource_callback"));
+        param.Add("require_dic", DataUtil.GetRequireResourceIdList(detail.m_requirement, 1));
+        param.Add("resource_callback", MsgHelper.Action(plugin, "action_resource_callback"));
         MsgManager.Broadcast(MsgHelper.Action("Resource", "action_open"), param);
     }
 

@@ -91,15 +91,7 @@ public class CreateBuildingCtl : WindowBaseCtl
                 MsgManager.Broadcast(MsgHelper.Action("FreeMap", "action_building"), param);
                 break;
             case BuildingDetail.BUILD_GEM_COST:
-                for (int i = 0; i < m_building_detail.m_requirement.Count; i++)
-                {
-                    Requirement require = m_building_detail.m_requirement[i];
-                    if (require.m_type == (int)REWARD_TYPE.RESOURCE && !require.m_meeted)
-                    {
-                        OpenResource(require.m_id);
-                        break;
-                    }
-                }
+                BuildingDetailCtl.OpenFirstResourceShort(m_building_detail, m_cur_plugin);
                 break;
             case BuildingDetail.QUEUE:
                 Hashtable speed_up = new Hashtable();
@@ -115,13 +107,7 @@ public class CreateBuildingCtl : WindowBaseCtl
     /// </summary>
     IEnumerator action__d_requirement_item(Hashtable map)
     {
-        Transform btn = (Transform)map["button"];
-        int index = int.Parse(Util.GetParamList(btn.name)[0]);
-        Requirement require = m_building_detail.m_requirement[index];
-        if (require.m_type == (int)REWARD_TYPE.RESOURCE)
-        {
-            OpenResource(require.m_id);
-        }
+        BuildingDetailCtl.OpenRequirementResource(m_building_detail, (Transform)map["button"], m_cur_plugin);
         yield break;
     }
 
@@ -131,14 +117,5 @@ public class CreateBuildingCtl : WindowBaseCtl
         param.Add("building_pos", m_building_pos);
         MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_open"), param);
         yield break;
-    }
-
-    private void OpenResource(int resource_id)
-    {
-        Hashtable param = new Hashtable();
-        param.Add("resource_id", resource_id);
-        param.Add("require_dic", DataUtil.GetRequireResourceIdList(m_building_detail.m_requirement, 1));
-        param.Add("resource_callback", MsgHelper.Action(m_cur_plugin, "action_resource_callback"));
-        MsgManager.Broadcast(MsgHelper.Action("Resource", "action_open"), param);
     }
 }
