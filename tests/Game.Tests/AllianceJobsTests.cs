@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
+using static JobSteps;
 
 /// <summary>
 /// The alliance part's windows as the program opens them from the main city's alliance button,
@@ -55,13 +56,6 @@ public class AllianceJobsTests
     {
         game.WaitUntil(() => game.IsOpen(plugin) && game.Labels(plugin).ContainsKey(key));
         return game.Labels(plugin);
-    }
-
-    /// <summary>Whether the server got that command with those params ("key0=1").</summary>
-    static bool Sent(Harness game, string command, params string[] pairs)
-    {
-        return game.ServerLines.Exists(line => line.Split(' ')[0] == command
-            && Array.TrueForAll(pairs, pair => (line + " ").Contains(" " + pair + " ")));
     }
 
     [Fact]

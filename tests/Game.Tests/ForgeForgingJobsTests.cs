@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static JobSteps;
 
 /// <summary>
 /// The forge's forging details window (ForgeForgingDetails), opened as the program opens it: the
@@ -49,13 +50,6 @@ public class ForgeForgingJobsTests
             }
         }
         return rows;
-    }
-
-    /// <summary>The server's last line for the command, once it came.</summary>
-    private static string Line(Harness game, string command)
-    {
-        game.WaitUntil(() => game.ServerLines.Exists(l => l.StartsWith(command + " ")));
-        return game.ServerLines.FindLast(l => l.StartsWith(command + " "));
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Text.Json.Nodes;
 using Xunit;
+using static JobSteps;
 
 /// <summary>
 /// The forge part's windows opened as the program opens them (issue 11): the forge building of the
@@ -26,19 +27,6 @@ public class ForgeJobsTests
         game.Tap("BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn");
         game.WaitUntil(() => game.IsOpen("Forge") && !game.IsOpen("BuildingBlockPop"));
         return game;
-    }
-
-    private static void Open(Harness game, string button, string plugin)
-    {
-        game.Tap(button);
-        game.WaitUntil(() => game.IsOpen(plugin));
-    }
-
-    /// <summary>The server's last line for the command, once it came.</summary>
-    private static string Line(Harness game, string command)
-    {
-        game.WaitUntil(() => game.ServerLines.Exists(l => l.StartsWith(command + " ")));
-        return game.ServerLines.FindLast(l => l.StartsWith(command + " "));
     }
 
     [Fact]

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static JobSteps;
 
 /// <summary>
 /// The hero part's windows opened as the program opens them (issue 10), showing the server's
@@ -21,19 +22,6 @@ public class HeroJobsTests
         Harness game = Harness.Start(new Dictionary<string, string> { { "svr_player", player.ToString() } });
         game.Login();
         return game;
-    }
-
-    /// <summary>The server's last line for the command ("item_use key0=501 key1=-1 ..."), once it came.</summary>
-    private static string Line(Harness game, string command)
-    {
-        game.WaitUntil(() => game.ServerLines.Exists(l => l.StartsWith(command + " ")));
-        return game.ServerLines.FindLast(l => l.StartsWith(command + " "));
-    }
-
-    private static void Open(Harness game, string button, string plugin)
-    {
-        game.Tap(button);
-        game.WaitUntil(() => game.IsOpen(plugin));
     }
 
     /// <summary>

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using Xunit;
+using static JobSteps;
 
 /// <summary>
 /// The dragon's screen (HeroCtl, HeroView) opened as the program opens it: CombatMode's back
@@ -37,13 +38,6 @@ public class HeroScreenJobsTests
         return game;
     }
 
-    /// <summary>The server's last line for the command, once it came, with a space after it.</summary>
-    private static string Line(Harness game, string command)
-    {
-        game.WaitUntil(() => game.ServerLines.Exists(l => l.StartsWith(command + " ")));
-        return game.ServerLines.FindLast(l => l.StartsWith(command + " ")) + " ";
-    }
-
     [Fact]
     public void CombatModesBackButtonOpensTheDragonsPage()
     {
@@ -69,7 +63,7 @@ public class HeroScreenJobsTests
             game.Tap("Hero_uiwindow/list_expand_bottom_btn");
             Assert.Equal("Defence", game.Labels("Hero")["plan_list_root/2_d_plan_list_item/plan_name_desc"]);
             game.Tap("Hero_uiwindow/plan_list_root/2_d_plan_list_item");
-            Assert.Contains(" key0=2 ", Line(game, "change_dragon_plan"));
+            Assert.Contains(" key0=2 ", Line(game, "change_dragon_plan") + " ");
             Assert.Empty(game.Exceptions);
         }
     }
@@ -83,7 +77,7 @@ public class HeroScreenJobsTests
             Assert.Equal("1024-Dragon Revival", hero["dragon_status_tab_group/dead_status/item_name_desc"]);
             Assert.Equal("Own: 1", hero["dragon_status_tab_group/dead_status/own_desc"]);
             game.Tap("Hero_uiwindow/dragon_status_tab_group/dead_status/revive_btn");
-            string line = Line(game, "dragon_revive");
+            string line = Line(game, "dragon_revive") + " ";
             Assert.Contains(" key0=-1 ", line);
             Assert.Contains(" key1=1024 ", line);
             Assert.Empty(game.Exceptions);
@@ -100,7 +94,7 @@ public class HeroScreenJobsTests
             game.Tap("Hero_uiwindow/dragon_status_tab_group/dead_status/instant_revive_btn");
             game.WaitUntil(() => game.IsOpen("PromptInfo"));
             game.Tap("PromptInfo_uiwindow/blue_suggest_ok_tab_status/right_btn");
-            string line = Line(game, "dragon_revive");
+            string line = Line(game, "dragon_revive") + " ";
             Assert.Contains(" key0=500 ", line);
             Assert.Contains(" key1=0 ", line);
             Assert.Empty(game.Exceptions);
@@ -123,7 +117,7 @@ public class HeroScreenJobsTests
             Assert.True(game.Shows("HeroSelectEquip_uiwindow/equip_list_root/90001_d_equip_item"));
 
             game.Tap("HeroSelectEquip_uiwindow/hero_select_equip_page/equip_can_wear_tab_status/wear_btn");
-            string line = Line(game, "set_dragon_plan_equip");
+            string line = Line(game, "set_dragon_plan_equip") + " ";
             Assert.Contains(" key0=1 ", line);
             Assert.Contains(" key1=90001 ", line);
             Assert.Contains(" key2=1 ", line);

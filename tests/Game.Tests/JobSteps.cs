@@ -28,6 +28,33 @@ public static class JobSteps
     }
 
     /// <summary>
+    /// Taps the button and waits for the window it opens.
+    /// </summary>
+    public static void Open(Harness game, string button, string plugin)
+    {
+        game.Tap(button);
+        game.WaitUntil(() => game.IsOpen(plugin));
+    }
+
+    /// <summary>
+    /// The server's last line for the command, once it came.
+    /// </summary>
+    public static string Line(Harness game, string command)
+    {
+        game.WaitUntil(() => game.ServerLines.Exists(l => l.StartsWith(command + " ")));
+        return game.ServerLines.FindLast(l => l.StartsWith(command + " "));
+    }
+
+    /// <summary>
+    /// Whether the server printed the command with each of the key=value pairs.
+    /// </summary>
+    public static bool Sent(Harness game, string command, params string[] pairs)
+    {
+        return game.ServerLines.Exists(line => line.Split(' ')[0] == command
+            && Array.TrueForAll(pairs, pair => (line + " ").Contains(" " + pair + " ")));
+    }
+
+    /// <summary>
     /// The params of the server's last line for that command ("key0" to its value), once the
     /// request has reached it.
     /// </summary>

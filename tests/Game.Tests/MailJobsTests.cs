@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Xunit;
+using static JobSteps;
 
 /// <summary>
 /// The mail part's windows as the program opens them from the main city, against the server
@@ -21,13 +22,6 @@ public class MailJobsTests
         game.Tap("MainMetro_uiwindow/main_mail_btn");
         game.WaitUntil(() => game.IsOpen("Mail") && game.Labels("Mail").ContainsKey(MAIL_ROW + "/title_lb"));
         return game;
-    }
-
-    /// <summary>Whether the server got that command with those params ("key0=1").</summary>
-    static bool Sent(Harness game, string command, params string[] pairs)
-    {
-        return game.ServerLines.Exists(line => line.Split(' ')[0] == command
-            && Array.TrueForAll(pairs, pair => (line + " ").Contains(" " + pair + " ")));
     }
 
     [Fact]

@@ -42,13 +42,6 @@ public class MarchJobsTests
 		return new Dictionary<string, string> { { "svr_player", player.ToString() } };
 	}
 
-	// Taps the button and waits for the window it opens.
-	static void Open(Harness game, string button, string plugin)
-	{
-		game.Tap(button);
-		game.WaitUntil(() => game.IsOpen(plugin));
-	}
-
 	[Fact]
 	public void TheAttackButtonOfACityChoosesTroopsAndSendsTheMarch()
 	{
