@@ -16,7 +16,7 @@ public class EventsJobsTests
     /// The shipped mail tables with mail 5001 made a system mail (display type 4) whose link
     /// button jumps by jump_type (6: the help pages).
     /// </summary>
-    static (string, string)[] SystemMail(int jump_type)
+    internal static (string, string)[] SystemMail(int jump_type)
     {
         string dir = Path.Combine(Harness.Root, "stubs", "GameServer", "data");
         (string, string)[] tables = { ("svr_mail_total_list", null), ("svr_mail_detail_list", null) };
@@ -46,7 +46,7 @@ public class EventsJobsTests
         return game;
     }
 
-    static void OpenMailLink(Harness game)
+    internal static void OpenMailLink(Harness game)
     {
         game.Tap("MainMetro_uiwindow/main_mail_btn");
         game.WaitUntil(() => game.IsOpen("Mail") && game.Labels("Mail").ContainsKey("mail_page/mail_item_list/0_d_5001_d_4_d_mail_list_item/unread_num_lb"));

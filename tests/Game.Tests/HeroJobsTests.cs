@@ -25,12 +25,16 @@ public class HeroJobsTests
     }
 
     /// <summary>
-    /// The account window, opened by its message: the settings window that opens it is not in
-    /// this program. Waits for the label that its page shows.
+    /// The account window, opened by a system mail's link (jump type 4: player info), as the mail
+    /// window holds it. Waits for the label that its page shows.
     /// </summary>
     private static void OpenAccount(Harness game, string label)
     {
-        game.Send("Account", "action_open");
+        foreach ((string name, string json) in EventsJobsTests.SystemMail(4))
+        {
+            game.SetTable(name, json);
+        }
+        EventsJobsTests.OpenMailLink(game);
         game.WaitUntil(() => game.IsOpen("Account") && game.Labels("Account").ContainsKey(label));
     }
 
