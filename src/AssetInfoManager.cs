@@ -406,7 +406,12 @@ public class AssetInfoManager
 		OpData.MetaVersion = m_server_pkg_version;
 
 		CFileUtil.SaveDecryptString(m_downloaded_asset_info_pkg_json.ToString(), ASSET_DOWNLOAD_ROOT_PATH + ASSET_INFO_PKG_NAME);
-		CFileUtil.SaveDecryptString(m_downloaded_server_file_list_json.ToString(), ASSET_DOWNLOAD_ROOT_PATH + SVR_FILE_LIST_NAME);
+		// A second call of one start (loading again after the loading error box's OK) finds the
+		// list saved and cleared by the first.
+		if (m_downloaded_server_file_list_json != null)
+		{
+			CFileUtil.SaveDecryptString(m_downloaded_server_file_list_json.ToString(), ASSET_DOWNLOAD_ROOT_PATH + SVR_FILE_LIST_NAME);
+		}
 		Debug.Log("Save asset_info_pkg.json");
 		Debug.Log("Save server_file_list.json");
 
