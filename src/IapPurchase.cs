@@ -183,7 +183,7 @@ public class IapPurchase {
 				m_cur_transaction = new GooglePurchase(dic);
 				yield return new WaitForSeconds(2.0f);
 			}
-			else if(Application.platform == RuntimePlatform.Android){
+			else {
 				int apple_result = 0; // 0 计费中；1 成功；-1 失败
 				m_purchase_step = IAP_PURCHASE_STEP.SEND_APPLE_BEGIN;
 				IapUtil.consumeFailedCallBack = delegate(string error) {

@@ -1,6 +1,9 @@
 // Stand-in for Prime31's Google Play billing plugin (GoogleIAB, GoogleIABManager, GoogleSkuInfo,
-// GooglePurchase). There is no store here: billing answers "not available", every query, purchase
-// and consume fails through the plugin's events, and nothing is ever bought. Nothing is sent.
+// GooglePurchase). The store is reachable: init answers that billing is supported, and
+// queryInventory lists, of the products asked for, those that the game's own tables price (the
+// promotions of op_iap_promote, as IapPromoteModel reads them), at that price; it owns nothing.
+// Nobody pays here: every purchase ends unpaid, as one that the player cancels
+// (purchaseFailedEvent), so nothing is ever bought or consumed. Nothing is sent.
 using System;
 using System.Collections.Generic;
 
@@ -9,24 +12,26 @@ namespace Prime31
 	public static class GoogleIAB
 	{
 		/// <summary>
-		/// The answer that billing calls get: the billing service is not there.
+		/// The answer to every purchase: the player left the store's payment unpaid.
 		/// </summary>
-		public const string BILLING_UNAVAILABLE = "Billing service unavailable on device.";
+		public const string USER_CANCELED = "User canceled.";
 		/// <summary>
-		/// Google Play's response code for BILLING_UNAVAILABLE.
+		/// Google Play's response code for USER_CANCELED.
 		/// </summary>
-		public const int BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE = 3;
+		public const int BILLING_RESPONSE_RESULT_USER_CANCELED = 1;
+		/// <summary>
+		/// The answer to a consume: nothing is owned.
+		/// </summary>
+		public const string ITEM_NOT_OWNED = "Item not owned.";
 
-		static string s_public_key;
 		static bool s_billing_supported;
 
 		/// <summary>
-		/// Starts billing with the app's public key; the answer is billingNotSupportedEvent.
+		/// Starts billing with the app's public key; the answer is billingSupportedEvent.
 		/// </summary>
 		public static void init(string publicKey)
 		{
-			s_public_key = publicKey;
-			GoogleIABManager.RaiseBillingNotSupported(BILLING_UNAVAILABLE);
+			GoogleIABManager.RaiseBillingSupported();
 		}
 
 		public static bool isBillingSupported()
@@ -40,19 +45,48 @@ namespace Prime31
 		}
 
 		/// <summary>
-		/// Asks for the products and the purchases owned; the answer is queryInventoryFailedEvent.
+		/// Asks for the products and the purchases owned; the answer is queryInventorySucceededEvent
+		/// with no purchase and the products asked for that the game's promotions price. A product
+		/// that no table prices is not in the store.
 		/// </summary>
 		public static void queryInventory(string[] skus)
 		{
-			GoogleIABManager.RaiseQueryInventoryFailed(BILLING_UNAVAILABLE);
+			List<GoogleSkuInfo> sku_list = new List<GoogleSkuInfo>();
+			foreach (string sku in skus)
+			{
+				string price = GetPrice(sku);
+				if (price != null)
+				{
+					sku_list.Add(new GoogleSkuInfo(sku, price));
+				}
+			}
+			GoogleIABManager.RaiseQueryInventorySucceeded(new List<GooglePurchase>(), sku_list);
 		}
 
 		/// <summary>
-		/// Buys a product; the answer is purchaseFailedEvent.
+		/// The price of the product as the first promotion selling it gives it; null when none does.
+		/// </summary>
+		static string GetPrice(string sku)
+		{
+			foreach (KeyValuePair<int, IapPromoteDetail> box in IapPromoteModel.GetAllIapPromoteDetail())
+			{
+				foreach (IapPromoteBrief brief in box.Value.m_ipb_list)
+				{
+					if (brief.m_product_id == sku)
+					{
+						return brief.m_price;
+					}
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// Buys a product; the answer is purchaseFailedEvent: the purchase ends unpaid.
 		/// </summary>
 		public static void purchaseProduct(string sku, string developerPayload)
 		{
-			GoogleIABManager.RaisePurchaseFailed(BILLING_UNAVAILABLE, BILLING_RESPONSE_RESULT_BILLING_UNAVAILABLE);
+			GoogleIABManager.RaisePurchaseFailed(USER_CANCELED, BILLING_RESPONSE_RESULT_USER_CANCELED);
 		}
 
 		/// <summary>
@@ -60,7 +94,7 @@ namespace Prime31
 		/// </summary>
 		public static void consumeProduct(string sku)
 		{
-			GoogleIABManager.RaiseConsumePurchaseFailed(BILLING_UNAVAILABLE);
+			GoogleIABManager.RaiseConsumePurchaseFailed(ITEM_NOT_OWNED);
 		}
 	}
 
@@ -76,19 +110,19 @@ namespace Prime31
 		public static event Action<GooglePurchase> consumePurchaseSucceededEvent;
 		public static event Action<string> consumePurchaseFailedEvent;
 
-		internal static void RaiseBillingNotSupported(string error)
+		internal static void RaiseBillingSupported()
 		{
-			if (billingNotSupportedEvent != null)
+			if (billingSupportedEvent != null)
 			{
-				billingNotSupportedEvent(error);
+				billingSupportedEvent();
 			}
 		}
 
-		internal static void RaiseQueryInventoryFailed(string error)
+		internal static void RaiseQueryInventorySucceeded(List<GooglePurchase> purchases, List<GoogleSkuInfo> skus)
 		{
-			if (queryInventoryFailedEvent != null)
+			if (queryInventorySucceededEvent != null)
 			{
-				queryInventoryFailedEvent(error);
+				queryInventorySucceededEvent(purchases, skus);
 			}
 		}
 

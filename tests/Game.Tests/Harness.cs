@@ -341,6 +341,8 @@ public sealed class Harness : IDisposable
         }
         Engine.Reset();
         DataManager.LoginOver = false;
+        // The store's product list is static: a new start of the program begins without it.
+        IapUtil.Clear();
     }
 
     private void OnLog(string condition, string stack_trace, LogType type)

@@ -88,12 +88,12 @@ public class ShopJobsTests
     }
 
     [Fact]
-    public void TheGemsOpenTheStoreWhichTellsThatBillingIsUnavailable()
+    public void TheGemsOpenTheStoreWhichTellsThatItListsNoProduct()
     {
-        using (Harness game = Start())
+        // No promotion prices a product, so the store lists none: the error of doc_err_info
+        // 10037, and nothing bought.
+        using (Harness game = Start(("op_iap_promote", "{}")))
         {
-            // The billing stand-in answers that there is no store: no product list, the error
-            // of doc_err_info 10037, and nothing bought.
             Open(game, "Iap", () => game.Tap("Main_uiwindow/gems_info_root"));
             game.WaitUntil(() => game.IsOpen("Error"));
             Assert.StartsWith("The store cannot be reached.", game.Labels("Error")["content_lb"]);
