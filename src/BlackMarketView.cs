@@ -34,10 +34,6 @@ public class BlackMarketView : WindowBaseView
 
     public InstantianObjList m_shop_item_list = new InstantianObjList ();
     public InstantianObjList m_auction_item_list = new InstantianObjList ();
-    /// <summary>
-    /// Only the shop list is initialised here; the auction list is used without an Init call in
-    /// this class.
-    /// </summary>
     public override void view_init (Hashtable map)
     {
         string[] needAddWidgetObj = new string[] {"main_page"};
@@ -48,6 +44,8 @@ public class BlackMarketView : WindowBaseView
 
         m_shop_item_list.Init (m_ui_container["normal_item_list_panel"].transform,
             m_ui_container["items_normal_list_root"].transform);
+        m_auction_item_list.Init (m_ui_container["auction_item_list_panel"].transform,
+            m_ui_container["items_auction_list_root"].transform);
     }
 
     public override IEnumerator view_open (Hashtable map)

@@ -1,6 +1,6 @@
 /// <summary>
 /// Tile types (MapTileBase.m_tile_type) by the names the tile popup gives them; the numbers are
-/// those of WILD_NORMAL_TYPE.
+/// those of WILD_NORMAL_TYPE, but for the east island's, which WILD_NORMAL_TYPE does not name.
 /// </summary>
 public enum EMAPTILETYPE
 {
@@ -13,7 +13,9 @@ public enum EMAPTILETYPE
 	EMAPTILETYPE_MONSTER = (int)WILD_NORMAL_TYPE.MONSTER,
 	EMAPTILETYPE_FORTRESS_MONSTER = (int)WILD_NORMAL_TYPE.DARK_KNIGHT,
 	/// <summary>
-	/// Rallied only from the level that basic factor 63 sets.
+	/// The black market's tile (server type EMAPTYPE_EAST_ISLAND, 15), numbered as the dark knight's
+	/// (520, server type 12) and the dark boss's (530, 13) are. Rallied only from the level that
+	/// basic factor 63 sets.
 	/// </summary>
-	EMAPTILETYPE_EAST_ISLAND = (int)WILD_NORMAL_TYPE.DARK_BOSS,
+	EMAPTILETYPE_EAST_ISLAND = 550,
 }

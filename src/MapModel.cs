@@ -506,6 +506,8 @@ public class MapModel
                 return (int)SVR_WILD_TYPE.DARK_KNIGHT;
             case (int)WILD_NORMAL_TYPE.DARK_BOSS:
                 return (int)SVR_WILD_TYPE.DARK_BOSS;
+            case (int)EMAPTILETYPE.EMAPTILETYPE_EAST_ISLAND:
+                return (int)SVR_WILD_TYPE.BLACK_MARKET;
         }
         return (int)SVR_WILD_TYPE.NORMAL;
     }
