@@ -5,6 +5,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 
@@ -341,8 +342,11 @@ public sealed class Harness : IDisposable
         }
         Engine.Reset();
         DataManager.LoginOver = false;
-        // The store's product list is static: a new start of the program begins without it.
+        // The store's state is static: a new start of the program begins without its products and
+        // events, and with its init not yet asked (a second login of one game leaves it asked).
         IapUtil.Clear();
+        typeof(IapUtil).GetField("m_can_init_iab", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, true);
+        typeof(IapUtil).GetField("hasReceivedEvent", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
     }
 
     private void OnLog(string condition, string stack_trace, LogType type)
