@@ -55,36 +55,12 @@ public class AccountInputCtl : WindowBaseCtl
 
 	public IEnumerator action_create_btn(Hashtable hash_param)
 	{
-		string mail, password;
-		if (!GetAccountInput(hash_param, out mail, out password))
-		{
-			yield break;
-		}
-		MdNetParam mdnp = AccountModel.RequestRegist(mail, password);
-		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
-		if (NetProtocol.GetErrCode(mdnp) != 0)
-		{
-			yield break;
-		}
-		KeepAccount(mail, password);
-		RenderView(hash_param);
+		return SendAccount(hash_param, AccountModel.RequestRegist, KeepAccount);
 	}
 
 	public IEnumerator action_login_btn(Hashtable hash_param)
 	{
-		string mail, password;
-		if (!GetAccountInput(hash_param, out mail, out password))
-		{
-			yield break;
-		}
-		MdNetParam mdnp = AccountModel.RequestLogin(mail, password);
-		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
-		if (NetProtocol.GetErrCode(mdnp) != 0)
-		{
-			yield break;
-		}
-		KeepAccount(mail, password);
-		RenderView(hash_param);
+		return SendAccount(hash_param, AccountModel.RequestLogin, KeepAccount);
 	}
 
 	/// <summary>
@@ -168,20 +144,11 @@ public class AccountInputCtl : WindowBaseCtl
 	/// </summary>
 	public IEnumerator action_change_login_btn(Hashtable hash_param)
 	{
-		string mail, password;
-		if (!GetAccountInput(hash_param, out mail, out password))
+		return SendAccount(hash_param, AccountModel.RequestLogin, delegate(string mail, string password)
 		{
-			yield break;
-		}
-		MdNetParam mdnp = AccountModel.RequestLogin(mail, password);
-		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
-		if (NetProtocol.GetErrCode(mdnp) != 0)
-		{
-			yield break;
-		}
-		SaveAccount(mail, password);
-		EndAccountReplace();
-		RenderView(hash_param);
+			SaveAccount(mail, password);
+			EndAccountReplace();
+		});
 	}
 
 	/// <summary>
@@ -205,6 +172,27 @@ public class AccountInputCtl : WindowBaseCtl
 		MsgManager.Broadcast(MsgHelper.Action("WebPageHelp", "action_open"), new Hashtable());
 		RenderView(hash_param);
 		yield break;
+	}
+
+	/// <summary>
+	/// Sends the request that the page's mail and password make; once the account server takes it,
+	/// keep has the account, and the view follows the button.
+	/// </summary>
+	IEnumerator SendAccount(Hashtable hash_param, System.Func<string, string, MdNetParam> request, System.Action<string, string> keep)
+	{
+		string mail, password;
+		if (!GetAccountInput(hash_param, out mail, out password))
+		{
+			yield break;
+		}
+		MdNetParam mdnp = request(mail, password);
+		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
+		if (NetProtocol.GetErrCode(mdnp) != 0)
+		{
+			yield break;
+		}
+		keep(mail, password);
+		RenderView(hash_param);
 	}
 
 	/// <summary>

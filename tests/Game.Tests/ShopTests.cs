@@ -18,8 +18,6 @@ public class ShopTests : IDisposable
 
     public ShopTests()
     {
-        // A game that a job test ran leaves the store's product list.
-        IapUtil.Clear();
         Reset();
         Table("svr_player", Player(0, 0, 1, 0));
     }
