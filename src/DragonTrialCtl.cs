@@ -6,7 +6,8 @@ using System.Collections.Generic;
 /// Controller of the dragon trial (DragonTrialView), which the event list's enter button opens:
 /// the trial's monster and the player's shards and free attacks from svr_trial. A tap on the
 /// trial's background attacks the monster once, in the trial's mode (normal or rage); each attack
-/// wins the next reward of the monster's list.
+/// wins the next reward of the monster's list. The shards' button opens the shard shop; the rage
+/// switch changes the trial's mode.
 /// </summary>
 public class DragonTrialCtl : WindowBaseCtl
 {
@@ -74,6 +75,59 @@ public class DragonTrialCtl : WindowBaseCtl
         AddParam(hash_param, "monster", monster);
         AddParam(hash_param, "base_info", DragonTrialModel.GetDragonTrialBaseInfo());
         AddParam(hash_param, "cur_reward", monster.m_cur_reward);
+        RenderView(hash_param);
+    }
+
+    /// <summary>
+    /// The shard shop, which calls back once shards were got; the view hides the button meanwhile.
+    /// </summary>
+    IEnumerator action_get_dragonshard_btn(Hashtable hash_param)
+    {
+        Hashtable map = new Hashtable();
+        map.Add("callback", MsgHelper.Action(m_cur_plugin, "action_get_dragonshard_btn_callback"));
+        MsgManager.Broadcast(MsgHelper.Action("DragonShardBuy", "action_open"), map);
+        RenderView(hash_param);
+        yield break;
+    }
+
+    IEnumerator action_get_dragonshard_btn_callback(Hashtable hash_param)
+    {
+        AddParam(hash_param, "base_info", DragonTrialModel.GetDragonTrialBaseInfo());
+        RenderView(hash_param);
+        yield break;
+    }
+
+    IEnumerator action_violent_btn(Hashtable hash_param)
+    {
+        int cur_times = DragonTrialModel.GetDragonTrialMonsterInfo().m_cur_attack_times;
+        yield return StartCoroutine(ChangeMode(hash_param, DragonTrialModel.RequestViolentMode(cur_times)));
+    }
+
+    IEnumerator action_normal_btn(Hashtable hash_param)
+    {
+        int cur_times = DragonTrialModel.GetDragonTrialMonsterInfo().m_cur_attack_times;
+        yield return StartCoroutine(ChangeMode(hash_param, DragonTrialModel.RequestNormalMode(cur_times)));
+    }
+
+    /// <summary>
+    /// The mode's request: the view covers the tapped button while it runs (request_step 0, then
+    /// 1), then draws the monster and the costs of the new mode (2).
+    /// </summary>
+    private IEnumerator ChangeMode(Hashtable hash_param, MdNetParam mdnp)
+    {
+        AddParam(hash_param, "action_param", new Hashtable(hash_param));
+        AddParam(hash_param, "request_step", 0);
+        PreRenderView(hash_param);
+        yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
+        AddParam(hash_param, "request_step", 1);
+        PreRenderView(hash_param);
+        if (NetProtocol.GetErrCode(mdnp, true) != 0)
+        {
+            yield break;
+        }
+        AddParam(hash_param, "request_step", 2);
+        AddParam(hash_param, "monster", GetMonster());
+        AddParam(hash_param, "base_info", DragonTrialModel.GetDragonTrialBaseInfo());
         RenderView(hash_param);
     }
 

@@ -27,13 +27,14 @@ public class CityJobsTests
     }
 
     /// <summary>
-    /// The building's first function button (the slot after the upgrade button), then its window.
+    /// The building's first function button (the slot after the upgrade button; the castle has a
+    /// second, its skins), then its window.
     /// </summary>
     static Dictionary<string, string> OpenFunction(Harness game, int pos, string plugin)
     {
         TapBuilding(game, pos);
         game.Wait(0.6f);
-        game.Tap("BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn");
+        game.Tap("BuildingBlockPop_uiwindow/function_" + (pos == CASTLE ? 5 : 4) + "_root/root_2/function_status/building_function_1_btn");
         game.WaitUntil(() => game.IsOpen(plugin) && !game.IsOpen("BuildingBlockPop"));
         game.Wait(0.5f);
         return game.Labels(plugin);

@@ -201,7 +201,7 @@ public class MapJobsTests
 			Dictionary<string, string> labels = game.Labels("DragonTrial");
 			Assert.Equal("75%", labels["monster_info_root/monster_hp_progress/desc"]);
 			Assert.Equal("120", labels["dragon_trial_base_root/dragonshard_own_root/dragonshard_own_desc"]);
-			Assert.Equal("10", labels["dragon_trial_base_root/cant_free_attack_status/attack_cost_desc"]);
+			Assert.Equal("10", labels["dragon_trial_base_root/status_root/cant_free_attack_status/attack_cost_desc"]);
 			// A tap on the background attacks once more in normal mode (key0), up to 2 (key1),
 			// and the reward won flies into the list.
 			game.Tap("DragonTrial_uiwindow/trial_bg");

@@ -59,7 +59,7 @@ public class TextsJobsTests
             game.Tap("FreeMap_scene/map_obj_root/480048_d_place/scale_root/block_mesh_collider");
             game.WaitUntil(() => game.IsOpen("BuildingBlockPop"));
             game.Wait(0.6f);
-            JobSteps.Open(game, "Castle", () => game.Tap("BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn"));
+            JobSteps.Open(game, "Castle", () => game.Tap("BuildingBlockPop_uiwindow/function_5_root/root_2/function_status/building_function_1_btn"));
             // svr_city_list's food row: base, final, capacity, upkeep, then the bonuses.
             game.Tap("Castle_uiwindow/production_root/1_d_production_detail");
             game.Wait(0.2f);
