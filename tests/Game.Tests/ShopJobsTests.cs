@@ -58,7 +58,7 @@ public class ShopJobsTests
             Dictionary<string, string> labels = game.Labels("VIP");
             Assert.Equal("VIP 1 Privileges", labels["main_page_title"]);
             Assert.Equal("Stage I", labels["cur_stage_item/cur_vip_stage_desc"]);
-            Assert.Equal("Tomorrow: +30 VIP points", labels["tomorrow_get_desc"]);
+            Assert.Equal("VIP points for tomorrow's login: 30", labels["tomorrow_get_desc"]);
 
             // The add-points page: the progress to VIP 2 (game_vip_new) and the bag's point item.
             game.Tap("VIP_uiwindow/main_page_add_vip_point_btn");
