@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Controller of the forge's scroll store (ForgeScrollsStoreView): the series page, whose store
 /// tab lists the scroll series (equip_scroll_type) and whose bag tab the player's own scrolls, and
-/// the theme page of the series tapped. The caller's "callback" is broadcast once when the window
+/// the theme page of the series tapped, whose theme rows open that theme's designs
+/// (ForgeScrollsDesign). The caller's "callback" is broadcast once when the window
 /// closes.
 /// </summary>
 public class ForgeScrollsStoreCtl : WindowBaseCtl
@@ -109,6 +110,28 @@ public class ForgeScrollsStoreCtl : WindowBaseCtl
 		AddParam(hash_param, "re_pos", true);
 		RenderView(hash_param);
 		yield break;
+	}
+
+	// 选择主题：打开其卷轴设计图
+	public IEnumerator action__d_theme_list_item(Hashtable hash_param)
+	{
+		Transform btn = (Transform)hash_param["button"];
+		int theme_id = 0;
+		if (!int.TryParse(Util.GetParamList(btn.name)[0], out theme_id))
+		{
+			Debug.LogError("param error");
+			yield break;
+		}
+		SubSeriesBrief theme = EquipmentModel.GetScrollThemeById(theme_id);
+		if (theme.m_id == -1)
+		{
+			Debug.LogError("the theme is invalid, id=" + theme_id);
+			yield break;
+		}
+		Hashtable param = new Hashtable();
+		param.Add("title_desc", theme.m_name);
+		param.Add("theme_brief", theme);
+		MsgManager.Broadcast(MsgHelper.Action("ForgeScrollsDesign", "action_open"), param);
 	}
 
 	public IEnumerator action_theme_page_back_btn(Hashtable hash_param)

@@ -114,6 +114,15 @@ public class PlayerInfoCtl : WindowBaseCtl
 	}
 
 	/// <summary>
+	/// Another player's footer: asks them to be a friend, with no message (chat_friend_invite).
+	/// </summary>
+	IEnumerator action_add_friend_btn(Hashtable hash_param)
+	{
+		MdNetParam param = ContactsModel.RequestAddFriend(m_player_detail.m_user_id, string.Empty);
+		yield return StartCoroutine(NetProtocol.SyncRequest(param));
+	}
+
+	/// <summary>
 	/// A tab button tapped in the window brings no "re_pos": its list starts from the top.
 	/// </summary>
 	void AddRePos(Hashtable hash_param)

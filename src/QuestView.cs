@@ -17,6 +17,8 @@ public class QuestView : WindowBaseView
     private TabGroup m_list_tab_group = new TabGroup();
     private ObjInstantian m_empire_list = new ObjInstantian();
     private ObjInstantian m_time_quest_list = new ObjInstantian();
+    private long m_refresh_time = 0;
+    private Dictionary<Transform, long> m_end_time_dic = new Dictionary<Transform, long>();
 
     public override void view_init(Hashtable map)
     {
@@ -75,6 +77,7 @@ public class QuestView : WindowBaseView
         {
             m_ui_container[m_trans].active = false;
         }
+        CancelInvoke();
         yield break;
     }
 
@@ -141,10 +144,32 @@ public class QuestView : WindowBaseView
 
     private void SetTimeQuestTab(Hashtable map)
     {
+        CancelInvoke("UpdateTimeQuestTab");
         m_page_tab_group.SetTab(m_ui_container["quest_list_page"].transform);
-        long refresh_time = (long)map["refresh_time"];
-        m_ui_container["refresh_time_lb"].text = refresh_time > 0 ? Util.SecToDHMS((int)(refresh_time - TimerManager.GameTime())) : string.Empty;
+        m_refresh_time = (long)map["refresh_time"];
+        m_ui_container["refresh_time_lb"].text = m_refresh_time > 0 ? Util.SecToDHMS(m_refresh_time - TimerManager.GameTime()) : string.Empty;
         SetTimeQuestList((TimeQuestList)map["time_quest_list"]);
+        InvokeRepeating("UpdateTimeQuestTab", 1.0f, 1.0f);
+    }
+
+    /// <summary>
+    /// Each second while the time quests show: the refresh time and the running quests' time left.
+    /// </summary>
+    private void UpdateTimeQuestTab()
+    {
+        if (!m_ui_container["time_quest_list_root"].active)
+        {
+            CancelInvoke("UpdateTimeQuestTab");
+            return;
+        }
+        if (m_refresh_time > 0)
+        {
+            m_ui_container["refresh_time_lb"].text = Util.SecToDHMS(m_refresh_time - TimerManager.GameTime());
+        }
+        foreach (KeyValuePair<Transform, long> end_time in m_end_time_dic)
+        {
+            m_ui_container[end_time.Key]["time_left_lb"].text = Util.SecToDHMS(end_time.Value - TimerManager.GameTime());
+        }
     }
 
     /// <summary>
@@ -207,6 +232,7 @@ public class QuestView : WindowBaseView
 
         List<Transform> row_list = new List<Transform>();
         m_time_quest_list.Instantiate(show_list.Count, ref row_list);
+        m_end_time_dic.Clear();
         for (int i = 0; i < show_list.Count; i++)
         {
             TimeQuestBrief brief = show_list[i];
@@ -224,7 +250,11 @@ public class QuestView : WindowBaseView
             m_ui_container[row]["btn_root"]["start_status"]["quest_list_start_btn"].active = true;
             m_ui_container[row]["btn_root"]["ongoing_status"]["speedup_btn"].active = true;
             m_ui_container[row]["btn_root"]["collect_status"]["quest_finish_collect_btn"].active = true;
-            m_ui_container[row]["time_left_lb"].text = is_running ? Util.SecToDHMS((int)(brief.m_end_time - TimerManager.GameTime())) : string.Empty;
+            m_ui_container[row]["time_left_lb"].text = is_running ? Util.SecToDHMS(brief.m_end_time - TimerManager.GameTime()) : string.Empty;
+            if (is_running)
+            {
+                m_end_time_dic[row] = brief.m_end_time;
+            }
         }
     }
 
