@@ -75,7 +75,14 @@ static class Program
 					if (target.GetComponents<OnClickHandle>().Length == 0) target.AddComponent<OnClickHandle>();
 					Engine.KeepComponents(target);
 				}
+				// A press of the pointer where the object is and, a frame later, its release, for Unity's
+				// Input as for NGUI.
+				UICamera cam = UICamera.FindCameraForLayer(target.layer);
+				if (cam != null && cam.cachedCamera != null) Input.mousePosition = cam.cachedCamera.WorldToScreenPoint(target.transform.position);
+				Input.SetMouseButton(0, true);
 				UICamera.Notify(target, "OnPress", true);
+				Engine.Step(FRAME);
+				Input.SetMouseButton(0, false);
 				UICamera.Notify(target, "OnPress", false);
 				UICamera.Notify(target, "OnClick", null);
 				break;

@@ -27,6 +27,35 @@ public class MainView : WindowBaseView
     }
 
     /// <summary>
+    /// action_open: "scene_type" is the scene shown (0 the town, 1 the world map, 2 the map of the
+    /// servers); the arrow back to the city belongs to the maps.
+    /// </summary>
+    public override IEnumerator view_open(Hashtable map)
+    {
+        if ((int)map["scene_type"] == 0)
+        {
+            m_ui_container["distance_arrow"].active = false;
+        }
+        return base.view_open(map);
+    }
+
+    /// <summary>
+    /// action_refresh_cur_pos, as the world map's camera moves: the arrow back to the city
+    /// (distance_arrow) shows while the tile in the middle ("cur_pos") is not the city's
+    /// ("cur_city_coord"), turned from the middle ("cur_center_pos") towards the city
+    /// ("cur_city_pos"), local places on the map.
+    /// </summary>
+    public IEnumerator view_refresh_cur_pos(Hashtable map)
+    {
+        Coord cur_pos = (Coord)map["cur_pos"];
+        Coord city_coord = (Coord)map["cur_city_coord"];
+        Vector3 to_city = (Vector3)map["cur_city_pos"] - (Vector3)map["cur_center_pos"];
+        m_ui_container["distance_arrow"].active = cur_pos.m_x != city_coord.m_x || cur_pos.m_y != city_coord.m_y;
+        m_ui_container["distance_arrow"].transform.localEulerAngles = new Vector3(0f, 0f, Mathf.Atan2(to_city.y, to_city.x) * Mathf.Rad2Deg);
+        yield break;
+    }
+
+    /// <summary>
     /// action_update_user_info: "user" is the player's PlayerDetail, "has_remain_point" whether
     /// skill points wait to be spent (the tip on the head).
     /// </summary>

@@ -56,7 +56,18 @@ public class MdUtil
     public static void SwitchToMainScene()
     {
         SwitchScene(MAIN_SCENE, new Hashtable());
-        MsgManager.Broadcast(MsgHelper.Action("Main", "action_open"), new Hashtable());
+        OpenMain(0);
+    }
+
+    /// <summary>
+    /// Tells the main window the scene shown, as MainCtl's scene_type: 0 the town, 1 the world
+    /// map, 2 the map of the servers.
+    /// </summary>
+    private static void OpenMain(int scene_type)
+    {
+        Hashtable map = new Hashtable();
+        map.Add("scene_type", scene_type);
+        MsgManager.Broadcast(MsgHelper.Action("Main", "action_open"), map);
     }
 
     /// <summary>
@@ -81,6 +92,7 @@ public class MdUtil
         map.Add("offs_center", offs_center);
         map.Add("open_tip", open_tip);
         SwitchScene(WORLD_SCENE, map);
+        OpenMain(1);
     }
 
     /// <summary>
@@ -115,6 +127,7 @@ public class MdUtil
         Hashtable map = new Hashtable();
         map.Add("sid", sid);
         SwitchScene(SERVER_SCENE, map);
+        OpenMain(2);
         return true;
     }
 
@@ -131,6 +144,7 @@ public class MdUtil
         map.Add("open_tip", open_tip);
         map.Add("sid", sid == -1 ? MapModel.GetMapSvrId() : sid);
         SwitchScene(SERVER_SCENE, map);
+        OpenMain(2);
     }
 
     public static void SwitchToDargonScene()

@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// Fills a parent with copies of a template item and lays them out in rows (a static list, where
 /// InstantianObjList is the scrolling one). The template is the parent's first child (or the
-/// prefab given), hidden and copied as needed; items given back are hidden and used again.
+/// prefab given), hidden and copied as needed; items given back, and the rows that the parent
+/// already holds beside its template, are hidden and used again.
 /// Item i stands at column i % line_num and row i / line_num, one item width and item height
 /// apart, from the template's place (a height of 0 takes the template's own height).
 /// The Init form with a list of Items keeps one template per item type (children named so) for
@@ -74,6 +75,15 @@ public class ObjInstantian
         {
             m_origin = m_template.transform.localPosition;
             m_template.SetActive(false);
+            // The rows that an earlier fill left beside the template are taken over, to be used again.
+            for (int i = parent.childCount - 1; i >= 0; i--)
+            {
+                if (parent.GetChild(i) != m_template.transform)
+                {
+                    parent.GetChild(i).gameObject.SetActive(false);
+                    m_free_list.Add(parent.GetChild(i));
+                }
+            }
         }
         if (m_template != null && m_item_height <= 0f && !m_keep_width_and_height)
         {

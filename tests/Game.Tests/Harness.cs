@@ -140,7 +140,8 @@ public sealed class Harness : IDisposable
     /// <summary>
     /// A tap on the object at path (from an open window's root, e.g. "Main_uiwindow/hero_btn"),
     /// as the host does: a placeholder gets the OnClickHandle of the prefabs' buttons (unless its
-    /// prefab file gives it a click handler of its own), then NGUI delivers OnPress and OnClick.
+    /// prefab file gives it a click handler of its own), then the mouse button goes down on it
+    /// (OnPress) and a frame later up (OnPress, OnClick).
     /// </summary>
     public void Tap(string path)
     {
@@ -153,7 +154,14 @@ public sealed class Harness : IDisposable
             }
             Engine.KeepComponents(target);
         }
+        // A press of the pointer where the object is and, a frame later, its release, for Unity's
+        // Input as for NGUI.
+        UICamera cam = UICamera.FindCameraForLayer(target.layer);
+        if (cam != null && cam.cachedCamera != null) Input.mousePosition = cam.cachedCamera.WorldToScreenPoint(target.transform.position);
+        Input.SetMouseButton(0, true);
         UICamera.Notify(target, "OnPress", true);
+        Step();
+        Input.SetMouseButton(0, false);
         UICamera.Notify(target, "OnPress", false);
         UICamera.Notify(target, "OnClick", null);
     }
