@@ -95,7 +95,7 @@ public class AVAThemeEventCtl : WindowBaseCtl
 	public IEnumerator action_fortress_location_btn(Hashtable hash_param)
 	{
 		Transform button = (Transform)hash_param["button"];
-		List<string> param_list = Util.GetParamList(button.parent.parent.name);
+		List<string> param_list = Util.GetParamList(button.parent.parent.parent.name);
 		int sid = 0;
 		int pos = 0;
 		int.TryParse(param_list[1], out sid);
