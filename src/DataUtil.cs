@@ -59,7 +59,7 @@ public class DataUtil
     /// <summary>
     /// Gem price from which a spending is confirmed first.
     /// </summary>
-    public const int BASIC_INDEX_CONSUME_REMIND = 25;
+    public const int BASIC_INDEX_CONSUME_REMIND = 26;
     #endregion
 
     #region sprites named by callers

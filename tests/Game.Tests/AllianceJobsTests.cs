@@ -30,6 +30,7 @@ public class AllianceJobsTests
         JSONObject player = new JSONObject(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_player.json")));
         player.SetField("aid", 0);
         player.SetField("alpos", 0);
+        player.SetField("level", 6);   // game_basic[25]: the level that creating an alliance asks
         Dictionary<string, string> tables = new Dictionary<string, string>();
         tables.Add("svr_player", player.ToString());
         for (int i = 0; i < name_json.Length; i += 2)
