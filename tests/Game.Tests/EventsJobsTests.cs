@@ -227,6 +227,11 @@ public class EventsJobsTests
             game.Tap("EventRewardTip_uiwindow/go_to_claim_btn");
             Dictionary<string, string> mail = Request(game, "mail_detail_get");
             Assert.Equal(("5", "5003"), (mail["key0"], mail["key3"]));
+            // The server's event mails (svr_mail_detail_list_5): mail 5003 with its rewards.
+            game.WaitUntil(() => game.IsOpen("MailDetail") && game.Labels("MailDetail").GetValueOrDefault("system_mail_status/title_content_lb") != "");
+            labels = game.Labels("MailDetail");
+            Assert.Equal("Event Rewards", labels["system_mail_status/title_content_lb"]);
+            Assert.Equal("5-Minute Speed-up * 1", labels["reward_list_root/reward_item_list/item/desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
