@@ -30,7 +30,10 @@ public class TextsMoreJobsTests
             const string JUMP = "mail_detail_page/other_status_root/collect_status_root/only_jump_status/jump_btn";
             game.WaitUntil(() => game.IsOpen("MailDetail") && game.Labels("MailDetail").ContainsKey(JUMP));
             Assert.Equal("Open Account", game.Labels("MailDetail")[JUMP]);
+            // Back shows the mail tab again, which asks for the mail list once more.
             game.Tap("MailDetail_uiwindow/mail_detail_page/mail_page_list_back_btn");
+            game.WaitUntil(() => game.ServerLines.Count(line => line == "mail_get") == 2);
+            game.Wait(0.3f);
 
             const string SCOUT = "report_page/report_item_list/1_d_7002_d_1_d_report_list_item/";
             game.Tap("Mail_uiwindow/report_tab_btn");
