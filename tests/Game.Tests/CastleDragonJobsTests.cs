@@ -40,6 +40,8 @@ public class CastleDragonJobsTests
         using (Harness game = JobSteps.Start())
         {
             OpenCastleFunction(game, 1, "Castle");
+            // svr_buff 108: room for 500 defenders; svr_city_list's 300 troops all defend.
+            Assert.Equal("300/500", game.Labels("Castle")["defend_num_lb"]);
             game.Tap("Castle_uiwindow/overview_troops_item");
             game.Wait(0.2f);
             // svr_city_list: 300 of troop 0, 120 of fort 0.
