@@ -177,14 +177,14 @@ public class AllianceJobsTests
         {
             Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_store_list_item", "AllianceStore");
             Assert.Equal("350", labels["store_page/loyalty_lb"]);
-            Assert.EndsWith("5-Minute Speed-up", labels["store_list_root/200_d_0_d_store_item/name_lb"]);
-            Assert.Equal("300", labels["store_list_root/200_d_0_d_store_item/price_lb"]);
+            Assert.EndsWith("5-Minute Speed-up", labels["store_page/store_list_panel/store_list_root/200_d_0_d_store_item/name_lb"]);
+            Assert.Equal("300", labels["store_page/store_list_panel/store_list_root/200_d_0_d_store_item/price_lb"]);
 
             game.Tap("AllianceStore_uiwindow/catalog_tab_btn");
-            game.WaitUntil(() => game.Labels("AllianceStore").ContainsKey("catalog_list_root/601_d_0_d_catalog_item/name_lb"));
-            Assert.Equal("3", game.Labels("AllianceStore")["catalog_list_root/601_d_0_d_catalog_item/star_num_lb"]);
+            game.WaitUntil(() => game.Labels("AllianceStore").ContainsKey("catalog_page/catalog_list_panel/catalog_list_root/601_d_0_d_catalog_item/name_lb"));
+            Assert.Equal("3", game.Labels("AllianceStore")["catalog_page/catalog_list_panel/catalog_list_root/601_d_0_d_catalog_item/star_num_lb"]);
             // The star button sits four levels below its row.
-            game.Tap("AllianceStore_uiwindow/catalog_list_root/601_d_0_d_catalog_item/star_root/star_status/star_bg/member_star_tab_btn");
+            game.Tap("AllianceStore_uiwindow/catalog_page/catalog_list_panel/catalog_list_root/601_d_0_d_catalog_item/star_root/star_status/star_bg/member_star_tab_btn");
             game.WaitUntil(() => Sent(game, "alliance_shop_mark", "key0=601"));
             Assert.Empty(game.Exceptions);
         }
@@ -216,7 +216,7 @@ public class AllianceJobsTests
         using (Harness game = OpenWithoutAlliance("AllianceRecommend"))
         {
             game.WaitUntil(() => Sent(game, "alliance_recommend"));
-            const string ROW = "recommend_list_root/102_d_alliance_recommend_item";
+            const string ROW = "recommend_alliance_page/recommend_list_panel/recommend_list_root/102_d_alliance_recommend_item";
             Dictionary<string, string> labels = LabelsWith(game, "AllianceRecommend", ROW + "/name_desc");
             Assert.Equal("K1 [IWF]Iron Wolves", labels[ROW + "/name_desc"]);
             Assert.Equal("Leader: Dagny", labels[ROW + "/chancellor_desc"]);

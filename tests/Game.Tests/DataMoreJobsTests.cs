@@ -42,7 +42,7 @@ public class DataMoreJobsTests
             Assert.Equal("Kingdom: 1", game.Labels("Account")["current_account_info_root/svr_name_desc"]);
             Open(game, "Account_uiwindow/login_page/multidevice_btn", "AccountPop");
             // doc_account's steps, numbered.
-            Assert.Equal("Bind this game to an account on the Account page.", game.Labels("AccountPop")["multidevice_list_root/item/desc"]);
+            Assert.Equal("Bind this game to an account on the Account page.", game.Labels("AccountPop")["multidevice_page/multidevice_list_panel/multidevice_list_root/item/desc"]);
             // A switch of account reloads the game onto AccountInput's change page.
             game.Tap("AccountPop_uiwindow/close_btn");
             game.WaitUntil(() => !game.IsOpen("AccountPop"));

@@ -49,7 +49,7 @@ public class ForgeJobsTests
             Assert.False(game.Shows("Forge_uiwindow/base_grid/scroll_num_desc"));
 
             Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
-            string row = "equip_pack_list_root/90001_d_equip_pack_item";
+            string row = "forge_pack_page/content/equip_pack_tab_status/equip_pack_list_panel/equip_pack_list_root/90001_d_equip_pack_item";
             game.WaitUntil(() => game.Shows("ForgePack_uiwindow/" + row));
             Assert.Equal("Equipment", game.Labels("ForgePack")["forge_pack_page/window_top_root/title"]);
             // The id is put before the name twice outside release builds (the basic's and the pack's).

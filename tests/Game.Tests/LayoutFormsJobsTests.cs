@@ -24,9 +24,9 @@ public class LayoutFormsJobsTests
         player.SetField("aid", 0);
         using (Harness game = OpenAlliance("AllianceRecommend", ("svr_player", player.ToString())))
         {
-            game.WaitUntil(() => game.Shows("AllianceRecommend_uiwindow/recommend_list_root/102_d_alliance_recommend_item"));
+            game.WaitUntil(() => game.Shows("AllianceRecommend_uiwindow/recommend_alliance_page/recommend_list_panel/recommend_list_root/102_d_alliance_recommend_item"));
             game.Tap("AllianceRecommend_uiwindow/more_btn");
-            game.WaitUntil(() => game.Shows("AllianceRecommend_uiwindow/more_list_root/103_d_alliance_more_item"));
+            game.WaitUntil(() => game.Shows("AllianceRecommend_uiwindow/more_alliance_page/more_list_panel/more_list_root/103_d_alliance_more_item"));
             game.Type("AllianceRecommend_uiwindow/more_alliance_page/search_input_label", "Iron");
             game.Tap("AllianceRecommend_uiwindow/more_alliance_page/search_btn");
             game.WaitUntil(() => Sent(game, "alliance_search", "key2=Iron"));
@@ -58,7 +58,7 @@ public class LayoutFormsJobsTests
         {
             Open(game, "Alliance_uiwindow/alliance_store_list_item", "AllianceStore");
             game.Tap("AllianceStore_uiwindow/catalog_tab_btn");
-            const string BUTTON = "AllianceStore_uiwindow/catalog_list_root/601_d_0_d_catalog_item/star_root/star_status/star_bg/member_unstar_tab_btn";
+            const string BUTTON = "AllianceStore_uiwindow/catalog_page/catalog_list_panel/catalog_list_root/601_d_0_d_catalog_item/star_root/star_status/star_bg/member_unstar_tab_btn";
             game.WaitUntil(() => game.Shows(BUTTON));
             game.Tap(BUTTON);
             game.WaitUntil(() => Sent(game, "alliance_shop_mark", "key0=601", "key1=0"));
@@ -127,7 +127,7 @@ public class LayoutFormsJobsTests
             game.Wait(0.6f);
             Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
             Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
-            game.WaitUntil(() => game.Shows("ForgePack_uiwindow/equip_pack_list_root/90001_d_equip_pack_item"));
+            game.WaitUntil(() => game.Shows("ForgePack_uiwindow/forge_pack_page/content/equip_pack_tab_status/equip_pack_list_panel/equip_pack_list_root/90001_d_equip_pack_item"));
             Assert.DoesNotContain(game.Labels("ForgePack").Keys, key => key.EndsWith("no_equip_desc"));
             Assert.Empty(game.Exceptions);
         }
