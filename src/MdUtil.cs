@@ -153,11 +153,12 @@ public class MdUtil
     }
 
     /// <summary>
-    /// Opens the tip of the world map tile at coord, the one the map is centred on.
+    /// Opens the tip of the world map tile at coord, the one the map is centred on, when the world
+    /// map shows (from another scene the map's open selects it once there).
     /// </summary>
     public static void SelectCenterChild(Coord coord)
     {
-        if (!CheckCoordVaild(coord.m_x, coord.m_y, false))
+        if (SceneManager.GetCurScene() != WORLD_SCENE || !CheckCoordVaild(coord.m_x, coord.m_y, false))
         {
             return;
         }

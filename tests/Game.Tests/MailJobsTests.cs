@@ -55,7 +55,7 @@ public class MailJobsTests
             // Brenna's message in the thread's list, sent at 1700000000 (2023-11-14 22:13:20 UTC,
             // shown in local time).
             const string MESSAGE = "player_mail_page/mail_list_panel/mail_item_list/0_d_5001_d_1_d_mail_list_item/others_status_root/";
-            Assert.Equal("I can send you 5,000 wood tomorrow.", labels[MESSAGE + "msg_desc"]);
+            Assert.Equal("I can send you 5,000 wood tomorrow.", labels[MESSAGE + "mask_root/msg_desc"]);
             Assert.Matches("^2023-11-1[45] [0-9]{2}:[0-9]{2}:20$", labels[MESSAGE + "time_desc"]);
 
             game.Tap("MailDetail_uiwindow/player_mail_page/mail_mark_btn");
