@@ -49,6 +49,7 @@ public class ForgeScrollsDesignJobsTests
             game.WaitUntil(() => game.Labels("ForgeScrollsDetail").ContainsKey("get_root_tab/can_get_status/num_lb"));
             Assert.StartsWith("1101-", game.Labels("ForgeScrollsDetail")["srolls_equip_detail_root/equip_base_root/name_desc"]);
             Assert.Equal("200", game.Labels("ForgeScrollsDetail")["get_root_tab/can_get_status/num_lb"]);
+            Assert.Equal("Suit: Dragonbone Set", game.Labels("ForgeScrollsDetail")["equip_base_root/equip_set_tab_group/have_set_status/set_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
