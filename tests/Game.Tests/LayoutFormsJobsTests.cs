@@ -116,20 +116,4 @@ public class LayoutFormsJobsTests
             Assert.Empty(game.Exceptions);
         }
     }
-
-    [Fact]
-    public void ThePackShowsNoEmptyNoticeBesideItsPiece()
-    {
-        using (Harness game = Start())
-        {
-            game.Tap("FreeMap_scene/map_obj_root/540056_d_place/scale_root/block_mesh_collider");
-            game.WaitUntil(() => game.IsOpen("BuildingBlockPop"));
-            game.Wait(0.6f);
-            Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
-            Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
-            game.WaitUntil(() => game.Shows("ForgePack_uiwindow/forge_pack_page/content/equip_pack_tab_status/equip_pack_list_panel/equip_pack_list_root/90001_d_equip_pack_item"));
-            Assert.DoesNotContain(game.Labels("ForgePack").Keys, key => key.EndsWith("no_equip_desc"));
-            Assert.Empty(game.Exceptions);
-        }
-    }
 }

@@ -65,6 +65,8 @@ public class LayoutMoreJobsTests
             Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
             Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
             game.WaitUntil(() => ShowsLabel(game, "ForgePack", "90001_d_equip_pack_item/"));
+            // No "no equipment" beside the listed piece.
+            Assert.DoesNotContain(game.Labels("ForgePack").Keys, key => key.EndsWith("no_equip_desc"));
             string name = game.Labels("ForgePack").Keys.First(key => key.Contains("90001_d_equip_pack_item/"));
             game.Tap("ForgePack_uiwindow/" + name.Substring(0, name.IndexOf("/has_equip_status")));
             game.WaitUntil(() => ShowsLabel(game, "ForgePack", "forge_equip_details_page/window_top_root/title"));
