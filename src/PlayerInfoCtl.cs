@@ -114,10 +114,15 @@ public class PlayerInfoCtl : WindowBaseCtl
 	}
 
 	/// <summary>
-	/// Another player's footer: asks them to be a friend, with no message (chat_friend_invite).
+	/// Another player's footer: asks them to be a friend, with no message (chat_friend_invite),
+	/// unless the friends' list is full (the prompt says so).
 	/// </summary>
 	IEnumerator action_add_friend_btn(Hashtable hash_param)
 	{
+		if (ContactsModel.CheckFriendFull())
+		{
+			yield break;
+		}
 		MdNetParam param = ContactsModel.RequestAddFriend(m_player_detail.m_user_id, string.Empty);
 		yield return StartCoroutine(NetProtocol.SyncRequest(param));
 	}
