@@ -132,26 +132,8 @@ public class ForgeScrollsDesignCtl : WindowBaseCtl
 		yield break;
 	}
 
-	public IEnumerator action_guide_btn(Hashtable hash_param)
-	{
-		RenderView(hash_param);
-		yield break;
-	}
-
-	public IEnumerator action_scrolls_design_help_btn(Hashtable hash_param)
-	{
-		RenderView(hash_param);
-		yield break;
-	}
-
-	public IEnumerator action_scrolls_bag_btn(Hashtable hash_param)
-	{
-		RenderView(hash_param);
-		yield break;
-	}
-
 	// 按钮所在的卷轴行（"卷轴id_d_scrolls_equip_item"）
-	private Transform GetScrollsEquipItem(Transform btn)
+	public static Transform GetScrollsEquipItem(Transform btn)
 	{
 		while (!btn.name.EndsWith("scrolls_equip_item"))
 		{

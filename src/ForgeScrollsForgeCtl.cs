@@ -90,11 +90,7 @@ public class ForgeScrollsForgeCtl : WindowBaseCtl
 	/// </summary>
 	public IEnumerator action_normal_can_forge_btn(Hashtable hash_param)
 	{
-		Transform row = (Transform)hash_param["button"];
-		while (!row.name.EndsWith("scrolls_equip_item"))
-		{
-			row = row.parent;
-		}
+		Transform row = ForgeScrollsDesignCtl.GetScrollsEquipItem((Transform)hash_param["button"]);
 		ScrollsEquipBrief seb = EquipmentModel.GetScrollsEquipBriefById(int.Parse(Util.GetParamList(row.name)[0]), true);
 		if (!seb.m_can_forge || seb.m_ge.m_category != (int)EquipData.EQUIP_CATEGORY.OLD_EQUIP)
 		{
