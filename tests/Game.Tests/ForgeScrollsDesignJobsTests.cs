@@ -32,6 +32,23 @@ public class ForgeScrollsDesignJobsTests
     }
 
     [Fact]
+    public void AScrollThemeOpensItsDesignWindowWithTheThemesScrolls()
+    {
+        using (Harness game = Start())
+        {
+            OpenThemes(game);
+            OpenDesign(game);
+            Dictionary<string, string> labels = game.Labels("ForgeScrollsDesign");
+            Assert.Equal("Dragonbone", labels["window_top_root/title"]);
+            Assert.StartsWith("1101-", labels["scrolls_equip_list_root/1101_d_scrolls_equip_item/equip_base_root/name_desc"]);
+            Assert.False(game.Shows("ForgeScrollsDesign_uiwindow/non_scrolls_list_status"));
+            game.Tap("ForgeScrollsDesign_uiwindow/scrolls_design_page/scrolls_design_page_back_btn");
+            game.WaitUntil(() => !game.IsOpen("ForgeScrollsDesign"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
     public void TheDetailButtonOpensTheScrollsDetailAndTheGetButtonBuysIt()
     {
         using (Harness game = Start())

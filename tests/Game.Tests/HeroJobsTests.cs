@@ -351,7 +351,9 @@ public class HeroJobsTests
             Assert.Equal("40,000", info["info_root/force_count_info/king_force_desc"]);
             Assert.EndsWith("Brennan", info["basic_info/name_desc"]);
 
-            // The footer's other-player tab: Brennan is not on the black list.
+            // The footer's other-player tab: Brennan is no friend and not on the black list.
+            game.Tap("PlayerInfo_uiwindow/footer_tab_root/other_tab/friend_status/add_friend_btn");
+            Assert.Equal("20002", Request(game, "chat_friend_invite")["key0"]);
             Assert.True(game.Shows("PlayerInfo_uiwindow/footer_tab_root/other_tab/block_btn"));
             game.Tap("PlayerInfo_uiwindow/footer_tab_root/other_tab/block_btn");
             string line = Line(game, "blackuser_add") + " ";

@@ -10,43 +10,11 @@ using static JobSteps;
 /// </summary>
 public class LayoutJobsTests
 {
-    /// <summary>
-    /// svr_action_list with one action of the player: type, seconds to its end, its param.
-    /// </summary>
-    static (string, string) Action(int type, long seconds_left, string param)
-    {
-        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        string basic = "7001,1,0,0,0,0,0," + (now - 60) + "," + (seconds_left + 60) + "," + (now + seconds_left) + "," + type + ",0,0,0,0,0,0,0,0,0,0,0,0";
-        return ("svr_action_list", "{\"7001\":{\"basic\":[" + basic + "],\"name_info\":{\"source\":[\"\",\"\",\"\",\"\"],\"target\":[\"\",\"\",\"\",\"\"]},\"param\":" + param + "}}");
-    }
-
-    /// <summary>
-    /// svr_p_action_list with Brenna's 50 troops stationed in the player's city (type 9).
-    /// </summary>
-    static (string, string) Reinforcement()
-    {
-        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        return ("svr_p_action_list", "{\"9001\":{\"basic\":[9001,10002,1000200,0,10001,1000100,0," + (now - 600) + ",300," + (now - 300) + ",9,3,0,0,0,0,1,1,0,1,1,1,1],"
-            + "\"name_info\":{\"source\":[\"Brenna\",\"Brenna's Hall\",\"\",\"\"],\"target\":[\"Aldric\",\"Aldric's Keep\",\"\",\"\"]},"
-            + "\"param\":{\"troop\":[50,0],\"troop_num\":50,\"battle_buff\":[],\"resource\":[]}}}");
-    }
-
-    /// <summary>
-    /// Taps the building at pos in the town and its BuildingBlockPop function that reads text.
-    /// </summary>
-    static void OpenBuilding(Harness game, int pos, string text, string plugin)
-    {
-        Open(game, "BuildingBlockPop", () => game.Tap("FreeMap_scene/map_obj_root/" + pos + "_d_place/main_root/block_mesh_collider"));
-        game.WaitUntil(() => game.Labels("BuildingBlockPop").ContainsValue(text));
-        string slot = game.Labels("BuildingBlockPop").First(label => label.Value == text).Key;
-        Open(game, plugin, () => game.Tap("BuildingBlockPop_uiwindow/" + slot + "/building_function_1_btn"));
-    }
-
     [Fact]
     public void TrainShowsTheTrainingCountAndTimeAfterARefresh()
     {
         // 50 Swordsmen in training, 20 minutes to go.
-        using (Harness game = Start(Action((int)MOVEMENT_TYPE.CAMP, 1200, "{\"id\":0,\"num\":50}")))
+        using (Harness game = Start(TroopsJobsTests.Actions(7001, (int)MOVEMENT_TYPE.CAMP, 1200, "{\"id\":0,\"num\":50}")))
         {
             Open(game, "Train", () => game.Tap("Main_uiwindow/train_start_btn"));
             // The tab tapped again draws the panel again.
@@ -64,9 +32,9 @@ public class LayoutJobsTests
     public void HospitalShowsTheHealingCountAndTimeAndTheTypedCount()
     {
         // 20 Swordsmen healing, 10 minutes to go (type 6, a heal).
-        using (Harness game = Start(Action(6, 600, "{\"id\":0,\"num\":20}")))
+        using (Harness game = Start(TroopsJobsTests.Actions(7001, 6, 600, "{\"id\":0,\"num\":20}")))
         {
-            OpenBuilding(game, 500052, "Heal", "Hospital");
+            TroopsJobsTests.OpenBuilding(game, 500052, "Heal", "Hospital");
             Dictionary<string, string> labels = game.Labels("Hospital");
             Assert.Equal("x20", labels["hospital_page/healing_item_tab/num_desc"]);
             Assert.Matches("^00:(09:[0-5][0-9]|10:00)$", labels["hospital_page/healing_item_tab/time_desc"]);
@@ -84,9 +52,9 @@ public class LayoutJobsTests
     public void ConsulateShowsATroopsDetailsThenTheRowsAgainAndNoneOnceDismissed()
     {
         const string ROW = "consulate_page/have_encamped_troops_tab/have_encamped_troops_list_panel/have_encamped_troops_list_root/0_d_troop_item/";
-        using (Harness game = Start(Reinforcement()))
+        using (Harness game = Start(TroopsJobsTests.Reinforcement()))
         {
-            OpenBuilding(game, 520052, "Allies", "Consulate");
+            TroopsJobsTests.OpenBuilding(game, 520052, "Allies", "Consulate");
             game.Tap("Consulate_uiwindow/" + ROW.TrimEnd('/'));
             game.Wait(0.2f);
             Dictionary<string, string> labels = game.Labels("Consulate");
@@ -112,9 +80,9 @@ public class LayoutJobsTests
     [Fact]
     public void ConsulateRowsLocationOpensTheWorldMap()
     {
-        using (Harness game = Start(Reinforcement()))
+        using (Harness game = Start(TroopsJobsTests.Reinforcement()))
         {
-            OpenBuilding(game, 520052, "Allies", "Consulate");
+            TroopsJobsTests.OpenBuilding(game, 520052, "Allies", "Consulate");
             const string LOCATION = "consulate_page/have_encamped_troops_tab/have_encamped_troops_list_panel/have_encamped_troops_list_root/0_d_troop_item/location_root/item_sent_location";
             Assert.Equal("#1 X:100 Y:200", game.Labels("Consulate")[LOCATION]);
             game.Tap("Consulate_uiwindow/" + LOCATION);
