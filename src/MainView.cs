@@ -4,9 +4,10 @@ using UnityEngine;
 
 /// <summary>
 /// View of the main window over the town (the "Main" plugin): the player's head (icon, name,
-/// level and power), the gems and the queue of running actions. Each view_ handler draws the
-/// Hashtable that MainCtl's action of the same suffix builds; MainCtl's other actions have no
-/// handler here and draw nothing.
+/// level and power), the gems, the queue of running actions, the chat preview, the task hint, the
+/// alliance's helps, the icons of what comes, the marches, and the event and offer buttons. Each
+/// view_ handler draws the Hashtable that MainCtl's action of the same suffix builds; the actions
+/// that only pass a tap on have no handler here.
 /// </summary>
 public class MainView : WindowBaseView
 {
@@ -15,6 +16,17 @@ public class MainView : WindowBaseView
     /// </summary>
     private static readonly string[] s_button_names = { "free_type", "help_type", "speed_up_type", "view_type", "view_fighting_type", "recall_type", "confirm_type" };
 
+    /// <summary>
+    /// The chat preview's pages, by channel (0 world, 1 alliance, 2 friend).
+    /// </summary>
+    private static readonly string[] s_chat_btn_names = { "main_chat_world_btn", "main_chat_alliance_btn", "main_chat_friend_btn" };
+
+    /// <summary>
+    /// The events that action_svr_theme_event_update hands, each a mark on the theme event button.
+    /// </summary>
+    private static readonly string[] s_theme_event_keys = { "status_detail", "alliance_status_detail", "kvk_status_detail", "skvk_status_detail", "ava_status_detail", "iron_throne_status" };
+
+    private Dictionary<Transform, long> m_end_time_dict = new Dictionary<Transform, long>();
     private InstantianObjList m_action_list = new InstantianObjList();
     private List<Transform> m_refresh_trans_list = new List<Transform>();
     private List<ActionDetail> m_shown_action_list = new List<ActionDetail>();
@@ -28,7 +40,8 @@ public class MainView : WindowBaseView
 
     /// <summary>
     /// action_open: "scene_type" is the scene shown (0 the town, 1 the world map, 2 the map of the
-    /// servers); the arrow back to the city belongs to the maps.
+    /// servers); the arrow back to the city belongs to the maps. The chat preview asks for its
+    /// messages and counts.
     /// </summary>
     public override IEnumerator view_open(Hashtable map)
     {
@@ -36,6 +49,7 @@ public class MainView : WindowBaseView
         {
             m_ui_container["distance_arrow"].active = false;
         }
+        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_update_peak_chat"), null);
         return base.view_open(map);
     }
 
@@ -80,8 +94,265 @@ public class MainView : WindowBaseView
     }
 
     /// <summary>
+    /// action_chat_update, when a channel's messages came: the chat preview asks for its messages
+    /// and counts.
+    /// </summary>
+    public IEnumerator view_chat_update(Hashtable map)
+    {
+        MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_update_peak_chat"), null);
+        yield break;
+    }
+
+    /// <summary>
+    /// action_update_peak_chat: the chat preview, a page for each channel under chat_root (world,
+    /// alliance, friend), each with its newest messages ("world_list", and "ally_list" and
+    /// "friend_list" when their "*_update" says they changed; an empty slot has no sender) and its
+    /// unread count; the alliance page tells to join one without "join_alliance", the friend page
+    /// shows the friend requests ("friend_request_num").
+    /// </summary>
+    public IEnumerator view_update_peak_chat(Hashtable map)
+    {
+        if ((bool)map["world_update"])
+        {
+            SetChatRows("main_chat_world_btn", (List<Chat>)map["world_list"]);
+        }
+        if ((bool)map["ally_update"])
+        {
+            SetChatRows("main_chat_alliance_btn", (List<Chat>)map["ally_list"]);
+        }
+        if ((bool)map["friend_update"])
+        {
+            SetChatRows("main_chat_friend_btn", (List<Chat>)map["friend_list"]);
+        }
+        m_ui_container["main_chat_alliance_btn"]["join_alliance_tip"].active = !(bool)map["join_alliance"];
+        SetCount(m_ui_container["main_chat_world_btn"]["num_tip"], (int)map["world_unread_num"]);
+        SetCount(m_ui_container["main_chat_alliance_btn"]["num_tip"], (int)map["alliance_unread_num"]);
+        SetCount(m_ui_container["main_chat_friend_btn"]["num_tip"], (int)map["friend_unread_num"]);
+        SetCount(m_ui_container["main_chat_friend_btn"]["request_tip"], (int)map["friend_request_num"]);
+        yield break;
+    }
+
+    /// <summary>
+    /// action_set_chat_channel: "category_new" the channel whose page the preview shows (0 world,
+    /// 1 alliance, 2 friend).
+    /// </summary>
+    public IEnumerator view_set_chat_channel(Hashtable map)
+    {
+        m_ui_container[s_chat_btn_names[(int)map["category_new"]]].SetTab();
+        yield break;
+    }
+
+    /// <summary>
+    /// action_update_task_status: the task hint (task_extra_btn) shows while "task_turn_on", in the
+    /// state of its "status" ("status_d_task_state").
+    /// </summary>
+    public IEnumerator view_update_task_status(Hashtable map)
+    {
+        bool task_turn_on = (bool)map["task_turn_on"];
+        m_ui_container["task_extra_btn"].active = task_turn_on;
+        if (task_turn_on)
+        {
+            m_ui_container["task_extra_btn"][Util.AddParam((int)map["status"]) + "task_state"].SetTab();
+        }
+        yield break;
+    }
+
+    /// <summary>
+    /// action_update_alliance_count: the alliance help button shows in an alliance ("has_join_al"),
+    /// with the helps that its members ask for ("al_help_count").
+    /// </summary>
+    public IEnumerator view_update_alliance_count(Hashtable map)
+    {
+        bool has_join_al = (bool)map["has_join_al"];
+        m_ui_container["main_help_btn"].active = has_join_al;
+        if (has_join_al)
+        {
+            SetCount(m_ui_container["main_help_btn"]["num_tip"], (int)map["al_help_count"]);
+        }
+        yield break;
+    }
+
+    /// <summary>
+    /// action_update_icon_status: the incoming attack and help (attack_btn, reinforce_btn), the
+    /// alliance wars with their count (rally_war_btn), the active buff's mark on the buff button,
+    /// the IDFA ad and the broadcast bars, each where its switch is on.
+    /// </summary>
+    public IEnumerator view_update_icon_status(Hashtable map)
+    {
+        m_ui_container["attack_btn"].active = (bool)map["attack_icon_turn_on"] && (bool)map["has_incoming_attack"];
+        m_ui_container["reinforce_btn"].active = (bool)map["has_incoming_help"];
+        int rally_war_count = (int)map["rally_war_count"];
+        m_ui_container["rally_war_btn"].active = (bool)map["rally_war_icon_turn_on"] && rally_war_count > 0;
+        m_ui_container["rally_war_btn"]["num_lb"].text = rally_war_count.ToString();
+        m_ui_container["buff_info_btn"]["active_buff_icon"].active = (bool)map["has_active_buff"];
+        m_ui_container["idfa_ad_btn"].active = ((IdfaAd)map["idfa_ad"]).m_valid;
+        m_ui_container["broadcast_root"].active = (bool)map["broadcast_turn_on"];
+        yield break;
+    }
+
+    /// <summary>
+    /// action_march_update: the march button's icon ("show_icon") and the marches out and their
+    /// most ("march_num" / "max_num").
+    /// </summary>
+    public IEnumerator view_march_update(Hashtable map)
+    {
+        m_ui_container["main_march_btn"]["march_icon"].active = (bool)map["show_icon"];
+        m_ui_container["main_march_btn"]["num_lb"].text = map["march_num"] + "/" + map["max_num"];
+        yield break;
+    }
+
+    /// <summary>
+    /// action_building_queue_status: the buildings in work and the most that can be
+    /// ("cur_num" / "max_num").
+    /// </summary>
+    public IEnumerator view_building_queue_status(Hashtable map)
+    {
+        m_ui_container["building_queue_lb"].text = map["cur_num"] + "/" + map["max_num"];
+        yield break;
+    }
+
+    /// <summary>
+    /// action_fold_btn, action_unfold_btn and the queue's tabs (action_task_build_btn,
+    /// action_task_train_btn, action_task_march_btn) hand the queue as
+    /// action_refresh_progress_status does.
+    /// </summary>
+    public IEnumerator view_fold_btn(Hashtable map)
+    {
+        return view_refresh_progress_status(map);
+    }
+
+    public IEnumerator view_unfold_btn(Hashtable map)
+    {
+        return view_refresh_progress_status(map);
+    }
+
+    public IEnumerator view_task_build_btn(Hashtable map)
+    {
+        return view_refresh_progress_status(map);
+    }
+
+    public IEnumerator view_task_train_btn(Hashtable map)
+    {
+        return view_refresh_progress_status(map);
+    }
+
+    public IEnumerator view_task_march_btn(Hashtable map)
+    {
+        return view_refresh_progress_status(map);
+    }
+
+    /// <summary>
+    /// action_svr_bounty_update: the bounty button ("has_bounty") with the time to its next
+    /// refresh ("next_refresh_time").
+    /// </summary>
+    public IEnumerator view_svr_bounty_update(Hashtable map)
+    {
+        m_ui_container["bounty_info_btn"].active = (bool)map["has_bounty"];
+        SetEndTime(m_ui_container["bounty_info_btn"]["time_lb"], (long)map["next_refresh_time"]);
+        yield break;
+    }
+
+    /// <summary>
+    /// action_svr_theme_event_update: the theme event button, where the town has no event building
+    /// ("has_building"), with a mark for each event that shows ("*_status_detail",
+    /// "iron_throne_status") and the time to its next stage.
+    /// </summary>
+    public IEnumerator view_svr_theme_event_update(Hashtable map)
+    {
+        m_ui_container["theme_event_btn"].active = !(bool)map["has_building"];
+        for (int i = 0; i < s_theme_event_keys.Length; i++)
+        {
+            ThemeEventStatusDetail status = (ThemeEventStatusDetail)map[s_theme_event_keys[i]];
+            UITransform mark = m_ui_container["theme_event_btn"][s_theme_event_keys[i]];
+            mark.active = status.m_should_display;
+            SetEndTime(mark["time_lb"], status.m_nearest_time);
+        }
+        yield break;
+    }
+
+    /// <summary>
+    /// action_svr_discount_activity_update: the discount button while the discount runs
+    /// ("has_discount_event").
+    /// </summary>
+    public IEnumerator view_svr_discount_activity_update(Hashtable map)
+    {
+        m_ui_container["discount_event_btn"].active = (bool)map["has_discount_event"];
+        yield break;
+    }
+
+    /// <summary>
+    /// action_svr_event_days_update and action_svr_event_milestone_update: the event's table came,
+    /// so its button shows.
+    /// </summary>
+    public IEnumerator view_svr_event_days_update(Hashtable map)
+    {
+        m_ui_container["seven_days_event_btn"].active = true;
+        yield break;
+    }
+
+    public IEnumerator view_svr_event_milestone_update(Hashtable map)
+    {
+        m_ui_container["milestone_event_btn"].active = true;
+        yield break;
+    }
+
+    /// <summary>
+    /// action_recharge_event_update: the recharge event button, in the town ("main_scene").
+    /// </summary>
+    public IEnumerator view_recharge_event_update(Hashtable map)
+    {
+        m_ui_container["recharge_event_btn"].active = (bool)map["main_scene"];
+        yield break;
+    }
+
+    /// <summary>
+    /// action_mystery_gift_update: the mystery gift in the town ("main_scene") while it holds a
+    /// reward ("gift"), with the reward and the time it stays.
+    /// </summary>
+    public IEnumerator view_mystery_gift_update(Hashtable map)
+    {
+        MysteryGift gift = (MysteryGift)map["gift"];
+        m_ui_container["mystery_gift_root"].active = (bool)map["main_scene"] && gift.m_is_valid;
+        if (gift.m_is_valid)
+        {
+            m_ui_container["mystery_gift_root"]["reward_item"].reward = gift.m_reward;
+            SetEndTime(m_ui_container["mystery_gift_root"]["time_lb"], gift.m_end_time);
+        }
+        yield break;
+    }
+
+    /// <summary>
+    /// action_iap_promote_update: the promote box in the town ("main_scene") while a promote runs
+    /// ("iap_promote"), with the top one's icon and time left ("iap_detail").
+    /// </summary>
+    public IEnumerator view_iap_promote_update(Hashtable map)
+    {
+        bool iap_promote = (bool)map["iap_promote"];
+        m_ui_container["iap_promote_box"].active = (bool)map["main_scene"] && iap_promote;
+        if (iap_promote)
+        {
+            IapPromoteBrief iap_detail = (IapPromoteBrief)map["iap_detail"];
+            m_ui_container["iap_promote_box"]["promote_icon"].icon = iap_detail.m_icon_name;
+            SetEndTime(m_ui_container["iap_promote_box"]["time_lb"], iap_detail.m_end_time);
+        }
+        yield break;
+    }
+
+    /// <summary>
+    /// action_svr_blog_time_update: the blog button in the town ("main_scene") with its unread
+    /// posts ("unread_num").
+    /// </summary>
+    public IEnumerator view_svr_blog_time_update(Hashtable map)
+    {
+        m_ui_container["blog_btn"].active = (bool)map["main_scene"];
+        SetCount(m_ui_container["blog_btn"]["num_tip"], (int)map["unread_num"]);
+        yield break;
+    }
+
+    /// <summary>
     /// action_refresh_progress_status: "acs_dic" holds the queue of each action category (its count
-    /// on the category's tab), "cateory" the one listed. A row a running action, named by its id
+    /// on the category's tab), "cateory" the one listed, "is_fold" whether it is folded (the
+    /// button that unfolds it shows, else the one that folds it). A row a running action, named by its id
     /// ("action id_d_queue_item"), with its time left and the button of what it offers, named
     /// after MainCtl's action for it (free_type, help_type, speed_up_type ...).
     /// </summary>
@@ -89,6 +360,8 @@ public class MainView : WindowBaseView
     {
         Dictionary<int, ActionCateoryStatus> acs_dic = (Dictionary<int, ActionCateoryStatus>)map["acs_dic"];
         UITransform queue_root = m_ui_container["action_queue_root"];
+        queue_root["fold_btn"].active = !(bool)map["is_fold"];
+        queue_root["unfold_btn"].active = (bool)map["is_fold"];
         foreach (KeyValuePair<int, ActionCateoryStatus> pair in acs_dic)
         {
             queue_root[Util.AddParam(pair.Key) + "cateory_btn"]["num_lb"].text = pair.Value.m_action_num.ToString();
@@ -121,6 +394,51 @@ public class MainView : WindowBaseView
             {
                 m_ui_container[row][s_button_names[j]].active = s_button_names[j] == button_name;
             }
+        }
+    }
+
+    /// <summary>
+    /// A chat page's rows, one a message ("index_d_chat_item"): its sender and text.
+    /// </summary>
+    private void SetChatRows(string btn_name, List<Chat> chat_list)
+    {
+        for (int i = 0; i < chat_list.Count; i++)
+        {
+            UITransform row = m_ui_container[btn_name][Util.AddParam(i) + "chat_item"];
+            row.active = chat_list[i].m_user_info != null;
+            if (chat_list[i].m_user_info != null)
+            {
+                row["name_lb"].text = chat_list[i].m_user_info.m_user_name;
+                row["content_lb"].text = chat_list[i].m_content;
+            }
+        }
+    }
+
+    /// <summary>
+    /// A tip with its number, hidden at 0.
+    /// </summary>
+    private void SetCount(UITransform tip, int count)
+    {
+        tip.active = count > 0;
+        tip["num_lb"].text = count.ToString();
+    }
+
+    /// <summary>
+    /// The label counts down to end_time (a game time), each second from now on.
+    /// </summary>
+    private void SetEndTime(UITransform label, long end_time)
+    {
+        m_end_time_dict[label.transform] = end_time;
+        UpdateEndTime();
+        CancelInvoke("UpdateEndTime");
+        InvokeRepeating("UpdateEndTime", 1f, 1f);
+    }
+
+    private void UpdateEndTime()
+    {
+        foreach (KeyValuePair<Transform, long> pair in m_end_time_dict)
+        {
+            m_ui_container[pair.Key].text = Util.SecToHMS(System.Math.Max(0L, pair.Value - TimerManager.GameTime()));
         }
     }
 
