@@ -61,7 +61,7 @@ public class BuildingJobsTests
             Assert.Equal(("0", FARM.ToString(), "11", "4", "900"), (request["key0"], request["key1"], request["key2"], request["key3"], request["key4"]));
 
             game.WaitUntil(() => game.Shows("FreeMap_scene/map_obj_root/" + FARM + "_d_place/main_root/in-building-1"));
-            Assert.False(game.IsOpen("BuildingDetail"));
+            game.WaitUntil(() => !game.IsOpen("BuildingDetail"));
             Assert.Equal("1", game.Labels("Main")["action_queue_root/1_d_cateory_btn/num_lb"]);
             Assert.Empty(game.Exceptions);
         }
@@ -81,7 +81,7 @@ public class BuildingJobsTests
             Assert.Equal(("1", FARM.ToString(), "4", "15"), (request["key0"], request["key1"], request["key3"], request["key4"]));
 
             game.WaitUntil(() => game.Shows("FreeMap_scene/map_obj_root/" + FARM + "_d_place/level/level-4"));
-            Assert.False(game.IsOpen("BuildingDetail"));
+            game.WaitUntil(() => !game.IsOpen("BuildingDetail"));
             Assert.Empty(game.Exceptions);
         }
     }
