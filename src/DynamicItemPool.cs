@@ -5,7 +5,7 @@ using UnityEngine;
 /// The rows of a DynamicScrollObjList that are not in view, kept by name for reuse. Rows given
 /// back (AddItem) are hidden by SetActive at the end of a layout pass, so a row taken again in the
 /// same pass does not blink; GetItem takes a kept row of that name, or makes one from the first
-/// row of that name that the pool has seen.
+/// row of that name that the pool has seen (the template, which it never hands out itself).
 /// </summary>
 public class DynamicItemPool
 {
@@ -56,17 +56,22 @@ public class DynamicItemPool
     {
         List<Transform> list;
         Transform item = null;
+        Transform template;
         if (m_pool_dic.TryGetValue(name, out list))
         {
             while (list.Count > 0 && item == null)
             {
                 item = list[list.Count - 1];
                 list.RemoveAt(list.Count - 1);
+                // The template stays undrawn: a row copied from a drawn one keeps its states.
+                if (m_template_dic.TryGetValue(name, out template) && item == template)
+                {
+                    item = null;
+                }
             }
         }
         if (item == null)
         {
-            Transform template;
             if (m_template_dic.TryGetValue(name, out template) && template != null)
             {
                 GameObject go = (GameObject)Object.Instantiate(template.gameObject);

@@ -137,10 +137,10 @@ public class ForgeJobsTests
         using (Harness game = OpenForge())
         {
             Open(game, "Forge_uiwindow/inventory_grid/material_info_root", "ForgeMatter");
-            string row = "material_mat_list_root/101_d_material_mat_item";
+            string row = "crystal_material_page/caystal_material_tab_group/material_tab_status/material_mat_list_panel/material_mat_list_root/101_d_material_mat_item";
             Dictionary<string, string> labels = game.Labels("ForgeMatter");
-            Assert.Equal("101-Iron Ore", labels[row + "/name_desc"]);
-            Assert.Equal("3", labels[row + "/num_desc"]);
+            Assert.Equal("101-Iron Ore", labels[row + "/status_root/mat_root/name_desc"]);
+            Assert.Equal("3", labels[row + "/status_root/mat_root/num_desc"]);
 
             Open(game, "ForgeMatter_uiwindow/" + row, "ForgeMatterDetails");
             Assert.Equal("Smelted into the blades of the forge.", game.Labels("ForgeMatterDetails")["material_detail_page/material_base_info_root/desc"]);
@@ -162,12 +162,12 @@ public class ForgeJobsTests
         {
             Open(game, "Forge_uiwindow/inventory_grid/crystals_info_root", "ForgeMatter");
             // svr_crystal: two of crystal 301 (equip_crystal, a normal crystal of doc type 30).
-            string row = "crystal_mat_list_root/301_d_crystal_mat_item";
+            string row = "crystal_material_page/caystal_material_tab_group/crystal_tab_status/crystal_mat_list_panel/crystal_mat_list_root/301_d_crystal_mat_item";
             game.WaitUntil(() => game.Shows("ForgeMatter_uiwindow/" + row));
             Dictionary<string, string> labels = game.Labels("ForgeMatter");
             Assert.Equal("Crystals", labels["crystal_material_page/window_top_root/title"]);
-            Assert.Equal("301-Ruby Shard", labels[row + "/name_desc"]);
-            Assert.Equal("2", labels[row + "/num_desc"]);
+            Assert.Equal("301-Ruby Shard", labels[row + "/status_root/mat_root/name_desc"]);
+            Assert.Equal("2", labels[row + "/status_root/mat_root/num_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -178,7 +178,7 @@ public class ForgeJobsTests
         using (Harness game = OpenForge())
         {
             Open(game, "Forge_uiwindow/inventory_grid/crystals_info_root", "ForgeMatter");
-            string row = "ForgeMatter_uiwindow/crystal_mat_list_root/301_d_crystal_mat_item";
+            string row = "ForgeMatter_uiwindow/crystal_material_page/caystal_material_tab_group/crystal_tab_status/crystal_mat_list_panel/crystal_mat_list_root/301_d_crystal_mat_item";
             game.WaitUntil(() => game.Shows(row));
             Open(game, row, "ForgeMatterDetails");
             Dictionary<string, string> details = game.Labels("ForgeMatterDetails");
@@ -198,12 +198,12 @@ public class ForgeJobsTests
         {
             Open(game, "Forge_uiwindow/inventory_grid/soul_info_root", "ForgeMatter");
             // svr_soul: five of soul 201 (equip_soul, doc type 20, for the head).
-            string row = "soul_list_root/201_d_soul_part_mat_item";
+            string row = "soul_parts_page/soul_parts_group/soul_status/soul_list_panel/soul_list_root/201_d_soul_part_mat_item";
             game.WaitUntil(() => game.Shows("ForgeMatter_uiwindow/" + row));
             Dictionary<string, string> labels = game.Labels("ForgeMatter");
             Assert.Equal("Souls", labels["soul_parts_page/window_top_root/title"]);
-            Assert.Equal("201-Wyrm Soul", labels[row + "/name_desc"]);
-            Assert.Equal("5", labels[row + "/num_desc"]);
+            Assert.Equal("201-Wyrm Soul", labels[row + "/status_root/mat_root/name_desc"]);
+            Assert.Equal("5", labels[row + "/status_root/mat_root/num_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -215,12 +215,12 @@ public class ForgeJobsTests
         {
             Open(game, "Forge_uiwindow/inventory_grid/fragment_info_root", "ForgeMatter");
             // svr_fragment: seven of part 401 (equip_parts, doc_equipment_pieces type 40).
-            string row = "parts_list_root/401_d_soul_part_mat_item";
+            string row = "soul_parts_page/soul_parts_group/parts_status/parts_list_panel/parts_list_root/401_d_soul_part_mat_item";
             game.WaitUntil(() => game.Shows("ForgeMatter_uiwindow/" + row));
             Dictionary<string, string> labels = game.Labels("ForgeMatter");
             Assert.Equal("Parts", labels["soul_parts_page/window_top_root/title"]);
-            Assert.Equal("401-Wyrm Scale", labels[row + "/name_desc"]);
-            Assert.Equal("7", labels[row + "/num_desc"]);
+            Assert.Equal("401-Wyrm Scale", labels[row + "/status_root/mat_root/name_desc"]);
+            Assert.Equal("7", labels[row + "/status_root/mat_root/num_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }

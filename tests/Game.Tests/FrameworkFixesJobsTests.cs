@@ -63,7 +63,7 @@ public class FrameworkFixesJobsTests
             game.Wait(0.6f);
             Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
             Open(game, "Forge_uiwindow/inventory_grid/material_info_root", "ForgeMatter");
-            string row = "ForgeMatter_uiwindow/material_mat_list_root/101_d_material_mat_item";
+            string row = "ForgeMatter_uiwindow/crystal_material_page/caystal_material_tab_group/material_tab_status/material_mat_list_panel/material_mat_list_root/101_d_material_mat_item";
             Open(game, row, "ForgeMatterDetails");
             Open(game, "ForgeMatterDetails_uiwindow/material_detail_page/material_base_info_root/sell_root/sell_btn", "PromptInfo");
             // The server's material table after the sale of all three.

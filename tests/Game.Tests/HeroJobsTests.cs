@@ -66,7 +66,7 @@ public class HeroJobsTests
             // svr_buff gives 5 lord skill points (buff 204); svr_lord_skill spends 1 on skill 101.
             game.WaitUntil(() => game.Labels("Lord").ContainsKey("left_point_root"));
             Assert.Equal("Skill Points: 4", game.Labels("Lord")["left_point_root"]);
-            Open(game, "Lord_uiwindow/lord_skill_tree_scroll_view/0_d_tech_item", "HeroSkillAdd");
+            Open(game, "Lord_uiwindow/tab_root/skill_tree_tab/lord_skill_tree_scroll_view/0_d_tech_item", "HeroSkillAdd");
             Dictionary<string, string> skill = game.Labels("HeroSkillAdd");
             Assert.Equal("Sharp Blades", skill["heroskilladd_right/right_title"]);
             Assert.Equal("1/3", skill["heroskilladd_left/progress_bar"]);
@@ -76,7 +76,7 @@ public class HeroJobsTests
             game.Tap("HeroSkillAdd_uiwindow/skill_normal_tab/skill_normal_btn_status_root/have_status/add_skill_btn");
             Assert.Contains("key0=101:2", Line(game, "lord_skill_upgrade_new"));
             game.WaitUntil(() => game.Labels("HeroSkillAdd")["heroskilladd_left/progress_bar"] == "2/3");
-            game.WaitUntil(() => game.Labels("Lord").GetValueOrDefault("lord_skill_tree_scroll_view/0_d_tech_item/tech_level_desc") == "2/3");
+            game.WaitUntil(() => game.Labels("Lord").GetValueOrDefault("tab_root/skill_tree_tab/lord_skill_tree_scroll_view/0_d_tech_item/tech_level_desc") == "2/3");
             Assert.Empty(game.Exceptions);
         }
     }
