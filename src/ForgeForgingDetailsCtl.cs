@@ -77,6 +77,9 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 			yield break;
 		}
 
+		// The page again as the answer leaves it (the scrolls, souls and parts spent), then the
+		// forging effect.
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_suit_forging_details_page"), new Hashtable());
 		AddParam(hash_param, "is_forging", true);
 		RenderView(hash_param);
 	}
@@ -98,6 +101,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 			yield break;
 		}
 
+		MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_suit_forging_details_page"), new Hashtable());
 		AddParam(hash_param, "is_forging", true);
 		RenderView(hash_param);
 	}

@@ -16,6 +16,7 @@ public class GuardTowerView : BuildingBaseView
 	private InstantianObjList m_incoming_attack_list = new InstantianObjList();
 	private InstantianObjList m_reinforce_transport_list = new InstantianObjList();
 	private List<Transform> m_refresh_trans_list = new List<Transform>();
+	private Dictionary<Transform, long> m_end_time_dic = new Dictionary<Transform, long>();
 
 	public override void view_init(Hashtable map)
 	{
@@ -54,11 +55,14 @@ public class GuardTowerView : BuildingBaseView
 		{
 			MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_incoming_attack_group_btn"), new Hashtable());
 		}
+		CancelInvoke("UpdateTimeLeft");
+		InvokeRepeating("UpdateTimeLeft", 1.0f, 1.0f);
 		yield break;
 	}
 
 	public override IEnumerator view_close(Hashtable map)
 	{
+		CancelInvoke("UpdateTimeLeft");
 		if (m_play_tween != null)
 		{
 			m_play_tween.Play(false);
@@ -134,6 +138,7 @@ public class GuardTowerView : BuildingBaseView
 	private void SetIncomingAttackList(List<ActionDetail> list)
 	{
 		m_refresh_trans_list.Clear();
+		m_end_time_dic.Clear();
 		m_incoming_attack_list.GopInstantiate(list.Count, ref m_refresh_trans_list, true, false, null);
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -144,6 +149,7 @@ public class GuardTowerView : BuildingBaseView
 	private void SetReinforceTransportList(List<ActionDetail> list)
 	{
 		m_refresh_trans_list.Clear();
+		m_end_time_dic.Clear();
 		m_reinforce_transport_list.GopInstantiate(list.Count, ref m_refresh_trans_list, true, false, null);
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -161,5 +167,17 @@ public class GuardTowerView : BuildingBaseView
 		m_ui_container[trans]["name_lb"].text = action.m_source_user_name;
 		m_ui_container[trans]["from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
 		m_ui_container[trans]["time_lb"].text = Util.SecToHMS(action.m_time_end - TimerManager.GameTime());
+		m_end_time_dic[trans] = action.m_time_end;
+	}
+
+	/// <summary>
+	/// Each second while the window is open: the time left of the list's rows.
+	/// </summary>
+	private void UpdateTimeLeft()
+	{
+		foreach (KeyValuePair<Transform, long> end_time in m_end_time_dic)
+		{
+			m_ui_container[end_time.Key]["time_lb"].text = Util.SecToHMS(end_time.Value - TimerManager.GameTime());
+		}
 	}
 }

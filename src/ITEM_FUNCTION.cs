@@ -2,8 +2,9 @@
 /// Function types of the items (game_item a2, Item.m_function_type) that the shop and the item
 /// model treat apart; OPEN_ONE_FORGE_GRIDE and OPEN_BUILDING_TRAINING_CHEST are compared with a
 /// chest's kind (Chest.m_function_type), so they lie above the CHEST_TYPE numbers. An item that
-/// grants a buff has the buff as its function type (PEACE_TIME). The resource items are 10009
-/// plus the resource id; the training items are the table's 10030, 10031 and 10055.
+/// grants a buff has the buff as its function type (PEACE_TIME, and the dragon's kill potion 264,
+/// BuffCtl's and HeroCtl's). The resource items are 10009 plus the resource id; the VIP point items
+/// are VIPCtl's 10024; the training items are the table's 10030, 10031 and 10055.
 /// </summary>
 public class ITEM_FUNCTION
 {
@@ -30,10 +31,10 @@ public class ITEM_FUNCTION
     /// </summary>
     public const int ONE_CLICK_UPGRADE_BUILDING_1_TYPE = 23;
     public const int ONE_CLICK_UPGRADE_1_TYPE = 24;
-    public const int USE_KILL_DRAGON_POTION_TYPE = 25;
+    public const int USE_KILL_DRAGON_POTION_TYPE = 264;
     public const int USE_ALLIANCE_FREE_GIFT = 26;
     public const int CHANGE_FASHION = 27;
-    public const int USE_VIP_POINT_POTION_TYPE = 28;
+    public const int USE_VIP_POINT_POTION_TYPE = 10024;
     public const int USE_CASTLE_SKIN_ITEM_TYPE = 29;
     public const int USE_DRAGON_SKIN_ITEM_TYPE = 30;
     public const int OPEN_ONE_FORGE_GRIDE = 31;

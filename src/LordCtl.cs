@@ -10,11 +10,18 @@ using UnityEngine;
 public class LordCtl : WindowBaseCtl
 {
 	/// <summary>
-	/// HeroSkillAdd reports each skill whose state an added point changed.
+	/// The tab shown (the status: 0 the profile, 1 the skills).
+	/// </summary>
+	private int m_cur_tab = -1;
+
+	/// <summary>
+	/// HeroSkillAdd reports each skill whose state an added point changed; a player update (an
+	/// exp item's use) draws the open window's profile tab again.
 	/// </summary>
 	public static void Init()
 	{
 		MsgManager.AddListener(MsgHelper.Action("refresh", "hero_skill_point"), MsgHelper.Action("Lord", "action_refresh_skill_point"), false);
+		MsgManager.AddListener(MsgHelper.Action("data", "action_svr_player_update"), MsgHelper.Action("Lord", "action_refresh_lord_tab"), false);
 	}
 
 	/// <summary>
@@ -41,6 +48,7 @@ public class LordCtl : WindowBaseCtl
 
 	IEnumerator action_profile_tab_btn(Hashtable hash_param)
 	{
+		m_cur_tab = 0;
 		AddParam(hash_param, "pd", PlayerModel.GetSelfPlayerDetail());
 		RenderView(hash_param);
 		yield break;
@@ -48,17 +56,22 @@ public class LordCtl : WindowBaseCtl
 
 	IEnumerator action_skill_tab_btn(Hashtable hash_param)
 	{
+		m_cur_tab = 1;
 		AddParam(hash_param, "skill_brief_list", HeroSkillModel.GetHeroSkillBriefList());
 		RenderView(hash_param);
 		yield break;
 	}
 
 	/// <summary>
-	/// The view asks for this when the VIP time it counts down has run out.
+	/// The view asks for this when the VIP time it counts down has run out; a player update while
+	/// the profile tab shows.
 	/// </summary>
 	IEnumerator action_refresh_lord_tab(Hashtable hash_param)
 	{
-		MsgManager.Broadcast(MsgHelper.Action("Lord", "action_profile_tab_btn"), new Hashtable());
+		if (m_cur_tab == 0)
+		{
+			MsgManager.Broadcast(MsgHelper.Action("Lord", "action_profile_tab_btn"), new Hashtable());
+		}
 		yield break;
 	}
 

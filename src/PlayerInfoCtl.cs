@@ -10,6 +10,16 @@ using UnityEngine;
 public class PlayerInfoCtl : WindowBaseCtl
 {
 	private PlayerDetail m_player_detail;
+	private int m_status;
+
+	/// <summary>
+	/// The answer of a block or an unblock carries the black list (svr_blacklist): the open
+	/// window draws its page again, with the footer's block or unblock button.
+	/// </summary>
+	public static void Init()
+	{
+		MsgManager.AddListener(MsgHelper.Action("data", "action_svr_blacklist_update"), MsgHelper.Action("PlayerInfo", "action_refresh_player_info"), false);
+	}
 
 	public override IEnumerator action_open(Hashtable hash_param)
 	{
@@ -41,6 +51,7 @@ public class PlayerInfoCtl : WindowBaseCtl
 		{
 			status = (int)hash_param["status"];
 		}
+		m_status = status;
 		AddParam(hash_param, "status", status);
 		AddParam(hash_param, "player_detail", m_player_detail);
 		AddParam(hash_param, "rank_list", RankModel.GetSelfRankList(user_id));
@@ -94,6 +105,16 @@ public class PlayerInfoCtl : WindowBaseCtl
 	IEnumerator action_title_tab_btn(Hashtable hash_param)
 	{
 		AddRePos(hash_param);
+		RenderView(hash_param);
+		yield break;
+	}
+
+	IEnumerator action_refresh_player_info(Hashtable hash_param)
+	{
+		BlackListModel.UpdateBlackHashSet();
+		AddParam(hash_param, "status", m_status);
+		AddParam(hash_param, "re_pos", false);
+		AddParam(hash_param, "player_detail", m_player_detail);
 		RenderView(hash_param);
 		yield break;
 	}

@@ -220,10 +220,15 @@ public class QuestView : WindowBaseView
 
     /// <summary>
     /// The finished quests (to collect), the running ones (with their time left) and those
-    /// waiting to start.
+    /// waiting to start. A tab without its quests (VIP off, no alliance) comes as the controller's
+    /// new TimeQuest, whose lists are null: an empty list.
     /// </summary>
     private void SetTimeQuestList(TimeQuestList time_quest_list)
     {
+        if (time_quest_list.m_finish_list == null)
+        {
+            time_quest_list.Init();
+        }
         m_list_tab_group.SetTab(m_ui_container["time_quest_list_root"].transform);
         List<TimeQuestBrief> show_list = new List<TimeQuestBrief>();
         show_list.AddRange(time_quest_list.m_finish_list);
