@@ -83,7 +83,7 @@ public class AllianceJobsTests
         {
             Open(game, "Alliance_uiwindow/al_list_btn", "AllianceListInfo");
             game.WaitUntil(() => Sent(game, "alliance_search", "key0=2", "key1=1"));
-            const string ROW = "member_list_root/1_d_alliacne_info_item/";
+            const string ROW = "member_tab_root/member_tab/member_list_panel/member_list_root/1_d_alliacne_info_item/";
             Dictionary<string, string> labels = LabelsWith(game, "AllianceListInfo", ROW + "name_desc");
             Assert.EndsWith("K1 [DWR]Dawn Riders", labels[ROW + "name_desc"]);
             Assert.Equal("Leader: Edric", labels[ROW + "chancellor_desc"]);

@@ -247,7 +247,7 @@ public class ForgeJobsTests
             Open(game, "MainMetro_uiwindow/main_items_btn", "Shop");
             game.Tap("Shop_uiwindow/my_item_group_btn");
             game.Tap("Shop_uiwindow/chest_group_btn");
-            Open(game, "Shop_uiwindow/items_my_chest_list_root/217_d_chest_item/can_use_status/use_root/use_btn", "ForgeUnlockEquipGride");
+            Open(game, "Shop_uiwindow/items_list_page/my_chest_item_list_tab/my_chest_item_list_panel/items_my_chest_list_root/217_d_chest_item/can_use_status/use_root/use_btn", "ForgeUnlockEquipGride");
 
             Dictionary<string, string> dialog = game.Labels("ForgeUnlockEquipGride");
             Assert.Equal("217-Forge Expansion", dialog["item_info/name_desc"]);

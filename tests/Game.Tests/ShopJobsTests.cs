@@ -33,7 +33,7 @@ public class ShopJobsTests
             game.Tap("Shop_uiwindow/speedup_group_btn");
             game.Wait(0.2f);
             // The speed-up tab's rows: name, price and the bag's count of item 200.
-            string row = "items_normal_list_root/200_d_normal_item/";
+            string row = "items_list_page/normal_item_list_tab/normal_item_list_panel/items_normal_list_root/200_d_normal_item/";
             Dictionary<string, string> labels = game.Labels("Shop");
             Assert.Equal("200-5-Minute Speed-up", labels[row + "item_name"]);
             Assert.Equal("30", labels[row + "gem_info/gem_num_desc"]);
@@ -133,7 +133,7 @@ public class ShopJobsTests
             // Item 1 of the bag, used from the shop's own-items tab.
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/my_item_group_btn");
-            Open(game, "Itemlocationshift", () => game.Tap("Shop_uiwindow/items_my_normal_list_root/1_d_normal_item/can_use_status/use_root/use_btn"));
+            Open(game, "Itemlocationshift", () => game.Tap("Shop_uiwindow/items_list_page/my_normal_item_list_tab/my_normal_item_list_panel/items_my_normal_list_root/1_d_normal_item/can_use_status/use_root/use_btn"));
             Dictionary<string, string> labels = game.Labels("Itemlocationshift");
             Assert.Equal("Advanced Teleport", labels["title_desc"]);
             Assert.Equal("#1 X:100 Y:100", labels["cur_pos_content/cur_pos"]);
@@ -189,7 +189,7 @@ public class ShopJobsTests
         {
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/chest_group_btn");
-            Open(game, "OpenItem", () => game.Tap("Shop_uiwindow/items_chest_list_root/2001_d_chest_item/can_use_status/use_root/use_btn"));
+            Open(game, "OpenItem", () => game.Tap("Shop_uiwindow/items_list_page/chest_item_list_tab/chest_item_list_panel/items_chest_list_root/2001_d_chest_item/can_use_status/use_root/use_btn"));
             Dictionary<string, string> labels = game.Labels("OpenItem");
             Assert.Equal("2001-Material Chest", labels["select_page/chest_name_lb"]);
             Assert.Equal("Owned: 10", labels["select_page/own_num_lb"]);
@@ -217,7 +217,7 @@ public class ShopJobsTests
         {
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/chest_group_btn");
-            Open(game, "OpenItemMulti", () => game.Tap("Shop_uiwindow/items_chest_list_root/2003_d_chest_item/can_use_status/use_root/use_btn"));
+            Open(game, "OpenItemMulti", () => game.Tap("Shop_uiwindow/items_list_page/chest_item_list_tab/chest_item_list_panel/items_chest_list_root/2003_d_chest_item/can_use_status/use_root/use_btn"));
             Dictionary<string, string> labels = game.Labels("OpenItemMulti");
             Assert.Equal("Open 3", labels["open_muti_btn/desc"]);
             Assert.Equal("Owned: 3", labels["own_item_count_lb"]);
@@ -239,7 +239,7 @@ public class ShopJobsTests
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/my_item_group_btn");
             game.Tap("Shop_uiwindow/speedup_group_btn");
-            Open(game, "ItemDimensionDoor", () => game.Tap("Shop_uiwindow/items_my_normal_list_root/0_d_normal_item/can_use_status/use_root/use_btn"));
+            Open(game, "ItemDimensionDoor", () => game.Tap("Shop_uiwindow/items_list_page/my_normal_item_list_tab/my_normal_item_list_panel/items_my_normal_list_root/0_d_normal_item/can_use_status/use_root/use_btn"));
             // doc_province's two provinces, named by labels 33212 and 33213 with the kingdom.
             Dictionary<string, string> labels = game.Labels("ItemDimensionDoor");
             Assert.Equal("Dimension Door", labels["title_desc"]);
