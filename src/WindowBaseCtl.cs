@@ -138,8 +138,8 @@ public class WindowBaseCtl : MonoBehaviour
 
     /// <summary>
     /// Like RenderView, for a first drawing before the action's data is complete (a request still
-    /// running, a progress step): the same view method runs, but no end of the action is
-    /// announced; the RenderView that follows does that.
+    /// running, a progress step): the view's preview_x runs where it has one, else the same view
+    /// method, but no end of the action is announced; the RenderView that follows does that.
     /// </summary>
     public void PreRenderView(Hashtable map)
     {
@@ -172,6 +172,10 @@ public class WindowBaseCtl : MonoBehaviour
         }
 
         string view_method = action.StartsWith(ACTION_PREFIX) ? VIEW_PREFIX + action.Substring(ACTION_PREFIX.Length) : VIEW_PREFIX + action;
+        if (!is_end && m_view.HasMethod("pre" + view_method))
+        {
+            view_method = "pre" + view_method;
+        }
         bool is_window = m_trans != null && m_trans.name.EndsWith(WindowManager.WINDOW_END);
         bool signal_window = is_end && is_window && (action == Manager.ACTION_OPEN || action == Manager.ACTION_CLOSE);
         if (signal_window)

@@ -70,9 +70,7 @@ public class FrameworkFixesJobsTests
             game.SetTable("svr_material", "{}");
             game.Tap("PromptInfo_uiwindow/blue_suggest_ok_tab_status/right_btn");
             Line(game, "sold_to_system");
-            game.Wait(1f);
-            Assert.False(game.IsOpen("ForgeMatterDetails"));
-            Assert.False(game.Shows(row));
+            game.WaitUntil(() => !game.IsOpen("ForgeMatterDetails") && !game.Shows(row));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using System.Threading;
 using Xunit;
 using static JobSteps;
 
@@ -161,15 +162,22 @@ public class LayoutMarchJobsTests
         string wall = "[{\"id\": 9001, \"uid\": 10002, \"uname\": \"Brenna\", \"content\": \"Meet at dawn.\", \"time\": " + (now - 3600) + ", \"alpos\": 2, \"avatar\": 1, \"lang\": 1, \"top\": 0}]";
         using (Harness game = Start(("svr_wall_msg", wall), Answer("alliance_wall_get", "svr_wall_msg")))
         {
+            // The wall opens once the main page's reloads (login_get) have answered.
+            int reloads = game.ServerLines.Count(l => l.StartsWith("login_get"));
+            Action reloaded = () => { game.WaitUntil(() => game.ServerLines.Count(l => l.StartsWith("login_get")) >= reloads); Thread.Sleep(100); game.Wait(0.2f); };
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            reloads += 1;
+            reloaded();
             game.Tap("Alliance_uiwindow/alliance_main_page/alliance_comment_list_item");
-            const string ROW = "alliance_comment_list_root/9001_d_alliance_comment_item/top_status_root/manage_status/";
+            const string ROW = "alliance_comment_page/status_root/has_comment/alliance_comment_list_panel/alliance_comment_list_root/9001_d_alliance_comment_item/top_status_root/manage_status/";
             game.WaitUntil(() => game.Shows("Alliance_uiwindow/" + ROW + "top_btn_root/top_btn"));
+            Assert.False(game.Shows("Alliance_uiwindow/alliance_main_page"));
             // Back and to the wall again: the list is drawn again on the same rows.
             game.Tap("Alliance_uiwindow/alliance_comment_page_back_btn");
+            reloads += 2;
+            reloaded();
             game.Tap("Alliance_uiwindow/alliance_main_page/alliance_comment_list_item");
-            game.WaitUntil(() => game.ServerLines.Count(l => l == "alliance_wall_get") == 2);
-            game.Wait(0.2f);
+            game.WaitUntil(() => game.ServerLines.Count(l => l == "alliance_wall_get") == 2 && game.Shows("Alliance_uiwindow/" + ROW + "top_btn_root/top_btn"));
             Assert.Equal("1h", game.Labels("Alliance")[ROW + "champion_daycount_desc"]);
             Assert.Empty(game.Exceptions);
         }
