@@ -40,6 +40,17 @@ public class BroadcastModel
     }
 
     /// <summary>
+    /// The broadcasts taken of that category (BROADCAST_CATEGORY), oldest first.
+    /// </summary>
+    public static List<BroadcastBrief> GetBroadcastList(BROADCAST_CATEGORY category)
+    {
+        return m_broadcast_list.FindAll(delegate (BroadcastBrief brief)
+        {
+            return brief.m_category == (int)category;
+        });
+    }
+
+    /// <summary>
     /// Takes the broadcasts newer than the last one taken from svr_broadcast_new.
     /// </summary>
     public static void UpdateBroadcast()

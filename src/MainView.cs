@@ -5,9 +5,9 @@ using UnityEngine;
 /// <summary>
 /// View of the main window over the town (the "Main" plugin): the player's head (icon, name,
 /// level and power), the gems, the queue of running actions, the chat preview, the task hint, the
-/// alliance's helps, the icons of what comes, the marches, and the event and offer buttons. Each
-/// view_ handler draws the Hashtable that MainCtl's action of the same suffix builds; the actions
-/// that only pass a tap on have no handler here.
+/// alliance's helps, the icons of what comes, the marches, the server's broadcasts, and the event
+/// and offer buttons. Each view_ handler draws the Hashtable that MainCtl's action of the same
+/// suffix builds; the actions that only pass a tap on have no handler here.
 /// </summary>
 public class MainView : WindowBaseView
 {
@@ -350,6 +350,22 @@ public class MainView : WindowBaseView
     }
 
     /// <summary>
+    /// action_medium_broadcast_update and action_senior_broadcast_update: the bar of each category
+    /// shows the newest of the server's notices that BroadcastModel holds of it, with its title.
+    /// </summary>
+    public IEnumerator view_medium_broadcast_update(Hashtable map)
+    {
+        SetBroadcast(m_ui_container["broadcast_root"]["medium_broadcast_root"], BROADCAST_CATEGORY.MEDIUM);
+        yield break;
+    }
+
+    public IEnumerator view_senior_broadcast_update(Hashtable map)
+    {
+        SetBroadcast(m_ui_container["broadcast_root"]["senior_broadcast_root"], BROADCAST_CATEGORY.SENIOR);
+        yield break;
+    }
+
+    /// <summary>
     /// action_refresh_progress_status: "acs_dic" holds the queue of each action category (its count
     /// on the category's tab), "cateory" the one listed, "is_fold" whether it is folded (the
     /// button that unfolds it shows, else the one that folds it). A row a running action, named by its id
@@ -411,6 +427,20 @@ public class MainView : WindowBaseView
                 row["name_lb"].text = chat_list[i].m_user_info.m_user_name;
                 row["content_lb"].text = chat_list[i].m_content;
             }
+        }
+    }
+
+    /// <summary>
+    /// A broadcast bar with the newest notice of its category, hidden while it has none.
+    /// </summary>
+    private void SetBroadcast(UITransform bar, BROADCAST_CATEGORY category)
+    {
+        List<BroadcastBrief> list = BroadcastModel.GetBroadcastList(category);
+        bar.active = list.Count > 0;
+        if (list.Count > 0)
+        {
+            bar["title_lb"].text = list[list.Count - 1].GetTitle();
+            bar["content_lb"].text = list[list.Count - 1].ToString();
         }
     }
 

@@ -5,8 +5,8 @@ using static JobSteps;
 
 /// <summary>
 /// Main's view from the program's start: the chat preview, counts and event and offer buttons that
-/// MainCtl computes from the server's tables (svr_chat_list, svr_blog_time,
-/// svr_discount_activity, svr_event_days, svr_bounty, op_iap_promote, svr_time_quest_idx ...).
+/// MainCtl computes from the server's tables (svr_chat_list, svr_blog_time, svr_discount_activity,
+/// svr_broadcast_new, svr_event_days, svr_bounty, op_iap_promote, svr_time_quest_idx ...).
 /// </summary>
 public class MainViewJobsTests
 {
@@ -17,7 +17,8 @@ public class MainViewJobsTests
         {
             string world = "chat_root/main_chat_world_btn/";
             string alliance = "chat_root/main_chat_alliance_btn/";
-            game.WaitUntil(() => game.Shows("Main_uiwindow/task_extra_btn") && game.Labels("Main").ContainsKey(alliance + "1_d_chat_item/content_lb"));
+            game.WaitUntil(() => game.Shows("Main_uiwindow/task_extra_btn") && game.Labels("Main").ContainsKey(alliance + "1_d_chat_item/content_lb")
+                && game.Labels("Main").ContainsKey("broadcast_root/senior_broadcast_root/content_lb"));
             Dictionary<string, string> labels = game.Labels("Main");
             Assert.Equal("Brennan", labels[world + "1_d_chat_item/name_lb"]);
             Assert.Equal("Who trades food for stone?", labels[world + "1_d_chat_item/content_lb"]);
@@ -26,6 +27,8 @@ public class MainViewJobsTests
             Assert.Equal("2", labels["blog_btn/num_tip/num_lb"]);
             Assert.Equal("15/20", labels["building_queue_lb"]);
             Assert.Equal("0/2", labels["main_march_btn/num_lb"]);
+            Assert.Equal("Brennan slew the kingdom's boss.", labels["broadcast_root/medium_broadcast_root/content_lb"]);
+            Assert.Equal(("A New King", "Cedric is crowned king of the kingdom."), (labels["broadcast_root/senior_broadcast_root/title_lb"], labels["broadcast_root/senior_broadcast_root/content_lb"]));
             foreach (string shown in new[] { "seven_days_event_btn", "bounty_info_btn", "discount_event_btn", "iap_promote_box", "mystery_gift_root", "main_help_btn", "task_extra_btn/0_d_task_state" })
             {
                 Assert.True(game.Shows("Main_uiwindow/" + shown), shown);
