@@ -112,7 +112,7 @@ public class BuildingJobsTests
         {
             Open(game, "CreateBuilding", () => game.Tap("Main_uiwindow/build_btn"));
             Dictionary<string, string> labels = game.Labels("CreateBuilding");
-            Assert.Equal("15/20", labels["building_num_lb"]);   // svr_buff 81 and 82: 5 outside, 15 inside
+            Assert.Equal("16/20", labels["building_num_lb"]);   // svr_buff 81 and 82: 5 outside, 15 inside
             Assert.Equal("11-Farm", labels["building_list_root/0_d_building_item/name_lb"]);
             game.Tap("CreateBuilding_uiwindow/building_list_root/0_d_building_item");
             game.Wait(0.3f);

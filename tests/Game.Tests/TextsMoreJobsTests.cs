@@ -64,10 +64,9 @@ public class TextsMoreJobsTests
             Assert.Equal("Gain 100 more VIP points to reach this level.", labels["detail_vip_need_points_desc"]);
             Assert.Equal(("Food Production", "+5%"), (labels["vip_detail_list_panel/list_root/2_d_item/detail_list_item_desc"], labels["vip_detail_list_panel/list_root/2_d_item/buff_bonus_desc"]));
 
-            // The points item's answer: the player at the top level, VIP 3 of stage 2.
+            // The points item's answer: the player at the top level, VIP 3, the last level of stage I.
             JSONObject player = new JSONObject(Shipped("svr_player"));
             player.SetField("vip_level", 3);
-            player.SetField("vip_stage", 2);
             player.SetField("vip_point", 300);
             game.SetTable("svr_player", player.ToString());
             game.Tap("VIP_uiwindow/vip_detai_back_btn");
