@@ -233,7 +233,8 @@ public class DataFourJobsTests
             game.Tap("MarchSelect_uiwindow/select_troops_page/next_btn");
             Request(game, "rally_attack");
             game.WaitUntil(() => !game.IsOpen("MarchSelect"));
-            // The answer's svr_al_action_list: the rally gathering.
+            // The answer's svr_al_action_list: the rally gathering, which Main's icon counts.
+            game.WaitUntil(() => game.Shows("Main_uiwindow/rally_war_btn"));
             Open(game, "Main_uiwindow/rally_war_btn", "RallyWar");
             game.WaitUntil(() => game.Labels("RallyWar").ContainsValue("Gathering"));
             Dictionary<string, string>.ValueCollection texts = game.Labels("RallyWar").Values;

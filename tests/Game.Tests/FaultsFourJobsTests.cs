@@ -62,8 +62,8 @@ public class FaultsFourJobsTests
     [Fact]
     public void TheVipPointItemAtTheStagesTopLevelIsRefused()
     {
-        // VIP 2, the top of stage 1 (game_vip_new).
-        using (Harness game = Start(Shipped("svr_player", t => { t["vip_level"] = 2; t["vip_point"] = 100; })))
+        // VIP 3, the top of stage 1 (game_vip_new).
+        using (Harness game = Start(Shipped("svr_player", t => { t["vip_level"] = 3; t["vip_point"] = 300; })))
         {
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/my_item_group_btn");
