@@ -25,6 +25,7 @@ public class MainViewJobsTests
             Assert.Equal("Welcome, Aldric", labels[alliance + "0_d_chat_item/content_lb"]);
             Assert.Equal("Rally at noon", labels[alliance + "1_d_chat_item/content_lb"]);
             Assert.Equal("2", labels["blog_btn/num_tip/num_lb"]);
+            Assert.Equal("1", labels["main_help_btn/num_tip/num_lb"]);
             Assert.Equal("16/20", labels["building_queue_lb"]);
             Assert.Equal("0/2", labels["main_march_btn/num_lb"]);
             Assert.Equal("Brennan slew the kingdom's boss.", labels["broadcast_root/medium_broadcast_root/content_lb"]);
