@@ -27,26 +27,6 @@ public class DataFourJobsTests
         return json.ToString();
     }
 
-    /// <summary>
-    /// Opens the world map by its button (or closes the last tile's popup) and taps the tile, then
-    /// waits for its popup.
-    /// </summary>
-    static void TapTile(Harness game, int x, int y)
-    {
-        if (SceneManager.GetCurScene() != "WorldMap")
-        {
-            game.Tap("MainMetro_uiwindow/world_map_btn");
-            game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(1000100).m_is_valid);
-        }
-        if (game.IsOpen("WorldmapTile"))
-        {
-            game.Tap("WorldmapTile_uiwindow/close_btn");
-            game.WaitUntil(() => !game.IsOpen("WorldmapTile"));
-        }
-        game.Tap("WorldMap_scene/world_map_panel/world_map/" + x + "," + y);
-        game.WaitUntil(() => game.IsOpen("WorldmapTile") && game.Labels("WorldmapTile").Count > 0);
-    }
-
     /// <summary>The castle's popup, then its skins button.</summary>
     static void OpenCastleSkins(Harness game)
     {
@@ -194,14 +174,14 @@ public class DataFourJobsTests
             // The own city's and an empty tile's information (doc_help 3).
             foreach ((int x, int y, string page) in new[] { (100, 100, "player_city_page"), (97, 97, "space_tile_page") })
             {
-                TapTile(game, x, y);
+                OpenTile(game, x, y);
                 Open(game, "HelpInfo", () => game.Tap("WorldmapTile_uiwindow/" + page + "/information_btn"));
                 Assert.Equal("Map Tiles", game.Labels("HelpInfo")["word_help_page/window_top_root/title"]);
                 game.Tap("HelpInfo_uiwindow/close_btn");
                 game.WaitUntil(() => !game.IsOpen("HelpInfo"));
             }
             // Brennan's city of kingdom 1 (doc_world).
-            TapTile(game, 98, 100);
+            OpenTile(game, 98, 100);
             game.WaitUntil(() => game.Labels("WorldmapTile").GetValueOrDefault("player_city_page/detail_info/kindom_name_desc") == "Kingdom: 1");
             // Its prison's ransoms, by the factor of game_basic 176.
             Open(game, "Prison", () => game.Tap("WorldmapTile_uiwindow/player_city_page/capture_btn"));
@@ -210,7 +190,7 @@ public class DataFourJobsTests
             game.Tap("Prison_uiwindow/close_btn");
             game.WaitUntil(() => !game.IsOpen("Prison"));
             // The lumber camp's occupy, with no troops to send.
-            TapTile(game, 101, 101);
+            OpenTile(game, 101, 101);
             Open(game, "WorldmapTile_uiwindow/resource_station_page/resource_status_root/resource_unoccupied_status/occupy_btn", "MarchSelect");
             game.WaitUntil(() => game.Labels("MarchSelect").ContainsValue("No troops to occupy with"));
             Assert.Empty(game.Exceptions);
@@ -223,7 +203,7 @@ public class DataFourJobsTests
         using (Harness game = Start())
         {
             // A rally of 15 minutes on Brennan's city with the 200 swordsmen.
-            TapTile(game, 98, 100);
+            OpenTile(game, 98, 100);
             const string BUTTONS = "WorldmapTile_uiwindow/player_city_page/no_capture_dragon_status/unfriend_join_city_status/";
             Open(game, BUTTONS + "rally_war_btn", "RallyTime");
             game.Tap("RallyTime_uiwindow/item_list_root/1_d_item/select_box_btn");
@@ -305,10 +285,7 @@ public class DataFourJobsTests
     {
         using (Harness game = Start())
         {
-            game.Tap("FreeMap_scene/map_obj_root/540056_d_place/scale_root/block_mesh_collider");
-            game.WaitUntil(() => game.IsOpen("BuildingBlockPop"));
-            game.Wait(0.6f);
-            Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
+            OpenForge(game);
             Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
             game.WaitUntil(() => game.Labels("ForgePack").Keys.Any(key => key.Contains("90001_d_equip_pack_item/")));
             string name = game.Labels("ForgePack").Keys.First(key => key.Contains("90001_d_equip_pack_item/"));

@@ -95,10 +95,8 @@ public class FaultsFourJobsTests
         {
             // Brennan's city at (98, 100), its profile; the answers carry the black list with him
             // (svr_blacklist_20002), then without.
-            game.Tap("MainMetro_uiwindow/world_map_btn");
-            game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(980100).m_is_valid);
-            game.Tap("WorldMap_scene/world_map_panel/world_map/98,100");
-            game.WaitUntil(() => game.IsOpen("WorldmapTile") && game.Labels("WorldmapTile").ContainsKey("player_city_page/detail_info/player_name_desc"));
+            OpenTile(game, 98, 100);
+            game.WaitUntil(() => game.Labels("WorldmapTile").ContainsKey("player_city_page/detail_info/player_name_desc"));
             game.Tap("WorldmapTile_uiwindow/player_city_page/profile_btn");
             game.WaitUntil(() => game.IsOpen("PlayerInfo") && game.Labels("PlayerInfo").ContainsKey("basic_info/level_desc"));
             string footer = "PlayerInfo_uiwindow/footer_tab_root/other_tab/";
@@ -139,10 +137,7 @@ public class FaultsFourJobsTests
             ("svr_scrolls_new", "{\"1101\": {\"num\": 7, \"get_time\": 0}}"), ("svr_soul", "{\"201\": 5, \"202\": 3}"),
             ("svr_fragment", "{\"401\": 7, \"402\": 7}"), ("svr_research", "{\"0\": 1, \"62\": 1, \"242\": 1, \"253\": 1}")))
         {
-            game.Tap("FreeMap_scene/map_obj_root/540056_d_place/scale_root/block_mesh_collider");
-            game.WaitUntil(() => game.IsOpen("BuildingBlockPop"));
-            game.Wait(0.6f);
-            Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
+            OpenForge(game);
             string page = "ForgeForgingDetails_uiwindow/suit_forging_details_page/";
             Open(game, "Forge_uiwindow/forging_equip_info_root", "ForgeForgingDetails");
             string forge = page + "forge_footer_status/forge_btn_tab_group/";

@@ -13,12 +13,9 @@ public class ForgeScrollsDesignJobsTests
 
     private const string THEME = "ForgeScrollsStore_uiwindow/theme_list_root/1_d_theme_list_item";
 
-    private static void OpenThemes(Harness game)
+    internal static void OpenThemes(Harness game)
     {
-        game.Tap("FreeMap_scene/map_obj_root/540056_d_place/scale_root/block_mesh_collider");
-        game.WaitUntil(() => game.IsOpen("BuildingBlockPop"));
-        game.Wait(0.6f);
-        Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
+        OpenForge(game);
         Open(game, "Forge_uiwindow/base_grid/store_info_root", "ForgeScrollsStore");
         game.WaitUntil(() => game.Shows("ForgeScrollsStore_uiwindow/series_list_root/1_d_series_list_item"));
         game.Tap("ForgeScrollsStore_uiwindow/series_list_root/1_d_series_list_item");

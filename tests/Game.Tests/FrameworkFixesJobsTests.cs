@@ -58,10 +58,7 @@ public class FrameworkFixesJobsTests
     {
         using (Harness game = Start())
         {
-            game.Tap("FreeMap_scene/map_obj_root/540056_d_place/scale_root/block_mesh_collider");
-            game.WaitUntil(() => game.IsOpen("BuildingBlockPop"));
-            game.Wait(0.6f);
-            Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
+            OpenForge(game);
             Open(game, "Forge_uiwindow/inventory_grid/material_info_root", "ForgeMatter");
             string row = "ForgeMatter_uiwindow/crystal_material_page/caystal_material_tab_group/material_tab_status/material_mat_list_panel/material_mat_list_root/101_d_material_mat_item";
             Open(game, row, "ForgeMatterDetails");

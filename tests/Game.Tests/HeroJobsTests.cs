@@ -339,10 +339,8 @@ public class HeroJobsTests
         using (Harness game = Start())
         {
             // Brennan's city at (98, 100) on the world map, then its page's profile button.
-            game.Tap("MainMetro_uiwindow/world_map_btn");
-            game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(980100).m_is_valid);
-            game.Tap("WorldMap_scene/world_map_panel/world_map/98,100");
-            game.WaitUntil(() => game.IsOpen("WorldmapTile") && game.Labels("WorldmapTile").ContainsKey("player_city_page/detail_info/player_name_desc"));
+            OpenTile(game, 98, 100);
+            game.WaitUntil(() => game.Labels("WorldmapTile").ContainsKey("player_city_page/detail_info/player_name_desc"));
             game.Tap("WorldmapTile_uiwindow/player_city_page/profile_btn");
             Assert.Contains("key0=20002", Line(game, "player_info_get"));
             game.WaitUntil(() => game.IsOpen("PlayerInfo") && game.Labels("PlayerInfo").ContainsKey("basic_info/level_desc"));

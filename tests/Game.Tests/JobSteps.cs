@@ -4,7 +4,8 @@ using System.Linq;
 
 /// <summary>
 /// The steps that the parts' job tests share: a start logged in to the main city, a window opened
-/// by the program's own way, and the params of the request that the server printed.
+/// by the program's own way (the forge, a world map tile's popup), and the params of the request
+/// that the server printed.
 /// </summary>
 public static class JobSteps
 {
@@ -34,6 +35,36 @@ public static class JobSteps
     {
         game.Tap(button);
         game.WaitUntil(() => game.IsOpen(plugin));
+    }
+
+    /// <summary>
+    /// The forge (540056) opened from its building's popup.
+    /// </summary>
+    public static void OpenForge(Harness game)
+    {
+        game.Tap("FreeMap_scene/map_obj_root/540056_d_place/scale_root/block_mesh_collider");
+        game.WaitUntil(() => game.IsOpen("BuildingBlockPop"));
+        game.Wait(0.6f);
+        Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
+    }
+
+    /// <summary>
+    /// Opens the world map by the main city's world button (or closes the tile popup that shows),
+    /// taps the tile at (x, y) and waits for its popup.
+    /// </summary>
+    public static void OpenTile(Harness game, int x, int y)
+    {
+        if (SceneManager.GetCurScene() != "WorldMap")
+        {
+            game.Tap("MainMetro_uiwindow/world_map_btn");
+            game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(1000100).m_is_valid);
+        }
+        if (game.IsOpen("WorldmapTile"))
+        {
+            game.Tap("WorldmapTile_uiwindow/close_btn");
+            game.WaitUntil(() => !game.IsOpen("WorldmapTile"));
+        }
+        Open(game, "WorldmapTile", () => game.Tap("WorldMap_scene/world_map_panel/world_map/" + x + "," + y));
     }
 
     /// <summary>

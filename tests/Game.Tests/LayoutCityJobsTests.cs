@@ -146,17 +146,6 @@ public class LayoutCityJobsTests
         }
     }
 
-    /// <summary>
-    /// The forge (540056) opened from its building's popup.
-    /// </summary>
-    static void OpenForge(Harness game)
-    {
-        game.Tap("FreeMap_scene/map_obj_root/540056_d_place/scale_root/block_mesh_collider");
-        game.WaitUntil(() => game.IsOpen("BuildingBlockPop"));
-        game.Wait(0.6f);
-        Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
-    }
-
     [Fact]
     public void ForgeMatterEmptiesASoldCellAndShowsOnlyItsTabsRows()
     {
@@ -197,11 +186,7 @@ public class LayoutCityJobsTests
             ("equip_equipment", "{" + EQUIP + ", " + EQUIP.Replace("1101", "1102").Replace("[56, 20, 1]", "[56, 20, 0]") + "}"),
             ("doc_equipment", "{\"1101\": {\"name\": \"Dragonbone Helm\", \"desc\": \"\"}, \"1102\": {\"name\": \"Bronze Helm\", \"desc\": \"\"}}")))
         {
-            OpenForge(game);
-            Open(game, "Forge_uiwindow/base_grid/store_info_root", "ForgeScrollsStore");
-            game.WaitUntil(() => game.Shows("ForgeScrollsStore_uiwindow/series_list_root/1_d_series_list_item"));
-            game.Tap("ForgeScrollsStore_uiwindow/series_list_root/1_d_series_list_item");
-            game.WaitUntil(() => game.Shows("ForgeScrollsStore_uiwindow/theme_list_root/1_d_theme_list_item"));
+            ForgeScrollsDesignJobsTests.OpenThemes(game);
             Open(game, "ForgeScrollsStore_uiwindow/theme_list_root/1_d_theme_list_item", "ForgeScrollsDesign");
             const string LACKS = "ForgeScrollsDesign_uiwindow/scrolls_equip_list_root/1101_d_scrolls_equip_item/equip_require_status_root/";
             game.WaitUntil(() => game.Shows(LACKS + "lack_soul_status"));

@@ -33,20 +33,12 @@ public class LayoutMarchJobsTests
         return Shipped("commands", t => t[command] = new JsonArray(tables.Select(n => (JsonNode)n).ToArray()));
     }
 
-    /// <summary>Opens the world map and taps the tile; waits for its popup.</summary>
-    static void TapTile(Harness game, string tile, string plugin)
-    {
-        game.Tap("MainMetro_uiwindow/world_map_btn");
-        game.WaitUntil(() => SceneManager.GetCurScene() == "WorldMap" && MapModel.GetTile(1000100).m_is_valid);
-        Open(game, plugin, () => game.Tap("WorldMap_scene/world_map_panel/world_map/" + tile));
-    }
-
     [Fact]
     public void ACampMarchOnAnEmptyTileIsSentWithTheTypedTroops()
     {
         using (Harness game = Start())
         {
-            TapTile(game, "103,103", "WorldmapTile");
+            OpenTile(game, 103, 103);
             Open(game, "MarchSelect", () => game.Tap("WorldmapTile_uiwindow/space_tile_page/status_root/camp_status/camp_btn"));
             game.Type(TROOP_INPUT, "50");
             Assert.True(game.Shows(NEXT + "/camp_status") && game.Shows("MarchSelect_uiwindow/select_troops_page/back_btn"));
@@ -62,7 +54,7 @@ public class LayoutMarchJobsTests
         // A member of Brennan's alliance (102, svr_map_new).
         using (Harness game = Start(Shipped("svr_player", t => t["aid"] = 102)))
         {
-            TapTile(game, "98,100", "WorldmapTile");
+            OpenTile(game, 98, 100);
             Open(game, "MarchSelect", () => game.Tap("WorldmapTile_uiwindow/player_city_page/no_capture_dragon_status/member_city_status/reinforce_btn"));
             game.Type(TROOP_INPUT, "50");
             Assert.True(game.Shows(NEXT + "/reinforce_status"));

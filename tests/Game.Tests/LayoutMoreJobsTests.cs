@@ -59,10 +59,7 @@ public class LayoutMoreJobsTests
     {
         using (Harness game = Start())
         {
-            game.Tap("FreeMap_scene/map_obj_root/540056_d_place/scale_root/block_mesh_collider");
-            game.WaitUntil(() => game.IsOpen("BuildingBlockPop"));
-            game.Wait(0.6f);
-            Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "Forge");
+            OpenForge(game);
             Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
             game.WaitUntil(() => ShowsLabel(game, "ForgePack", "90001_d_equip_pack_item/"));
             // No "no equipment" beside the listed piece.
