@@ -4,8 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// View for the knight hall (the "KnightHall" plugin, which has no controller of its own, so the
-/// view reads the knights itself): the player's knights in KnightModel's order, each with its
+/// View for the knight hall (the "KnightHall" plugin; the view reads the knights itself, and
+/// KnightHallCtl opens a row's knight): the player's knights in KnightModel's order, each with its
 /// icon, name and level, in m_hero_ui_list, the list the quest guide scrolls to a knight.
 /// </summary>
 public class KnightHallView : BuildingBaseView
@@ -92,6 +92,7 @@ public class KnightHallView : BuildingBaseView
 		else
 		{
 			m_ui_container["no_hero_lb"].SetTab();
+			m_ui_container["no_hero_lb"].text = DocmData.GetLabel(20031);
 		}
 		m_hero_ui_list.UpdateCamera(true, false);
 	}
