@@ -362,6 +362,7 @@ public class JailView : BuildingBaseView
 	private void SetHaveNoCaptureTabStatus(Hashtable hash_param)
 	{
 		m_have_capture_tab_group.SetTab("have_no_capture_tab_status");
+		m_capture_dragon_count = 0;
                 m_ui_container[STATS_TITLE_ITEM_NAME]["desc"].text = DocmData.GetLabel(16065);
 	}
 

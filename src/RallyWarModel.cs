@@ -398,6 +398,7 @@ public class RallyWarModel {
 
 		if(dataTable == null) {
 			Debuger.LogError("GetRallyWarDetail no data.");
+			rallyWarDetail.m_main_action.m_action_id = ActionDetail.INVALID_ACTION_ID;
 			return rallyWarDetail;
 		}
 

@@ -109,19 +109,19 @@ public class LayoutCityJobsTests
         {
             TroopsJobsTests.OpenBuilding(game, 480056, "Prisoners", "Jail");
             const string DRAGON = "Jail_uiwindow/jail_detail_page/capture_detail_icon/hero_img_1(Clone)";
-            game.Tap("Jail_uiwindow/capture_list_root/10005_d_capture_list_item");
+            game.Tap("Jail_uiwindow/" + TroopsJobsTests.JailList + "10005_d_capture_list_item");
             game.WaitUntil(() => game.Shows(DRAGON));
             // Back to the list, filled again.
             game.Tap("Jail_uiwindow/jail_detail_page/detail_back_btn");
             game.WaitUntil(() => game.Shows("Jail_uiwindow/jail_page"));
             Dictionary<string, string> labels = game.Labels("Jail");
-            const string ROW = "capture_list_root/10006_d_capture_list_item/";
-            Assert.Equal(("Lv.12", "Lv.9"), (labels["capture_list_root/10005_d_capture_list_item/level_lb"], labels[ROW + "level_lb"]));
+            const string ROW = TroopsJobsTests.JailList + "10006_d_capture_list_item/";
+            Assert.Equal(("Lv.12", "Lv.9"), (labels[TroopsJobsTests.JailList + "10005_d_capture_list_item/level_lb"], labels[ROW + "level_lb"]));
             Assert.Equal(("Owner: K1 Isolde", "5,000"), (labels[ROW + "status_root/has_ransom_status/player_desc"], labels[ROW + "status_root/has_ransom_status/ransom_lb"]));
             Assert.StartsWith("Execution possible in ", labels[ROW + "status_root/has_ransom_status/time_lb"]);
 
             // The detail again holds one dragon.
-            game.Tap("Jail_uiwindow/capture_list_root/10005_d_capture_list_item");
+            game.Tap("Jail_uiwindow/" + TroopsJobsTests.JailList + "10005_d_capture_list_item");
             game.WaitUntil(() => game.Shows(DRAGON));
             UnityEngine.Transform icon = game.Find("Jail_uiwindow/jail_detail_page/capture_detail_icon").transform;
             Assert.Single(Enumerable.Range(0, icon.childCount), i => icon.GetChild(i).name == "hero_img_1(Clone)");
