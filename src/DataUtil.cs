@@ -818,6 +818,8 @@ public class DataUtil
                 return ResearchModel.GetLevel(id);
             case REWARD_TYPE.LORD_LEVEL:
                 return UserData.GetUserLevel();
+            case REWARD_TYPE.DRAGON_SKILL_LEVEL:
+                return UserData.GetDragonSkillPoint(id);
             case REWARD_TYPE.EQUIP_CRYSTAL:
                 return UserData.GetUserCrystalNum(id);
             case REWARD_TYPE.EQUIP_MATERIAL:

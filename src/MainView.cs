@@ -17,6 +17,11 @@ public class MainView : WindowBaseView
     private static readonly string[] s_button_names = { "free_type", "help_type", "speed_up_type", "view_type", "view_fighting_type", "recall_type", "confirm_type" };
 
     /// <summary>
+    /// The queue's tabs, by action category from BUILDING (1), named after MainCtl's actions for them.
+    /// </summary>
+    private static readonly string[] s_cateory_btn_names = { "task_build_btn", "task_train_btn", "task_march_btn" };
+
+    /// <summary>
     /// The chat preview's pages, by channel (0 world, 1 alliance, 2 friend).
     /// </summary>
     private static readonly string[] s_chat_btn_names = { "main_chat_world_btn", "main_chat_alliance_btn", "main_chat_friend_btn" };
@@ -380,7 +385,7 @@ public class MainView : WindowBaseView
         queue_root["unfold_btn"].active = (bool)map["is_fold"];
         foreach (KeyValuePair<int, ActionCateoryStatus> pair in acs_dic)
         {
-            queue_root[Util.AddParam(pair.Key) + "cateory_btn"]["num_lb"].text = pair.Value.m_action_num.ToString();
+            queue_root[s_cateory_btn_names[pair.Key - (int)ACTION_CATEGORY.BUILDING]]["num_lb"].text = pair.Value.m_action_num.ToString();
         }
         m_shown_action_list = acs_dic[(int)map["cateory"]].m_action_list;
         m_refresh_trans_list.Clear();

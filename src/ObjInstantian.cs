@@ -120,12 +120,11 @@ public class ObjInstantian
     }
 
     /// <summary>
-    /// Destroys every item made and forgets the template.
+    /// Destroys every item made; the template stays, for the next fill.
     /// </summary>
     public void Clear()
     {
         DestoryAllItem();
-        m_template = null;
     }
 
     /// <summary>

@@ -907,14 +907,15 @@ public class PlayerInfoView : WindowBaseView
         Transform last_item = null;
         for (int i = 0, j = m_item_unm_list.Count; i < j; i++)
         {
-            // Only the first title row is requested with the extra true flag.
+            // Only the first title row starts the list again (true); the later groups go below
+            // it (false, as InstantianObjList's flag defaults to true).
             if (item_count == 0)
             {
                 m_stats_ins_obj_list.GopInstantiate(1, ref output_trans, 0, true);
             }
             else
             {
-                m_stats_ins_obj_list.GopInstantiate(1, ref output_trans, 0);
+                m_stats_ins_obj_list.GopInstantiate(1, ref output_trans, 0, false);
             }
 
             Transform t00 = output_trans[0];
@@ -927,7 +928,7 @@ public class PlayerInfoView : WindowBaseView
             last_item = t00;
             m_stat_title_fun(t00, item_count++);
 
-            m_stats_ins_obj_list.GopInstantiate(1, ref output_trans, 1);
+            m_stats_ins_obj_list.GopInstantiate(1, ref output_trans, 1, false);
 
             Transform t11 = output_trans[0];
             ObjInstantian inst_obj = new ObjInstantian();

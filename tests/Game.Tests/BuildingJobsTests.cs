@@ -62,7 +62,7 @@ public class BuildingJobsTests
 
             game.WaitUntil(() => game.Shows("FreeMap_scene/map_obj_root/" + FARM + "_d_place/main_root/in-building-1"));
             game.WaitUntil(() => !game.IsOpen("BuildingDetail"));
-            Assert.Equal("1", game.Labels("Main")["action_queue_root/1_d_cateory_btn/num_lb"]);
+            Assert.Equal("1", game.Labels("Main")["action_queue_root/task_build_btn/num_lb"]);
             Assert.Empty(game.Exceptions);
         }
     }

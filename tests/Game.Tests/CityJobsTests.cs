@@ -196,7 +196,7 @@ public class CityJobsTests
             game.Login();
             string row = "Main_uiwindow/action_queue_root/action_list_root/9001_d_queue_item";
             game.WaitUntil(() => game.Shows(row + "/free_type"));
-            Assert.Equal("1", game.Labels("Main")["action_queue_root/1_d_cateory_btn/num_lb"]);
+            Assert.Equal("1", game.Labels("Main")["action_queue_root/task_build_btn/num_lb"]);
             game.Tap(row + "/free_type");
             game.WaitUntil(() => game.ServerLines.Exists(l => l.StartsWith("free_speed_up ")));
             Assert.Contains("key0=9001", game.ServerLines.Find(l => l.StartsWith("free_speed_up ")));
