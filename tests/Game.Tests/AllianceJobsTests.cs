@@ -197,7 +197,7 @@ public class AllianceJobsTests
         {
             Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_building_list_item", "AllianceBuildingMain");
             // game_alliance_building's building 1 as svr_al_building has it: built, at X:100 Y:105.
-            const string ROW = "buff_building_list_root/1_d_buff_building_item/building_state_group/building_has_pos_status/";
+            const string ROW = "building_main_tab_group/buff_building_status/buff_building_list_panel/buff_building_list_root/1_d_buff_building_item/building_state_group/building_has_pos_status/";
             Assert.Equal("Alliance Fortress", labels[ROW + "building_name"]);
             Assert.Equal("#1 X:100 Y:105", labels[ROW + "pos_btn"]);
             Assert.Equal("(Active)", labels[ROW + "building_status"]);
@@ -272,7 +272,7 @@ public class AllianceJobsTests
         {
             // The fortress's row of the alliance's buildings: svr_al_building's building 1 at X:100 Y:105.
             Open(game, "Alliance_uiwindow/alliance_building_list_item", "AllianceBuildingMain");
-            game.Tap("AllianceBuildingMain_uiwindow/buff_building_list_root/1_d_buff_building_item");
+            game.Tap("AllianceBuildingMain_uiwindow/building_main_tab_group/buff_building_status/buff_building_list_panel/buff_building_list_root/1_d_buff_building_item");
             game.WaitUntil(() => Sent(game, "al_building_info_get", "key0=1", "key1=1", "key2=1000105"));
             // svr_al_building_detail: building 1, the fortress, built and held by the player's alliance.
             const string PAGE = "fortress_building_detail_page/";

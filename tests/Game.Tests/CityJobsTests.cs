@@ -280,17 +280,17 @@ public class CityJobsTests
         {
             JobSteps.Open(game, "Buff", () => game.Tap("Main_uiwindow/buff_info_btn"));
             // The March Queue buff (44), which the War Horn (601, one in svr_bag) grants.
-            game.WaitUntil(() => game.Labels("Buff").Keys.Any(k => k.StartsWith("buff_list_root/44_d_")));
-            string name = game.Labels("Buff").Keys.First(k => k.StartsWith("buff_list_root/44_d_")).Split('/')[1];
-            game.Tap("Buff_uiwindow/buff_list_root/" + name);
-            string own = "item_list_root/601_d_item/own_num_label";
+            game.WaitUntil(() => game.Labels("Buff").Keys.Any(k => k.StartsWith("buff_list_page/buff_list_panel/buff_list_root/44_d_")));
+            string name = game.Labels("Buff").Keys.First(k => k.StartsWith("buff_list_page/buff_list_panel/buff_list_root/44_d_")).Split('/')[3];
+            game.Tap("Buff_uiwindow/buff_list_page/buff_list_panel/buff_list_root/" + name);
+            string own = "buff_detail_page/item_list_panel/item_list_root/601_d_item/own_num_label";
             game.WaitUntil(() => game.Labels("Buff").ContainsKey(own));
             Assert.Equal("Owned: 1", game.Labels("Buff")[own]);
 
             // The answer to the use carries the bag without it.
             game.SetTable("svr_bag", "{\"item_list\": {\"1\": 1, \"200\": 4, \"300\": 3}}");
-            game.Tap("Buff_uiwindow/item_list_root/601_d_item/item_use_status/btn_root/item_use_btn");
-            game.WaitUntil(() => game.Shows("Buff_uiwindow/item_list_root/601_d_item/item_buy_status"));
+            game.Tap("Buff_uiwindow/buff_detail_page/item_list_panel/item_list_root/601_d_item/item_use_status/btn_root/item_use_btn");
+            game.WaitUntil(() => game.Shows("Buff_uiwindow/buff_detail_page/item_list_panel/item_list_root/601_d_item/item_buy_status"));
             Assert.Equal("Owned: 0", game.Labels("Buff")[own]);
             Assert.Empty(game.Exceptions);
         }

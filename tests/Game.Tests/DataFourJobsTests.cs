@@ -273,7 +273,7 @@ public class DataFourJobsTests
             game.WaitUntil(() => game.Shows("Event_uiwindow/" + EventsJobsTests.EventRows + "1_d_event_list_item/normal_event_status"));
             game.Tap("Event_uiwindow/" + EventsJobsTests.EventRows + "1_d_event_list_item/normal_event_status");
             game.WaitUntil(() => game.Labels("Event").ContainsKey("event_detail_page/window_title_desc"));
-            game.Tap("Event_uiwindow/solo_event_tab_group/solo_goal_tab_btn");
+            game.Tap("Event_uiwindow/event_detail_page/header/event_status_root/have_event_top_status/solo_event_tab_group/bg_small/solo_goal_tab_btn");
             // Its first goal at 1,000 points.
             game.WaitUntil(() => game.Labels("Event").ContainsValue("Goal 1: 1,000 points"));
             Assert.Empty(game.Exceptions);

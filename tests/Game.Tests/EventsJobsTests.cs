@@ -64,9 +64,9 @@ public class EventsJobsTests
             // svr_bounty: 5 of the first stage's 10 stars, one goal (buy item 200, 1 of 3).
             Open(game, "Bounty", () => game.Tap("Main_uiwindow/bounty_info_btn"));
             Dictionary<string, string> labels = game.Labels("Bounty");
-            Assert.Equal("5/10", labels["bounty_info_root/progress_desc"]);
-            Assert.Equal("10017: Buy 5-Minute Speed-up", labels["goals_list_root/item/info_desc"]);
-            Assert.Equal("1/3", labels["goals_list_root/item/unfinish_status/progress_bar/desc"]);
+            Assert.Equal("5/10", labels["main_bounty_page/bounty_info_root/progress_desc"]);
+            Assert.Equal("10017: Buy 5-Minute Speed-up", labels["main_bounty_page/goals_list_panel/goals_list_root/item/info_desc"]);
+            Assert.Equal("1/3", labels["main_bounty_page/goals_list_panel/goals_list_root/item/unfinish_status/progress_bar/desc"]);
             game.Tap("Bounty_uiwindow/check_bounty_detail_btn");
             game.Wait(0.2f);
             Assert.Equal("10 stars", game.Labels("Bounty")["bounty_detail_page/goal_rewards_list_root/item/goal_num_desc"]);
@@ -262,7 +262,7 @@ public class EventsJobsTests
             labels = game.Labels("Event");
             Assert.Equal("Solo Event", labels["event_detail_page/window_title_desc"]);
             Assert.Equal("Normal", labels["event_detail_page/difficulty_desc"]);
-            Assert.Equal("1,250", labels["point_root/point_desc"]);
+            Assert.Equal("1,250", labels["event_detail_page/content/event_tab_group/event_tab_status/have_event_status/info_root/point_root/point_desc"]);
             Assert.False(game.Shows("Event_uiwindow/" + EventRows + "2_d_event_list_item"));
             Assert.Empty(game.Exceptions);
         }

@@ -67,7 +67,7 @@ public class FaultsFourJobsTests
         {
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/my_item_group_btn");
-            Open(game, "Error", () => game.Tap("Shop_uiwindow/items_my_normal_list_root/1001_d_normal_item/can_use_status/use_root/use_btn"));
+            Open(game, "Error", () => game.Tap("Shop_uiwindow/items_list_page/my_normal_item_list_tab/my_normal_item_list_panel/items_my_normal_list_root/1001_d_normal_item/can_use_status/use_root/use_btn"));
             Assert.StartsWith("Your VIP level is already at the top of this stage.", game.Labels("Error")["content_lb"]);
             Assert.DoesNotContain(game.ServerLines, l => l.StartsWith("item_use "));
             Assert.Empty(game.Exceptions);

@@ -88,10 +88,10 @@ public class TextsMoreJobsTests
             game.Tap("Event_uiwindow/" + EventsJobsTests.EventRows + "2_d_event_list_item/normal_event_status");
             game.WaitUntil(() => game.Labels("Event").ContainsKey("event_detail_page/window_title_desc"));
             // svr_event_list's solo event: its first goal at 1,000 points, its first rank 1.
-            game.Tap("Event_uiwindow/solo_event_tab_group/solo_goal_tab_btn");
+            game.Tap("Event_uiwindow/event_detail_page/header/event_status_root/have_event_top_status/solo_event_tab_group/bg_small/solo_goal_tab_btn");
             game.WaitUntil(() => game.Labels("Event").ContainsValue("Goal 1: 1,000 points"));
             Assert.Contains("Reach these points to win the goal rewards.", game.Labels("Event").Values);
-            game.Tap("Event_uiwindow/solo_event_tab_group/solo_rank_tab_btn");
+            game.Tap("Event_uiwindow/event_detail_page/header/event_status_root/have_event_top_status/solo_event_tab_group/bg_small/solo_rank_tab_btn");
             game.WaitUntil(() => game.Labels("Event").ContainsValue("Rank 1"));
             Assert.Contains("Rank high when the event ends to win these rewards.", game.Labels("Event").Values);
             game.Tap("Event_uiwindow/event_detail_page/history_btn_root/solo_history_btn");
