@@ -115,13 +115,13 @@ public class FaultsFourJobsTests
         using (Harness game = Start())
         {
             Open(game, "Main_uiwindow/hero_btn", "Lord");
-            Assert.Equal("200/600", game.Labels("Lord")["exp_progress_bar/exp_desc"]);
+            Assert.Equal("200/600", game.Labels("Lord")["profile_info/exp_progress_bar/exp_desc"]);
             Open(game, "Lord_uiwindow/profile_info/add_exp_btn", "PlayerAddExp");
             // The use's answer: 300 exp more.
             (string name, string json) = Shipped("svr_player", t => t["exp"] = 1500);
             game.SetTable(name, json);
             game.Tap("PlayerAddExp_uiwindow/list_tab_root/hero_buy_experience_tab/hero_buy_experience_list_panel/hero_buy_experience_list_root/501_d_item/have_item_status/btn_root/use_btn");
-            game.WaitUntil(() => game.Labels("Lord")["exp_progress_bar/exp_desc"] == "500/600");
+            game.WaitUntil(() => game.Labels("Lord")["profile_info/exp_progress_bar/exp_desc"] == "500/600");
             Assert.Empty(game.Exceptions);
         }
     }

@@ -18,12 +18,12 @@ public class FrameworkFixesJobsTests
         using (Harness game = Start())
         {
             Open(game, "VIP", () => game.Tap("Main_uiwindow/vip_btn"));
-            game.Tap("VIP_uiwindow/cur_stage_item/select_icon_btn_group/1_d_detail_select_btn");
+            game.Tap("VIP_uiwindow/vip_main_page/vip_main_scroll_view/cur_stage_item/select_icon_btn_group/1_d_detail_select_btn");
             game.Wait(0.2f);
-            game.Tap("VIP_uiwindow/detail_select_icon_btn_group/2_d_select_btn");
+            game.Tap("VIP_uiwindow/vip_detail_page/detail_select_icon_btn_group/2_d_select_btn");
             game.Wait(0.2f);
             // game_vip_new: VIP 2's two privileges, without VIP 1's "+10 min".
-            Transform list = game.Find("VIP_uiwindow/vip_detail_list_panel/list_root").transform;
+            Transform list = game.Find("VIP_uiwindow/vip_detail_page/vip_detail_tab/footer_not_empty_tab/vip_detail_list_panel/list_root").transform;
             List<string> shown = Enumerable.Range(0, list.childCount).Select(i => list.GetChild(i))
                 .Where(row => row.gameObject.activeSelf).Select(row => row.Find("buff_bonus_desc").GetComponent<UILabel>().text).ToList();
             Assert.Equal(2, shown.Count);

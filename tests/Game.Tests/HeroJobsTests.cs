@@ -46,11 +46,11 @@ public class HeroJobsTests
             Open(game, "Main_uiwindow/hero_btn", "Lord");
 
             Dictionary<string, string> lord = game.Labels("Lord");
-            Assert.Equal("Lord Lv.5", lord["exp_progress_bar/level_desc"]);
+            Assert.Equal("Lord Lv.5", lord["profile_info/exp_progress_bar/level_desc"]);
             // Level 5 starts at 1,000 exp of game_lord_exp and level 6 at 1,600.
-            Assert.Equal("300/600", lord["exp_progress_bar/exp_desc"]);
-            Assert.Equal("4,321", lord["force_info/desc"]);
-            Assert.Equal("Not Active", lord["vip_time_info/desc"]);
+            Assert.Equal("300/600", lord["profile_info/exp_progress_bar/exp_desc"]);
+            Assert.Equal("4,321", lord["tab_root/lord_tab/lord_scroll_view/info_root/force_info/desc"]);
+            Assert.Equal("Not Active", lord["tab_root/lord_tab/lord_scroll_view/info_root/vip_time_info/desc"]);
             Assert.Empty(game.Exceptions);
         }
     }

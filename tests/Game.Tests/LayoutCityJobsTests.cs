@@ -139,9 +139,9 @@ public class LayoutCityJobsTests
             const string SKILL = "tab_root/skill_tree_tab/lord_skill_tree_scroll_view/0_d_tech_item/tech_level_desc";
             game.WaitUntil(() => game.Labels("Lord").ContainsKey(SKILL));
             game.Tap("Lord_uiwindow/btn_group_root/profile_tab_btn");
-            game.WaitUntil(() => game.Labels("Lord").ContainsKey("exp_progress_bar/level_desc"));
+            game.WaitUntil(() => game.Labels("Lord").ContainsKey("profile_info/exp_progress_bar/level_desc"));
             Assert.DoesNotContain(game.Labels("Lord").Keys, key => key.Contains("lord_skill_tree_scroll_view"));
-            Assert.Equal("Lord Lv.5", game.Labels("Lord")["exp_progress_bar/level_desc"]);
+            Assert.Equal("Lord Lv.5", game.Labels("Lord")["profile_info/exp_progress_bar/level_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }

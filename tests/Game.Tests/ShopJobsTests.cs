@@ -56,16 +56,16 @@ public class ShopJobsTests
         {
             Open(game, "VIP", () => game.Tap("Main_uiwindow/vip_btn"));
             Dictionary<string, string> labels = game.Labels("VIP");
-            Assert.Equal("VIP 1 Privileges", labels["main_page_title"]);
-            Assert.Equal("Stage I", labels["cur_stage_item/cur_vip_stage_desc"]);
-            Assert.Equal("VIP points for tomorrow's login: 30", labels["tomorrow_get_desc"]);
+            Assert.Equal("VIP 1 Privileges", labels["vip_main_page/main_page_title"]);
+            Assert.Equal("Stage I", labels["vip_main_page/vip_main_scroll_view/cur_stage_item/cur_vip_stage_desc"]);
+            Assert.Equal("VIP points for tomorrow's login: 30", labels["vip_main_page/tomorrow_get_desc"]);
 
             // The add-points page: the progress to VIP 2 (game_vip_new) and the bag's point item.
-            game.Tap("VIP_uiwindow/main_page_add_vip_point_btn");
+            game.Tap("VIP_uiwindow/vip_main_page/vip_main_scroll_view/cur_stage_item/btn_status_tab_group/btn_can_add_point_tab/main_page_add_vip_point_btn");
             game.Wait(0.2f);
-            string row = "point_item_nomal_list_root/1001_d_item/";
+            string row = "add_point_page/point_item_nomal_list_panel/point_item_nomal_list_root/1001_d_item/";
             labels = game.Labels("VIP");
-            Assert.Equal("0/100", labels["addpoint_level_progress_bar/progress_bar"]);
+            Assert.Equal("0/100", labels["add_point_page/addpoint_level_progress_bar/progress_bar"]);
             Assert.Equal("1001-100 VIP Points", labels[row + "point_item_title"]);
             game.Tap("VIP_uiwindow/" + row + "point_item_nomal_tab_root/point_item_use_tab/point_item_use_btn");
             Assert.Equal("1001", Request(game, "item_use")["key0"]);

@@ -42,10 +42,10 @@ public class TextsJobsTests
             JobSteps.Open(game, "VIP", () => game.Tap("Main_uiwindow/vip_btn"));
             game.Tap("VIP_uiwindow/main_page_active_vip_btn");
             game.Wait(0.2f);
-            Assert.Equal("Activate VIP", game.Labels("VIP")["active_title"]);
+            Assert.Equal("Activate VIP", game.Labels("VIP")["active_page/active_title"]);
             game.Tap("VIP_uiwindow/main_page_add_vip_point_btn");
             game.Wait(0.2f);
-            Assert.Equal("Add VIP Points", game.Labels("VIP")["add_point_title"]);
+            Assert.Equal("Add VIP Points", game.Labels("VIP")["add_point_page/add_point_title"]);
             Assert.Empty(game.Exceptions);
         }
     }

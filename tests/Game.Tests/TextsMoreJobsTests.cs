@@ -57,12 +57,12 @@ public class TextsMoreJobsTests
         using (Harness game = Start())
         {
             JobSteps.Open(game, "VIP", () => game.Tap("Main_uiwindow/vip_btn"));
-            game.Tap("VIP_uiwindow/cur_stage_item/select_icon_btn_group/2_d_detail_select_btn");
+            game.Tap("VIP_uiwindow/vip_main_page/vip_main_scroll_view/cur_stage_item/select_icon_btn_group/2_d_detail_select_btn");
             game.Wait(0.2f);
             // game_vip_new's VIP 2: 100 points, buff 2 at 5 and buff 1 at 20.
             Dictionary<string, string> labels = game.Labels("VIP");
-            Assert.Equal("Gain 100 more VIP points to reach this level.", labels["detail_vip_need_points_desc"]);
-            Assert.Equal(("Food Production", "+5%"), (labels["vip_detail_list_panel/list_root/2_d_item/detail_list_item_desc"], labels["vip_detail_list_panel/list_root/2_d_item/buff_bonus_desc"]));
+            Assert.Equal("Gain 100 more VIP points to reach this level.", labels["vip_detail_page/footer_status_root/detail_vip_not_reach_tab/detail_vip_need_points_desc"]);
+            Assert.Equal(("Food Production", "+5%"), (labels["vip_detail_page/vip_detail_tab/footer_not_empty_tab/vip_detail_list_panel/list_root/2_d_item/detail_list_item_desc"], labels["vip_detail_page/vip_detail_tab/footer_not_empty_tab/vip_detail_list_panel/list_root/2_d_item/buff_bonus_desc"]));
 
             // The points item's answer: the player at the top level, VIP 3, the last level of stage I.
             JSONObject player = new JSONObject(Shipped("svr_player"));
@@ -70,12 +70,12 @@ public class TextsMoreJobsTests
             player.SetField("vip_point", 300);
             game.SetTable("svr_player", player.ToString());
             game.Tap("VIP_uiwindow/vip_detai_back_btn");
-            game.Tap("VIP_uiwindow/main_page_add_vip_point_btn");
-            game.Tap("VIP_uiwindow/point_item_nomal_list_root/1001_d_item/point_item_nomal_tab_root/point_item_use_tab/point_item_use_btn");
+            game.Tap("VIP_uiwindow/vip_main_page/vip_main_scroll_view/cur_stage_item/btn_status_tab_group/btn_can_add_point_tab/main_page_add_vip_point_btn");
+            game.Tap("VIP_uiwindow/add_point_page/point_item_nomal_list_panel/point_item_nomal_list_root/1001_d_item/point_item_nomal_tab_root/point_item_use_tab/point_item_use_btn");
             Request(game, "item_use");
             game.Tap("VIP_uiwindow/add_point_back_btn");
-            game.WaitUntil(() => game.Labels("VIP").GetValueOrDefault("main_page_title") == "VIP 3 Privileges");
-            Assert.Equal("VIP points for tomorrow's login: None", game.Labels("VIP")["tomorrow_get_desc"]);
+            game.WaitUntil(() => game.Labels("VIP").GetValueOrDefault("vip_main_page/main_page_title") == "VIP 3 Privileges");
+            Assert.Equal("VIP points for tomorrow's login: None", game.Labels("VIP")["vip_main_page/tomorrow_get_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
