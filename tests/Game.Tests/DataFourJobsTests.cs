@@ -62,13 +62,12 @@ public class DataFourJobsTests
         {
             Open(game, "VIP", () => game.Tap("Main_uiwindow/vip_btn"));
             game.WaitUntil(() => game.Labels("VIP").GetValueOrDefault("vip_main_page/main_page_title") == "VIP 3 Privileges");
-            // The current level's page, then the add-points page's bar at the top level.
+            // The current level's page, then back on the main page the stage's bar at the top level.
             game.Tap("VIP_uiwindow/vip_main_page/vip_main_scroll_view/cur_stage_item/select_icon_btn_group/3_d_detail_select_btn");
             game.WaitUntil(() => game.Labels("VIP").ContainsKey("vip_detail_page/vip_detail_tab/footer_not_empty_tab/vip_detail_list_panel/list_root/1_d_item/detail_list_item_desc"));
-            game.Tap("VIP_uiwindow/vip_detai_back_btn");
-            game.Tap("VIP_uiwindow/main_page_add_vip_point_btn");
-            game.WaitUntil(() => game.Labels("VIP").ContainsKey("add_point_page/add_point_title"));
-            Assert.Equal("Max Level", game.Labels("VIP")["add_point_page/addpoint_level_progress_bar/progress_bar"]);
+            game.Tap("VIP_uiwindow/vip_detail_page/vip_detai_back_btn");
+            game.WaitUntil(() => game.Labels("VIP").ContainsKey("vip_main_page/main_page_title"));
+            Assert.Equal("Max Level", game.Labels("VIP")["vip_main_page/vip_main_scroll_view/cur_stage_item/progress_bar"]);
             Assert.Empty(game.Exceptions);
         }
     }

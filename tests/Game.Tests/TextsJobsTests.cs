@@ -40,10 +40,11 @@ public class TextsJobsTests
         using (Harness game = JobSteps.Start())
         {
             JobSteps.Open(game, "VIP", () => game.Tap("Main_uiwindow/vip_btn"));
-            game.Tap("VIP_uiwindow/main_page_active_vip_btn");
+            game.Tap("VIP_uiwindow/vip_main_page/main_page_active_vip_btn");
             game.Wait(0.2f);
             Assert.Equal("Activate VIP", game.Labels("VIP")["active_page/active_title"]);
-            game.Tap("VIP_uiwindow/main_page_add_vip_point_btn");
+            game.Tap("VIP_uiwindow/active_page/active_page_back_btn");
+            game.Tap("VIP_uiwindow/vip_main_page/vip_main_scroll_view/cur_stage_item/btn_status_tab_group/btn_can_add_point_tab/main_page_add_vip_point_btn");
             game.Wait(0.2f);
             Assert.Equal("Add VIP Points", game.Labels("VIP")["add_point_page/add_point_title"]);
             Assert.Empty(game.Exceptions);

@@ -69,11 +69,11 @@ public class TextsMoreJobsTests
             player.SetField("vip_level", 3);
             player.SetField("vip_point", 300);
             game.SetTable("svr_player", player.ToString());
-            game.Tap("VIP_uiwindow/vip_detai_back_btn");
+            game.Tap("VIP_uiwindow/vip_detail_page/vip_detai_back_btn");
             game.Tap("VIP_uiwindow/vip_main_page/vip_main_scroll_view/cur_stage_item/btn_status_tab_group/btn_can_add_point_tab/main_page_add_vip_point_btn");
             game.Tap("VIP_uiwindow/add_point_page/point_item_nomal_list_panel/point_item_nomal_list_root/1001_d_item/point_item_nomal_tab_root/point_item_use_tab/point_item_use_btn");
             Request(game, "item_use");
-            game.Tap("VIP_uiwindow/add_point_back_btn");
+            game.Tap("VIP_uiwindow/add_point_page/add_point_back_btn");
             game.WaitUntil(() => game.Labels("VIP").GetValueOrDefault("vip_main_page/main_page_title") == "VIP 3 Privileges");
             Assert.Equal("VIP points for tomorrow's login: None", game.Labels("VIP")["vip_main_page/tomorrow_get_desc"]);
             Assert.Empty(game.Exceptions);
