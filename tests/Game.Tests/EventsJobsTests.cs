@@ -67,7 +67,7 @@ public class EventsJobsTests
             Assert.Equal("5/10", labels["main_bounty_page/bounty_info_root/progress_desc"]);
             Assert.Equal("10017: Buy 5-Minute Speed-up", labels["main_bounty_page/goals_list_panel/goals_list_root/item/info_desc"]);
             Assert.Equal("1/3", labels["main_bounty_page/goals_list_panel/goals_list_root/item/unfinish_status/progress_bar/desc"]);
-            game.Tap("Bounty_uiwindow/check_bounty_detail_btn");
+            game.Tap("Bounty_uiwindow/main_bounty_page/check_bounty_detail_btn");
             game.Wait(0.2f);
             Assert.Equal("10 stars", game.Labels("Bounty")["bounty_detail_page/goal_rewards_list_root/item/goal_num_desc"]);
 
