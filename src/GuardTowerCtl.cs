@@ -332,7 +332,7 @@ public class GuardTowerCtl : BuildingBaseCtl
 		SwitchToWorldMap(coord, m_source_sid);
 		
 		Hashtable param = new Hashtable();
-		long position_id = CityModel.CoordToId(coord);
+		int position_id = CityModel.CoordToId(coord);
 		param.Add("position_id", position_id);
 		MsgManager.Broadcast(MsgHelper.Action("WorldmapTile", "action_open"), param);
         yield break;
@@ -345,7 +345,7 @@ public class GuardTowerCtl : BuildingBaseCtl
 		SwitchToWorldMap(coord, m_target_sid);
 		
 		Hashtable param = new Hashtable();
-		long position_id = CityModel.CoordToId(coord);
+		int position_id = CityModel.CoordToId(coord);
 		param.Add("position_id", position_id);
 		MsgManager.Broadcast(MsgHelper.Action("WorldmapTile", "action_open"), param);
         yield break;
@@ -370,7 +370,7 @@ public class GuardTowerCtl : BuildingBaseCtl
 		SwitchToWorldMap(coord, src_sid);
 		
 		Hashtable param = new Hashtable();
-		long position_id = CityModel.CoordToId(coord);
+		int position_id = CityModel.CoordToId(coord);
 		param.Add("position_id", position_id);
 		MsgManager.Broadcast(MsgHelper.Action("WorldmapTile", "action_open"), param);
         yield break;

@@ -6,8 +6,8 @@ using System.Collections.Generic;
 /// View of the watchtower's window: two pages, the incoming attacks and the reinforcements and
 /// transports coming to the city, each a list of marches whose rows are the buttons that
 /// GuardTowerCtl reads ("action id_d_incoming_attack_list_item", "_d_reinforce_list_item",
-/// "_d_transport_list_item"), with the count of each list on its page's tab; an incoming attack's
-/// row opens its detail page.
+/// "_d_transport_list_item"), with the count of each list on its page's tab; a row opens its
+/// march's detail page, and a row's coordinates (item_from_xy_desc) the tile on the world map.
 /// </summary>
 public class GuardTowerView : BuildingBaseView
 {
@@ -23,11 +23,13 @@ public class GuardTowerView : BuildingBaseView
 		base.view_init(map);
 		m_ui_container.Prepare(new string[] { "incoming_attack_page", "reinforce_transport_page", "incoming_attack_detail_page", "incoming_attack_group_btn",
 			"reinforce_transport_group_btn", "guard_tower_level_lb", "incoming_attack_list_panel", "incoming_attack_list_root",
-			"reinforce_transport_list_panel", "reinforce_transport_list_root" });
+			"reinforce_transport_list_panel", "reinforce_transport_list_root", "reinforce_details_page", "transport_details_page" });
 		m_play_tween = m_trans.GetComponent<UIPlayTween>();
 		m_page_tab_group.AddTab(m_ui_container["incoming_attack_page"].transform);
 		m_page_tab_group.AddTab(m_ui_container["reinforce_transport_page"].transform);
 		m_page_tab_group.AddTab(m_ui_container["incoming_attack_detail_page"].transform);
+		m_page_tab_group.AddTab(m_ui_container["reinforce_details_page"].transform);
+		m_page_tab_group.AddTab(m_ui_container["transport_details_page"].transform);
 		m_incoming_attack_list.Init(m_ui_container["incoming_attack_list_panel"].transform, m_ui_container["incoming_attack_list_root"].transform,
 			null, 120f, 0f, 1, InstantianObjList.ScrollDirection.Vertical, false);
 		m_reinforce_transport_list.Init(m_ui_container["reinforce_transport_list_panel"].transform, m_ui_container["reinforce_transport_list_root"].transform,
@@ -90,8 +92,8 @@ public class GuardTowerView : BuildingBaseView
 
 	/// <summary>
 	/// A tapped incoming attack: its detail page from "action_detail", the march: who sends it, from
-	/// where (from_xy_desc) to where (to_xy_desc), the troops and when it arrives. GuardTowerCtl
-	/// draws it again on an update of the march.
+	/// where (from_xy_desc) to where (to_xy_desc), the troops and when it arrives, counting down
+	/// with the rows. GuardTowerCtl draws it again on an update of the march.
 	/// </summary>
 	private void view__d_incoming_attack_list_item(Hashtable map)
 	{
@@ -106,6 +108,42 @@ public class GuardTowerView : BuildingBaseView
 		long troops_num = march.m_troop_list != null && march.m_troop_list.Count > 0 ? DataUtil.GetTotalTroopNum(march.m_troop_list) : march.m_attacker.m_total_troop_num;
 		page["troops_num_lb"].text = Util.LongValueToCommaString(troops_num);
 		page["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, action.m_time_end - TimerManager.GameTime()));
+		m_end_time_dic[page.transform] = action.m_time_end;
+	}
+
+	/// <summary>
+	/// A tapped reinforcement: its detail page from "action_detail": who sends it, from where
+	/// (from_xy_desc), the troops and when it arrives.
+	/// </summary>
+	private void view__d_reinforce_list_item(Hashtable map)
+	{
+		ActionDetail action = (ActionDetail)map["action_detail"];
+		UITransform page = m_ui_container["reinforce_details_page"];
+		m_page_tab_group.SetTab(page.transform);
+		page["name_lb"].text = DataUtil.GetFullUserName(action.m_source_user_name, 0, action.m_source_alliance_nickname);
+		page["from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
+		page["troops_num_lb"].text = Util.LongValueToCommaString(DataUtil.GetTotalTroopNum(((ActionParamMarch)action.m_param).m_troop_list));
+		page["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, action.m_time_end - TimerManager.GameTime()));
+		m_end_time_dic[page.transform] = action.m_time_end;
+	}
+
+	/// <summary>
+	/// A tapped transport: its detail page from "action_detail": who sends it, from where
+	/// (from_xy_desc), each resource it carries ("resource id_d_resource_item") and when it arrives.
+	/// </summary>
+	private void view__d_transport_list_item(Hashtable map)
+	{
+		ActionDetail action = (ActionDetail)map["action_detail"];
+		UITransform page = m_ui_container["transport_details_page"];
+		m_page_tab_group.SetTab(page.transform);
+		page["name_lb"].text = DataUtil.GetFullUserName(action.m_source_user_name, 0, action.m_source_alliance_nickname);
+		page["from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
+		foreach (Resource resource in ((ActionParamMarch)action.m_param).m_resource_list)
+		{
+			page[Util.AddParam(resource.m_id) + "resource_item"]["num_lb"].text = Util.LongValueToCommaString(resource.m_own);
+		}
+		page["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, action.m_time_end - TimerManager.GameTime()));
+		m_end_time_dic[page.transform] = action.m_time_end;
 	}
 
 	private void view_incoming_attack_list_item_update(Hashtable map)
@@ -165,13 +203,14 @@ public class GuardTowerView : BuildingBaseView
 	{
 		trans.name = Util.AddParam(action.m_action_id) + item_name;
 		m_ui_container[trans]["name_lb"].text = action.m_source_user_name;
-		m_ui_container[trans]["from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
+		m_ui_container[trans]["item_from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
 		m_ui_container[trans]["time_lb"].text = Util.SecToHMS(action.m_time_end - TimerManager.GameTime());
 		m_end_time_dic[trans] = action.m_time_end;
 	}
 
 	/// <summary>
-	/// Each second while the window is open: the time left of the list's rows.
+	/// Each second while the window is open: the time left of the list's rows and of the detail
+	/// shown.
 	/// </summary>
 	private void UpdateTimeLeft()
 	{

@@ -231,16 +231,16 @@ public class MdUtil
 
     /// <summary>
     /// Closes every open window but those of the main scene, the guides' and the one named by
-    /// except (plugin or window name).
+    /// except (plugin or window name); with keep_cloud also the clouds of a change of scene.
     /// </summary>
-    public static void CloseAllWindow(string except = "")
+    public static void CloseAllWindow(string except = "", bool keep_cloud = false)
     {
         string except_plugin = ToPlugin(except);
         List<Transform> window_list = WindowManager.GetActiveWindow();
         for (int i = 0; i < window_list.Count; i++)
         {
             string plugin = ToPlugin(window_list[i].name);
-            if (IsMainSceneWindow(plugin) || plugin == except_plugin || System.Array.IndexOf(s_guide_window, plugin) >= 0)
+            if (IsMainSceneWindow(plugin) || plugin == except_plugin || System.Array.IndexOf(s_guide_window, plugin) >= 0 || (keep_cloud && plugin == "Cloud"))
             {
                 continue;
             }
@@ -272,11 +272,12 @@ public class MdUtil
 
     /// <summary>
     /// Closes the windows opened over the map, but the one named by except: all the open windows
-    /// but those of the main scene.
+    /// but those of the main scene and the clouds of a change of scene, which a popup opened as the
+    /// map comes (GuardTowerCtl's coordinates) leaves to end the change.
     /// </summary>
     public static void CloseOtherMapWindow(string except = "")
     {
-        CloseAllWindow(except);
+        CloseAllWindow(except, true);
     }
 
     public static bool IsOnlyMainSceneOpen()

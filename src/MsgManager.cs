@@ -14,6 +14,10 @@ using UnityEngine;
 ///   listener reaches a closed (inactive) window only when it was added with force true.
 /// A null Hashtable is replaced by an empty one. Broadcast returns the plugin action's coroutine
 /// (null when none was started), so a coroutine can wait for it with yield return.
+/// An action_open of a plugin that another plugin's action sends while an action of the first is
+/// still running (a window's button whose callback opens that window again) is queued to the next
+/// frame, as the player runs it, so that the running action ends first (PromptInfoCtl's
+/// action_right_btn clears its callback after the callback has opened the next prompt).
 /// </summary>
 public class MsgManager
 {
@@ -39,6 +43,12 @@ public class MsgManager
     }
 
     private static Dictionary<string, List<Listener>> s_listener_dic = new Dictionary<string, List<Listener>>();
+
+    /// <summary>
+    /// The plugins whose action is being started (its part before the first yield), the latest
+    /// last.
+    /// </summary>
+    private static List<string> s_running_plugins = new List<string>();
 
     public static void AddListener(string msg, Callback callback)
     {
@@ -113,7 +123,21 @@ public class MsgManager
         int split = msg.IndexOf(':');
         if (split > 0 && msg.IndexOf(':', split + 1) < 0)
         {
-            ret = Manager.DispatchAction(msg.Substring(0, split), msg.Substring(split + 1), map, force);
+            string plugin = msg.Substring(0, split);
+            string action = msg.Substring(split + 1);
+            if (action == Manager.ACTION_OPEN && s_running_plugins.Contains(plugin) && s_running_plugins[s_running_plugins.Count - 1] != plugin)
+            {
+                return Manager.RunCoroutine(SendNextFrame(msg, map, force));
+            }
+            s_running_plugins.Add(plugin);
+            try
+            {
+                ret = Manager.DispatchAction(plugin, action, map, force);
+            }
+            finally
+            {
+                s_running_plugins.RemoveAt(s_running_plugins.Count - 1);
+            }
         }
 
         List<Listener> list;
@@ -146,6 +170,12 @@ public class MsgManager
             }
         }
         return ret;
+    }
+
+    private static IEnumerator SendNextFrame(string msg, Hashtable map, bool force)
+    {
+        yield return null;
+        yield return Send(msg, map, force);
     }
 
     private static void Add(string msg, Listener listener)

@@ -141,8 +141,8 @@ public class CityJobsTests
             Dictionary<string, string> tower = game.Labels("GuardTower");
             Assert.Equal("Lv.1 Watchtower", tower["building_info_root/building_name_desc"]);
             Assert.Equal("1", tower["incoming_attack_group_btn/num_lb"]);
-            Assert.Equal("Brand", tower["incoming_attack_list_root/7001_d_incoming_attack_list_item/name_lb"]);
-            Assert.Equal("200,200", tower["incoming_attack_list_root/7001_d_incoming_attack_list_item/from_xy_desc"]);
+            Assert.Equal("Brand", tower["page_tab_root/incoming_attack_page/incoming_attack_list_panel/incoming_attack_list_root/7001_d_incoming_attack_list_item/name_lb"]);
+            Assert.Equal("200,200", tower["page_tab_root/incoming_attack_page/incoming_attack_list_panel/incoming_attack_list_root/7001_d_incoming_attack_list_item/item_from_xy_desc"]);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -305,13 +305,13 @@ public class CityJobsTests
         using (Harness game = JobSteps.Start(("svr_p_action_list", attack)))
         {
             JobSteps.Open(game, "GuardTower", () => game.Tap("Main_uiwindow/attack_btn"));
-            game.Tap("GuardTower_uiwindow/incoming_attack_list_root/7001_d_incoming_attack_list_item");
-            game.WaitUntil(() => game.Shows("GuardTower_uiwindow/incoming_attack_detail_page/name_lb"));
+            game.Tap("GuardTower_uiwindow/page_tab_root/incoming_attack_page/incoming_attack_list_panel/incoming_attack_list_root/7001_d_incoming_attack_list_item");
+            game.WaitUntil(() => game.Shows("GuardTower_uiwindow/page_tab_root/incoming_attack_detail_page/name_lb"));
             Dictionary<string, string> detail = game.Labels("GuardTower");
-            Assert.Equal("Brand", detail["incoming_attack_detail_page/name_lb"]);
-            Assert.Equal("200,200", detail["incoming_attack_detail_page/from_xy_desc"]);
-            Assert.Equal("100,100", detail["incoming_attack_detail_page/to_xy_desc"]);
-            Assert.Equal("100", detail["incoming_attack_detail_page/troops_num_lb"]);
+            Assert.Equal("Brand", detail["page_tab_root/incoming_attack_detail_page/name_lb"]);
+            Assert.Equal("200,200", detail["page_tab_root/incoming_attack_detail_page/from_xy_desc"]);
+            Assert.Equal("100,100", detail["page_tab_root/incoming_attack_detail_page/to_xy_desc"]);
+            Assert.Equal("100", detail["page_tab_root/incoming_attack_detail_page/troops_num_lb"]);
             Assert.Empty(game.Exceptions);
         }
     }

@@ -165,7 +165,7 @@ public class FaultsFourJobsTests
         using (Harness game = Start(("svr_p_action_list", attack)))
         {
             Open(game, "GuardTower", () => game.Tap("Main_uiwindow/attack_btn"));
-            string time = "incoming_attack_list_root/7001_d_incoming_attack_list_item/time_lb";
+            string time = "page_tab_root/incoming_attack_page/incoming_attack_list_panel/incoming_attack_list_root/7001_d_incoming_attack_list_item/time_lb";
             game.WaitUntil(() => game.Labels("GuardTower").ContainsKey(time));
             string before = game.Labels("GuardTower")[time];
             // The game's clock follows the server's answers: wait until a second has passed.
