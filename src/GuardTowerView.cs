@@ -98,17 +98,12 @@ public class GuardTowerView : BuildingBaseView
 	private void view__d_incoming_attack_list_item(Hashtable map)
 	{
 		ActionDetail action = (ActionDetail)map["action_detail"];
-		UITransform page = m_ui_container["incoming_attack_detail_page"];
-		m_page_tab_group.SetTab(page.transform);
-		page["name_lb"].text = DataUtil.GetFullUserName(action.m_source_user_name, 0, action.m_source_alliance_nickname);
-		page["from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
+		UITransform page = ShowDetailPage("incoming_attack_detail_page", action);
 		page["to_xy_desc"].text = action.m_target_crood.m_x + "," + action.m_target_crood.m_y;
 		// A rally of another alliance brings its count only (ActionModel's passive actions).
 		ActionParamMarch march = (ActionParamMarch)action.m_param;
 		long troops_num = march.m_troop_list != null && march.m_troop_list.Count > 0 ? DataUtil.GetTotalTroopNum(march.m_troop_list) : march.m_attacker.m_total_troop_num;
 		page["troops_num_lb"].text = Util.LongValueToCommaString(troops_num);
-		page["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, action.m_time_end - TimerManager.GameTime()));
-		m_end_time_dic[page.transform] = action.m_time_end;
 	}
 
 	/// <summary>
@@ -118,13 +113,8 @@ public class GuardTowerView : BuildingBaseView
 	private void view__d_reinforce_list_item(Hashtable map)
 	{
 		ActionDetail action = (ActionDetail)map["action_detail"];
-		UITransform page = m_ui_container["reinforce_details_page"];
-		m_page_tab_group.SetTab(page.transform);
-		page["name_lb"].text = DataUtil.GetFullUserName(action.m_source_user_name, 0, action.m_source_alliance_nickname);
-		page["from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
+		UITransform page = ShowDetailPage("reinforce_details_page", action);
 		page["troops_num_lb"].text = Util.LongValueToCommaString(DataUtil.GetTotalTroopNum(((ActionParamMarch)action.m_param).m_troop_list));
-		page["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, action.m_time_end - TimerManager.GameTime()));
-		m_end_time_dic[page.transform] = action.m_time_end;
 	}
 
 	/// <summary>
@@ -134,16 +124,26 @@ public class GuardTowerView : BuildingBaseView
 	private void view__d_transport_list_item(Hashtable map)
 	{
 		ActionDetail action = (ActionDetail)map["action_detail"];
-		UITransform page = m_ui_container["transport_details_page"];
-		m_page_tab_group.SetTab(page.transform);
-		page["name_lb"].text = DataUtil.GetFullUserName(action.m_source_user_name, 0, action.m_source_alliance_nickname);
-		page["from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
+		UITransform page = ShowDetailPage("transport_details_page", action);
 		foreach (Resource resource in ((ActionParamMarch)action.m_param).m_resource_list)
 		{
 			page[Util.AddParam(resource.m_id) + "resource_item"]["num_lb"].text = Util.LongValueToCommaString(resource.m_own);
 		}
+	}
+
+	/// <summary>
+	/// Shows a detail page with what every march's detail has: who sends it, from where
+	/// (from_xy_desc), and when it arrives, counting down with the rows.
+	/// </summary>
+	private UITransform ShowDetailPage(string page_name, ActionDetail action)
+	{
+		UITransform page = m_ui_container[page_name];
+		m_page_tab_group.SetTab(page.transform);
+		page["name_lb"].text = DataUtil.GetFullUserName(action.m_source_user_name, 0, action.m_source_alliance_nickname);
+		page["from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
 		page["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, action.m_time_end - TimerManager.GameTime()));
 		m_end_time_dic[page.transform] = action.m_time_end;
+		return page;
 	}
 
 	private void view_incoming_attack_list_item_update(Hashtable map)
