@@ -139,10 +139,10 @@ public class ConsulateView : BuildingBaseView
             m_ui_container["consulate_page"]["can_cancel_status"].SetTab();
             List<Transform> list = new List<Transform>();
             m_have_encamped_troops_list.GopInstantiate(1, ref list,0);
-            // Troop rows are appended after the title row. The loop below then runs over the title
-            // row as well (i = 0), and rows get m_reinforce_list[i] by list position, so the row
-            // and data indices have to line up.
-            m_have_encamped_troops_list.GopInstantiate(m_reinforce_list.Count, ref list,1);
+            // Troop rows are appended after the title row (false, as InstantianObjList's flag
+            // defaults to true). Each call clears list, so it holds the troop rows only and row i
+            // gets m_reinforce_list[i].
+            m_have_encamped_troops_list.GopInstantiate(m_reinforce_list.Count, ref list,1, false);
             for (int i = 0, max = list.Count;i< max;++i)
             {
                 SetTroopItemValue(list[i], i);

@@ -257,7 +257,9 @@ public class ForgeMatterDetailsView : WindowBaseView
 			m_ui_container [cur_trans] ["quality_desc"].text = EquipmentModel.GetEquipmentQualityName(m_cur_mat.m_level);
 
 			if (buff_list.Count > 0) {
-				m_matter_buff_panel_obj.GopInstantiate (1, ref trans_list, 1);
+				// The buff rows go below the title row (false, as InstantianObjList's flag
+				// defaults to true).
+				m_matter_buff_panel_obj.GopInstantiate (1, ref trans_list, 1, false);
 				EquipBuffBrief buff = buff_list [0];
 				
 				// name_desc
@@ -282,7 +284,7 @@ public class ForgeMatterDetailsView : WindowBaseView
 
 				if (buff_list.Count > 1) {
 					trans_list = new List<Transform> ();
-					m_matter_buff_panel_obj.GopInstantiate (buff_list.Count - 1, ref trans_list, 1);
+					m_matter_buff_panel_obj.GopInstantiate (buff_list.Count - 1, ref trans_list, 1, false);
 
 					// Row i-1 holds buff i because buff 0 already has its own row.
 					for (int i = 1, j = buff_list.Count; i < j; i++) {
@@ -311,7 +313,7 @@ public class ForgeMatterDetailsView : WindowBaseView
 				// rows.
 				if (buff_list.Count < 2) {
 					trans_list = new List<Transform>();
-					m_matter_buff_panel_obj.GopInstantiate (1, ref trans_list, 1);
+					m_matter_buff_panel_obj.GopInstantiate (1, ref trans_list, 1, false);
 					
 					// name_desc
 					m_ui_container [trans_list [0]] ["name_desc"].text = string.Empty;

@@ -856,13 +856,13 @@ public class ShopView : WindowBaseView
         //rewards
         m_reward_list = detail.m_reward_list;
         List<Transform> node_list = new List<Transform>();
-        // One title row is created first at slot 0, then one row per reward at slot 1, after the
-        // node list order set up at init.
+        // One title row is created first at slot 0 (true starts the list again), then one row per
+        // reward at slot 1 below it (false), after the node list order set up at init.
         m_reward_item_list.GopInstantiate(1, ref node_list, 0, true);
-        m_reward_item_list.GopInstantiate(m_reward_list.Count, ref node_list, 1);
+        m_reward_item_list.GopInstantiate(m_reward_list.Count, ref node_list, 1, false);
 
-        // node_list holds the title row followed by reward rows, so index i is passed as is;
-        // SetRewardItemValue reads m_reward_list[i] and the title row takes index 0.
+        // Each call clears node_list, so it holds the reward rows only and row i shows
+        // m_reward_list[i].
         for (int i = 0; i < node_list.Count; i++)
         {
             SetRewardItemValue(node_list[i], i);
