@@ -257,9 +257,10 @@ public class CityJobsTests
     [Fact]
     public void TheMainQueueCountsDownToTheEnd()
     {
-        // svr_action_list: the farm's upgrade to level 4, 30 s to go.
+        // svr_action_list: the farm's upgrade to level 4, 10 s to go (within the chat's poll of
+        // every 30 s, whose answer sets the clock back to the server's).
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        string actions = Action(9001, 10001, 1000100, 0, 1000100, now - 120, now + 30, 1, 1, "", "{\"pos\":" + FARM + ",\"id\":11,\"target_lv\":4}");
+        string actions = Action(9001, 10001, 1000100, 0, 1000100, now - 120, now + 10, 1, 1, "", "{\"pos\":" + FARM + ",\"id\":11,\"target_lv\":4}");
         using (Harness game = JobSteps.Start(("svr_action_list", actions)))
         {
             string time = "action_queue_root/action_list_root/9001_d_queue_item/time_lb";
@@ -267,7 +268,7 @@ public class CityJobsTests
             string before = game.Labels("Main")[time];
             game.Wait(3f);
             Assert.NotEqual(before, game.Labels("Main")[time]);
-            game.Wait(30f);
+            game.Wait(10f);
             Assert.Equal("00:00:00", game.Labels("Main")[time]);
             Assert.Empty(game.Exceptions);
         }

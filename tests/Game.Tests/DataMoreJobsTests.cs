@@ -140,7 +140,7 @@ public class DataMoreJobsTests
 
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/my_item_group_btn");
-            game.Tap("Shop_uiwindow/speedup_group_btn");
+            game.Tap("Shop_uiwindow/misc_group_btn");
             Open(game, "EditName", () => game.Tap("Shop_uiwindow/items_list_page/my_normal_item_list_tab/my_normal_item_list_panel/items_my_normal_list_root/6_d_normal_item/can_use_status/use_root/use_btn"));
             game.Type("EditName_uiwindow/change_name_input", "Brianna");
             game.SetTable("svr_player", Player(("exp", 1700), ("level", 6), ("uname", "Brianna")));

@@ -179,10 +179,10 @@ public class HeroJobsTests
         using (Harness game = Start())
         {
             // The rename item (id 6, one in svr_bag) among the owned items of game_item's
-            // category 1.
+            // category 0.
             Open(game, "MainMetro_uiwindow/main_items_btn", "Shop");
             game.Tap("Shop_uiwindow/my_item_group_btn");
-            game.Tap("Shop_uiwindow/speedup_group_btn");
+            game.Tap("Shop_uiwindow/misc_group_btn");
             Open(game, "Shop_uiwindow/items_list_page/my_normal_item_list_tab/my_normal_item_list_panel/items_my_normal_list_root/6_d_normal_item/can_use_status/use_root/use_btn", "EditName");
             Dictionary<string, string> labels = game.Labels("EditName");
             Assert.Equal("Change your lord's name", labels["change_name_title"]);

@@ -238,7 +238,7 @@ public class ShopJobsTests
         {
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/my_item_group_btn");
-            game.Tap("Shop_uiwindow/speedup_group_btn");
+            game.Tap("Shop_uiwindow/misc_group_btn");
             Open(game, "ItemDimensionDoor", () => game.Tap("Shop_uiwindow/items_list_page/my_normal_item_list_tab/my_normal_item_list_panel/items_my_normal_list_root/0_d_normal_item/can_use_status/use_root/use_btn"));
             // doc_province's two provinces, named by labels 33212 and 33213 with the kingdom.
             Dictionary<string, string> labels = game.Labels("ItemDimensionDoor");

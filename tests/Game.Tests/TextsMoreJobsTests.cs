@@ -94,8 +94,9 @@ public class TextsMoreJobsTests
             game.Tap("Event_uiwindow/event_detail_page/header/event_status_root/have_event_top_status/solo_event_tab_group/bg_small/solo_rank_tab_btn");
             game.WaitUntil(() => game.Labels("Event").ContainsValue("Rank 1"));
             Assert.Contains("Rank high when the event ends to win these rewards.", game.Labels("Event").Values);
+            // The history's answer (svr_event_history_list): the past event's first rank.
             game.Tap("Event_uiwindow/event_detail_page/history_btn_root/solo_history_btn");
-            game.WaitUntil(() => game.Labels("Event").ContainsValue("No past events yet."));
+            game.WaitUntil(() => game.Labels("Event").GetValueOrDefault("history_list_panel/history_list_root/history_list_item/player_list_root/0_d_0_d_player_item/name_desc") == "Brennan");
             Assert.Contains("Results of the past events", game.Labels("Event").Values);
             Assert.Empty(game.Exceptions);
         }
