@@ -10,7 +10,7 @@ using static JobSteps;
 /// The texts, tables and answers that the jobs still read (issue 49), by window: doc_label's rows,
 /// game_item's categories, the VIP quests' names, the ended event's row, the answers' tables
 /// (commands.json, the TABLE:KEY files of the rally's detail, the help given and the scroll
-/// bought), svr_channel_list, game_donate_precept and the rows that now match the code's reading
+/// bought), svr_channel_list, game_donate_precept, game_buff_type and the rows that now match the code's reading
 /// (the help's building, the day's loyalty, Brennan's alliance and kills).
 /// </summary>
 public class DataFiveJobsTests
@@ -51,7 +51,7 @@ public class DataFiveJobsTests
             // The own chest's use button (doc_label 26014).
             game.Tap("Shop_uiwindow/my_item_group_btn");
             game.Tap("Shop_uiwindow/chest_group_btn");
-            const string USE = "items_list_page/my_chest_item_list_tab/my_chest_item_list_panel/items_my_chest_list_root/2001_d_chest_item/use_btn/use_button_desc";
+            const string USE = "items_list_page/my_chest_item_list_tab/my_chest_item_list_panel/items_my_chest_list_root/2001_d_chest_item/can_use_status/use_root/use_btn/use_button_desc";
             game.WaitUntil(() => game.Labels("Shop").ContainsKey(USE));
             Assert.Equal("Use", game.Labels("Shop")[USE]);
             Assert.Empty(game.Exceptions);
@@ -136,12 +136,12 @@ public class DataFiveJobsTests
             game.WaitUntil(() => game.Shows(ROW));
             // The rally's detail: rally_war_info's answer (svr_rally_war_info_4101).
             game.Tap(ROW);
-            game.WaitUntil(() => game.Labels("RallyWar").ContainsKey("attacker_title_root/title_desc"));
+            game.WaitUntil(() => game.Labels("RallyWar").ContainsKey("war_detail_page/attacker_title_root/title_desc"));
             Dictionary<string, string> labels = game.Labels("RallyWar");
-            Assert.Equal("[SOK]Aldric's Rally", labels["attacker_title_root/title_desc"]);
-            Assert.Equal("Target: Brennan's Hold", labels["city_info_root/city_name_desc"]);
-            Assert.Equal("Troops: 200", labels["assist_list_panel/assist_list_root/0_d_4101_d_assist_list_item/occupy_status/rallied_status/num_desc"]);
-            Assert.Equal("Disband", labels["war_detail_page/cannot_speedup_rallywar_tab_status/can_cancel_status/cancel_btn/label"]);
+            Assert.Equal("[SOK]Aldric's Rally", labels["war_detail_page/attacker_title_root/title_desc"]);
+            Assert.Equal("Target: Brennan's Hold", labels["war_detail_page/city_info_root/city_name_desc"]);
+            Assert.Equal("Troops: 200", labels["war_detail_page/assist_list_panel/assist_list_root/0_d_4101_d_assist_list_item/occupy_status/rallied_status/num_desc"]);
+            Assert.Equal("Disband", labels["war_detail_page/speedup_status_root/cannot_speedup_rallywar_tab_status/can_cancel_status/cancel_btn/label"]);
             Assert.Empty(game.Exceptions);
         }
     }
@@ -169,10 +169,10 @@ public class DataFiveJobsTests
 
             // The join requests (alliance_apply_get's svr_al_request_list).
             game.Tap("Alliance_uiwindow/alliance_request_btn");
-            const string REQUEST = "request_list_root/10006_d_Fenna_d_alliance_apply_item/";
+            const string REQUEST = "request_page/request_list_panel/request_list_root/10006_d_Fenna_d_alliance_apply_item/";
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey(REQUEST + "force_desc"));
             labels = game.Labels("Alliance");
-            Assert.Equal(("Join Requests", "Fenna", "8,200"), (labels["request_page_title"], labels[REQUEST + "name_desc"], labels[REQUEST + "force_desc"]));
+            Assert.Equal(("Join Requests", "Fenna", "8,200"), (labels["request_page/request_page_title"], labels[REQUEST + "name_desc"], labels[REQUEST + "force_desc"]));
             Assert.Empty(game.Exceptions);
         }
     }
@@ -263,7 +263,7 @@ public class DataFiveJobsTests
         {
             // The ended hard event's row (svr_event_list 1): its detail, with no event running.
             game.Tap("Event_uiwindow/" + EventsJobsTests.EventRows + "1_d_event_list_item/normal_event_status");
-            game.WaitUntil(() => game.Labels("Event").GetValueOrDefault("event_tab_status/no_event_status/info_desc") == "No hard event is running now.");
+            game.WaitUntil(() => game.Labels("Event").GetValueOrDefault("event_detail_page/content/event_tab_group/event_tab_status/no_event_status/info_desc") == "No hard event is running now.");
             Assert.Empty(game.Exceptions);
         }
     }
@@ -359,8 +359,27 @@ public class DataFiveJobsTests
         using (Harness game = Start())
         {
             Open(game, "Buff", () => game.Tap("Main_uiwindow/buff_info_btn"));
-            game.WaitUntil(() => game.Labels("Buff").Keys.Any(k => k.StartsWith("buff_list_root/44_d_")));
+            game.WaitUntil(() => game.Labels("Buff").Keys.Any(k => k.StartsWith("buff_list_page/buff_list_panel/buff_list_root/44_d_")));
             Assert.DoesNotContain("TryGetDonatePreceptById Fail!", game.Log);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheForgesPartsPageFiltersByTheBuffTypes()
+    {
+        using (Harness game = Start())
+        {
+            // game_buff_type's type 0, which part 401's buff 44 has (game_buff_func_info a8): the
+            // page's all-selected filter keeps the part, whose details list the buff under their title.
+            const string ROW = "ForgeMatter_uiwindow/soul_parts_page/soul_parts_group/parts_status/parts_list_panel/parts_list_root/401_d_soul_part_mat_item";
+            OpenForge(game);
+            Open(game, "Forge_uiwindow/inventory_grid/fragment_info_root", "ForgeMatter");
+            game.WaitUntil(() => game.Shows(ROW));
+            Assert.DoesNotContain("GetBuffTypeList Fail!", game.Log);
+            Open(game, ROW, "ForgeMatterDetails");
+            Dictionary<string, string> labels = game.Labels("ForgeMatterDetails");
+            Assert.Equal(("Boosts", "March Queue"), (labels["matter_buff_root/matter_buff_title/boost_lb"], labels["matter_buff_root/matter_buff_item/name_desc"]));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -39,7 +39,7 @@ public class ForgeJobsTests
         Dictionary<string, string> tables = new Dictionary<string, string>
         {
             { "svr_equip", equip },
-            { "equip_equipment", "{\"1001\": {\"b\": [1, 0, 1001, 1, [], 0, 0, 0, 0, 0, 0, 0], \"c\": [], \"buff\": [{}]}}" },
+            { "equip_equipment", "{\"1001\": {\"b\": [1, 0, 1001, 1, [], 0, 0, 0, 0, 0, 0, 0], \"c\": [], \"buff\": [{\"44\": [44, 1, 0, 0]}]}}" },
             { "doc_equipment", "{\"1001\": {\"name\": \"Iron Helm\", \"desc\": \"A plain helm.\"}}" },
         };
         using (Harness game = OpenForge(tables))

@@ -35,13 +35,14 @@ public class LayoutFiveMoreJobsTests
             game.WaitUntil(() => game.Shows(TABS + "solo_rank_tab_btn"));
             game.Tap(TABS + "solo_rank_tab_btn");
             game.WaitUntil(() => game.Labels("Event").ContainsValue("Rank 1"));
+            // The history's answer (svr_event_history_list): the past event's first rank, Brennan.
             game.Tap("Event_uiwindow/event_detail_page/history_btn_root/solo_history_btn");
-            game.WaitUntil(() => game.Labels("Event").ContainsValue("No past events yet."));
+            game.WaitUntil(() => game.Labels("Event").ContainsValue("Brennan"));
             Assert.DoesNotContain("Rank 1", game.Labels("Event").Values);
             // Back from the history to the rank tab, and back from it to the list.
             game.Tap("Event_uiwindow/event_detail_page/event_list_back_btn");
             game.WaitUntil(() => game.Labels("Event").ContainsValue("Rank 1"));
-            Assert.DoesNotContain("No past events yet.", game.Labels("Event").Values);
+            Assert.DoesNotContain("Brennan", game.Labels("Event").Values);
             game.Tap("Event_uiwindow/event_detail_page/event_list_back_btn");
             game.WaitUntil(() => game.Shows("Event_uiwindow/" + EventsJobsTests.EventRows + "2_d_event_list_item"));
             Assert.DoesNotContain("Rank 1", game.Labels("Event").Values);

@@ -96,7 +96,7 @@ public class TextsMoreJobsTests
             Assert.Contains("Rank high when the event ends to win these rewards.", game.Labels("Event").Values);
             // The history's answer (svr_event_history_list): the past event's first rank.
             game.Tap("Event_uiwindow/event_detail_page/history_btn_root/solo_history_btn");
-            game.WaitUntil(() => game.Labels("Event").GetValueOrDefault("history_list_panel/history_list_root/history_list_item/player_list_root/0_d_0_d_player_item/name_desc") == "Brennan");
+            game.WaitUntil(() => game.Labels("Event").GetValueOrDefault("event_detail_page/content/event_tab_group/history_tab_status/have_history_status/history_list_panel/history_list_root/history_list_item/player_list_root/0_d_0_d_player_item/name_desc") == "Brennan");
             Assert.Contains("Results of the past events", game.Labels("Event").Values);
             Assert.Empty(game.Exceptions);
         }
