@@ -380,6 +380,7 @@ public class DataFiveJobsTests
             Open(game, ROW, "ForgeMatterDetails");
             Dictionary<string, string> labels = game.Labels("ForgeMatterDetails");
             Assert.Equal(("Boosts", "March Queue"), (labels["matter_buff_root/matter_buff_title/boost_lb"], labels["matter_buff_root/matter_buff_item/name_desc"]));
+            Assert.Equal("Part", labels.First(label => label.Key.EndsWith("matter_title_desc")).Value);
             Assert.Empty(game.Exceptions);
         }
     }

@@ -33,6 +33,7 @@ public class TitleRowsJobsTests
             // game_chest 2001 gives one 5-Minute Speed-up.
             game.WaitUntil(() => game.Shows(LIST + "items_reward_list_item"));
             Assert.Equal("5-Minute Speed-up", game.Labels("Shop")["reward_item_list_panel/items_reward_list_root/items_reward_list_item/item_name"]);
+            Assert.Equal("x1", game.Labels("Shop")["reward_item_list_panel/items_reward_list_root/items_reward_list_item/item_total_num"]);
             Assert.True(game.Shows(LIST + "rewards_list_title_item"));
             Assert.Empty(game.Exceptions);
         }
