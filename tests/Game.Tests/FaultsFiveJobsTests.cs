@@ -12,14 +12,6 @@ using static JobSteps;
 /// </summary>
 public class FaultsFiveJobsTests
 {
-    /// <summary>The shipped table with a change, as a test's own table.</summary>
-    static (string, string) Shipped(string table, Action<JsonNode> change)
-    {
-        JsonNode node = JsonNode.Parse(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", table + ".json")));
-        change(node);
-        return (table, node.ToJsonString());
-    }
-
     /// <summary>One entry of svr_action_list: its id, type, category and params, an hour to go.</summary>
     static string Action(long id, int type, int category, string param)
     {

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json.Nodes;
 
 /// <summary>
 /// The steps that the parts' job tests share: a start logged in to the main city, a window opened
@@ -94,5 +96,23 @@ public static class JobSteps
         game.WaitUntil(() => game.ServerLines.Any(l => l.StartsWith(command + " ") || l == command));
         string line = game.ServerLines.Last(l => l.StartsWith(command + " ") || l == command);
         return line.Split(' ').Skip(1).Select(p => p.Split('=', 2)).ToDictionary(p => p[0], p => p[1]);
+    }
+
+    /// <summary>
+    /// A shipped table with a change, as a test's own table.
+    /// </summary>
+    public static (string, string) Shipped(string table, Action<JsonNode> change)
+    {
+        JsonNode node = JsonNode.Parse(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", table + ".json")));
+        change(node);
+        return (table, node.ToJsonString());
+    }
+
+    /// <summary>
+    /// Whether the window shows a label whose path holds part.
+    /// </summary>
+    public static bool ShowsLabel(Harness game, string plugin, string part)
+    {
+        return game.Labels(plugin).Keys.Any(key => key.Contains(part));
     }
 }

@@ -11,14 +11,6 @@ using static JobSteps;
 /// </summary>
 public class LayoutFiveJobsTests
 {
-    /// <summary>The shipped table with a change, as a test's own table.</summary>
-    static (string, string) Shipped(string table, Action<JsonNode> change)
-    {
-        JsonNode node = JsonNode.Parse(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", table + ".json")));
-        change(node);
-        return (table, node.ToJsonString());
-    }
-
     /// <summary>Whether an object of that name is shown anywhere in the window.</summary>
     static bool ShowsNamed(Harness game, string plugin, string name)
     {

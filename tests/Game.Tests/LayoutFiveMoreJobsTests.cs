@@ -13,18 +13,6 @@ using static JobSteps;
 /// </summary>
 public class LayoutFiveMoreJobsTests
 {
-    static bool ShowsLabel(Harness game, string plugin, string part)
-    {
-        return game.Labels(plugin).Keys.Any(key => key.Contains(part));
-    }
-
-    static (string, string) Shipped(string table, Action<JsonNode> change)
-    {
-        JsonNode node = JsonNode.Parse(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", table + ".json")));
-        change(node);
-        return (table, node.ToJsonString());
-    }
-
     [Fact]
     public void TheSoloEventsRankRewardsAndHistoryShowEachOnItsOwnPage()
     {

@@ -16,16 +16,6 @@ public class LayoutMarchJobsTests
     const string TROOP_INPUT = "MarchSelect_uiwindow/troops_list_panel/troop_item_list_root/0_d_0_d_item/item_input";
 
     /// <summary>
-    /// A shipped table with a change, as a test's own table.
-    /// </summary>
-    static (string, string) Shipped(string table, Action<JsonNode> change)
-    {
-        JsonNode node = JsonNode.Parse(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", table + ".json")));
-        change(node);
-        return (table, node.ToJsonString());
-    }
-
-    /// <summary>
     /// The shipped commands with the tables that the command's answer carries.
     /// </summary>
     static (string, string) Answer(string command, params string[] tables)

@@ -9,11 +9,6 @@ using static JobSteps;
 /// </summary>
 public class LayoutMoreJobsTests
 {
-    static bool ShowsLabel(Harness game, string plugin, string part)
-    {
-        return game.Labels(plugin).Keys.Any(key => key.Contains(part));
-    }
-
     [Fact]
     public void TheRecommendedAndTheMoreAlliancesShowEachOnItsOwnPage()
     {
