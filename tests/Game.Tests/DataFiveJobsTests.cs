@@ -15,14 +15,6 @@ using static JobSteps;
 /// </summary>
 public class DataFiveJobsTests
 {
-    /// <summary>A shipped table with a change, as a test's own table.</summary>
-    static (string, string) Shipped(string table, Action<JsonNode> change)
-    {
-        JsonNode node = JsonNode.Parse(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", table + ".json")));
-        change(node);
-        return (table, node.ToJsonString());
-    }
-
     static void OpenAlliance(Harness game)
     {
         Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
@@ -122,16 +114,7 @@ public class DataFiveJobsTests
         using (Harness game = Start())
         {
             // A rally on Brennan's city (its answer adds the rally 4101 to the alliance's actions).
-            OpenTile(game, 98, 100);
-            const string BUTTONS = "WorldmapTile_uiwindow/player_city_page/no_capture_dragon_status/unfriend_join_city_status/";
-            Open(game, BUTTONS + "rally_war_btn", "RallyTime");
-            game.Tap("RallyTime_uiwindow/item_list_root/1_d_item/select_box_btn");
-            Open(game, "RallyTime_uiwindow/set_btn", "MarchSelect");
-            game.Tap("MarchSelect_uiwindow/select_troops_page/quick_select_btn");
-            game.Tap("MarchSelect_uiwindow/select_troops_page/next_btn");
-            Request(game, "rally_attack");
-            game.WaitUntil(() => game.Shows("Main_uiwindow/rally_war_btn"));
-            Open(game, "Main_uiwindow/rally_war_btn", "RallyWar");
+            OpenSentRally(game);
             const string ROW = "RallyWar_uiwindow/war_page/war_tab_group/attack_tab_status/have_war_status/attack_dyn_list_panel/attack_list_root/0_d_4101_d_attack_list_item";
             game.WaitUntil(() => game.Shows(ROW));
             // The rally's detail: rally_war_info's answer (svr_rally_war_info_4101).

@@ -201,20 +201,9 @@ public class DataFourJobsTests
     {
         using (Harness game = Start())
         {
-            // A rally of 15 minutes on Brennan's city with the 200 swordsmen.
-            OpenTile(game, 98, 100);
-            const string BUTTONS = "WorldmapTile_uiwindow/player_city_page/no_capture_dragon_status/unfriend_join_city_status/";
-            Open(game, BUTTONS + "rally_war_btn", "RallyTime");
-            game.Tap("RallyTime_uiwindow/item_list_root/1_d_item/select_box_btn");
-            Open(game, "RallyTime_uiwindow/set_btn", "MarchSelect");
-            game.Tap("MarchSelect_uiwindow/select_troops_page/quick_select_btn");
-            game.WaitUntil(() => game.Labels("MarchSelect")["troops_list_panel/troop_item_list_root/0_d_0_d_item/item_input"] == "200");
-            game.Tap("MarchSelect_uiwindow/select_troops_page/next_btn");
-            Request(game, "rally_attack");
-            game.WaitUntil(() => !game.IsOpen("MarchSelect"));
-            // The answer's svr_al_action_list: the rally gathering, which Main's icon counts.
-            game.WaitUntil(() => game.Shows("Main_uiwindow/rally_war_btn"));
-            Open(game, "Main_uiwindow/rally_war_btn", "RallyWar");
+            // A rally of 15 minutes on Brennan's city with the 200 swordsmen; the answer's
+            // svr_al_action_list: the rally gathering, which Main's icon counts.
+            OpenSentRally(game);
             game.WaitUntil(() => game.Labels("RallyWar").ContainsValue("Gathering"));
             Dictionary<string, string>.ValueCollection texts = game.Labels("RallyWar").Values;
             Assert.Contains("Leader: K1 [SOK]Aldric", texts);

@@ -70,6 +70,24 @@ public static class JobSteps
     }
 
     /// <summary>
+    /// A rally of 15 minutes on Brennan's city (98,100) with the 200 swordsmen, sent from its tile's
+    /// popup; then the Alliance War window opened by Main's rally icon, which the answer shows.
+    /// </summary>
+    public static void OpenSentRally(Harness game)
+    {
+        OpenTile(game, 98, 100);
+        Open(game, "WorldmapTile_uiwindow/player_city_page/no_capture_dragon_status/unfriend_join_city_status/rally_war_btn", "RallyTime");
+        game.Tap("RallyTime_uiwindow/item_list_root/1_d_item/select_box_btn");
+        Open(game, "RallyTime_uiwindow/set_btn", "MarchSelect");
+        game.Tap("MarchSelect_uiwindow/select_troops_page/quick_select_btn");
+        game.WaitUntil(() => game.Labels("MarchSelect")["troops_list_panel/troop_item_list_root/0_d_0_d_item/item_input"] == "200");
+        game.Tap("MarchSelect_uiwindow/select_troops_page/next_btn");
+        Request(game, "rally_attack");
+        game.WaitUntil(() => !game.IsOpen("MarchSelect") && game.Shows("Main_uiwindow/rally_war_btn"));
+        Open(game, "Main_uiwindow/rally_war_btn", "RallyWar");
+    }
+
+    /// <summary>
     /// The server's last line for the command, once it came.
     /// </summary>
     public static string Line(Harness game, string command)

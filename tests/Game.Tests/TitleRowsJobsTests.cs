@@ -11,14 +11,6 @@ using static JobSteps;
 /// </summary>
 public class TitleRowsJobsTests
 {
-    /// <summary>The shipped table with a change, as a test's own table.</summary>
-    static (string, string) Shipped(string table, Action<JsonNode> change)
-    {
-        JsonNode node = JsonNode.Parse(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", table + ".json")));
-        change(node);
-        return (table, node.ToJsonString());
-    }
-
     [Fact]
     public void AShopChestsDetailShowsItsRewardsTitleAndRewards()
     {
