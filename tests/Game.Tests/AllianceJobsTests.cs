@@ -135,8 +135,8 @@ public class AllianceJobsTests
         using (Harness game = OpenAlliance())
         {
             game.Tap("Alliance_uiwindow/manage_btn");
-            game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page_title"));
-            Assert.Equal("Alliance Management", game.Labels("Alliance")["alliance_management_page_title"]);
+            game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page/alliance_management_page_title"));
+            Assert.Equal("Alliance Management", game.Labels("Alliance")["alliance_management_page/alliance_management_page_title"]);
 
             Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_description_btn", "AllianceDescription");
             Assert.Equal("Oaks stand together.", labels["display_desc"]);

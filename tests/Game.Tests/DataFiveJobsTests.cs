@@ -167,7 +167,9 @@ public class DataFiveJobsTests
         using (Harness game = Start(Shipped("svr_player", t => t["alpos"] = 2)))
         {
             OpenAlliance(game);
-            Open(game, "PromptInfo", () => game.Tap("Alliance_uiwindow/leave_alliance_btn"));
+            game.Tap("Alliance_uiwindow/manage_btn");
+            game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_management_page/leave_alliance_btn"));
+            Open(game, "PromptInfo", () => game.Tap("Alliance_uiwindow/alliance_management_page/leave_alliance_btn"));
             Dictionary<string, string> labels = game.Labels("PromptInfo");
             Assert.Equal(("Leave Alliance", "Leave your alliance?", "Leave"), (labels["pop_window_frame/window_title_desc"], labels["base_info_root/info_desc"], labels["blue_suggest_ok_tab_status/right_btn"]));
             // The answer's svr_player: in no alliance.
@@ -186,7 +188,9 @@ public class DataFiveJobsTests
         using (Harness game = Start())
         {
             OpenAlliance(game);
-            Open(game, "PromptInfo", () => game.Tap("Alliance_uiwindow/leave_alliance_btn"));
+            game.Tap("Alliance_uiwindow/manage_btn");
+            game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_management_page/leave_alliance_btn"));
+            Open(game, "PromptInfo", () => game.Tap("Alliance_uiwindow/alliance_management_page/leave_alliance_btn"));
             game.Tap("PromptInfo_uiwindow/blue_suggest_ok_tab_status/right_btn");
             game.WaitUntil(() => game.IsOpen("PromptInfo") && game.Labels("PromptInfo").GetValueOrDefault("base_info_root/info_desc", "").StartsWith("You are the chancellor"));
             Assert.Empty(game.Exceptions);

@@ -97,9 +97,9 @@ public class TowerPromptJobsTests
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
             game.Tap("Alliance_uiwindow/manage_btn");
-            game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page_title"));
+            game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page/alliance_management_page_title"));
             const string OK = "PromptInfo_uiwindow/button_tab_group/blue_suggest_ok_tab_status/right_btn";
-            Open(game, "PromptInfo", () => game.Tap("Alliance_uiwindow/leave_alliance_btn"));
+            Open(game, "PromptInfo", () => game.Tap("Alliance_uiwindow/alliance_management_page/leave_alliance_btn"));
             // The first OK opens the second prompt, whose OK sends the leave.
             game.Tap(OK);
             game.Wait(0.2f);
