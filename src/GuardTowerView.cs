@@ -204,7 +204,7 @@ public class GuardTowerView : BuildingBaseView
 		trans.name = Util.AddParam(action.m_action_id) + item_name;
 		m_ui_container[trans]["name_lb"].text = action.m_source_user_name;
 		m_ui_container[trans]["item_from_xy_desc"].text = action.m_source_crood.m_x + "," + action.m_source_crood.m_y;
-		m_ui_container[trans]["time_lb"].text = Util.SecToHMS(action.m_time_end - TimerManager.GameTime());
+		m_ui_container[trans]["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, action.m_time_end - TimerManager.GameTime()));
 		m_end_time_dic[trans] = action.m_time_end;
 	}
 
@@ -216,7 +216,7 @@ public class GuardTowerView : BuildingBaseView
 	{
 		foreach (KeyValuePair<Transform, long> end_time in m_end_time_dic)
 		{
-			m_ui_container[end_time.Key]["time_lb"].text = Util.SecToHMS(end_time.Value - TimerManager.GameTime());
+			m_ui_container[end_time.Key]["time_lb"].text = Util.SecToHMS(System.Math.Max(0L, end_time.Value - TimerManager.GameTime()));
 		}
 	}
 }
