@@ -70,7 +70,7 @@ public class AllianceJobsTests
             Assert.Equal("Leader: Aldric", labels["alliance_main_page/alliance_leader_lb"]);
             Assert.Equal("12/50", labels["alliance_main_page/alliance_member_lb"]);
             Assert.Equal("Language: English", labels["alliance_main_page/language_lb"]);
-            Assert.Equal("Gather at dawn.", labels["write_info/manager_root/alliance_notice_desc"]);
+            Assert.Equal("Gather at dawn.", labels["alliance_main_page/write_info/manager_root/alliance_notice_desc"]);
             game.WaitUntil(() => Sent(game, "login_get", "key0=alliance info"));
             Assert.Empty(game.Exceptions);
         }
@@ -118,7 +118,7 @@ public class AllianceJobsTests
     {
         using (Harness game = OpenAlliance())
         {
-            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/edit_notice_btn", "AllianceNoticeBoard");
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_main_page/edit_notice_status_root/can_edit_status/edit_notice_btn", "AllianceNoticeBoard");
             Assert.Equal("Gather at dawn.", labels["itme_text_box/alliance_desc_lb"]);
             Assert.Equal("Announcement", labels["window_title_desc"]);
             game.Tap("AllianceNoticeBoard_uiwindow/basic_detail_btn/desc_edit_button");

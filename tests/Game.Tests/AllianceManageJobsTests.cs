@@ -31,4 +31,28 @@ public class AllianceManageJobsTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    [Fact]
+    public void TheHelpPageShowsItsListAloneAndTheMainPageHidesIt()
+    {
+        // svr_al_action_list: Cedric's castle (4001) to help.
+        const string HELP = "Alliance_uiwindow/alliance_help_page/";
+        const string LIST = HELP + "help_list_status_root/have_alliance_help_tab/have_alliance_help_list_panel/have_alliance_help_list_root";
+        using (Harness game = Start())
+        {
+            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            game.Tap("Alliance_uiwindow/alliance_help_list_item");
+            game.WaitUntil(() => game.Shows(LIST + "/4001_d_alliance_help_item"));
+            Assert.True(game.Shows(HELP + "help_all_btn_status_root/can_help_all_btn_status/Help_all_btn"));
+            Assert.False(game.Shows(HELP + "help_list_status_root/no_alliance_help_tab") || game.Shows("Alliance_uiwindow/alliance_gift_page")
+                || game.Shows("Alliance_uiwindow/alliance_main_page") || game.Shows("Alliance_uiwindow/have_alliance_help_tab"));
+
+            game.Tap(HELP + "alliance_help_page_back_btn");
+            game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_main_page"));
+            Assert.True(game.Shows("Alliance_uiwindow/alliance_main_page/edit_notice_status_root/can_edit_status/edit_notice_btn"));
+            Assert.False(game.Shows(LIST) || game.Shows(HELP + "help_all_btn_status_root") || game.Shows("Alliance_uiwindow/alliance_main_page/edit_notice_status_root/not_edit_status"));
+            Assert.DoesNotContain(game.Labels("Alliance").Keys, key => key.Contains("alliance_help_item") || key.Contains("loyalty_lb"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }

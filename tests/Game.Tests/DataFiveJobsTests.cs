@@ -137,14 +137,14 @@ public class DataFiveJobsTests
             OpenAlliance(game);
             // Cedric's castle to level 6 (svr_al_action_list 4001), the day's loyalty of
             // game_basic 3.
-            const string ROW = "have_alliance_help_list_root/4001_d_alliance_help_item/";
+            const string ROW = "alliance_help_page/help_list_status_root/have_alliance_help_tab/have_alliance_help_list_panel/have_alliance_help_list_root/4001_d_alliance_help_item/";
             game.Tap("Alliance_uiwindow/alliance_help_list_item");
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey(ROW + "help_info"));
             Dictionary<string, string> labels = game.Labels("Alliance");
-            Assert.Equal(("Alliance Help", "Loyalty today: 0/1,000"), (labels["alliance_help_page_title"], labels["loyalty_lb"]));
+            Assert.Equal(("Alliance Help", "Loyalty today: 0/1,000"), (labels["alliance_help_page/alliance_help_page_title"], labels["alliance_help_page/loyalty_lb"]));
             Assert.Equal(("Upgrade Castle to Lv.6", "Help: 1/5"), (labels[ROW + "help_info"], labels[ROW + "progress_bar/count_desc"]));
             // Helping all: the answer's actions (svr_al_action_list_4001) leave none to help.
-            game.Tap("Alliance_uiwindow/can_help_all_btn_status/Help_all_btn");
+            game.Tap("Alliance_uiwindow/alliance_help_page/help_all_btn_status_root/can_help_all_btn_status/Help_all_btn");
             Assert.Equal("4001", Request(game, "alliance_help_all")["key0"]);
             game.Wait(0.5f);
             game.Tap("Alliance_uiwindow/alliance_help_list_item");
