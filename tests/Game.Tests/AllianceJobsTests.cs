@@ -81,7 +81,7 @@ public class AllianceJobsTests
     {
         using (Harness game = OpenAlliance())
         {
-            Open(game, "Alliance_uiwindow/al_list_btn", "AllianceListInfo");
+            Open(game, "Alliance_uiwindow/alliance_main_page/al_list_btn", "AllianceListInfo");
             game.WaitUntil(() => Sent(game, "alliance_search", "key0=2", "key1=1"));
             const string ROW = "member_tab_root/member_tab/member_list_panel/member_list_root/1_d_alliacne_info_item/";
             Dictionary<string, string> labels = LabelsWith(game, "AllianceListInfo", ROW + "name_desc");
@@ -102,7 +102,7 @@ public class AllianceJobsTests
     {
         using (Harness game = OpenAlliance())
         {
-            Open(game, "Alliance_uiwindow/alliance_request_list_item", "AllianceAssistance");
+            Open(game, "Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_request_list_item", "AllianceAssistance");
             game.WaitUntil(() => Sent(game, "alliance_assist_get"));
             const string ROW = "page_tab_root/requirement_page_tab/requirement_list_panel/requirement_list_root/1000102_d_2_d_1_d_transport_item/";
             // The rows come with the request's answer.
@@ -134,7 +134,7 @@ public class AllianceJobsTests
     {
         using (Harness game = OpenAlliance())
         {
-            game.Tap("Alliance_uiwindow/manage_btn");
+            game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page/alliance_management_page_title"));
             Assert.Equal("Alliance Management", game.Labels("Alliance")["alliance_management_page/alliance_management_page_title"]);
 
@@ -175,7 +175,7 @@ public class AllianceJobsTests
     {
         using (Harness game = OpenAlliance())
         {
-            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_store_list_item", "AllianceStore");
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_store_list_item", "AllianceStore");
             Assert.Equal("350", labels["store_page/loyalty_lb"]);
             Assert.EndsWith("5-Minute Speed-up", labels["store_page/store_list_panel/store_list_root/200_d_0_d_store_item/name_lb"]);
             Assert.Equal("300", labels["store_page/store_list_panel/store_list_root/200_d_0_d_store_item/price_lb"]);
@@ -195,7 +195,7 @@ public class AllianceJobsTests
     {
         using (Harness game = OpenAlliance())
         {
-            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_building_list_item", "AllianceBuildingMain");
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_building_list_item", "AllianceBuildingMain");
             // game_alliance_building's building 1 as svr_al_building has it: built, at X:100 Y:105.
             const string ROW = "building_main_tab_group/buff_building_status/buff_building_list_panel/buff_building_list_root/1_d_buff_building_item/building_state_group/building_has_pos_status/";
             Assert.Equal("Alliance Fortress", labels[ROW + "building_name"]);
@@ -271,7 +271,7 @@ public class AllianceJobsTests
         using (Harness game = OpenAlliance())
         {
             // The fortress's row of the alliance's buildings: svr_al_building's building 1 at X:100 Y:105.
-            Open(game, "Alliance_uiwindow/alliance_building_list_item", "AllianceBuildingMain");
+            Open(game, "Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_building_list_item", "AllianceBuildingMain");
             game.Tap("AllianceBuildingMain_uiwindow/building_main_tab_group/buff_building_status/buff_building_list_panel/buff_building_list_root/1_d_buff_building_item");
             game.WaitUntil(() => Sent(game, "al_building_info_get", "key0=1", "key1=1", "key2=1000105"));
             // svr_al_building_detail: building 1, the fortress, built and held by the player's alliance.

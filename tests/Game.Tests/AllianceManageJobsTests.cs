@@ -17,7 +17,7 @@ public class AllianceManageJobsTests
         using (Harness game = Start())
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
-            game.Tap("Alliance_uiwindow/manage_btn");
+            game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.WaitUntil(() => game.Shows(PAGE + "leave_alliance_btn"));
             Dictionary<string, string> labels = game.Labels("Alliance");
             Assert.Equal("1", labels["alliance_management_page/manage_status_root/chancellor_people_in_alliance_tab/request_status_root/have_request_tab/request_num"]);
@@ -41,7 +41,7 @@ public class AllianceManageJobsTests
         using (Harness game = Start())
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
-            game.Tap("Alliance_uiwindow/alliance_help_list_item");
+            game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_help_list_item");
             game.WaitUntil(() => game.Shows(LIST + "/4001_d_alliance_help_item"));
             Assert.True(game.Shows(HELP + "help_all_btn_status_root/can_help_all_btn_status/Help_all_btn"));
             Assert.False(game.Shows(HELP + "help_list_status_root/no_alliance_help_tab") || game.Shows("Alliance_uiwindow/alliance_gift_page")
@@ -52,6 +52,27 @@ public class AllianceManageJobsTests
             Assert.True(game.Shows("Alliance_uiwindow/alliance_main_page/edit_notice_status_root/can_edit_status/edit_notice_btn"));
             Assert.False(game.Shows(LIST) || game.Shows(HELP + "help_all_btn_status_root") || game.Shows("Alliance_uiwindow/alliance_main_page/edit_notice_status_root/not_edit_status"));
             Assert.DoesNotContain(game.Labels("Alliance").Keys, key => key.Contains("alliance_help_item") || key.Contains("loyalty_lb"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheMainPagesRowsShowOnItAloneAndNotOnTheManagePage()
+    {
+        const string MAIN = "Alliance_uiwindow/alliance_main_page/";
+        string[] rows = { "alliance_normal_root/alliance_help_list_item", "alliance_normal_root/alliance_building_list_item",
+            "alliance_normal_root/alliance_store_list_item", "alliance_normal_root/alliance_mission_list_item", "alliance_war_item", "member_btn" };
+        using (Harness game = Start())
+        {
+            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            Assert.All(rows, row => Assert.True(game.Shows(MAIN + row), row));
+
+            game.Tap(MAIN + "manage_btn");
+            game.WaitUntil(() => game.Shows(PAGE + "leave_alliance_btn"));
+            Assert.All(rows, row => Assert.False(game.Shows(MAIN + row), row));
+            // Nor do they stand at the window's root beside the page.
+            Assert.All(new[] { "alliance_main_scroll_view", "alliance_normal_root", "manage_btn", "alliance_help_list_item" },
+                part => Assert.False(game.Shows(MAIN + part) || game.Shows("Alliance_uiwindow/" + part), part));
             Assert.Empty(game.Exceptions);
         }
     }

@@ -138,7 +138,7 @@ public class DataFiveJobsTests
             // Cedric's castle to level 6 (svr_al_action_list 4001), the day's loyalty of
             // game_basic 3.
             const string ROW = "alliance_help_page/help_list_status_root/have_alliance_help_tab/have_alliance_help_list_panel/have_alliance_help_list_root/4001_d_alliance_help_item/";
-            game.Tap("Alliance_uiwindow/alliance_help_list_item");
+            game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_help_list_item");
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey(ROW + "help_info"));
             Dictionary<string, string> labels = game.Labels("Alliance");
             Assert.Equal(("Alliance Help", "Loyalty today: 0/1,000"), (labels["alliance_help_page/alliance_help_page_title"], labels["alliance_help_page/loyalty_lb"]));
@@ -147,7 +147,7 @@ public class DataFiveJobsTests
             game.Tap("Alliance_uiwindow/alliance_help_page/help_all_btn_status_root/can_help_all_btn_status/Help_all_btn");
             Assert.Equal("4001", Request(game, "alliance_help_all")["key0"]);
             game.Wait(0.5f);
-            game.Tap("Alliance_uiwindow/alliance_help_list_item");
+            game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_help_list_item");
             game.WaitUntil(() => !game.Shows("Alliance_uiwindow/" + ROW));
 
             // The join requests (alliance_apply_get's svr_al_request_list).
@@ -167,7 +167,7 @@ public class DataFiveJobsTests
         using (Harness game = Start(Shipped("svr_player", t => t["alpos"] = 2)))
         {
             OpenAlliance(game);
-            game.Tap("Alliance_uiwindow/manage_btn");
+            game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_management_page/leave_alliance_btn"));
             Open(game, "PromptInfo", () => game.Tap("Alliance_uiwindow/alliance_management_page/leave_alliance_btn"));
             Dictionary<string, string> labels = game.Labels("PromptInfo");
@@ -188,7 +188,7 @@ public class DataFiveJobsTests
         using (Harness game = Start())
         {
             OpenAlliance(game);
-            game.Tap("Alliance_uiwindow/manage_btn");
+            game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_management_page/leave_alliance_btn"));
             Open(game, "PromptInfo", () => game.Tap("Alliance_uiwindow/alliance_management_page/leave_alliance_btn"));
             game.Tap("PromptInfo_uiwindow/blue_suggest_ok_tab_status/right_btn");
@@ -205,7 +205,7 @@ public class DataFiveJobsTests
         {
             OpenAlliance(game);
             // The friendly alliances (alliance_relation_get's svr_al_relation_list and svr_al_relation).
-            Open(game, "AllianceListInfo", () => game.Tap("Alliance_uiwindow/al_list_btn"));
+            Open(game, "AllianceListInfo", () => game.Tap("Alliance_uiwindow/alliance_main_page/al_list_btn"));
             const string ROW = "member_tab_root/member_tab/member_list_panel/member_list_root/0_d_alliacne_info_item/";
             game.WaitUntil(() => game.Labels("AllianceListInfo").GetValueOrDefault(ROW + "chancellor_desc") == "Leader: Dagny");
             game.Tap("AllianceListInfo_uiwindow/friendly_tab_btn");
@@ -214,7 +214,7 @@ public class DataFiveJobsTests
             game.WaitUntil(() => !game.IsOpen("AllianceListInfo"));
 
             // The assistance request: its answer's svr_al_assist holds the player's own, sent now.
-            Open(game, "AllianceAssistance", () => game.Tap("Alliance_uiwindow/alliance_request_list_item"));
+            Open(game, "AllianceAssistance", () => game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_request_list_item"));
             game.WaitUntil(() => game.Shows("AllianceAssistance_uiwindow/page_tab_root/requirement_page_tab/requirement_list_panel/requirement_list_root/1000102_d_2_d_1_d_transport_item"));
             game.Tap("AllianceAssistance_uiwindow/request_tab_btn");
             game.Type("AllianceAssistance_uiwindow/page_tab_root/request_page_tab/request_scroll_view/status_root/can_send_status/resource_item[1]/1_d_resource_item/input", "30");

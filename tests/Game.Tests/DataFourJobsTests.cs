@@ -96,7 +96,7 @@ public class DataFourJobsTests
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
             game.Wait(0.5f);
-            Open(game, "HelpInfo", () => game.Tap("Alliance_uiwindow/alliance_main_page_help_btn"));
+            Open(game, "HelpInfo", () => game.Tap("Alliance_uiwindow/alliance_main_page/alliance_main_page_help_btn"));
             Assert.Contains("Alliance", game.Labels("HelpInfo").Values);
             Assert.DoesNotContain(game.Labels("HelpInfo").Values, text => text.Contains("not exit"));
             game.Tap("HelpInfo_uiwindow/close_btn");
@@ -110,7 +110,7 @@ public class DataFourJobsTests
             game.WaitUntil(() => game.Labels("Alliance").GetValueOrDefault("alliance_main_page/alliance_name_lb", "").Contains("GOK"));
 
             // The wall: svr_wall_msg's two messages, then the posted one with the post's answer.
-            game.Tap("Alliance_uiwindow/alliance_comment_list_item");
+            game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_comment_list_item");
             game.WaitUntil(() => game.Labels("Alliance").ContainsValue("Who joins the rally at dawn?"));
             Assert.Contains("Welcome to Silver Oaks.", game.Labels("Alliance").Values);
             string wall = Shipped("svr_wall_msg");
@@ -133,7 +133,7 @@ public class DataFourJobsTests
         using (Harness game = Start(("svr_al_assist", assist)))
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
-            Open(game, "AllianceAssistance", () => game.Tap("Alliance_uiwindow/alliance_request_list_item"));
+            Open(game, "AllianceAssistance", () => game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_request_list_item"));
             // Corin's row: 3,000 wood and 1,000 stone of 5,000 and 3,000 still lacking, no food.
             const string ROW = "page_tab_root/requirement_page_tab/requirement_list_panel/requirement_list_root/1000102_d_2_d_1_d_transport_item/";
             game.WaitUntil(() => game.Labels("AllianceAssistance").ContainsKey(ROW + "resource_item[2]/resource_desc"));

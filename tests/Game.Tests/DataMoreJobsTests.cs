@@ -113,7 +113,7 @@ public class DataMoreJobsTests
         using (Harness game = Start())
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
-            game.Tap("Alliance_uiwindow/manage_btn");
+            game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page/alliance_management_page_title"));
             Open(game, "AllianceChangeName", () => game.Tap("Alliance_uiwindow/name_change_btn"));
             // game_op_conf's alliance_change_name_price, also sent with the new name.

@@ -125,7 +125,7 @@ public class LayoutFiveJobsTests
             Shipped("commands", t => t["alliance_apply_get"] = new JsonArray("svr_al_request_list"))))
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
-            game.Tap("Alliance_uiwindow/manage_btn");
+            game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.Tap("Alliance_uiwindow/alliance_management_page/alliance_request_btn");
             game.WaitUntil(() => game.Labels("Alliance").Keys.Any(key => key.EndsWith("20003_d_Cedric_d_alliance_apply_item/force_desc")));
             string row = game.Labels("Alliance").Keys.First(key => key.EndsWith("20003_d_Cedric_d_alliance_apply_item/force_desc"));

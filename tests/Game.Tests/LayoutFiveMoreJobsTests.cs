@@ -86,7 +86,7 @@ public class LayoutFiveMoreJobsTests
             const string WAR = "AllianceBuildingMain_uiwindow/building_main_tab_group/buff_building_status/buff_building_list_panel/buff_building_list_root/1_d_buff_building_item";
             Open(game, "MainMetro_uiwindow/main_alliance_btn", "Alliance");
             game.Wait(0.5f);
-            Open(game, "Alliance_uiwindow/alliance_building_list_item", "AllianceBuildingMain");
+            Open(game, "Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_building_list_item", "AllianceBuildingMain");
             game.WaitUntil(() => game.Shows(WAR));
             game.Tap("AllianceBuildingMain_uiwindow/building_main_btn_group/resource_building_group_btn");
             game.WaitUntil(() => game.Shows("AllianceBuildingMain_uiwindow/building_main_tab_group/resource_building_status/resource_building_list_panel"));

@@ -56,7 +56,7 @@ public class LayoutFormsJobsTests
         string shop = File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_al_shop.json")).Replace("\"self_star\": 0", "\"self_star\": 1");
         using (Harness game = OpenAlliance("Alliance", ("svr_al_shop", shop)))
         {
-            Open(game, "Alliance_uiwindow/alliance_store_list_item", "AllianceStore");
+            Open(game, "Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_store_list_item", "AllianceStore");
             game.Tap("AllianceStore_uiwindow/catalog_tab_btn");
             const string BUTTON = "AllianceStore_uiwindow/catalog_page/catalog_list_panel/catalog_list_root/601_d_0_d_catalog_item/star_root/star_status/star_bg/member_unstar_tab_btn";
             game.WaitUntil(() => game.Shows(BUTTON));

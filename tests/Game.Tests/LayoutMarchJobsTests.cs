@@ -122,7 +122,7 @@ public class LayoutMarchJobsTests
         using (Harness game = Start())
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
-            Open(game, "AllianceListInfo", () => game.Tap("Alliance_uiwindow/al_list_btn"));
+            Open(game, "AllianceListInfo", () => game.Tap("Alliance_uiwindow/alliance_main_page/al_list_btn"));
             const string ROW = "AllianceListInfo_uiwindow/member_tab_root/member_tab/member_list_panel/member_list_root/1_d_alliacne_info_item";
             game.WaitUntil(() => game.Shows(ROW));
             game.Type("AllianceListInfo_uiwindow/member_input_item", "Iron");
@@ -150,7 +150,7 @@ public class LayoutMarchJobsTests
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
             reloads += 1;
             reloaded();
-            game.Tap("Alliance_uiwindow/alliance_main_page/alliance_comment_list_item");
+            game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_comment_list_item");
             const string ROW = "alliance_comment_page/status_root/has_comment/alliance_comment_list_panel/alliance_comment_list_root/9001_d_alliance_comment_item/top_status_root/manage_status/";
             game.WaitUntil(() => game.Shows("Alliance_uiwindow/" + ROW + "top_btn_root/top_btn"));
             Assert.False(game.Shows("Alliance_uiwindow/alliance_main_page"));
@@ -158,7 +158,7 @@ public class LayoutMarchJobsTests
             game.Tap("Alliance_uiwindow/alliance_comment_page_back_btn");
             reloads += 2;
             reloaded();
-            game.Tap("Alliance_uiwindow/alliance_main_page/alliance_comment_list_item");
+            game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_comment_list_item");
             game.WaitUntil(() => game.ServerLines.Count(l => l == "alliance_wall_get") == 2 && game.Shows("Alliance_uiwindow/" + ROW + "top_btn_root/top_btn"));
             Assert.Equal("1h", game.Labels("Alliance")[ROW + "champion_daycount_desc"]);
             Assert.Empty(game.Exceptions);

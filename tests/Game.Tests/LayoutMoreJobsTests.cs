@@ -35,7 +35,7 @@ public class LayoutMoreJobsTests
         {
             Open(game, "MainMetro_uiwindow/main_alliance_btn", "Alliance");
             game.Wait(0.5f);
-            Open(game, "Alliance_uiwindow/alliance_store_list_item", "AllianceStore");
+            Open(game, "Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_store_list_item", "AllianceStore");
             game.WaitUntil(() => ShowsLabel(game, "AllianceStore", "_d_store_item/"));
             game.Tap("AllianceStore_uiwindow/catalog_tab_btn");
             game.WaitUntil(() => ShowsLabel(game, "AllianceStore", "_d_catalog_item/"));

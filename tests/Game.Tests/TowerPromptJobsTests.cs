@@ -96,7 +96,7 @@ public class TowerPromptJobsTests
         using (Harness game = Start())
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
-            game.Tap("Alliance_uiwindow/manage_btn");
+            game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page/alliance_management_page_title"));
             const string OK = "PromptInfo_uiwindow/button_tab_group/blue_suggest_ok_tab_status/right_btn";
             Open(game, "PromptInfo", () => game.Tap("Alliance_uiwindow/alliance_management_page/leave_alliance_btn"));
