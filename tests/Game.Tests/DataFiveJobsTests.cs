@@ -99,7 +99,7 @@ public class DataFiveJobsTests
         using (Harness game = Start(("svr_action_list", actions)))
         {
             TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
-            game.Tap("Research_uiwindow/research_list_root/1_d_research_list_item");
+            game.Tap("Research_uiwindow/research_list_page/research_list_panel/research_list_root/1_d_research_list_item");
             // The Military tree names it (doc_label 18043).
             const string LAST = "research_tree_page/tree_tab_root/tech_tree_scroll_view/1_d_tech_tree_root/last_operate_research_status/last_operate_research_desc";
             game.WaitUntil(() => game.Labels("Research").ContainsKey(LAST));

@@ -49,7 +49,7 @@ public class FaultsFiveJobsTests
             for (int i = 0; i < 2; i++)
             {
                 TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
-                game.Tap("Research_uiwindow/research_list_root/1_d_research_list_item");
+                game.Tap("Research_uiwindow/research_list_page/research_list_panel/research_list_root/1_d_research_list_item");
                 game.WaitUntil(() => game.Shows(TECH + "/research_status_root"));
                 game.Tap("Research_uiwindow/back_btn");
                 game.WaitUntil(() => !game.IsOpen("Research"));

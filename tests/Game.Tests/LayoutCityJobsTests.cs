@@ -78,7 +78,7 @@ public class LayoutCityJobsTests
         using (Harness game = Start(("game_research", RESEARCH)))
         {
             TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
-            game.Tap("Research_uiwindow/research_list_root/1_d_research_list_item");
+            game.Tap("Research_uiwindow/research_list_page/research_list_panel/research_list_root/1_d_research_list_item");
             game.WaitUntil(() => game.Shows(TECH));
             game.Tap(TECH);
             game.WaitUntil(() => game.Shows("Research_uiwindow/research_detail_page/lack_rely_status"));

@@ -102,7 +102,7 @@ public class LayoutFiveJobsTests
             TroopsJobsTests.Actions(7001, 3, 1200, "{\"id\":1,\"target_lv\":1}")))
         {
             TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
-            game.Tap("Research_uiwindow/research_list_root/1_d_research_list_item");
+            game.Tap("Research_uiwindow/research_list_page/research_list_panel/research_list_root/1_d_research_list_item");
             game.WaitUntil(() => game.Shows(TECH));
             game.Tap(TECH);
             game.WaitUntil(() => game.Labels("Research").ContainsKey(TIME));
