@@ -138,7 +138,7 @@ public class AllianceJobsTests
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page/alliance_management_page_title"));
             Assert.Equal("Alliance Management", game.Labels("Alliance")["alliance_management_page/alliance_management_page_title"]);
 
-            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_description_btn", "AllianceDescription");
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_management_page/alliance_description_btn", "AllianceDescription");
             Assert.Equal("Oaks stand together.", labels["display_desc"]);
             game.Tap("AllianceDescription_uiwindow/basic_detail_btn/desc_edit_btn");
             game.Type("AllianceDescription_uiwindow/text_box", "Oaks grow slowly.");
@@ -146,7 +146,7 @@ public class AllianceJobsTests
             game.WaitUntil(() => Sent(game, "alliance_desc_change", "key0=Oaks grow slowly."));
 
             game.Tap("AllianceDescription_uiwindow/close_button");
-            labels = Open(game, "Alliance_uiwindow/name_change_btn", "AllianceChangeName");
+            labels = Open(game, "Alliance_uiwindow/alliance_management_page/name_change_btn", "AllianceChangeName");
             Assert.Equal("Silver Oaks", labels["change_name_page/change_name_input/change_name_label"]);
             game.Type("AllianceChangeName_uiwindow/change_name_page/change_name_input", "Golden Oaks");
             game.Tap("AllianceChangeName_uiwindow/change_name_page/btn_status_root/can_change_status/change_name_btn");

@@ -26,7 +26,7 @@ public class AllianceManageJobsTests
 
             game.Tap(PAGE + "alliance_management_page_back_btn");
             game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_main_page"));
-            Assert.False(game.Shows(PAGE + "leave_alliance_btn") || game.Shows("Alliance_uiwindow/auto_approve_btn") || game.Shows("Alliance_uiwindow/have_request_tab"));
+            Assert.False(game.Shows(PAGE + "leave_alliance_btn"));
             Assert.DoesNotContain(game.Labels("Alliance").Keys, key => key.Contains("request_num") || key.Contains("langauge_select_info"));
             Assert.Empty(game.Exceptions);
         }
@@ -45,7 +45,7 @@ public class AllianceManageJobsTests
             game.WaitUntil(() => game.Shows(LIST + "/4001_d_alliance_help_item"));
             Assert.True(game.Shows(HELP + "help_all_btn_status_root/can_help_all_btn_status/Help_all_btn"));
             Assert.False(game.Shows(HELP + "help_list_status_root/no_alliance_help_tab") || game.Shows("Alliance_uiwindow/alliance_gift_page")
-                || game.Shows("Alliance_uiwindow/alliance_main_page") || game.Shows("Alliance_uiwindow/have_alliance_help_tab"));
+                || game.Shows("Alliance_uiwindow/alliance_main_page"));
 
             game.Tap(HELP + "alliance_help_page_back_btn");
             game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_main_page"));

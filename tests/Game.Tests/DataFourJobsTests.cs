@@ -104,10 +104,15 @@ public class DataFourJobsTests
 
             // The tag change's answer: svr_alliance with the new tag.
             game.SetTable("svr_alliance", With("svr_alliance", ("al_nick", "GOK")));
-            Open(game, "Alliance_uiwindow/nickname_change_btn", "AllianceChangeName");
+            game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
+            Open(game, "Alliance_uiwindow/alliance_management_page/nickname_change_btn", "AllianceChangeName");
             game.Type("AllianceChangeName_uiwindow/change_nick_name_page/change_nick_name_input", "gok");
             game.Tap("AllianceChangeName_uiwindow/change_nick_name_page/btn_status_root/can_change_status/change_nick_name_btn");
+            Request(game, "alliance_nick_change");
+            game.WaitUntil(() => !game.IsOpen("AllianceChangeName"));
+            game.Tap("Alliance_uiwindow/alliance_management_page/alliance_management_page_back_btn");
             game.WaitUntil(() => game.Labels("Alliance").GetValueOrDefault("alliance_main_page/alliance_name_lb", "").Contains("GOK"));
+            game.Wait(0.5f);
 
             // The wall: svr_wall_msg's two messages, then the posted one with the post's answer.
             game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_comment_list_item");
@@ -115,7 +120,7 @@ public class DataFourJobsTests
             Assert.Contains("Welcome to Silver Oaks.", game.Labels("Alliance").Values);
             string wall = Shipped("svr_wall_msg");
             game.SetTable("svr_wall_msg", wall.Insert(wall.IndexOf('{'), "{\"id\": 8003, \"uid\": 10001, \"uname\": \"Aldric\", \"content\": \"Rally\", \"time\": 1700000200, \"alpos\": 6, \"avatar\": 1, \"top\": 0},\n "));
-            Open(game, "PostNotice", () => game.Tap("Alliance_uiwindow/comment_send_btn"));
+            Open(game, "PostNotice", () => game.Tap("Alliance_uiwindow/alliance_comment_page/comment_send_btn"));
             game.Type("PostNotice_uiwindow/alliancedescription_scroll_view/text_box", "Rally");
             game.Tap("PostNotice_uiwindow/send_btn");
             game.WaitUntil(() => !game.IsOpen("PostNotice") && game.Labels("Alliance").ContainsValue("Rally"));

@@ -115,7 +115,7 @@ public class DataMoreJobsTests
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
             game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page/alliance_management_page_title"));
-            Open(game, "AllianceChangeName", () => game.Tap("Alliance_uiwindow/name_change_btn"));
+            Open(game, "AllianceChangeName", () => game.Tap("Alliance_uiwindow/alliance_management_page/name_change_btn"));
             // game_op_conf's alliance_change_name_price, also sent with the new name.
             Assert.Equal("300", game.Labels("AllianceChangeName")["change_name_page/gem_lb"]);
             game.Type("AllianceChangeName_uiwindow/change_name_page/change_name_input", "Golden Oaks");

@@ -40,7 +40,8 @@ public class LayoutFormsJobsTests
     {
         using (Harness game = OpenAlliance("Alliance"))
         {
-            Open(game, "Alliance_uiwindow/nickname_change_btn", "AllianceChangeName");
+            game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
+            Open(game, "Alliance_uiwindow/alliance_management_page/nickname_change_btn", "AllianceChangeName");
             game.Wait(0.2f);
             game.Type("AllianceChangeName_uiwindow/change_nick_name_page/change_nick_name_input", "gok");
             game.Tap("AllianceChangeName_uiwindow/change_nick_name_page/btn_status_root/can_change_status/change_nick_name_btn");

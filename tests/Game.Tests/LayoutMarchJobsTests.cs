@@ -155,7 +155,7 @@ public class LayoutMarchJobsTests
             game.WaitUntil(() => game.Shows("Alliance_uiwindow/" + ROW + "top_btn_root/top_btn"));
             Assert.False(game.Shows("Alliance_uiwindow/alliance_main_page"));
             // Back and to the wall again: the list is drawn again on the same rows.
-            game.Tap("Alliance_uiwindow/alliance_comment_page_back_btn");
+            game.Tap("Alliance_uiwindow/alliance_comment_page/alliance_comment_page_back_btn");
             reloads += 2;
             reloaded();
             game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_comment_list_item");
