@@ -19,38 +19,6 @@ public class JailRallyJobsTests
     const string RALLY_ROW = "RallyWar_uiwindow/war_page/war_tab_group/attack_tab_status/have_war_status/attack_dyn_list_panel/attack_list_root/0_d_8001_d_attack_list_item";
 
     /// <summary>
-    /// The paths of the window's shown objects, as `screen` prints them.
-    /// </summary>
-    static List<string> Shown(Harness game, string plugin)
-    {
-        List<string> paths = new List<string>();
-        void Walk(Transform trans, string path)
-        {
-            for (int i = 0; i < trans.childCount; i++)
-            {
-                Transform child = trans.GetChild(i);
-                if (child.gameObject.activeSelf)
-                {
-                    paths.Add(path + child.name);
-                    Walk(child, path + child.name + "/");
-                }
-            }
-        }
-        Walk(game.Find(plugin + "_uiwindow").transform, string.Empty);
-        return paths;
-    }
-
-    /// <summary>
-    /// The shipped commands with a change, as the test's own.
-    /// </summary>
-    static (string, string) Commands(Action<JsonObject> change)
-    {
-        JsonObject commands = JsonNode.Parse(File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "commands.json"))).AsObject();
-        change(commands);
-        return ("commands", commands.ToJsonString());
-    }
-
-    /// <summary>
     /// The alliance's rally 8001 (type 24, gathering: status 8) of Aldric on Brennan's Hold, one
     /// slot open, as the alliance's actions list it.
     /// </summary>
@@ -113,7 +81,7 @@ public class JailRallyJobsTests
     [Fact]
     public void ARallyThatTheAnswerDoesNotHoldClosesTheWindow()
     {
-        using (Harness game = Start(("svr_al_action_list", "{\"8001\": " + Rally() + "}"), Commands(commands => commands.Remove("rally_war_info"))))
+        using (Harness game = Start(("svr_al_action_list", "{\"8001\": " + Rally() + "}"), Shipped("commands", commands => commands.AsObject().Remove("rally_war_info"))))
         {
             TapRally(game);
             game.WaitUntil(() => Sent(game, "rally_war_info", "key0=8001", "key1=0") && !game.IsOpen("RallyWar"));
@@ -126,7 +94,7 @@ public class JailRallyJobsTests
     {
         string detail = "{\"main_action\": " + Rally() + ", \"reinforce_attacker\": []}";
         using (Harness game = Start(("svr_al_action_list", "{\"8001\": " + Rally() + "}"), ("svr_rally_war_info", detail),
-            Commands(commands => commands["rally_war_info"] = new JsonArray("svr_rally_war_info"))))
+            Shipped("commands", commands => commands["rally_war_info"] = new JsonArray("svr_rally_war_info"))))
         {
             TapRally(game);
             game.WaitUntil(() => game.Shows("RallyWar_uiwindow/war_detail_page"));

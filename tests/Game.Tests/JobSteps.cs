@@ -133,4 +133,34 @@ public static class JobSteps
     {
         return game.Labels(plugin).Keys.Any(key => key.Contains(part));
     }
+
+    /// <summary>
+    /// The paths of the window's shown objects, as `screen` prints them.
+    /// </summary>
+    public static List<string> Shown(Harness game, string plugin)
+    {
+        List<string> paths = new List<string>();
+        void Walk(UnityEngine.Transform trans, string path)
+        {
+            for (int i = 0; i < trans.childCount; i++)
+            {
+                UnityEngine.Transform child = trans.GetChild(i);
+                if (child.gameObject.activeSelf)
+                {
+                    paths.Add(path + child.name);
+                    Walk(child, path + child.name + "/");
+                }
+            }
+        }
+        Walk(game.Find(plugin + "_uiwindow").transform, string.Empty);
+        return paths;
+    }
+
+    /// <summary>
+    /// Whether an object of that name is shown anywhere in the window.
+    /// </summary>
+    public static bool ShowsNamed(Harness game, string plugin, string name)
+    {
+        return Shown(game, plugin).Exists(path => path == name || path.EndsWith("/" + name));
+    }
 }

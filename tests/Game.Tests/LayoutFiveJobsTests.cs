@@ -11,13 +11,6 @@ using static JobSteps;
 /// </summary>
 public class LayoutFiveJobsTests
 {
-    /// <summary>Whether an object of that name is shown anywhere in the window.</summary>
-    static bool ShowsNamed(Harness game, string plugin, string name)
-    {
-        return game.Find(plugin + "_uiwindow").GetComponentsInChildren<UnityEngine.Transform>(true)
-            .Any(t => t.name == name && t.gameObject.activeInHierarchy);
-    }
-
     /// <summary>Whether VIP shows that page alone, and every label under it.</summary>
     static bool VipShowsOnly(Harness game, string page)
     {
