@@ -147,12 +147,13 @@ public class DataFiveJobsTests
             game.Tap("Alliance_uiwindow/alliance_help_page/help_all_btn_status_root/can_help_all_btn_status/Help_all_btn");
             Assert.Equal("4001", Request(game, "alliance_help_all")["key0"]);
             game.Wait(0.5f);
-            game.Tap("Alliance_uiwindow/alliance_help_page/alliance_help_page_back_btn");
+            AllianceBack(game, "alliance_help_page");
             game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_help_list_item");
-            game.WaitUntil(() => !game.Shows("Alliance_uiwindow/" + ROW));
+            game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_help_page"));
+            Assert.False(game.Shows("Alliance_uiwindow/" + ROW));
 
             // The join requests (alliance_apply_get's svr_al_request_list), from the management page.
-            game.Tap("Alliance_uiwindow/alliance_help_page/alliance_help_page_back_btn");
+            AllianceBack(game, "alliance_help_page");
             game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.Tap("Alliance_uiwindow/alliance_management_page/alliance_request_btn");
             const string REQUEST = "request_page/request_list_panel/request_list_root/10006_d_Fenna_d_alliance_apply_item/";

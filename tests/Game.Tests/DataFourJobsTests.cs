@@ -110,9 +110,8 @@ public class DataFourJobsTests
             game.Tap("AllianceChangeName_uiwindow/change_nick_name_page/btn_status_root/can_change_status/change_nick_name_btn");
             Request(game, "alliance_nick_change");
             game.WaitUntil(() => !game.IsOpen("AllianceChangeName"));
-            game.Tap("Alliance_uiwindow/alliance_management_page/alliance_management_page_back_btn");
-            game.WaitUntil(() => game.Labels("Alliance").GetValueOrDefault("alliance_main_page/alliance_name_lb", "").Contains("GOK"));
-            game.Wait(0.5f);
+            AllianceBack(game, "alliance_management_page");
+            Assert.Contains("GOK", game.Labels("Alliance")["alliance_main_page/alliance_name_lb"]);
 
             // The wall: svr_wall_msg's two messages, then the posted one with the post's answer.
             game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_comment_list_item");

@@ -152,7 +152,9 @@ public class EventsJobsTests
         using (Harness game = Start())
         {
             Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            game.Wait(0.5f);
             game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_comment_list_item");
+            game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_comment_page"));
             Open(game, "PostNotice", () => game.Tap("Alliance_uiwindow/alliance_comment_page/comment_send_btn"));
             game.Type("PostNotice_uiwindow/alliancedescription_scroll_view/text_box", "Rally");
             Assert.Equal("[FFFFFF]5/100[-]", game.Labels("PostNotice")["bg_root/text_desc"]);

@@ -163,4 +163,19 @@ public static class JobSteps
     {
         return Shown(game, plugin).Exists(path => path == name || path.EndsWith("/" + name));
     }
+
+    /// <summary>
+    /// Taps the back button of an Alliance page, which opens the window again: it draws the
+    /// alliance, then again as login_get reloads it. The server's alliance gets one more power, so
+    /// the wait ends on the second drawing.
+    /// </summary>
+    public static void AllianceBack(Harness game, string page)
+    {
+        JsonNode alliance = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "svr_alliance.json")));
+        long force = (long)alliance["force"] + 1;
+        alliance["force"] = force;
+        game.SetTable("svr_alliance", alliance.ToJsonString());
+        game.Tap("Alliance_uiwindow/" + page + "/" + page + "_back_btn");
+        game.WaitUntil(() => game.Labels("Alliance").GetValueOrDefault("alliance_main_page/alliance_force_lb") == Util.LongValueToCommaString(force));
+    }
 }
