@@ -60,7 +60,7 @@ public class BuildingJobsTests
             Dictionary<string, string> request = Request(game, "building_upgrade");
             Assert.Equal(("0", FARM.ToString(), "11", "4", "900"), (request["key0"], request["key1"], request["key2"], request["key3"], request["key4"]));
 
-            game.WaitUntil(() => game.Shows("FreeMap_scene/map_obj_root/" + FARM + "_d_place/main_root/in-building-1"));
+            game.WaitUntil(() => game.Shows("FreeMap_scene/map_obj_root/" + FARM + "_d_place/scale_root/main_root/in-building-1"));
             game.WaitUntil(() => !game.IsOpen("BuildingDetail"));
             Assert.Equal("1", game.Labels("Main")["action_queue_root/task_build_btn/num_lb"]);
             Assert.Empty(game.Exceptions);
@@ -125,7 +125,7 @@ public class BuildingJobsTests
             // placing grid's select marker confirms the place.
             game.Tap("CreateBuilding_uiwindow/build_btn");
             string block = "FreeMap_scene/map_obj_root/moving_block";
-            game.WaitUntil(() => game.Shows(block + "/main_root/11-1"));
+            game.WaitUntil(() => game.Shows(block + "/scale_root/main_root/11-1"));
             Assert.False(game.IsOpen("CreateBuilding"));
             game.Wait(0.5f);
             game.Tap(block + "/block_root/free_obj_under_root/select");

@@ -42,7 +42,7 @@ public class DataFourJobsTests
         using (Harness game = Start())
         {
             // The town's knight hall (game_building 33) at 40,48; its button names KnightHall (a13).
-            game.Tap("FreeMap_scene/map_obj_root/400048_d_place/main_root/block_mesh_collider");
+            game.Tap("FreeMap_scene/map_obj_root/400048_d_place/scale_root/block_mesh_collider");
             game.WaitUntil(() => game.IsOpen("BuildingBlockPop") && game.Labels("BuildingBlockPop").ContainsValue("Knights"));
             Open(game, "KnightHall", () => game.Tap("BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn"));
             // svr_knight_list's two knights, the more exp first (game_knight_exp, doc_knight).

@@ -81,7 +81,7 @@ public class DataMoreJobsTests
             Assert.Equal("Grows the food your troops eat.", game.Labels("CreateBuilding")["detail_root/desc_lb"]);
             game.Tap("CreateBuilding_uiwindow/close_btn");
             game.WaitUntil(() => !game.IsOpen("CreateBuilding"));
-            Open(game, "BuildingBlockPop", () => game.Tap("FreeMap_scene/map_obj_root/400040_d_place/main_root/block_mesh_collider"));
+            Open(game, "BuildingBlockPop", () => game.Tap("FreeMap_scene/map_obj_root/400040_d_place/scale_root/block_mesh_collider"));
             game.WaitUntil(() => game.Labels("BuildingBlockPop").ContainsValue("Defend"));
             string slot = game.Labels("BuildingBlockPop").First(label => label.Value == "Defend").Key;
             Open(game, "Citywall", () => game.Tap("BuildingBlockPop_uiwindow/" + slot + "/building_function_1_btn"));

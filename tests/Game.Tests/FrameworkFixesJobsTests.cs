@@ -40,7 +40,8 @@ public class FrameworkFixesJobsTests
         {
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/chest_group_btn");
-            Open(game, "OpenItem", () => game.Tap("Shop_uiwindow/items_list_page/chest_item_list_tab/chest_item_list_panel/items_chest_list_root/2001_d_chest_item/can_use_status/use_root/use_btn"));
+            game.Tap("Shop_uiwindow/my_item_group_btn");
+            Open(game, "OpenItem", () => game.Tap("Shop_uiwindow/items_list_page/my_chest_item_list_tab/my_chest_item_list_panel/items_my_chest_list_root/2001_d_chest_item/can_use_status/use_root/use_btn"));
             game.SetTable("svr_reward_window_new", "[{\"type\": 7, \"get_type\": 1, \"info\": {\"chest\": {\"id\": 2001, \"num\": 10}}, \"reward\": [[0, 200, 10]]}]");
             game.Tap("OpenItem_uiwindow/select_page/open_all_btn");
             string icon = "OpenItem_uiwindow/reward_list_root/0_d_reward_item/reward_icon";

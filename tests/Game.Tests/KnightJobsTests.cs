@@ -12,7 +12,7 @@ public class KnightJobsTests
     /// <summary>The town's knight hall (building 33 at 40,48) from its popup.</summary>
     static void OpenHall(Harness game)
     {
-        game.Tap("FreeMap_scene/map_obj_root/400048_d_place/main_root/block_mesh_collider");
+        game.Tap("FreeMap_scene/map_obj_root/400048_d_place/scale_root/block_mesh_collider");
         game.WaitUntil(() => game.IsOpen("BuildingBlockPop") && game.Labels("BuildingBlockPop").ContainsValue("Knights"));
         Open(game, "KnightHall", () => game.Tap("BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn"));
     }

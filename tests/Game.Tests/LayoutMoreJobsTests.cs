@@ -76,7 +76,7 @@ public class LayoutMoreJobsTests
     {
         using (Harness game = Start())
         {
-            Open(game, "BuildingBlockPop", () => game.Tap("FreeMap_scene/map_obj_root/400040_d_place/main_root/block_mesh_collider"));
+            Open(game, "BuildingBlockPop", () => game.Tap("FreeMap_scene/map_obj_root/400040_d_place/scale_root/block_mesh_collider"));
             game.WaitUntil(() => game.Labels("BuildingBlockPop").ContainsValue("Defend"));
             string slot = game.Labels("BuildingBlockPop").First(label => label.Value == "Defend").Key;
             Open(game, "Citywall", () => game.Tap("BuildingBlockPop_uiwindow/" + slot + "/building_function_1_btn"));

@@ -192,7 +192,7 @@ public class MapJobsTests
 		{
 			game.Login();
 			// The trial altar's (building 63) trial button.
-			game.Tap("FreeMap_scene/map_obj_root/560048_d_place/main_root/block_mesh_collider");
+			game.Tap("FreeMap_scene/map_obj_root/560048_d_place/scale_root/block_mesh_collider");
 			game.WaitUntil(() => game.IsOpen("BuildingBlockPop") && game.Labels("BuildingBlockPop").ContainsValue("Trial"));
 			game.Tap("BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn");
 			game.WaitUntil(() => game.IsOpen("DragonTrial") && game.Labels("DragonTrial").ContainsKey("monster_info_root/monster_hp_progress/desc"));

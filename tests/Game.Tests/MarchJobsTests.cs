@@ -195,7 +195,7 @@ public class MarchJobsTests
 		{
 			game.Login();
 			// The building's collider, two levels below its place as in the prefab.
-			Open(game, "FreeMap_scene/map_obj_root/460060_d_place/main_root/block_mesh_collider", "BuildingBlockPop");
+			Open(game, "FreeMap_scene/map_obj_root/460060_d_place/scale_root/block_mesh_collider", "BuildingBlockPop");
 			game.WaitUntil(() => game.Labels("BuildingBlockPop").ContainsValue("Rally"));
 			Open(game, "BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn", "RallyField");
 			Dictionary<string, string> labels = game.Labels("RallyField");

@@ -179,7 +179,8 @@ public class ShopJobsTests
         {
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/chest_group_btn");
-            Open(game, "OpenItem", () => game.Tap("Shop_uiwindow/items_list_page/chest_item_list_tab/chest_item_list_panel/items_chest_list_root/2001_d_chest_item/can_use_status/use_root/use_btn"));
+            game.Tap("Shop_uiwindow/my_item_group_btn");
+            Open(game, "OpenItem", () => game.Tap("Shop_uiwindow/items_list_page/my_chest_item_list_tab/my_chest_item_list_panel/items_my_chest_list_root/2001_d_chest_item/can_use_status/use_root/use_btn"));
             Dictionary<string, string> labels = game.Labels("OpenItem");
             Assert.Equal("2001-Material Chest", labels["select_page/chest_name_lb"]);
             Assert.Equal("Owned: 10", labels["select_page/own_num_lb"]);
@@ -207,7 +208,8 @@ public class ShopJobsTests
         {
             Open(game, "Shop", () => game.Tap("MainMetro_uiwindow/main_items_btn"));
             game.Tap("Shop_uiwindow/chest_group_btn");
-            Open(game, "OpenItemMulti", () => game.Tap("Shop_uiwindow/items_list_page/chest_item_list_tab/chest_item_list_panel/items_chest_list_root/2003_d_chest_item/can_use_status/use_root/use_btn"));
+            game.Tap("Shop_uiwindow/my_item_group_btn");
+            Open(game, "OpenItemMulti", () => game.Tap("Shop_uiwindow/items_list_page/my_chest_item_list_tab/my_chest_item_list_panel/items_my_chest_list_root/2003_d_chest_item/can_use_status/use_root/use_btn"));
             Dictionary<string, string> labels = game.Labels("OpenItemMulti");
             Assert.Equal("Open 3", labels["open_muti_btn/desc"]);
             Assert.Equal("Owned: 3", labels["own_item_count_lb"]);
