@@ -176,7 +176,7 @@ public class MarchJobsTests
 		{
 			game.Login();
 			Open(game, "Main_uiwindow/main_march_btn", "March");
-			string item = "march_list_list_root/7001_d_12_d_march_item/";
+			string item = "march_list_page/march_list_list_panel/march_list_list_root/7001_d_12_d_march_item/";
 			game.WaitUntil(() => game.Labels("March").ContainsKey(item + "march_list_target"));
 			Dictionary<string, string> labels = game.Labels("March");
 			Assert.Equal("Aldric's Marches", labels["march_list_page_title"]);
@@ -213,7 +213,7 @@ public class MarchJobsTests
 		using (Harness game = TileOnWorldMap(103, 101, "MapNest"))
 		{
 			Open(game, NestPage + "improve_march_num", "MarchEffect");
-			string item = "items_list_root/0_d_601_d_item/";
+			string item = "items_list_panel/items_list_root/0_d_601_d_items_list_item/";
 			game.WaitUntil(() => game.Labels("MarchEffect").ContainsKey(item + "item_name"));
 			Dictionary<string, string> labels = game.Labels("MarchEffect");
 			Assert.Equal("601-War Horn", labels[item + "item_name"]);
