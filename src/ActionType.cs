@@ -27,8 +27,15 @@ public class ActionType
     #region city
     public const int BUILD = 1;
     public const int BUILD_DEMOLITION = 2;
-    public const int RESEARCH_UPGRADE = 3;
-    public const int TRAIN = 4;
+    /// <summary>
+    /// AllianceView's branch for it reads a building's params, which ActionModel gives only to
+    /// BUILD and BUILD_DEMOLITION: no action has this number.
+    /// </summary>
+    public const int RESEARCH_UPGRADE = -1;
+    /// <summary>
+    /// Research: AllianceView's branch for it reads the research params that ActionModel gives 3.
+    /// </summary>
+    public const int TRAIN = 3;
     public const int TRAN_TROOP = 4;
     public const int CITYWALL_TRAIN = 5;
     public const int DEFEN = 5;
