@@ -20,7 +20,7 @@ using Color_master;
 ///  40 magic crystal update time, 41 durability, 42 durability time, 43 alliance building id,
 ///  44 alliance building status, 45 durability status, 46-48 fortress builder alliance id, tag and
 ///  name, 49-51 occupying alliance id, tag and name, 52 occupier name, 53 last login time, 54 nest
-///  type (NEST_TYPE).
+///  type (NEST_TYPE). A city that holds a captured dragon has "captured_dragon" 1 beside "basic".
 /// Fortress buff areas come from svr_fortress_pos_list through DataRefreshCtl.
 /// </summary>
 public class MapModel
@@ -278,6 +278,7 @@ public class MapModel
         tile.m_occupy_uname = GetStr(basic, 52);
         tile.m_last_login_time = GetLong(basic, 53);
         tile.m_nest_type = GetInt(basic, 54);
+        tile.m_has_capture_dragon = tile_json.HasField("captured_dragon") && tile_json["captured_dragon"].l == 1;
         if (tile.m_city_tile_id == 0)
         {
             tile.m_city_tile_id = tile.m_tile_id;
