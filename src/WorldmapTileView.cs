@@ -2234,6 +2234,7 @@ public class WorldmapTileView : WindowBaseView
 			tab_group_trans = m_ui_container ["player_city_page"] ["no_capture_dragon_status"].transform;
 			m_ui_container ["player_city_page"] ["has_capture_dragon_status"].active = false;
 		}
+		m_ui_container [tab_group_trans].active = true;
 		if (m_map_tile.m_belong_type == 1) {
 			m_ui_container [tab_group_trans] ["other_server_member_city_status"].SetTab ();
 		} else { 
@@ -2254,6 +2255,7 @@ public class WorldmapTileView : WindowBaseView
 			tab_group_trans = m_ui_container ["player_city_page"] ["no_capture_dragon_status"].transform;
 			m_ui_container ["player_city_page"] ["has_capture_dragon_status"].active = false;
 		}
+		m_ui_container [tab_group_trans].active = true;
 		switch (m_map_tile.m_belong_type) {
 		case 0:
 			if (AllianceModel.IsValidId (m_map_tile.m_alliance_id)) {

@@ -186,8 +186,9 @@ public class DataFourJobsTests
             // Brennan's city of kingdom 1 (doc_world).
             OpenTile(game, 98, 100);
             game.WaitUntil(() => game.Labels("WorldmapTile").GetValueOrDefault("player_city_page/detail_info/kindom_name_desc") == "Kingdom: 1");
-            // Its prison's ransoms, by the factor of game_basic 176.
-            Open(game, "Prison", () => game.Tap("WorldmapTile_uiwindow/player_city_page/capture_btn"));
+            // The prison of his city that holds a dragon: its ransoms, by the factor of game_basic 176.
+            OpenTile(game, 96, 100);
+            Open(game, "Prison", () => game.Tap("WorldmapTile_uiwindow/player_city_page/has_capture_dragon_status/unfriend_join_city_status/capture_btn"));
             game.WaitUntil(() => game.Labels("Prison").ContainsKey("prison_info_root/prison_tips_desc"));
             Assert.EndsWith("(x1.5).", game.Labels("Prison")["prison_info_root/prison_tips_desc"]);
             game.Tap("Prison_uiwindow/close_btn");
