@@ -123,7 +123,7 @@ public class DataFiveJobsTests
             Dictionary<string, string> labels = game.Labels("RallyWar");
             Assert.Equal("[SOK]Aldric's Rally", labels["war_detail_page/attacker_title_root/title_desc"]);
             Assert.Equal("Target: Brennan's Hold", labels["war_detail_page/city_info_root/city_name_desc"]);
-            Assert.Equal("Troops: 200", labels["war_detail_page/assist_list_panel/assist_list_root/0_d_4101_d_assist_list_item/occupy_status/rallied_status/num_desc"]);
+            Assert.Equal("Troops: 200", labels["war_detail_page/assist_list_panel/assist_list_root/0_d_4101_d_assist_list_item/slot_status_root/occupy_status/status_root/rallied_status/num_desc"]);
             Assert.Equal("Disband", labels["war_detail_page/speedup_status_root/cannot_speedup_rallywar_tab_status/can_cancel_status/cancel_btn/label"]);
             Assert.Empty(game.Exceptions);
         }
