@@ -54,6 +54,8 @@ public class LayoutSixJobsTests
             game.Tap("PromptInfo_uiwindow/blue_suggest_ok_tab_status/right_btn");
             Dictionary<string, string> buy = Request(game, "item_buy_and_use");
             Assert.Equal(("1401", "0", "100"), (buy["key0"], buy["key1"], buy["key2"]));
+            // The answer's knights (svr_knight_list_1401): Gareth's 500 exp.
+            game.WaitUntil(() => game.Labels("KnightExp").GetValueOrDefault("pop_window_page/basic_info_root/exp_progress_bar/desc") == "500/1,000");
             Assert.Empty(game.Exceptions);
         }
     }
