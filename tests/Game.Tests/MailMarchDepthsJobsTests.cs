@@ -71,6 +71,8 @@ public class MailMarchDepthsJobsTests
             Open(game, MARCH_ROW + "speedup_status_root/speed_up_status/btn_root/speed_up_btn", "SpeedUp");
             game.WaitUntil(() => game.Shows("SpeedUp_uiwindow/normal_tab/progress_bar"));
             Open(game, MARCH_ROW + "recall_btn_status_root/recall_use_gem_status/btn_root/recall_use_gem_btn", "ForgeUnlockEquipGride");
+            // The recall item (game_item 306) bought with gems.
+            Assert.Equal("306-March Recall", game.Labels("ForgeUnlockEquipGride")["item_info/name_desc"]);
             game.Tap("ForgeUnlockEquipGride_uiwindow/buy_btn");
             Assert.Equal("7001", Request(game, "action_recall")["key0"]);
             Assert.Empty(game.Exceptions);
