@@ -26,6 +26,8 @@ public class MailMarchDepthsJobsTests
             game.WaitUntil(() => game.Shows(MAIL_ROW + "choice_tab_selected_bg"));
             game.Tap("Mail_uiwindow/mail_page/mail_edit_tab/mail_delete_btn");
             Assert.Equal("1:5001", Request(game, "mail_del")["key0"]);
+            // The mail tab drawn again from the server's list, out of edit mode.
+            game.WaitUntil(() => game.Shows("Mail_uiwindow/mail_page/mail_unedit_tab/mail_edit_btn"));
 
             game.Tap("Mail_uiwindow/report_tab_btn");
             game.WaitUntil(() => game.Shows(REPORT_ROW + "title_lb"));
