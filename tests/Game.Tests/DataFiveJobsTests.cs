@@ -240,7 +240,7 @@ public class DataFiveJobsTests
             Shipped("svr_time_quest_new", t => t["vip"] = JsonNode.Parse("{\"refresh_time\": 4102444800, \"quest_list\": [[0, 0, 0, 1, 1, [[0, 200, 1]]], [0, 0, 0, 1, 2, [[0, 300, 2]]]]}"))))
         {
             Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
-            game.Tap("Quest_uiwindow/vip_tab_btn");
+            game.Tap("Quest_uiwindow/quest_list_page/vip_tab_btn");
             game.WaitUntil(() => game.Labels("Quest").ContainsValue("Royal Errand"));
             Assert.Contains("Noble Hunt", game.Labels("Quest").Values);
             Assert.Empty(game.Exceptions);

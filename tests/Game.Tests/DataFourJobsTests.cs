@@ -79,11 +79,11 @@ public class DataFourJobsTests
         {
             Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
             game.WaitUntil(() => game.Labels("Quest").Count > 0);
-            game.Tap("Quest_uiwindow/alliance_tab_btn");
+            game.Tap("Quest_uiwindow/quest_list_page/alliance_tab_btn");
             // svr_time_quest_new's alliance quests of levels 1 and 2 (doc_alliance_quest).
             game.WaitUntil(() => game.Labels("Quest").ContainsValue("Guard the Caravan"));
             Assert.Contains("Mend the Walls", game.Labels("Quest").Values);
-            Open(game, "HelpInfo", () => game.Tap("Quest_uiwindow/alliance_help_btn"));
+            Open(game, "HelpInfo", () => game.Tap("Quest_uiwindow/quest_list_page/alliance_help_btn"));
             Assert.Contains("Alliance Quests", game.Labels("HelpInfo").Values);
             Assert.Empty(game.Exceptions);
         }

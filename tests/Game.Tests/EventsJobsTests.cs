@@ -88,12 +88,12 @@ public class EventsJobsTests
             // svr_quest: quest 101 to claim, so the window opens on the empire quests.
             Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
             game.WaitUntil(() => game.Labels("Quest").Count > 0);
-            Assert.Equal("Stock the Granary", game.Labels("Quest")["empire_list_root/101_d_top_quest_to_claim_item/quest_name_lb"]);
-            game.Tap("Quest_uiwindow/empire_list_root/101_d_top_quest_to_claim_item");
+            Assert.Equal("Stock the Granary", game.Labels("Quest")["quest_list_page/list_tab_root/empire_list_root/101_d_top_quest_to_claim_item/quest_name_lb"]);
+            game.Tap("Quest_uiwindow/quest_list_page/list_tab_root/empire_list_root/101_d_top_quest_to_claim_item");
             game.Wait(0.2f);
             Assert.Equal("Gather 1,000 food for the city's granary.", game.Labels("Quest")["quest_detail_page/detail_desc_lb"]);
-            game.Tap("Quest_uiwindow/quest_detail_page_back_btn");
-            game.Tap("Quest_uiwindow/empire_list_root/101_d_top_quest_to_claim_item/top_quest_collect_btn");
+            game.Tap("Quest_uiwindow/quest_detail_page/quest_detail_page_back_btn");
+            game.Tap("Quest_uiwindow/quest_list_page/list_tab_root/empire_list_root/101_d_top_quest_to_claim_item/top_quest_collect_btn");
             Assert.Equal("101", Request(game, "quest_claim")["key0"]);
             Assert.Empty(game.Exceptions);
         }
@@ -107,16 +107,16 @@ public class EventsJobsTests
             // svr_time_quest_new: two daily quests waiting to start.
             Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
             game.WaitUntil(() => game.Labels("Quest").Count > 0);
-            game.Tap("Quest_uiwindow/daily_tab_btn");
+            game.Tap("Quest_uiwindow/quest_list_page/daily_tab_btn");
             game.Wait(0.2f);
             Dictionary<string, string> labels = game.Labels("Quest");
-            Assert.Equal("Patrol the Roads", labels["time_quest_list_root/0_d_time_quest_normal_item/quest_name_lb"]);
-            Assert.Equal("1,000 Food x2", labels["time_quest_list_root/1_d_time_quest_normal_item/reward_lb"]);
-            game.Tap("Quest_uiwindow/time_quest_list_root/1_d_time_quest_normal_item");
+            Assert.Equal("Patrol the Roads", labels["quest_list_page/list_tab_root/time_quest_list_root/0_d_time_quest_normal_item/quest_name_lb"]);
+            Assert.Equal("1,000 Food x2", labels["quest_list_page/list_tab_root/time_quest_list_root/1_d_time_quest_normal_item/reward_lb"]);
+            game.Tap("Quest_uiwindow/quest_list_page/list_tab_root/time_quest_list_root/1_d_time_quest_normal_item");
             game.Wait(0.2f);
             Assert.Equal("Gather herbs in the woods for the healers.", game.Labels("Quest")["quest_detail_page/detail_desc_lb"]);
-            game.Tap("Quest_uiwindow/quest_detail_page_back_btn");
-            game.Tap("Quest_uiwindow/time_quest_list_root/0_d_time_quest_normal_item/btn_root/start_status/quest_list_start_btn");
+            game.Tap("Quest_uiwindow/quest_detail_page/quest_detail_page_back_btn");
+            game.Tap("Quest_uiwindow/quest_list_page/list_tab_root/time_quest_list_root/0_d_time_quest_normal_item/btn_root/start_status/quest_list_start_btn");
             Dictionary<string, string> start = Request(game, "quest_start");
             Assert.Equal(("1", "0"), (start["key0"], start["key1"]));
             Assert.Empty(game.Exceptions);
@@ -130,8 +130,8 @@ public class EventsJobsTests
         {
             Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
             game.WaitUntil(() => game.Labels("Quest").Count > 0);
-            game.Tap("Quest_uiwindow/daily_tab_btn");
-            Open(game, "PromptInfo", () => game.Tap("Quest_uiwindow/time_quest_refresh_use_buton"));
+            game.Tap("Quest_uiwindow/quest_list_page/daily_tab_btn");
+            Open(game, "PromptInfo", () => game.Tap("Quest_uiwindow/quest_list_page/time_quest_refresh_use_buton"));
             Dictionary<string, string> labels = game.Labels("PromptInfo");
             Assert.Equal("Refresh the daily quests?", labels["base_info_root/info_desc"]);
             Assert.Equal("OK", labels["blue_suggest_ok_tab_status/right_btn"]);

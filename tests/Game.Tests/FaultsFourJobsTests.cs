@@ -40,13 +40,13 @@ public class FaultsFourJobsTests
         using (Harness game = Start(("svr_time_quest_new", quests)))
         {
             Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
-            game.Tap("Quest_uiwindow/daily_tab_btn");
-            string row = "Quest_uiwindow/time_quest_list_root/0_d_time_quest_ongoing_item";
+            game.Tap("Quest_uiwindow/quest_list_page/daily_tab_btn");
+            string row = "Quest_uiwindow/quest_list_page/list_tab_root/time_quest_list_root/0_d_time_quest_ongoing_item";
             game.WaitUntil(() => game.Shows(row));
-            game.Tap("Quest_uiwindow/vip_tab_btn");
+            game.Tap("Quest_uiwindow/quest_list_page/vip_tab_btn");
             game.Wait(0.2f);
             Assert.False(game.Shows(row));
-            Assert.Equal("", game.Labels("Quest")["refresh_time_lb"]);
+            Assert.Equal("", game.Labels("Quest")["quest_list_page/refresh_time_lb"]);
             Assert.Empty(game.Exceptions);
         }
     }

@@ -18,13 +18,13 @@ public class QuestsMembersJobsTests
         {
             Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
             game.WaitUntil(() => game.Labels("Quest").Count > 0);
-            game.Tap("Quest_uiwindow/daily_tab_btn");
-            string left = "time_quest_list_root/0_d_time_quest_ongoing_item/time_left_lb";
+            game.Tap("Quest_uiwindow/quest_list_page/daily_tab_btn");
+            string left = "quest_list_page/list_tab_root/time_quest_list_root/0_d_time_quest_ongoing_item/time_left_lb";
             game.WaitUntil(() => game.Labels("Quest").ContainsKey(left));
             Dictionary<string, string> before = game.Labels("Quest");
-            Assert.NotEqual("00:00:00", before["refresh_time_lb"]);
+            Assert.NotEqual("00:00:00", before["quest_list_page/refresh_time_lb"]);
             // The game's clock follows the server's answers: wait until a second has passed.
-            game.WaitUntil(() => game.Labels("Quest")["refresh_time_lb"] != before["refresh_time_lb"] && game.Labels("Quest")[left] != before[left], 10f);
+            game.WaitUntil(() => game.Labels("Quest")["quest_list_page/refresh_time_lb"] != before["quest_list_page/refresh_time_lb"] && game.Labels("Quest")[left] != before[left], 10f);
             Assert.Empty(game.Exceptions);
         }
     }

@@ -91,11 +91,13 @@ public class TextsJobsTests
     [Fact]
     public void AQuestsGuideButtonOpensTheGuideWhichStaysOpen()
     {
-        using (Harness game = JobSteps.Start())
+        // Quest 102, the farm to level 4, listed to claim (QuestModel lists only those).
+        using (Harness game = JobSteps.Start(("svr_quest", "{\"top_quest_list\": [], \"top_quest_list_to_claim\": [102]}")))
         {
             JobSteps.Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
-            // svr_quest: quest 102, the farm to level 4, under way.
-            game.Tap("Quest_uiwindow/empire_list_root/102_d_normal_quest");
+            const string ROW = "Quest_uiwindow/quest_list_page/list_tab_root/empire_list_root/102_d_top_quest_to_claim_item";
+            game.WaitUntil(() => game.Shows(ROW));
+            game.Tap(ROW);
             game.Tap("Quest_uiwindow/quest_detail_page/quest_detail_guide_btn");
             game.WaitUntil(() => game.IsOpen("QuestGuide"));
             game.Wait(2f);
