@@ -153,11 +153,12 @@ public class QuestView : WindowBaseView
     }
 
     /// <summary>
-    /// Each second while the time quests show: the refresh time and the running quests' time left.
+    /// Each second while the time quest list is the chosen one (behind the detail page too): the
+    /// refresh time and the running quests' time left.
     /// </summary>
     private void UpdateTimeQuestTab()
     {
-        if (!m_ui_container["time_quest_list_root"].active)
+        if (!m_ui_container["time_quest_list_root"].selfActive)
         {
             CancelInvoke("UpdateTimeQuestTab");
             return;
