@@ -47,6 +47,8 @@ public class RowDepthsJobsTests
             const string LIST = "Quest_uiwindow/quest_list_page/list_tab_root/time_quest_list_root/";
             const string COLLECT = LIST + "1_d_time_quest_normal_item/btn_root/collect_status/quest_finish_collect_btn";
             Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
+            // The window drawn from its time quests' answer (the empire tab, quest 101 to claim).
+            game.WaitUntil(() => game.Shows("Quest_uiwindow/quest_list_page/list_tab_root/empire_list_root/101_d_top_quest_to_claim_item"));
             game.Tap("Quest_uiwindow/quest_list_page/daily_tab_btn");
             game.WaitUntil(() => game.Shows(COLLECT));
             game.Tap(LIST + "0_d_time_quest_normal_item");
