@@ -117,7 +117,7 @@ public class KnightExpCtl : WindowBaseCtl {
 		param.m_wait_time = 0.9f;
 		Hashtable map = new Hashtable();
 
-		NetParamCtlModel.AsyncRequest(param, "KnightExp", m_cur_btn_type, list_item_trans, MsgHelper.Action("KnightExp", "action_knight_exp_update"), map, string.Empty);
+		NetParamCtlModel.AsyncRequest(param, "KnightExp", m_cur_btn_type, item_trans, MsgHelper.Action("KnightExp", "action_knight_exp_update"), map, string.Empty);
 	}
 
 	public IEnumerator action_buy_use_btn(Hashtable hash_param)

@@ -5,10 +5,12 @@ using UnityEngine;
 /// <summary>
 /// The march window: opened with the march "type" (MARCH_TYPE) and its target, the "tile" or the
 /// target coordinate of a given "m_march_param" (a rally brings its preparation time in it;
-/// "has_dragon" sends the dragon along). The view asks for its "first_page"; the troop page shows
-/// the troops the city holds against the march's troop limit, quick select fills or empties the
-/// rows, and the next button sends the march (MarchSelectModel.RequestMarch) and closes the
-/// window; "m_call_back" is then broadcast with "m_hash".
+/// "has_dragon" sends the dragon along; a rally's join brings "rally_attack_reinforce_limit" and
+/// "rally_attack_reinforce_num", and its troop limit keeps to the room left). The view asks for
+/// its "first_page"; the troop page shows the troops the city holds against the march's troop
+/// limit, quick select fills or empties the rows, and the next button sends the march
+/// (MarchSelectModel.RequestMarch) and closes the window; "m_call_back" is then broadcast with
+/// "m_hash".
 /// </summary>
 public class MarchSelectCtl : WindowBaseCtl
 {
@@ -17,6 +19,11 @@ public class MarchSelectCtl : WindowBaseCtl
     private MapTileBase m_map_tile_base;
 
     private bool m_has_quick_select;
+
+    /// <summary>
+    /// The room left in the rally that the march joins; -1 for no rally.
+    /// </summary>
+    private long m_reinforce_limit = -1;
 
     private string m_call_back = string.Empty;
 
@@ -42,6 +49,13 @@ public class MarchSelectCtl : WindowBaseCtl
         m_march_param.m_troop_list = new List<TroopSize>();
         m_march_param.m_has_dragon = hash_param.ContainsKey("has_dragon") && (bool)hash_param["has_dragon"];
         m_has_quick_select = false;
+        m_reinforce_limit = -1;
+        if (hash_param.ContainsKey("rally_attack_reinforce_limit"))
+        {
+            m_march_param.m_reinforce_limit = (long)hash_param["rally_attack_reinforce_limit"];
+            m_march_param.m_reinforce_num = (long)hash_param["rally_attack_reinforce_num"];
+            m_reinforce_limit = m_march_param.m_reinforce_limit - m_march_param.m_reinforce_num;
+        }
         m_call_back = hash_param.ContainsKey("m_call_back") ? (string)hash_param["m_call_back"] : string.Empty;
         m_call_back_param = hash_param.ContainsKey("m_hash") ? (Hashtable)hash_param["m_hash"] : new Hashtable();
 
@@ -69,7 +83,7 @@ public class MarchSelectCtl : WindowBaseCtl
         AddParam(hash_param, "is_end_page", true);
         AddParam(hash_param, "brief_list", MarchSelectModel.GetTroopBriefList());
         AddParam(hash_param, "map_tile_base", m_map_tile_base);
-        AddParam(hash_param, "max_troop_num", MarchSelectModel.GetTroopsLimit(m_march_param.m_has_dragon, -1, m_march_param.m_march_type));
+        AddParam(hash_param, "max_troop_num", MarchSelectModel.GetTroopsLimit(m_march_param.m_has_dragon, m_reinforce_limit, m_march_param.m_march_type));
         AddParam(hash_param, "dragon_status", DragonModel.GetSelfDragonStatus());
         AddParam(hash_param, "knight_select_status", 1);
         if (m_march_param.m_march_type == ActionDetail.ACTION_TYPE_OCCUPY)
@@ -85,7 +99,7 @@ public class MarchSelectCtl : WindowBaseCtl
     /// </summary>
     IEnumerator action_refresh_troop_capacity(Hashtable hash_param)
     {
-        AddParam(hash_param, "max_troop_num", MarchSelectModel.GetTroopsLimit(m_march_param.m_has_dragon, -1, m_march_param.m_march_type));
+        AddParam(hash_param, "max_troop_num", MarchSelectModel.GetTroopsLimit(m_march_param.m_has_dragon, m_reinforce_limit, m_march_param.m_march_type));
         RenderView(hash_param);
         yield break;
     }

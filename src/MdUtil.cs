@@ -273,7 +273,7 @@ public class MdUtil
     /// <summary>
     /// Closes the windows opened over the map, but the one named by except: all the open windows
     /// but those of the main scene and the clouds of a change of scene, which a popup opened as the
-    /// map comes (GuardTowerCtl's coordinates) leaves to end the change.
+    /// map comes (WorldMapView's tip) leaves to end the change.
     /// </summary>
     public static void CloseOtherMapWindow(string except = "")
     {

@@ -149,6 +149,37 @@ public class PlayerInfoCtl : WindowBaseCtl
 	}
 
 	/// <summary>
+	/// Another player's footer: their alliance's details, the members of the alliance that the
+	/// viewer manages them in, and the private chat with a friend. The invite button sends
+	/// nothing: no request invites a player into the alliance.
+	/// </summary>
+	IEnumerator action_alliance_btn(Hashtable hash_param)
+	{
+		Hashtable hash = new Hashtable();
+		hash.Add("aid", m_player_detail.m_alliance_id);
+		MsgManager.Broadcast(MsgHelper.Action("AllianceDetails", "action_open"), hash);
+		yield break;
+	}
+
+	IEnumerator action_manage_btn(Hashtable hash_param)
+	{
+		Hashtable param = new Hashtable();
+		param.Add("top", true);
+		param.Add("aid", m_player_detail.m_alliance_id);
+		param.Add("newhand_alliance", AllianceModel.GetSelfAlliance().m_for_newhand);
+		MsgManager.Broadcast(MsgHelper.Action("AllianceMember", "action_open"), param);
+		yield break;
+	}
+
+	IEnumerator action_chat_btn(Hashtable hash_param)
+	{
+		Hashtable param = new Hashtable();
+		param.Add("channel_id", ContactsModel.GetFriendByUID(m_player_detail.m_user_id).m_chanel_id);
+		MsgManager.Broadcast(MsgHelper.Action("ChatSingle", "action_open"), param);
+		yield break;
+	}
+
+	/// <summary>
 	/// A tab button tapped in the window brings no "re_pos": its list starts from the top.
 	/// </summary>
 	void AddRePos(Hashtable hash_param)

@@ -99,7 +99,14 @@ public class WorldmapTileCtl : WindowBaseCtl
         	yield break;
         }
 
-        // Only one map popup is shown at a time.
+        // Only one map popup is shown at a time, and none off the world map: a coordinate tapped
+        // elsewhere (GuardTowerCtl's) closes it, so a prompt that the coordinate opened stays, and
+        // the map's open_tip opens it once there.
+        if (SceneManager.GetCurScene() != MdUtil.WORLD_SCENE)
+        {
+            MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), new Hashtable());
+            yield break;
+        }
         MdUtil.CloseOtherMapWindow(m_cur_plugin);
 
         AddParam(hash_param, "map_tile_base", m_mtb);
