@@ -237,6 +237,7 @@ public class PlayerInfoView : WindowBaseView
             if (same_ally)
             {
                 m_ui_container["footer_tab_root"]["not_ally_status"].active = false;
+                m_ui_container["footer_tab_root"]["ally_status"].active = true;
                 m_ui_container["footer_tab_root"]["can_not_manage_btn"].active = !can_manage;
                 m_ui_container["footer_tab_root"]["manage_btn"].active = can_manage;
             }
@@ -246,6 +247,7 @@ public class PlayerInfoView : WindowBaseView
                 // if they have one; otherwise an invite is offered only to a viewer who can
                 // manage.
                 m_ui_container["footer_tab_root"]["ally_status"].active = false;
+                m_ui_container["footer_tab_root"]["not_ally_status"].active = true;
                 bool is_ally = m_player_detail.m_alliance_id > 0;
                 if (is_ally)
                 {
