@@ -18,6 +18,11 @@ public class AllianceJobsTests
     {
         Harness game = Harness.Start(tables);
         game.Login();
+        if (plugin == "Alliance")
+        {
+            JobSteps.OpenAlliance(game);
+            return game;
+        }
         game.Tap("MainMetro_uiwindow/main_alliance_btn");
         game.WaitUntil(() => game.IsOpen(plugin));
         game.Wait(0.5f);
@@ -66,7 +71,8 @@ public class AllianceJobsTests
         {
             Dictionary<string, string> labels = game.Labels("Alliance");
             Assert.Equal("K1 [SOK]Silver Oaks", labels["alliance_main_page/alliance_name_lb"]);
-            Assert.Equal("482,300", labels["alliance_main_page/alliance_force_lb"]);
+            // The power of the reload, one more than the first drawing (JobSteps.OpenAlliance).
+            Assert.Equal("482,301", labels["alliance_main_page/alliance_force_lb"]);
             Assert.Equal("Leader: Aldric", labels["alliance_main_page/alliance_leader_lb"]);
             Assert.Equal("12/50", labels["alliance_main_page/alliance_member_lb"]);
             Assert.Equal("Language: English", labels["alliance_main_page/language_lb"]);
@@ -138,7 +144,7 @@ public class AllianceJobsTests
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page/alliance_management_page_title"));
             Assert.Equal("Alliance Management", game.Labels("Alliance")["alliance_management_page/alliance_management_page_title"]);
 
-            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_management_page/alliance_description_btn", "AllianceDescription");
+            Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_management_page/manage_status_root/chancellor_people_in_alliance_tab/alliance_description_btn", "AllianceDescription");
             Assert.Equal("Oaks stand together.", labels["display_desc"]);
             game.Tap("AllianceDescription_uiwindow/basic_detail_btn/desc_edit_btn");
             game.Type("AllianceDescription_uiwindow/text_box", "Oaks grow slowly.");
@@ -146,10 +152,10 @@ public class AllianceJobsTests
             game.WaitUntil(() => Sent(game, "alliance_desc_change", "key0=Oaks grow slowly."));
 
             game.Tap("AllianceDescription_uiwindow/close_button");
-            labels = Open(game, "Alliance_uiwindow/alliance_management_page/name_change_btn", "AllianceChangeName");
-            Assert.Equal("Silver Oaks", labels["change_name_page/change_name_input/change_name_label"]);
-            game.Type("AllianceChangeName_uiwindow/change_name_page/change_name_input", "Golden Oaks");
-            game.Tap("AllianceChangeName_uiwindow/change_name_page/btn_status_root/can_change_status/change_name_btn");
+            labels = Open(game, "Alliance_uiwindow/alliance_management_page/manage_status_root/chancellor_people_in_alliance_tab/name_change_btn", "AllianceChangeName");
+            Assert.Equal("Silver Oaks", labels["page_tab_root/change_name_page/change_name_input/change_name_label"]);
+            game.Type("AllianceChangeName_uiwindow/page_tab_root/change_name_page/change_name_input", "Golden Oaks");
+            game.Tap("AllianceChangeName_uiwindow/page_tab_root/change_name_page/btn_status_root/can_change_status/change_name_btn");
             game.WaitUntil(() => Sent(game, "alliance_name_change", "key0=Golden Oaks"));
             Assert.Empty(game.Exceptions);
         }
@@ -275,7 +281,7 @@ public class AllianceJobsTests
             game.Tap("AllianceBuildingMain_uiwindow/building_main_tab_group/buff_building_status/buff_building_list_panel/buff_building_list_root/1_d_buff_building_item");
             game.WaitUntil(() => Sent(game, "al_building_info_get", "key0=1", "key1=1", "key2=1000105"));
             // svr_al_building_detail: building 1, the fortress, built and held by the player's alliance.
-            const string PAGE = "fortress_building_detail_page/";
+            const string PAGE = "page_tab_root/fortress_building_detail_page/";
             const string INFO = PAGE + "fortress_info_root/fortress_basic_info_root/";
             Dictionary<string, string> labels = LabelsWith(game, "AllianceBuildingDetail", PAGE + "window_top_root/window_title_desc");
             Assert.Equal("Alliance Fortress", labels[PAGE + "window_top_root/window_title_desc"]);

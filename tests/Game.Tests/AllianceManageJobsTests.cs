@@ -16,7 +16,7 @@ public class AllianceManageJobsTests
         // svr_player: Aldric leads Silver Oaks (alpos 6); svr_alliance: one join request.
         using (Harness game = Start())
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.WaitUntil(() => game.Shows(PAGE + "leave_alliance_btn"));
             Dictionary<string, string> labels = game.Labels("Alliance");
@@ -40,7 +40,7 @@ public class AllianceManageJobsTests
         const string LIST = HELP + "help_list_status_root/have_alliance_help_tab/have_alliance_help_list_panel/have_alliance_help_list_root";
         using (Harness game = Start())
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_help_list_item");
             game.WaitUntil(() => game.Shows(LIST + "/4001_d_alliance_help_item"));
             Assert.True(game.Shows(HELP + "help_all_btn_status_root/can_help_all_btn_status/Help_all_btn"));
@@ -64,7 +64,7 @@ public class AllianceManageJobsTests
             "alliance_normal_root/alliance_store_list_item", "alliance_normal_root/alliance_mission_list_item", "alliance_war_item", "member_btn" };
         using (Harness game = Start())
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             Assert.All(rows, row => Assert.True(game.Shows(MAIN + row), row));
 
             game.Tap(MAIN + "manage_btn");

@@ -94,7 +94,7 @@ public class DataFourJobsTests
     {
         using (Harness game = Start())
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             game.Wait(0.5f);
             Open(game, "HelpInfo", () => game.Tap("Alliance_uiwindow/alliance_main_page/alliance_main_page_help_btn"));
             Assert.Contains("Alliance", game.Labels("HelpInfo").Values);
@@ -105,9 +105,9 @@ public class DataFourJobsTests
             // The tag change's answer: svr_alliance with the new tag.
             game.SetTable("svr_alliance", With("svr_alliance", ("al_nick", "GOK")));
             game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
-            Open(game, "Alliance_uiwindow/alliance_management_page/nickname_change_btn", "AllianceChangeName");
-            game.Type("AllianceChangeName_uiwindow/change_nick_name_page/change_nick_name_input", "gok");
-            game.Tap("AllianceChangeName_uiwindow/change_nick_name_page/btn_status_root/can_change_status/change_nick_name_btn");
+            Open(game, "Alliance_uiwindow/alliance_management_page/manage_status_root/chancellor_people_in_alliance_tab/nickname_change_btn", "AllianceChangeName");
+            game.Type("AllianceChangeName_uiwindow/page_tab_root/change_nick_name_page/change_nick_name_input", "gok");
+            game.Tap("AllianceChangeName_uiwindow/page_tab_root/change_nick_name_page/btn_status_root/can_change_status/change_nick_name_btn");
             Request(game, "alliance_nick_change");
             game.WaitUntil(() => !game.IsOpen("AllianceChangeName"));
             AllianceBack(game, "alliance_management_page");
@@ -136,7 +136,7 @@ public class DataFourJobsTests
         string assist = Shipped("svr_al_assist").Replace("\"time\": 0, \"sid\": 1, \"lack\": [], \"need\": []", "\"time\": " + now + ", \"sid\": 1, \"lack\": [0, 2000, 0, 0, 0], \"need\": [0, 5000, 0, 0, 0]");
         using (Harness game = Start(("svr_al_assist", assist)))
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             Open(game, "AllianceAssistance", () => game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_request_list_item"));
             // Corin's row: 3,000 wood and 1,000 stone of 5,000 and 3,000 still lacking, no food.
             const string ROW = "page_tab_root/requirement_page_tab/requirement_list_panel/requirement_list_root/1000102_d_2_d_1_d_transport_item/";

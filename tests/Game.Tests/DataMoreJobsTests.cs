@@ -112,14 +112,14 @@ public class DataMoreJobsTests
         }
         using (Harness game = Start())
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page/alliance_management_page_title"));
-            Open(game, "AllianceChangeName", () => game.Tap("Alliance_uiwindow/alliance_management_page/name_change_btn"));
+            Open(game, "AllianceChangeName", () => game.Tap("Alliance_uiwindow/alliance_management_page/manage_status_root/chancellor_people_in_alliance_tab/name_change_btn"));
             // game_op_conf's alliance_change_name_price, also sent with the new name.
-            Assert.Equal("300", game.Labels("AllianceChangeName")["change_name_page/gem_lb"]);
-            game.Type("AllianceChangeName_uiwindow/change_name_page/change_name_input", "Golden Oaks");
-            game.Tap("AllianceChangeName_uiwindow/change_name_page/btn_status_root/can_change_status/change_name_btn");
+            Assert.Equal("300", game.Labels("AllianceChangeName")["page_tab_root/change_name_page/gem_lb"]);
+            game.Type("AllianceChangeName_uiwindow/page_tab_root/change_name_page/change_name_input", "Golden Oaks");
+            game.Tap("AllianceChangeName_uiwindow/page_tab_root/change_name_page/btn_status_root/can_change_status/change_name_btn");
             game.WaitUntil(() => Sent(game, "alliance_name_change", "key0=Golden Oaks", "key1=300"));
             Assert.Empty(game.Exceptions);
         }

@@ -151,7 +151,7 @@ public class EventsJobsTests
     {
         using (Harness game = Start())
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             game.Wait(0.5f);
             game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_comment_list_item");
             game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_comment_page"));

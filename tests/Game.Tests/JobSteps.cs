@@ -165,17 +165,35 @@ public static class JobSteps
     }
 
     /// <summary>
-    /// Taps the back button of an Alliance page, which opens the window again: it draws the
-    /// alliance, then again as login_get reloads it. The server's alliance gets one more power, so
-    /// the wait ends on the second drawing.
+    /// Opens the Alliance window by the main city's button (see AllianceDrawnAgain).
+    /// </summary>
+    public static void OpenAlliance(Harness game)
+    {
+        AllianceDrawnAgain(game, () => Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn")));
+    }
+
+    /// <summary>
+    /// Taps the back button of an Alliance page, which opens the window again (see AllianceDrawnAgain).
     /// </summary>
     public static void AllianceBack(Harness game, string page)
+    {
+        AllianceDrawnAgain(game, () => game.Tap("Alliance_uiwindow/" + page + "/" + page + "_back_btn"));
+    }
+
+    /// <summary>
+    /// The Alliance window's opening draws the alliance, then again as login_get reloads it, which
+    /// shows the main page again: once by the table's update and once by the opening itself, a
+    /// frame or so later (AllianceCtl.action_open). The server's alliance gets one more power, so
+    /// the wait ends on the reload's drawing, and a second of game time more takes the opening's.
+    /// </summary>
+    static void AllianceDrawnAgain(Harness game, Action open)
     {
         JsonNode alliance = JsonNode.Parse(File.ReadAllText(Path.Combine(game.DataDir, "svr_alliance.json")));
         long force = (long)alliance["force"] + 1;
         alliance["force"] = force;
         game.SetTable("svr_alliance", alliance.ToJsonString());
-        game.Tap("Alliance_uiwindow/" + page + "/" + page + "_back_btn");
+        open();
         game.WaitUntil(() => game.Labels("Alliance").GetValueOrDefault("alliance_main_page/alliance_force_lb") == Util.LongValueToCommaString(force));
+        game.Wait(1f);
     }
 }

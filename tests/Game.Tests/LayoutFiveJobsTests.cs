@@ -117,9 +117,9 @@ public class LayoutFiveJobsTests
         using (Harness game = Start(("svr_al_request_list", "[{\"uid\": 20003, \"uname\": \"Cedric\", \"level\": 4, \"force\": 9000}]"),
             Shipped("commands", t => t["alliance_apply_get"] = new JsonArray("svr_al_request_list"))))
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
-            game.Tap("Alliance_uiwindow/alliance_management_page/alliance_request_btn");
+            game.Tap("Alliance_uiwindow/alliance_management_page/manage_status_root/chancellor_people_in_alliance_tab/alliance_request_btn");
             game.WaitUntil(() => game.Labels("Alliance").Keys.Any(key => key.EndsWith("20003_d_Cedric_d_alliance_apply_item/force_desc")));
             string row = game.Labels("Alliance").Keys.First(key => key.EndsWith("20003_d_Cedric_d_alliance_apply_item/force_desc"));
             Assert.Equal("9,000", game.Labels("Alliance")[row]);

@@ -84,7 +84,7 @@ public class LayoutFiveMoreJobsTests
         using (Harness game = Start())
         {
             const string WAR = "AllianceBuildingMain_uiwindow/building_main_tab_group/buff_building_status/buff_building_list_panel/buff_building_list_root/1_d_buff_building_item";
-            Open(game, "MainMetro_uiwindow/main_alliance_btn", "Alliance");
+            OpenAlliance(game);
             game.Wait(0.5f);
             Open(game, "Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_building_list_item", "AllianceBuildingMain");
             game.WaitUntil(() => game.Shows(WAR));

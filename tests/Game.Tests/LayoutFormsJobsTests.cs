@@ -12,6 +12,11 @@ public class LayoutFormsJobsTests
     static Harness OpenAlliance(string plugin, params (string, string)[] tables)
     {
         Harness game = Start(tables);
+        if (plugin == "Alliance")
+        {
+            JobSteps.OpenAlliance(game);
+            return game;
+        }
         Open(game, "MainMetro_uiwindow/main_alliance_btn", plugin);
         game.Wait(0.5f);
         return game;
@@ -41,10 +46,10 @@ public class LayoutFormsJobsTests
         using (Harness game = OpenAlliance("Alliance"))
         {
             game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
-            Open(game, "Alliance_uiwindow/alliance_management_page/nickname_change_btn", "AllianceChangeName");
+            Open(game, "Alliance_uiwindow/alliance_management_page/manage_status_root/chancellor_people_in_alliance_tab/nickname_change_btn", "AllianceChangeName");
             game.Wait(0.2f);
-            game.Type("AllianceChangeName_uiwindow/change_nick_name_page/change_nick_name_input", "gok");
-            game.Tap("AllianceChangeName_uiwindow/change_nick_name_page/btn_status_root/can_change_status/change_nick_name_btn");
+            game.Type("AllianceChangeName_uiwindow/page_tab_root/change_nick_name_page/change_nick_name_input", "gok");
+            game.Tap("AllianceChangeName_uiwindow/page_tab_root/change_nick_name_page/btn_status_root/can_change_status/change_nick_name_btn");
             game.WaitUntil(() => Sent(game, "alliance_nick_change", "key0=GOK"));
             Assert.False(game.IsOpen("Error"));
             Assert.Empty(game.Exceptions);

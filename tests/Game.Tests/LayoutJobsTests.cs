@@ -111,7 +111,7 @@ public class LayoutJobsTests
     {
         using (Harness game = Start())
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             Open(game, "AllianceAssistance", () => game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_request_list_item"));
             // The members' requests come with the answer; then the request page.
             game.WaitUntil(() => game.Shows("AllianceAssistance_uiwindow/page_tab_root/requirement_page_tab/requirement_list_panel/requirement_list_root/1000102_d_2_d_1_d_transport_item"));

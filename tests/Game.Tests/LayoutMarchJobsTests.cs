@@ -121,7 +121,7 @@ public class LayoutMarchJobsTests
     {
         using (Harness game = Start())
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             Open(game, "AllianceListInfo", () => game.Tap("Alliance_uiwindow/alliance_main_page/al_list_btn"));
             const string ROW = "AllianceListInfo_uiwindow/member_tab_root/member_tab/member_list_panel/member_list_root/1_d_alliacne_info_item";
             game.WaitUntil(() => game.Shows(ROW));
@@ -147,7 +147,7 @@ public class LayoutMarchJobsTests
             // The wall opens once the main page's reloads (login_get) have answered.
             int reloads = game.ServerLines.Count(l => l.StartsWith("login_get"));
             Action reloaded = () => { game.WaitUntil(() => game.ServerLines.Count(l => l.StartsWith("login_get")) >= reloads); Thread.Sleep(100); game.Wait(0.2f); };
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             reloads += 1;
             reloaded();
             game.Tap("Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_comment_list_item");

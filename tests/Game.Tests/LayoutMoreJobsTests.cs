@@ -33,7 +33,7 @@ public class LayoutMoreJobsTests
     {
         using (Harness game = Start())
         {
-            Open(game, "MainMetro_uiwindow/main_alliance_btn", "Alliance");
+            OpenAlliance(game);
             game.Wait(0.5f);
             Open(game, "Alliance_uiwindow/alliance_main_page/alliance_normal_root/alliance_store_list_item", "AllianceStore");
             game.WaitUntil(() => ShowsLabel(game, "AllianceStore", "_d_store_item/"));

@@ -34,7 +34,7 @@ public class QuestsMembersJobsTests
     {
         using (Harness game = Start())
         {
-            Open(game, "MainMetro_uiwindow/main_alliance_btn", "Alliance");
+            OpenAlliance(game);
             Open(game, "Alliance_uiwindow/alliance_main_page/member_btn", "AllianceMember");
             game.Tap("AllianceMember_uiwindow/close_btn");
             game.WaitUntil(() => !game.IsOpen("AllianceMember"));

@@ -95,7 +95,7 @@ public class TowerPromptJobsTests
         // svr_player: Aldric leads Silver Oaks (alpos 6).
         using (Harness game = Start())
         {
-            Open(game, "Alliance", () => game.Tap("MainMetro_uiwindow/main_alliance_btn"));
+            OpenAlliance(game);
             game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey("alliance_management_page/alliance_management_page_title"));
             const string OK = "PromptInfo_uiwindow/button_tab_group/blue_suggest_ok_tab_status/right_btn";
