@@ -68,9 +68,7 @@ public class DataSixJobsTests
     {
         using (Harness game = Start())
         {
-            game.Tap("FreeMap_scene/map_obj_root/400048_d_place/main_root/block_mesh_collider");
-            game.WaitUntil(() => game.IsOpen("BuildingBlockPop") && game.Labels("BuildingBlockPop").ContainsValue("Knights"));
-            Open(game, "KnightHall", () => game.Tap("BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn"));
+            TroopsJobsTests.OpenBuilding(game, 400048, "Knights", "KnightHall");
             Open(game, "KnightHall_uiwindow/hero_list_panel/hero_list_root/0_d_hero_list_item", "KnightDetail");
             // game_knight: Troop Attack, 0.5% a level, for Gareth of level 1.
             const string BUFF = "march_buff_list_root/item/";

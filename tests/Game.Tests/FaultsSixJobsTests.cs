@@ -99,9 +99,7 @@ public class FaultsSixJobsTests
         using (Harness game = Start())
         {
             // Gareth's upgrade from the town's knight hall (building 33 at 40,48).
-            game.Tap("FreeMap_scene/map_obj_root/400048_d_place/main_root/block_mesh_collider");
-            game.WaitUntil(() => game.IsOpen("BuildingBlockPop") && game.Labels("BuildingBlockPop").ContainsValue("Knights"));
-            Open(game, "KnightHall", () => game.Tap("BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn"));
+            TroopsJobsTests.OpenBuilding(game, 400048, "Knights", "KnightHall");
             Open(game, "KnightHall_uiwindow/hero_list_panel/hero_list_root/0_d_hero_list_item", "KnightDetail");
             Open(game, "KnightDetail_uiwindow/knight_detail_page/knight_detail_root/upgrade_status_root/upgrade_tab_status/knight_upgrade_btn", "KnightExp");
             const string USE = "KnightExp_uiwindow/pop_window_page/exp_item_list_panel/exp_item_list_root/1401_d_exp_item_list_item/own_item_tab_group/owned_item_tab_status/use_root/use_btn";
