@@ -30,7 +30,7 @@ public class ShopJobsTests
             Assert.Equal("Owned: 4", labels[row + "item_num"]);
 
             // Buying asks first (PromptInfo), then sends the item and its price.
-            Open(game, "PromptInfo", () => game.Tap("Shop_uiwindow/" + row + "gem_info/buy_btn"));
+            Open(game, "PromptInfo", () => game.Tap("Shop_uiwindow/" + row + "buy_root/buy_btn"));
             Assert.Equal("Spend gems on this item?", game.Labels("PromptInfo")["base_info_root/info_desc"]);
             game.Tap("PromptInfo_uiwindow/right_btn");
             Dictionary<string, string> request = Request(game, "item_buy");
