@@ -2,7 +2,8 @@
 // "Game" object with GameStart, runs the frame loop in real time, and reads lines from standard
 // input: tap PATH, type PATH TEXT, wait SECONDS, screen, quit. A PATH starts at an open window's
 // root (e.g. Login_uiwindow/login_btn) or at the current scene's (FreeMap_scene/...); screen prints
-// the current scene (the town...) and the open windows.
+// the current scene (the town...) and the open windows. Neither shows nor taps an object that is
+// scaled to nothing.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -68,6 +69,11 @@ static class Program
 			case "tap":
 				GameObject target = Find(words[1]);
 				if (target == null) break;
+				if (Flat(target.transform))
+				{
+					Console.Error.WriteLine("scaled to nothing: " + words[1]);
+					break;
+				}
 				// GetComponents, unlike GetComponent, adds nothing to a placeholder. A click handler
 				// that the object's prefab file gives it (a map tile's) takes the tap itself.
 				if (Engine.IsPlaceholder(target) && !Engine.PrefabReceives(target, "OnClick"))
@@ -164,10 +170,20 @@ static class Program
 		return trans;
 	}
 
+	/// <summary>
+	/// Whether the object, with its parents' scale, is scaled to nothing on an axis (a view hides a
+	/// tab so): the player neither draws nor hits it.
+	/// </summary>
+	static bool Flat(Transform trans)
+	{
+		Vector3 scale = trans.lossyScale;
+		return scale.x == 0 || scale.y == 0 || scale.z == 0;
+	}
+
 	/// <summary>Prints an active object, its label text and sprite name, and its children, indented by depth.</summary>
 	static void Print(Transform trans, int depth)
 	{
-		if (!trans.gameObject.activeSelf) return;
+		if (!trans.gameObject.activeSelf || Flat(trans)) return;
 		string text = trans.name;
 		// GetComponents, unlike GetComponent, adds nothing to a placeholder.
 		foreach (UILabel label in trans.GetComponents<UILabel>()) text += " \"" + label.text + "\"";

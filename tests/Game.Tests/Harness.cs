@@ -141,11 +141,15 @@ public sealed class Harness : IDisposable
     /// A tap on the object at path (from an open window's root, e.g. "Main_uiwindow/hero_btn"),
     /// as the host does: a placeholder gets the OnClickHandle of the prefabs' buttons (unless its
     /// prefab file gives it a click handler of its own), then the mouse button goes down on it
-    /// (OnPress) and a frame later up (OnPress, OnClick).
+    /// (OnPress) and a frame later up (OnPress, OnClick). An object scaled to nothing is not tapped.
     /// </summary>
     public void Tap(string path)
     {
         GameObject target = Find(path);
+        if (Flat(target.transform))
+        {
+            throw new ArgumentException("scaled to nothing: " + path);
+        }
         if (Engine.IsPlaceholder(target) && !Engine.PrefabReceives(target, "OnClick"))
         {
             if (target.GetComponents<OnClickHandle>().Length == 0)
@@ -241,7 +245,17 @@ public sealed class Harness : IDisposable
         {
             trans = Child(trans, path.Substring(slash + 1), false);
         }
-        return trans != null && trans.gameObject.activeInHierarchy;
+        return trans != null && trans.gameObject.activeInHierarchy && !Flat(trans);
+    }
+
+    /// <summary>
+    /// Whether the object, with its parents' scale, is scaled to nothing on an axis, as a view hides
+    /// a tab: the player neither draws nor hits it, and the host neither prints nor taps it.
+    /// </summary>
+    public static bool Flat(Transform trans)
+    {
+        Vector3 scale = trans.lossyScale;
+        return scale.x == 0 || scale.y == 0 || scale.z == 0;
     }
 
     /// <summary>The current scene's object (the town: "FreeMap_scene"), null before the first.</summary>
@@ -384,7 +398,7 @@ public sealed class Harness : IDisposable
         for (int i = 0; i < trans.childCount; i++)
         {
             Transform child = trans.GetChild(i);
-            if (!child.gameObject.activeSelf)
+            if (!child.gameObject.activeSelf || Flat(child))
             {
                 continue;
             }

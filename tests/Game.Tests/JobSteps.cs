@@ -145,7 +145,7 @@ public static class JobSteps
             for (int i = 0; i < trans.childCount; i++)
             {
                 UnityEngine.Transform child = trans.GetChild(i);
-                if (child.gameObject.activeSelf)
+                if (child.gameObject.activeSelf && !Harness.Flat(child))
                 {
                     paths.Add(path + child.name);
                     Walk(child, path + child.name + "/");
