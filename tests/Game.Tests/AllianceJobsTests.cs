@@ -150,9 +150,10 @@ public class AllianceJobsTests
             game.Type("AllianceDescription_uiwindow/text_box", "Oaks grow slowly.");
             game.Tap("AllianceDescription_uiwindow/basic_detail_btn/edit_partent/desc_save_button");
             game.WaitUntil(() => Sent(game, "alliance_desc_change", "key0=Oaks grow slowly."));
+            // The answer opens the window again in read mode; a close before it would be undone.
+            game.WaitUntil(() => game.Shows("AllianceDescription_uiwindow/basic_detail_btn/desc_edit_btn"));
 
             game.Tap("AllianceDescription_uiwindow/close_button");
-            game.WaitUntil(() => !game.IsOpen("AllianceDescription"));
             labels = Open(game, "Alliance_uiwindow/alliance_management_page/manage_status_root/chancellor_people_in_alliance_tab/name_change_btn", "AllianceChangeName");
             Assert.Equal("Silver Oaks", labels["page_tab_root/change_name_page/change_name_input/change_name_label"]);
             game.Type("AllianceChangeName_uiwindow/page_tab_root/change_name_page/change_name_input", "Golden Oaks");

@@ -149,6 +149,7 @@ public class DataFiveJobsTests
             // The join requests (alliance_apply_get's svr_al_request_list), from the management page.
             AllianceBack(game, "alliance_help_page");
             game.Tap("Alliance_uiwindow/alliance_main_page/manage_btn");
+            game.WaitUntil(() => game.Shows("Alliance_uiwindow/alliance_management_page/manage_status_root/chancellor_people_in_alliance_tab/alliance_request_btn"));
             game.Tap("Alliance_uiwindow/alliance_management_page/manage_status_root/chancellor_people_in_alliance_tab/alliance_request_btn");
             const string REQUEST = "request_page/request_list_panel/request_list_root/10006_d_Fenna_d_alliance_apply_item/";
             game.WaitUntil(() => game.Labels("Alliance").ContainsKey(REQUEST + "force_desc"));
