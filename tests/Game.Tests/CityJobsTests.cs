@@ -158,7 +158,7 @@ public class CityJobsTests
             game.Wait(0.5f);
             Dictionary<string, string> res = game.Labels("Resource");
             Assert.Equal("45K", res["btn_group/food_tab/tab_selected_bg/Label"]);
-            Assert.Equal("12K", res["btn_group/gold_tab/tab_selected_bg/Label"]);
+            Assert.Equal("12K", res["btn_group/gold_tab/tab_unselect_bg/Label"]);
             // The food item of game_item (300, 50 gems), 3 of it in svr_bag.
             const string ROW = "resource_list_root/300_d_50_d_item/";
             Assert.Equal(("300-1,000 Food", "Gives 1,000 food.", "Owned: 3"), (res[ROW + "title_lb"], res[ROW + "resource_desc"], res[ROW + "own_desc"]));

@@ -179,11 +179,11 @@ public class EventsJobsTests
             // A tab a day, made from the tab template beside their root; the first day's is chosen.
             Assert.Equal("Day 1", labels["event_layer_1_tab_group/event_layer_1_tab_root/0_d_event_layer_1_tab/tab_selected_bg/lb"]);
             Assert.Equal("Day 2", labels["event_layer_1_tab_group/event_layer_1_tab_root/1_d_event_layer_1_tab/tab_unselect_bg/lb"]);
-            string row = "event_quest_list_root/0_d_0_d_12_d_event_quest_list_item";
+            string row = "content/unlocked_status/event_quest_list_panel/event_quest_list_root/0_d_0_d_12_d_event_quest_list_item";
             Assert.Equal("Train 100 troops", labels[row + "/quest_title"]);
             Assert.Equal("*2", labels[row + "/reward_list_root/reward_item(Clone)/count"]);
 
-            game.Tap("SevenDaysEvent_uiwindow/event_quest_list_root/0_d_0_d_12_d_event_quest_list_item/quest_claim_status/can_claim_root/quest_reward_btn");
+            game.Tap("SevenDaysEvent_uiwindow/content/unlocked_status/event_quest_list_panel/event_quest_list_root/0_d_0_d_12_d_event_quest_list_item/quest_claim_status/can_claim_root/quest_reward_btn");
             Dictionary<string, string> claim = Request(game, "get_novice_event_reward");
             Assert.Equal(("1", "12", "1"), (claim["key0"], claim["key1"], claim["key2"]));
             Assert.Empty(game.Exceptions);
@@ -217,7 +217,7 @@ public class EventsJobsTests
         {
             // The claim's answer carries svr_event_reward_window: 300 points reached, the rewards in mail 5003.
             Open(game, "SevenDaysEvent", () => game.Tap("Main_uiwindow/seven_days_event_btn"));
-            game.Tap("SevenDaysEvent_uiwindow/event_quest_list_root/0_d_0_d_12_d_event_quest_list_item/quest_claim_status/can_claim_root/quest_reward_btn");
+            game.Tap("SevenDaysEvent_uiwindow/content/unlocked_status/event_quest_list_panel/event_quest_list_root/0_d_0_d_12_d_event_quest_list_item/quest_claim_status/can_claim_root/quest_reward_btn");
             Request(game, "get_novice_event_reward");
             game.Tap("SevenDaysEvent_uiwindow/close_btn");
             // The tip waits until the main city is free.
