@@ -6,7 +6,8 @@ using System.Collections.Generic;
 /// Controller of the dragon's skill trees (DragonSkillView): the dragon tree (tab 2) and the
 /// monster tree (tab 1), of the dragon's own points (plan_id 0) or of a combat plan's. The
 /// combat plans' skill button opens it with "plan_id", the dragon's window and the level-up
-/// without; a tapped skill opens HeroSkillAdd on it.
+/// without; a tapped skill opens HeroSkillAdd on it, the reset button HeroResetSkill on the
+/// tree shown.
 /// </summary>
 public class DragonSkillCtl : WindowBaseCtl
 {
@@ -119,6 +120,15 @@ public class DragonSkillCtl : WindowBaseCtl
         map.Add("skill_detail", GetSkillDetail(show_id));
         map.Add("plan_id", m_plan_id);
         MsgManager.Broadcast(MsgHelper.Action("HeroSkillAdd", "action_open"), map);
+        yield break;
+    }
+
+    IEnumerator action_reset_skill_btn(Hashtable hash_param)
+    {
+        Hashtable map = new Hashtable();
+        map.Add("skill_type", m_skill_tree_tab);
+        map.Add("plan_id", m_plan_id);
+        MsgManager.Broadcast(MsgHelper.Action("HeroResetSkill", "action_open"), map);
         yield break;
     }
 

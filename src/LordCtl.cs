@@ -5,7 +5,7 @@ using UnityEngine;
 /// <summary>
 /// Controller of the lord screen (LordView): the profile tab (status 0) with the player's detail
 /// and the skill tree tab (status 1) with the lord's skills; a tapped skill opens HeroSkillAdd, the
-/// add-exp button PlayerAddExp, the avatar PlayerAvatarChange.
+/// reset button HeroResetSkill, the add-exp button PlayerAddExp, the avatar PlayerAvatarChange.
 /// </summary>
 public class LordCtl : WindowBaseCtl
 {
@@ -97,6 +97,15 @@ public class LordCtl : WindowBaseCtl
 		map.Add("skill_detail", HeroSkillModel.GetHeroSkillDetail(show_id));
 		map.Add("plan_id", 0);
 		MsgManager.Broadcast(MsgHelper.Action("HeroSkillAdd", "action_open"), map);
+		yield break;
+	}
+
+	IEnumerator action_reset_skill_btn(Hashtable hash_param)
+	{
+		Hashtable map = new Hashtable();
+		map.Add("skill_type", (int)SkillType.LORD);
+		map.Add("plan_id", 0);
+		MsgManager.Broadcast(MsgHelper.Action("HeroResetSkill", "action_open"), map);
 		yield break;
 	}
 

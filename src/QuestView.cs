@@ -9,6 +9,7 @@ using UnityEngine;
 /// "12_d_top_quest_to_claim_item" with its top_quest_collect_btn as a direct child); a time quest
 /// by its index in its tab ("3_d_time_quest_normal_item", a running one
 /// "3_d_time_quest_ongoing_item") with its start, collect and speed-up buttons three levels down.
+/// The refresh button and refresh time show on the time quests' tabs only.
 /// </summary>
 public class QuestView : WindowBaseView
 {
@@ -180,6 +181,8 @@ public class QuestView : WindowBaseView
     private void SetEmpireList(QuestList quest_list)
     {
         m_list_tab_group.SetTab(m_ui_container["empire_list_root"].transform);
+        m_ui_container["time_quest_refresh_use_buton"].active = false;
+        m_ui_container["refresh_time_lb"].active = false;
         List<Quest> show_list = new List<Quest>();
         List<string> name_list = new List<string>();
         AddQuests(show_list, name_list, quest_list.m_finish_list, "top_quest_to_claim_item");
@@ -231,6 +234,8 @@ public class QuestView : WindowBaseView
             time_quest_list.Init();
         }
         m_list_tab_group.SetTab(m_ui_container["time_quest_list_root"].transform);
+        m_ui_container["time_quest_refresh_use_buton"].active = true;
+        m_ui_container["refresh_time_lb"].active = true;
         List<TimeQuestBrief> show_list = new List<TimeQuestBrief>();
         show_list.AddRange(time_quest_list.m_finish_list);
         show_list.AddRange(time_quest_list.m_running_list);

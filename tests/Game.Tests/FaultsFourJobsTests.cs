@@ -40,6 +40,7 @@ public class FaultsFourJobsTests
         using (Harness game = Start(("svr_time_quest_new", quests)))
         {
             Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
+            game.WaitUntil(() => game.Shows("Quest_uiwindow/quest_list_page/list_tab_root/empire_list_root/101_d_top_quest_to_claim_item"));
             game.Tap("Quest_uiwindow/quest_list_page/daily_tab_btn");
             string row = "Quest_uiwindow/quest_list_page/list_tab_root/time_quest_list_root/0_d_time_quest_ongoing_item";
             game.WaitUntil(() => game.Shows(row));
