@@ -88,9 +88,9 @@ public class MailJobsTests
             game.WaitUntil(() => !game.IsOpen("MailDetail") && game.Shows("MailListInfo_uiwindow/" + ROW));
 
             // Edit mode, the row's select toggle (four levels under the row), delete.
-            game.Tap("MailListInfo_uiwindow/mail_edit_btn");
+            game.Tap("MailListInfo_uiwindow/mail_list_page/mail_tab_root/mail_unedit_tab/mail_edit_btn");
             game.Tap("MailListInfo_uiwindow/" + ROW + "/edit_mail_status/choice_root/choice_bg/mail_item_select_click_under");
-            game.Tap("MailListInfo_uiwindow/mail_delete_btn");
+            game.Tap("MailListInfo_uiwindow/mail_list_page/mail_tab_root/mail_edit_tab/mail_delete_btn");
             game.WaitUntil(() => Sent(game, "mail_del", "key0=0:5002"));
             Assert.Empty(game.Exceptions);
         }
