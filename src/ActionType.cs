@@ -43,7 +43,7 @@ public class ActionType
     public const int EQUIPMENT = 18;
     public const int CURE_CITYWALL = 19;
     public const int EQUIP_ENHANCE = 27;
-    public const int SUIT_EQUIP = 28;
+    public const int SUIT_EQUIP = 64;
     public const int EQUIP_UPSTAR = 29;
     #endregion
 

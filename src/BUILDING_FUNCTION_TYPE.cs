@@ -1,5 +1,5 @@
 /// <summary>
-/// Buildings use 0–32 (29 and 30 are BUILDING_FUNCTION's event building and lab storage), obstacle
+/// Buildings use 0–32 (29 is BUILDING_FUNCTION's event building), obstacle
 /// kinds start at 101 and the mystery shop is 201. Keep new members inside their block.
 /// </summary>
 public enum BUILDING_FUNCTION_TYPE

@@ -226,7 +226,7 @@ public class AllianceJobsTests
             game.WaitUntil(() => Sent(game, "alliance_recommend"));
             const string ROW = "recommend_alliance_page/recommend_list_panel/recommend_list_root/102_d_alliance_recommend_item";
             Dictionary<string, string> labels = LabelsWith(game, "AllianceRecommend", ROW + "/name_desc");
-            Assert.Equal("K1 [IWF]Iron Wolves", labels[ROW + "/name_desc"]);
+            Assert.Equal("K1 [IWF]Iron Wolf Fangs", labels[ROW + "/name_desc"]);
             Assert.Equal("Leader: Dagny", labels[ROW + "/chancellor_desc"]);
             Assert.Equal("910,000", labels[ROW + "/force_desc"]);
 

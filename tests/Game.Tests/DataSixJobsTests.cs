@@ -176,19 +176,26 @@ public class DataSixJobsTests
     [Fact]
     public void AHelpAskedLeavesTheQueuesSpeedUp()
     {
-        // The farm's upgrade to level 4, 20 minutes to go, no help asked yet.
+        // The farm's upgrade to level 4, 20 minutes to go, no help asked yet, and the castle's to
+        // level 6, 50 minutes to go.
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        string actions = "{\"9001\":{\"basic\":[9001,10001,1000100,0,0,1000100,0," + (now - 60) + ",1260," + (now + 1200) + ",1,0,0,0,0,1,0,1,1,1,1,1,1],"
-            + "\"name_info\":{\"source\":[\"\",\"\",\"\",\"\"],\"target\":[\"\",\"\",\"\",\"\"]},\"param\":{\"pos\":420056,\"id\":11,\"target_lv\":4}}}";
-        using (Harness game = Start(("svr_action_list", actions)))
+        string Actions(int help) => "{\"9001\":{\"basic\":[9001,10001,1000100,0,0,1000100,0," + (now - 60) + ",1260," + (now + 1200) + ",1,0," + help + ",0,0,1,0,1,1,1,1,1,1],"
+            + "\"name_info\":{\"source\":[\"\",\"\",\"\",\"\"],\"target\":[\"\",\"\",\"\",\"\"]},\"param\":{\"pos\":420056,\"id\":11,\"target_lv\":4}},"
+            + "\"9002\":{\"basic\":[9002,10001,1000100,0,0,1000100,0," + (now - 60) + ",3060," + (now + 3000) + ",1,0,5,0,0,1,0,1,1,1,1,1,1],"
+            + "\"name_info\":{\"source\":[\"\",\"\",\"\",\"\"],\"target\":[\"\",\"\",\"\",\"\"]},\"param\":{\"pos\":480048,\"id\":0,\"target_lv\":6}}}";
+        using (Harness game = Start(("svr_action_list", Actions(0))))
         {
             const string QUEUE = "Main_uiwindow/action_queue_root/action_list_root/9001_d_queue_item/";
             game.WaitUntil(() => game.Shows(QUEUE + "help_type"));
+            // The answer carries the player's actions as the server holds them once the help is
+            // asked: the farm's with its help.
+            game.SetTable("svr_action_list", Actions(5));
             game.Tap(QUEUE + "help_type");
-            // The answer: the action with its help asked (svr_action_list_9001).
             Assert.Equal("9001", Request(game, "alliance_help_ask")["key0"]);
             game.WaitUntil(() => game.Shows(QUEUE + "speed_up_type"));
             Assert.False(game.Shows(QUEUE + "help_type"));
+            Assert.Matches("^00:(19:[0-5][0-9]|20:00)$", game.Labels("Main")[QUEUE.Substring("Main_uiwindow/".Length) + "time_lb"]);
+            Assert.True(game.Shows(QUEUE.Replace("9001", "9002") + "speed_up_type"));
             Assert.Empty(game.Exceptions);
         }
     }

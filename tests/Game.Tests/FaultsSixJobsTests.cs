@@ -62,7 +62,7 @@ public class FaultsSixJobsTests
             OpenBrennan(game);
             Open(game, FOOTER + "friend_status/chat_btn", "ChatSingle");
             game.Tap(FOOTER + "not_ally_status/alliance_btn");
-            game.WaitUntil(() => Sent(game, "alliance_info_get", "key0=102") && game.Labels("AllianceDetails").GetValueOrDefault("alliance_name_lb") == "K1 [IWF]Iron Wolves");
+            game.WaitUntil(() => Sent(game, "alliance_info_get", "key0=102") && game.Labels("AllianceDetails").GetValueOrDefault("alliance_name_lb") == "K1 [IWF]Iron Wolf Fangs");
             // Brennan in Aldric's alliance at a lower position (2 to 6): the profile drawn again
             // offers his management.
             game.SetTable("svr_player_info_list", Shipped("svr_player_info_list", list => list[0]["aid"] = 101).Item2);

@@ -13,10 +13,8 @@ public class LayoutSevenJobsTests
     [Fact]
     public void AnAllianceThreadsEditButtonShowsTheEditTabsButtons()
     {
-        // The alliance thread's mail, as mail_detail_get answers for it.
-        using (Harness game = Start(("svr_mail_detail_list", "{\"cur_page\": 1, \"total_num\": 1, \"unread_num\": 1, \"entries\": [{\"base\": [5002, 1700000100, 1, 10003,"
-            + " \"Corin\", 10001, 101, 0, 1, [], \"SOK\", 3, 1, \"Aldric\", \"\", 0, 0, 0, -1, -1], \"text\": {\"title\": \"Rally at noon\","
-            + " \"content\": \"All members gather at the hall at noon.\", \"url\": \"\", \"jmp_type\": 0}, \"reward\": [], \"collect\": 0, \"read\": 0, \"star\": 0}]}")))
+        // The alliance thread's mail (svr_mail_detail_list_1).
+        using (Harness game = Start())
         {
             Open(game, "Mail", () => game.Tap("MainMetro_uiwindow/main_mail_btn"));
             const string THREAD = "Mail_uiwindow/mail_page/mail_item_list/1_d_5002_d_1_d_mail_list_item";

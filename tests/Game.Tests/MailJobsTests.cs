@@ -69,10 +69,7 @@ public class MailJobsTests
     {
         using (Harness game = OpenMail())
         {
-            // The alliance thread's mails, as mail_detail_get answers for it.
-            game.SetTable("svr_mail_detail_list", "{\"cur_page\": 1, \"total_num\": 1, \"unread_num\": 1, \"entries\": [{\"base\": [5002, 1700000100, 1, 10003,"
-                + " \"Corin\", 10001, 101, 0, 1, [], \"SOK\", 3, 1, \"Aldric\", \"\", 0, 0, 0, -1, -1], \"text\": {\"title\": \"Rally at noon\","
-                + " \"content\": \"All members gather at the hall at noon.\", \"url\": \"\", \"jmp_type\": 0}, \"reward\": [], \"collect\": 0, \"read\": 0, \"star\": 0}]}");
+            // The alliance thread's mails (svr_mail_detail_list_1).
             game.Tap("Mail_uiwindow/" + ALLIANCE_ROW);
             game.WaitUntil(() => game.IsOpen("MailListInfo") && Sent(game, "mail_detail_get", "key0=1"));
             game.Wait(0.5f);
