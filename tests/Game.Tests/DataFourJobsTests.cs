@@ -278,11 +278,7 @@ public class DataFourJobsTests
     {
         using (Harness game = Start())
         {
-            OpenForge(game);
-            Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
-            game.WaitUntil(() => game.Labels("ForgePack").Keys.Any(key => key.Contains("90001_d_equip_pack_item/")));
-            string name = game.Labels("ForgePack").Keys.First(key => key.Contains("90001_d_equip_pack_item/"));
-            game.Tap("ForgePack_uiwindow/" + name.Substring(0, name.IndexOf("/has_equip_status")));
+            OpenHelmDetail(game);
             // The piece's boosts' and quality's titles and the lord's level it asks (equip_equipment).
             game.WaitUntil(() => game.Labels("ForgePack").ContainsKey("forge_equip_details_page/equip_info_root/wear_level_desc"));
             UnityEngine.Transform list = game.Find("ForgePack_uiwindow/forge_equip_details_page/equip_buff_tab_status/equip_buff_list_panel/equip_buff_list_root").transform;

@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 using static JobSteps;
@@ -111,20 +109,11 @@ public class DataSevenJobsTests
         // Cedric's rally 8001 on Brennan's Hold, its two slots (game_basic 0): Brenna's 100 troops
         // on their way (her march 8002, status 0), and one kept for Aldric.
         long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        string rally = "{\"basic\": [8001, 10003, 1020100, 101, 20002, 980100, 102, " + (now - 60) + ", 900, " + (now + 840) + ", 24, 8, 0, 0, 0, 0, 1, 1, 3, 1, 1, 1, 1],"
-            + " \"name_info\": {\"source\": [\"Cedric\", \"Cedric's Keep\", \"Silver Oaks\", \"SOK\"], \"target\": [\"Brennan\", \"Brennan's Hold\", \"Iron Wolf Fangs\", \"IWF\"]},"
-            + " \"param\": {\"troop\": [200, 0], \"troop_num\": 200, \"target_wild_type\": 7},"
-            + " \"rally_attacker\": {\"reinforce_troop_num\": 0, \"reinforce_troop_force\": 0, \"total_troop_num\": 200, \"total_troop_force\": 0, \"reinforce_troop_limit\": 1000, \"total_troop\": [], \"slot\": [[10002, 8002, \"Brenna\"], [10001, 0, \"Aldric\"]]}}";
         string march = "{\"basic\": [8002, 10002, 1000102, 101, 10003, 1020100, 101, " + (now - 60) + ", 300, " + (now + 240) + ", 25, 0, 0, 0, 0, 0, 1, 1, 3, 1, 1, 1, 1],"
             + " \"name_info\": {\"source\": [\"Brenna\", \"Brenna's Keep\", \"Silver Oaks\", \"SOK\"], \"target\": [\"Cedric\", \"Cedric's Keep\", \"Silver Oaks\", \"SOK\"]},"
             + " \"param\": {\"troop\": [100, 0], \"troop_num\": 100}}";
-        using (Harness game = Start(("svr_al_action_list", "{\"8001\": " + rally + "}"), ("svr_rally_war_info", "{\"main_action\": " + rally + ", \"reinforce_attacker\": [" + march + "]}"),
-            Shipped("commands", commands => commands["rally_war_info"] = new JsonArray("svr_rally_war_info")), Shipped("game_basic", basic => basic[0] = 2)))
+        using (Harness game = FaultsSixJobsTests.OpenCedricsRally(1000, "[10002, 8002, \"Brenna\"], [10001, 0, \"Aldric\"]", march))
         {
-            Open(game, "RallyWar", () => game.Tap("Main_uiwindow/rally_war_btn"));
-            const string ROW = "RallyWar_uiwindow/war_page/war_tab_group/attack_tab_status/have_war_status/attack_dyn_list_panel/attack_list_root/0_d_8001_d_attack_list_item";
-            game.WaitUntil(() => game.Shows(ROW));
-            game.Tap(ROW);
             const string JOINING = "war_detail_page/assist_list_panel/assist_list_root/1_d_8002_d_assist_list_item/slot_status_root/occupy_status/status_root/march_status/progress_bar/num_desc";
             const string KEPT = "war_detail_page/assist_list_panel/assist_list_root/2_d_-1_d_assist_list_item/slot_status_root/private_status/private_join_btn/private_join_btn/btn_desc";
             game.WaitUntil(() => game.Labels("RallyWar").ContainsKey(JOINING) && game.Labels("RallyWar").ContainsKey(KEPT));
@@ -159,11 +148,7 @@ public class DataSevenJobsTests
     {
         using (Harness game = Start())
         {
-            OpenForge(game);
-            Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
-            game.WaitUntil(() => game.Labels("ForgePack").Keys.Any(key => key.Contains("90001_d_equip_pack_item/")));
-            string name = game.Labels("ForgePack").Keys.First(key => key.Contains("90001_d_equip_pack_item/"));
-            game.Tap("ForgePack_uiwindow/" + name.Substring(0, name.IndexOf("/has_equip_status")));
+            OpenHelmDetail(game);
             // The Iron Helm's fourth crystal slot, locked until research 259.
             const string UNLOCK = "ForgePack_uiwindow/forge_equip_details_page/crystal_info_root/3_d_slot_crystal_info/lock_status/unlock_slot_btn";
             game.WaitUntil(() => game.Shows(UNLOCK));

@@ -78,22 +78,31 @@ public class FaultsFiveJobsTests
     [Fact]
     public void ASkillWhoseSkillLevelRequirementIsMetIsUnlocked()
     {
-        // Flame Breath (301) at 2 of 3; Scaled Hide (302) asks for it at 1. A dragon of level 3
-        // with 700 exp (level 4 starts at 600) under a level limit of 10 (buff 195): its upgrade
-        // pops at the start; the claim's answer holds it at level 4, and the skill button opens
-        // the skill tree.
-        JsonNode dragon = JsonNode.Parse("{\"name\": \"Cinder\", \"lv\": 3, \"exp\": 700, \"avatar\": 1, \"dragon_image\": 0, \"status\": 0, \"plan_id\": 1, \"energy\": 80, \"next_recovery_time\": 0, \"action_id\": 0, \"equip\": {}}");
-        Func<(string, string)> player = () => Shipped("svr_player", t => { t["has_dragon"] = 1; t["dragon"] = dragon.DeepClone(); });
-        using (Harness game = Start(("svr_dragon_skill", "{\"301\": 2}"), Shipped("svr_buff", t => t[195] = 10), player()))
+        // Flame Breath (301) at 2 of 3; Scaled Hide (302) asks for it at 1.
+        using (Harness game = OpenDragonSkill())
         {
-            game.WaitUntil(() => game.IsOpen("DragonUpgrade"));
-            dragon["lv"] = 4;
-            game.SetTable("svr_player", player().Item2);
-            game.Tap("DragonUpgrade_uiwindow/fenpei_btn");
             const string SKILL = "hero_skill_tree_scroll_view/tech_item_root/1_d_tech_item/";
             game.WaitUntil(() => game.IsOpen("DragonSkill") && game.Labels("DragonSkill").ContainsKey(SKILL + "tech_level_desc"));
             Assert.False(game.Shows("DragonSkill_uiwindow/" + SKILL + "lock_status"));
             Assert.Empty(game.Exceptions);
         }
+    }
+
+    /// <summary>
+    /// Flame Breath (301) at 2. A dragon of level 3 with 700 exp (level 4 starts at 600) under a
+    /// level limit of 10 (buff 195): its upgrade pops at the start; the claim's answer holds it at
+    /// level 4, and the skill button opens the skill tree.
+    /// </summary>
+    internal static Harness OpenDragonSkill()
+    {
+        JsonNode dragon = JsonNode.Parse("{\"name\": \"Cinder\", \"lv\": 3, \"exp\": 700, \"avatar\": 1, \"dragon_image\": 0, \"status\": 0, \"plan_id\": 1, \"energy\": 80, \"next_recovery_time\": 0, \"action_id\": 0, \"equip\": {}}");
+        Func<(string, string)> player = () => Shipped("svr_player", t => { t["has_dragon"] = 1; t["dragon"] = dragon.DeepClone(); });
+        Harness game = Start(("svr_dragon_skill", "{\"301\": 2}"), Shipped("svr_buff", t => t[195] = 10), player());
+        game.WaitUntil(() => game.IsOpen("DragonUpgrade"));
+        dragon["lv"] = 4;
+        game.SetTable("svr_player", player().Item2);
+        game.Tap("DragonUpgrade_uiwindow/fenpei_btn");
+        game.WaitUntil(() => game.IsOpen("DragonSkill"));
+        return game;
     }
 }

@@ -1,5 +1,3 @@
-using System;
-using System.Text.Json.Nodes;
 using Xunit;
 using static JobSteps;
 
@@ -27,19 +25,10 @@ public class FaultsSevenJobsTests
     [Fact]
     public void TheDragonsResetButtonOpensTheSkillReset()
     {
-        // Flame Breath (301) at 2. A dragon of level 3 with 700 exp (level 4 starts at 600) under
-        // a level limit of 10 (buff 195): its upgrade pops at the start; the claim's answer holds
-        // it at level 4, and the skill button opens the skill tree.
-        JsonNode dragon = JsonNode.Parse("{\"name\": \"Cinder\", \"lv\": 3, \"exp\": 700, \"avatar\": 1, \"dragon_image\": 0, \"status\": 0, \"plan_id\": 1, \"energy\": 80, \"next_recovery_time\": 0, \"action_id\": 0, \"equip\": {}}");
-        Func<(string, string)> player = () => Shipped("svr_player", t => { t["has_dragon"] = 1; t["dragon"] = dragon.DeepClone(); });
-        using (Harness game = Start(("svr_dragon_skill", "{\"301\": 2}"), Shipped("svr_buff", t => t[195] = 10), player()))
+        using (Harness game = FaultsFiveJobsTests.OpenDragonSkill())
         {
-            game.WaitUntil(() => game.IsOpen("DragonUpgrade"));
-            dragon["lv"] = 4;
-            game.SetTable("svr_player", player().Item2);
-            game.Tap("DragonUpgrade_uiwindow/fenpei_btn");
             const string RESET = "DragonSkill_uiwindow/hero_skill_tree_scroll_view/reset_skill_btn";
-            game.WaitUntil(() => game.IsOpen("DragonSkill") && game.Shows(RESET));
+            game.WaitUntil(() => game.Shows(RESET));
             Open(game, RESET, "HeroResetSkill");
             Assert.Empty(game.Exceptions);
         }

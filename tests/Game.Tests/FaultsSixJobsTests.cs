@@ -15,19 +15,9 @@ public class FaultsSixJobsTests
     public void JoiningARallyShowsItsReinforcementsAndKeepsToItsRoom()
     {
         // Cedric's rally 8001 on Brennan's Hold: his 200 troops of its limit of 300, and one slot
-        // (game_basic 0) kept for Aldric.
-        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        string rally = "{\"basic\": [8001, 10003, 1020100, 101, 20002, 980100, 102, " + (now - 60) + ", 900, " + (now + 840) + ", 24, 8, 0, 0, 0, 0, 1, 1, 3, 1, 1, 1, 1],"
-            + " \"name_info\": {\"source\": [\"Cedric\", \"Cedric's Keep\", \"Silver Oaks\", \"SOK\"], \"target\": [\"Brennan\", \"Brennan's Hold\", \"Iron Wolf Fangs\", \"IWF\"]},"
-            + " \"param\": {\"troop\": [200, 0], \"troop_num\": 200, \"target_wild_type\": 7},"
-            + " \"rally_attacker\": {\"reinforce_troop_num\": 0, \"reinforce_troop_force\": 0, \"total_troop_num\": 200, \"total_troop_force\": 0, \"reinforce_troop_limit\": 300, \"total_troop\": [], \"slot\": [[10001, 0, \"Aldric\"]]}}";
-        using (Harness game = Start(("svr_al_action_list", "{\"8001\": " + rally + "}"), ("svr_rally_war_info", "{\"main_action\": " + rally + ", \"reinforce_attacker\": []}"),
-            Shipped("commands", commands => commands["rally_war_info"] = new JsonArray("svr_rally_war_info")), Shipped("game_basic", basic => basic[0] = 1)))
+        // kept for Aldric.
+        using (Harness game = OpenCedricsRally(300, "[10001, 0, \"Aldric\"]", ""))
         {
-            Open(game, "RallyWar", () => game.Tap("Main_uiwindow/rally_war_btn"));
-            const string ROW = "RallyWar_uiwindow/war_page/war_tab_group/attack_tab_status/have_war_status/attack_dyn_list_panel/attack_list_root/0_d_8001_d_attack_list_item";
-            game.WaitUntil(() => game.Shows(ROW));
-            game.Tap(ROW);
             const string JOIN = "RallyWar_uiwindow/war_detail_page/assist_list_panel/assist_list_root/1_d_-1_d_assist_list_item/slot_status_root/private_status/private_join_btn";
             game.WaitUntil(() => game.Shows(JOIN));
             Open(game, JOIN, "MarchSelect");
@@ -40,6 +30,27 @@ public class FaultsSixJobsTests
             game.WaitUntil(() => game.Labels("MarchSelect")["troops_list_panel/troop_item_list_root/0_d_0_d_item/item_input"] == "100");
             Assert.Empty(game.Exceptions);
         }
+    }
+
+    /// <summary>
+    /// Cedric's rally 8001 on Brennan's Hold, his 200 troops of its limit, its slots (game_basic 0
+    /// their number) and the marches joining it (rally_war_info's reinforce_attacker), its detail
+    /// opened from the Alliance War's row by Main's button.
+    /// </summary>
+    internal static Harness OpenCedricsRally(int limit, string slots, string joining)
+    {
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        string rally = "{\"basic\": [8001, 10003, 1020100, 101, 20002, 980100, 102, " + (now - 60) + ", 900, " + (now + 840) + ", 24, 8, 0, 0, 0, 0, 1, 1, 3, 1, 1, 1, 1],"
+            + " \"name_info\": {\"source\": [\"Cedric\", \"Cedric's Keep\", \"Silver Oaks\", \"SOK\"], \"target\": [\"Brennan\", \"Brennan's Hold\", \"Iron Wolf Fangs\", \"IWF\"]},"
+            + " \"param\": {\"troop\": [200, 0], \"troop_num\": 200, \"target_wild_type\": 7},"
+            + " \"rally_attacker\": {\"reinforce_troop_num\": 0, \"reinforce_troop_force\": 0, \"total_troop_num\": 200, \"total_troop_force\": 0, \"reinforce_troop_limit\": " + limit + ", \"total_troop\": [], \"slot\": [" + slots + "]}}";
+        Harness game = Start(("svr_al_action_list", "{\"8001\": " + rally + "}"), ("svr_rally_war_info", "{\"main_action\": " + rally + ", \"reinforce_attacker\": [" + joining + "]}"),
+            Shipped("commands", commands => commands["rally_war_info"] = new JsonArray("svr_rally_war_info")), Shipped("game_basic", basic => basic[0] = JsonNode.Parse("[" + slots + "]").AsArray().Count));
+        Open(game, "RallyWar", () => game.Tap("Main_uiwindow/rally_war_btn"));
+        const string ROW = "RallyWar_uiwindow/war_page/war_tab_group/attack_tab_status/have_war_status/attack_dyn_list_panel/attack_list_root/0_d_8001_d_attack_list_item";
+        game.WaitUntil(() => game.Shows(ROW));
+        game.Tap(ROW);
+        return game;
     }
 
     const string FOOTER = "PlayerInfo_uiwindow/footer_tab_root/other_tab/";

@@ -51,6 +51,19 @@ public static class JobSteps
     }
 
     /// <summary>
+    /// The forge's pack opened by its equipment button, and the Iron Helm's (90001) row tapped for
+    /// its detail.
+    /// </summary>
+    public static void OpenHelmDetail(Harness game)
+    {
+        OpenForge(game);
+        Open(game, "Forge_uiwindow/inventory_grid/equipment_info_root", "ForgePack");
+        game.WaitUntil(() => game.Labels("ForgePack").Keys.Any(key => key.Contains("90001_d_equip_pack_item/")));
+        string name = game.Labels("ForgePack").Keys.First(key => key.Contains("90001_d_equip_pack_item/"));
+        game.Tap("ForgePack_uiwindow/" + name.Substring(0, name.IndexOf("/has_equip_status")));
+    }
+
+    /// <summary>
     /// Opens the world map by the main city's world button (or closes the tile popup that shows),
     /// taps the tile at (x, y) and waits for its popup.
     /// </summary>
