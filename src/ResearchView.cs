@@ -264,6 +264,7 @@ public class ResearchView : BuildingBaseView
 
         if (detail.m_need_show_level_buff)
         {
+            m_ui_container["basic_info_root"]["top_info"]["buff_desc_root"].active = true;
             string cur_desc = GetRdBuffDetail(detail.m_cur_level_bonus_type, detail.m_cur_level_buff_value);
             string next_desc = GetRdBuffDetail(detail.m_next_level_bonus_type, detail.m_next_level_buff_value);
             m_ui_container["basic_info_root"]["top_info"]["buff_desc_root"]["cur_desc"].text
@@ -315,6 +316,7 @@ public class ResearchView : BuildingBaseView
         }
         else
         {
+            detail_page_trans["reward_info_root"].active = true;
             switch (detail.m_research_status)
             {
                 case (int)RESEARCH_STATUS.CAN_RESEARCH:
@@ -334,10 +336,12 @@ public class ResearchView : BuildingBaseView
                     if (detail.m_research_status == (int)RESEARCH_STATUS.LACK_RESOURCE_AND_RESEARCHING)
                     {
                         detail_page_trans["researching_other_status"]["normal_status"].active = false;
+                        detail_page_trans["researching_other_status"]["lack_res_status"].active = true;
                     }
                     else
                     {
                         detail_page_trans["researching_other_status"]["lack_res_status"].active = false;
+                        detail_page_trans["researching_other_status"]["normal_status"].active = true;
                         detail_page_trans["researching_other_status"]["normal_status"]["gem_info"].text = Util.LongValueToCommaString(detail.m_gem_cost);
                         DataUtil.SetBtnInnerInfo(detail_page_trans["researching_other_status"]["normal_status"]["gem_info"].transform);
                     }
@@ -374,6 +378,7 @@ public class ResearchView : BuildingBaseView
             }
             else
             {
+                detail_page_trans["require_info_root"].active = true;
                 UiUtil.SetWidgetUpDown(detail_page_trans["detail_tech_info_root"].transform,
                     detail_page_trans["require_info_root"].transform, 10f, true);
                 UiUtil.SetWidgetUpDown(detail_page_trans["require_info_root"].transform,

@@ -132,7 +132,7 @@ public class FaultsFourJobsTests
         {
             OpenForge(game);
             string page = "ForgeForgingDetails_uiwindow/suit_forging_details_page/";
-            Open(game, "Forge_uiwindow/forging_equip_info_root", "ForgeForgingDetails");
+            Open(game, "Forge_uiwindow/forge_main_page/forging_equip_info_root", "ForgeForgingDetails");
             string forge = page + "forge_footer_status/forge_btn_tab_group/";
             game.WaitUntil(() => game.Shows(forge + "can_forge_status"));
 

@@ -32,7 +32,7 @@ public class ForgeForgingJobsTests
         game.Wait(0.6f);
         game.Tap("BuildingBlockPop_uiwindow/function_4_root/root_2/function_status/building_function_1_btn");
         game.WaitUntil(() => game.IsOpen("Forge") && !game.IsOpen("BuildingBlockPop"));
-        game.Tap("Forge_uiwindow/forging_equip_info_root");
+        game.Tap("Forge_uiwindow/forge_main_page/forging_equip_info_root");
         game.WaitUntil(() => game.IsOpen("ForgeForgingDetails") && game.Shows(PAGE + "header"));
         return game;
     }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text.Json.Nodes;
 using Xunit;
 using static JobSteps;
@@ -44,7 +45,7 @@ public class ForgeJobsTests
         };
         using (Harness game = OpenForge(tables))
         {
-            Assert.Equal("Lv.2 Forge", game.Labels("Forge")["building_info_root/building_name_desc"]);
+            Assert.Equal("Lv.2 Forge", game.Labels("Forge")["forge_main_page/building_info_root/building_name_desc"]);
             // No scrolls: their count is not shown.
             Assert.False(game.Shows("Forge_uiwindow/base_grid/scroll_num_desc"));
 
@@ -78,11 +79,25 @@ public class ForgeJobsTests
         using (Harness game = OpenForge(SuitForge(-1)))
         {
             Dictionary<string, string> forge = game.Labels("Forge");
-            Assert.Equal("Forging Dragonbone Set", forge["forging_equip_info_root/forging_progress_bar/action_desc"]);
-            Assert.Equal("00:00:00", forge["forging_equip_info_root/forging_progress_bar/desc"]);
-            game.Tap("Forge_uiwindow/forging_equip_info_root/free_status/forge_free_btn");
+            // One forging row, the page's, in its free state.
+            Assert.Single(forge.Keys, key => key.EndsWith("forging_equip_info_root/forging_progress_bar/action_desc"));
+            Assert.True(game.Shows("Forge_uiwindow/forge_main_page/forging_equip_info_root/free_status"));
+            Assert.Equal("Forging Dragonbone Set", forge["forge_main_page/forging_equip_info_root/forging_progress_bar/action_desc"]);
+            Assert.Equal("00:00:00", forge["forge_main_page/forging_equip_info_root/forging_progress_bar/desc"]);
+            game.Tap("Forge_uiwindow/forge_main_page/forging_equip_info_root/free_status/forge_free_btn");
             string line = Line(game, "free_speed_up");
             Assert.Contains("key0=9101", line);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void TheForgeWithNothingForgingPrintsNoForgingRow()
+    {
+        using (Harness game = OpenForge())
+        {
+            Assert.DoesNotContain(game.Labels("Forge").Keys, key => key.Contains("forging_equip_info_root"));
+            Assert.False(game.Shows("Forge_uiwindow/forge_main_page/forging_equip_info_root") || game.Shows("Forge_uiwindow/forging_equip_info_root"));
             Assert.Empty(game.Exceptions);
         }
     }
@@ -94,9 +109,9 @@ public class ForgeJobsTests
         // helped yet: the help button shows.
         using (Harness game = OpenForge(SuitForge(300)))
         {
-            game.WaitUntil(() => game.Shows("Forge_uiwindow/forging_equip_info_root/help_status"));
-            Assert.False(game.Shows("Forge_uiwindow/forging_equip_info_root/free_status"));
-            game.Tap("Forge_uiwindow/forging_equip_info_root/help_status/forge_help_btn");
+            game.WaitUntil(() => game.Shows("Forge_uiwindow/forge_main_page/forging_equip_info_root/help_status"));
+            Assert.False(game.Shows("Forge_uiwindow/forge_main_page/forging_equip_info_root/free_status"));
+            game.Tap("Forge_uiwindow/forge_main_page/forging_equip_info_root/help_status/forge_help_btn");
             Assert.Contains("key0=9101", Line(game, "alliance_help_ask"));
             Assert.Empty(game.Exceptions);
         }
@@ -105,13 +120,17 @@ public class ForgeJobsTests
     [Fact]
     public void TheForgeCancelsASuitBeingForgedOnceTheBoxIsConfirmed()
     {
-        using (Harness game = OpenForge(SuitForge(300)))
+        Dictionary<string, string> tables = SuitForge(300);
+        tables["svr_action_list_9101"] = "{}";
+        using (Harness game = OpenForge(tables))
         {
-            game.Tap("Forge_uiwindow/forging_equip_info_root/forging_cancel_btn");
+            game.Tap("Forge_uiwindow/forge_main_page/forging_equip_info_root/forging_cancel_btn");
             game.WaitUntil(() => game.IsOpen("Error"));
             Assert.DoesNotContain(game.ServerLines, l => l.StartsWith("action_cancel "));
             game.Tap("Error_uiwindow/two_button_status/ok_btn");
             Assert.Contains("key0=9101", Line(game, "action_cancel"));
+            // The answer holds no action: the forging row and its texts are gone.
+            game.WaitUntil(() => !game.Labels("Forge").Keys.Any(key => key.Contains("forging_equip_info_root")));
             Assert.Empty(game.Exceptions);
         }
     }
@@ -121,8 +140,8 @@ public class ForgeJobsTests
     {
         using (Harness game = OpenForge(SuitForge(300, 1)))
         {
-            game.WaitUntil(() => game.Shows("Forge_uiwindow/forging_equip_info_root/speed_up_status"));
-            Open(game, "Forge_uiwindow/forging_equip_info_root/speed_up_status/forging_speed_up_btn", "SpeedUp");
+            game.WaitUntil(() => game.Shows("Forge_uiwindow/forge_main_page/forging_equip_info_root/speed_up_status"));
+            Open(game, "Forge_uiwindow/forge_main_page/forging_equip_info_root/speed_up_status/forging_speed_up_btn", "SpeedUp");
             // The forge's five minutes left, less the seconds gone by (none before the first).
             game.WaitUntil(() => game.Labels("SpeedUp").ContainsKey("normal_tab/progress_bar"));
             string left = game.Labels("SpeedUp")["normal_tab/progress_bar"];

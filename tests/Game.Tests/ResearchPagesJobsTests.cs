@@ -33,4 +33,29 @@ public class ResearchPagesJobsTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    [Fact]
+    public void AWaitingTechsDetailShownAfterTheRunningOnesPrintsItsRequirements()
+    {
+        // Drill Yard (0) waits while a second research (1, its copy) runs for 20 more minutes.
+        const string TREE = "Research_uiwindow/research_tree_page/tree_tab_root/tech_tree_scroll_view/1_d_tech_tree_root/";
+        const string COST = "research_detail_page/require_info_root/require_list_root/item/requirement_item_status/meet_status/Label";
+        using (Harness game = Start(Shipped("game_research", t => { t["1"] = t["0"].DeepClone(); t["1"]["a"]["a0"] = 1; }),
+            TroopsJobsTests.Actions(7001, 3, 1200, "{\"id\":1,\"target_lv\":1}")))
+        {
+            TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
+            game.Tap("Research_uiwindow/research_list_page/research_list_panel/research_list_root/1_d_research_list_item");
+            foreach (string tech in new[] { "0_d_tech_item", "1_d_tech_item", "0_d_tech_item" })
+            {
+                game.WaitUntil(() => game.Shows(TREE + tech));
+                game.Tap(TREE + tech);
+                game.WaitUntil(() => game.Shows("Research_uiwindow/research_detail_page"));
+                // The running tech's detail hides the requirements; the waiting one's shows them.
+                Assert.Equal(tech == "0_d_tech_item", game.Shows("Research_uiwindow/research_detail_page/require_info_root"));
+                Assert.Equal(tech == "0_d_tech_item", game.Labels("Research").GetValueOrDefault(COST) == "45K/5K");
+                game.Tap("Research_uiwindow/research_detail_page/detail_back_btn");
+            }
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }
