@@ -9,10 +9,17 @@ using static JobSteps;
 /// </summary>
 public class DepthsTownJobsTests
 {
-    const string TECH = "Research_uiwindow/research_tree_page/tree_tab_root/tech_tree_scroll_view/1_d_tech_tree_root/0_d_tech_item";
+    public const string TECH = "Research_uiwindow/research_tree_page/tree_tab_root/tech_tree_scroll_view/1_d_tech_tree_root/0_d_tech_item";
+
+    /// <summary>Starts with Drill Yard (0) waiting while a second research (1, its copy) runs for 20 more minutes.</summary>
+    public static Harness StartWhileAnotherResearchRuns()
+    {
+        return Start(Shipped("game_research", t => { t["1"] = t["0"].DeepClone(); t["1"]["a"]["a0"] = 1; }),
+            TroopsJobsTests.Actions(7001, 3, 1200, "{\"id\":1,\"target_lv\":1}"));
+    }
 
     /// <summary>Drill Yard's (research 0) detail, from the town's research building.</summary>
-    static void OpenDrillYard(Harness game)
+    public static void OpenDrillYard(Harness game)
     {
         TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
         game.Tap("Research_uiwindow/research_list_page/research_list_panel/research_list_root/1_d_research_list_item");
@@ -78,9 +85,7 @@ public class DepthsTownJobsTests
     [Fact]
     public void AResearchWaitingForAnotherIsFinishedAtOnce()
     {
-        // Drill Yard (0) waits while a second research (1) runs for 20 more minutes.
-        using (Harness game = Start(Shipped("game_research", t => { t["1"] = t["0"].DeepClone(); t["1"]["a"]["a0"] = 1; }),
-            TroopsJobsTests.Actions(7001, 3, 1200, "{\"id\":1,\"target_lv\":1}")))
+        using (Harness game = StartWhileAnotherResearchRuns())
         {
             OpenDrillYard(game);
             TapAndConfirm(game, "researching_other_status/normal_status/research_instant_btn");

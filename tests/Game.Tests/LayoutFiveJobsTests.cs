@@ -88,23 +88,17 @@ public class LayoutFiveJobsTests
     [Fact]
     public void ResearchsDetailCountsDownWhileAnotherResearchRunsAndItsBarGoesWithIt()
     {
-        // Drill Yard (0) waits while a second research (1) runs for 20 more minutes.
-        const string TECH = "Research_uiwindow/research_tree_page/tree_tab_root/tech_tree_scroll_view/1_d_tech_tree_root/0_d_tech_item";
         const string TIME = "research_detail_page/researching_other_status/researching_time_desc";
-        using (Harness game = Start(Shipped("game_research", t => { t["1"] = t["0"].DeepClone(); t["1"]["a"]["a0"] = 1; }),
-            TroopsJobsTests.Actions(7001, 3, 1200, "{\"id\":1,\"target_lv\":1}")))
+        using (Harness game = DepthsTownJobsTests.StartWhileAnotherResearchRuns())
         {
-            TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
-            game.Tap("Research_uiwindow/research_list_page/research_list_panel/research_list_root/1_d_research_list_item");
-            game.WaitUntil(() => game.Shows(TECH));
-            game.Tap(TECH);
+            DepthsTownJobsTests.OpenDrillYard(game);
             game.WaitUntil(() => game.Labels("Research").ContainsKey(TIME));
             string first = game.Labels("Research")[TIME];
             game.WaitUntil(() => game.Labels("Research")[TIME] != first);
             Assert.True(ShowsNamed(game, "Research", "research_level_progress_bar"));
 
             game.Tap("Research_uiwindow/research_detail_page/detail_back_btn");
-            game.WaitUntil(() => game.Shows(TECH));
+            game.WaitUntil(() => game.Shows(DepthsTownJobsTests.TECH));
             Assert.False(ShowsNamed(game, "Research", "research_level_progress_bar"));
             Assert.False(ShowsNamed(game, "Research", "researching_other_status"));
             Assert.Empty(game.Exceptions);

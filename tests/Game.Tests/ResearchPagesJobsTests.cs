@@ -37,11 +37,9 @@ public class ResearchPagesJobsTests
     [Fact]
     public void AWaitingTechsDetailShownAfterTheRunningOnesPrintsItsRequirements()
     {
-        // Drill Yard (0) waits while a second research (1, its copy) runs for 20 more minutes.
         const string TREE = "Research_uiwindow/research_tree_page/tree_tab_root/tech_tree_scroll_view/1_d_tech_tree_root/";
         const string COST = "research_detail_page/require_info_root/require_list_root/item/requirement_item_status/meet_status/Label";
-        using (Harness game = Start(Shipped("game_research", t => { t["1"] = t["0"].DeepClone(); t["1"]["a"]["a0"] = 1; }),
-            TroopsJobsTests.Actions(7001, 3, 1200, "{\"id\":1,\"target_lv\":1}")))
+        using (Harness game = DepthsTownJobsTests.StartWhileAnotherResearchRuns())
         {
             TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
             game.Tap("Research_uiwindow/research_list_page/research_list_panel/research_list_root/1_d_research_list_item");
