@@ -44,7 +44,10 @@ public class ActionType
     public const int CURE_CITYWALL = 19;
     public const int EQUIP_ENHANCE = 27;
     public const int SUIT_EQUIP = 64;
-    public const int EQUIP_UPSTAR = 29;
+    /// <summary>
+    /// The forge's equipment forging, which ForgeView names and icons by its equipment.
+    /// </summary>
+    public const int EQUIP_UPSTAR = EQUIPMENT;
     #endregion
 
     #region march

@@ -25,12 +25,20 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		yield return StartCoroutine(base.action_open(hash_param));
 
 		m_callback = hash_param.ContainsKey("callback") ? (string)hash_param["callback"] : string.Empty;
-		// The suit forge action keeps the suit of its theme (ActionModel.ParseParamSuitEquip); the
-		// page is built from the theme.
+		// The suit forge action keeps the suit of its theme (ActionModel.ParseParamSuitEquip), an
+		// equipment forge its equipment, whose scroll has a theme; the page is built from the theme.
 		if (hash_param.ContainsKey("action_detail"))
 		{
 			ActionDetail action = (ActionDetail)hash_param["action_detail"];
-			m_theme_id = GetThemeIdBySuitId(((ActionParamEquip)action.m_param).m_suit_id);
+			ActionParamEquip param = (ActionParamEquip)action.m_param;
+			if (action.m_action_type == ActionType.EQUIPMENT)
+			{
+				m_theme_id = EquipmentModel.GetSrollsBriefById(EquipmentModel.GetGameEquipment(param.m_game_id).m_scroll_id).m_scroll_theme;
+			}
+			else
+			{
+				m_theme_id = GetThemeIdBySuitId(param.m_suit_id);
+			}
 		}
 
 		RenderView(hash_param);

@@ -152,6 +152,7 @@ public class ResearchView : BuildingBaseView
 
         if(m_is_researching)
         {
+            m_ui_container[selected_tran].active = true;
             InvokeRepeating("UpdateResearchListPage", 1f, 1f);
         }
         else
@@ -708,6 +709,7 @@ public class ResearchView : BuildingBaseView
         if (m_last_oprate_tech_dic.ContainsKey(research_category))
         {
             ResearchBrief last_brief = ResearchModel.GetResearchBrief(m_last_oprate_tech_dic[research_category]);
+            m_ui_container[item_root]["last_operate_research_status"].active = true;
             m_ui_container[item_root]["last_operate_research_status"]["last_operate_research_desc"].text
                 = DocmData.GetEscLabel(18043, last_brief.m_name);
         }
@@ -741,6 +743,7 @@ public class ResearchView : BuildingBaseView
 
             if (m_researching_category_list.Contains(type_brief.m_category))
             {
+                m_ui_container[cur_trans]["anim_root"].active = true;
                 ResourceManager.LoadAnimation(m_ui_container[cur_trans]["anim_root"].transform, "animation/CamlanThrone-ef01", null);
             }
             else

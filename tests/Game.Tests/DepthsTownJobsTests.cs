@@ -19,7 +19,7 @@ public class DepthsTownJobsTests
     }
 
     /// <summary>Drill Yard's (research 0) detail, from the town's research building.</summary>
-    public static void OpenDrillYard(Harness game)
+    internal static void OpenDrillYard(Harness game)
     {
         TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
         game.Tap("Research_uiwindow/research_list_page/research_list_panel/research_list_root/1_d_research_list_item");

@@ -92,6 +92,25 @@ public class ForgeJobsTests
     }
 
     [Fact]
+    public void AnEquipmentBeingForgedIsNamedOnItsRowWhoseTapOpensItsScrollsThemeSuit()
+    {
+        // Action 9102, type 18: the Dragonbone Helm (equip_equipment 1101, scroll 1101 of theme 1).
+        long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        string basic = "9102,10001,1000100,0,0,0,0," + (now - 300) + ",600," + (now + 300) + ",18,0,1,0,0,1,0,1,1,1,1,1,1";
+        string param = "{\"id\":9102,\"eid\":1101,\"material\":\"\",\"soul\":0,\"part\":\"\",\"is_mistery\":0}";
+        string action = "{\"9102\":{\"basic\":[" + basic + "],\"name_info\":{\"source\":[\"\",\"\",\"\",\"\"],\"target\":[\"\",\"\",\"\",\"\"]},\"param\":" + param + "}}";
+        using (Harness game = OpenForge(new Dictionary<string, string> { { "svr_action_list", action } }))
+        {
+            Assert.Equal("Forging Dragonbone Helm", game.Labels("Forge")["forge_main_page/forging_equip_info_root/forging_progress_bar/action_desc"]);
+            game.Tap("Forge_uiwindow/forge_main_page/forging_equip_info_root");
+            game.WaitUntil(() => game.IsOpen("ForgeForgingDetails") && game.Shows("ForgeForgingDetails_uiwindow/suit_forging_details_page/header"));
+            // Theme 1's seven pieces at 1,000 gold.
+            Assert.Equal("7,000", game.Labels("ForgeForgingDetails")["suit_forging_details_page/header/base_info_root/gold_num_desc"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
     public void TheForgeWithNothingForgingPrintsNoForgingRow()
     {
         using (Harness game = OpenForge())

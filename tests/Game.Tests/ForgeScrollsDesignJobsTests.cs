@@ -85,4 +85,25 @@ public class ForgeScrollsDesignJobsTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    [Fact]
+    public void AScrollWhoseDragonLevelLacksNamesItsRequirements()
+    {
+        // The Dragonbone Helm asks for a level 5 dragon; the shipped player has none.
+        using (Harness game = Start(Shipped("equip_equipment", t => t["1101"]["c"][0][2] = 5)))
+        {
+            OpenThemes(game);
+            OpenDesign(game);
+            game.WaitUntil(() => game.Shows(ROW + "equip_require_status_root/dragon_lv_not_meet_status"));
+            Assert.Equal("Requires Dragon Lv.5", game.Labels("ForgeScrollsDesign")["scrolls_equip_list_root/1101_d_scrolls_equip_item/equip_require_status_root/dragon_lv_not_meet_status"]);
+
+            Open(game, ROW + "equip_base_root/scrolls_detail_btn", "ForgeScrollsDetail");
+            const string ROWS = "srolls_equip_detail_root/equip_require_root/item_list_root/";
+            game.WaitUntil(() => game.Labels("ForgeScrollsDetail").ContainsKey(ROWS + "180require_item/name_desc"));
+            // The dragon's level (doc_rewards 18) and a soul equipment's part of any kind.
+            Assert.Equal("Dragon Level", game.Labels("ForgeScrollsDetail")[ROWS + "180require_item/name_desc"]);
+            Assert.Equal("Any Part", game.Labels("ForgeScrollsDetail")[ROWS + "330require_item/name_desc"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }

@@ -56,4 +56,71 @@ public class ResearchPagesJobsTests
             Assert.Empty(game.Exceptions);
         }
     }
+
+    const string LIST_ROW = "Research_uiwindow/research_list_page/research_list_panel/research_list_root/1_d_research_list_item";
+    const string TREE_ROOT = "Research_uiwindow/research_tree_page/tree_tab_root/tech_tree_scroll_view/1_d_tech_tree_root/";
+
+    [Fact]
+    public void ATopLevelTechAndATechWithALevelBuffNameTheirLevels()
+    {
+        // Drill Yard (0) at its top level 3, and its copy 1 at level 1 with its level buff (a5: buff 9) shown (a4).
+        using (Harness game = Start(Shipped("game_research", t => { t["1"] = t["0"].DeepClone(); t["1"]["a"]["a0"] = 1; t["1"]["a"]["a4"] = 1; t["1"]["a"]["a5"] = 9; }),
+            ("svr_research", "{\"0\": 3, \"1\": 1, \"62\": 1}")))
+        {
+            TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
+            game.Tap(LIST_ROW);
+            game.WaitUntil(() => game.Shows(TREE_ROOT + "0_d_tech_item"));
+            game.Tap(TREE_ROOT + "0_d_tech_item");
+            game.WaitUntil(() => game.Labels("Research").ContainsKey("research_detail_page/max_level_status_root/mastered_plus_desc"));
+            Assert.Equal("Fully researched", game.Labels("Research")["research_detail_page/max_level_status_root/mastered_plus_desc"]);
+            game.Tap("Research_uiwindow/research_detail_page/detail_back_btn");
+            game.WaitUntil(() => game.Shows(TREE_ROOT + "1_d_tech_item"));
+            game.Tap(TREE_ROOT + "1_d_tech_item");
+            const string BUFF = "research_detail_page/basic_info_root/top_info/buff_desc_root/";
+            game.WaitUntil(() => game.Labels("Research").ContainsKey(BUFF + "next_desc"));
+            Assert.Equal(("Current: 3%", "Next level: 6%"), (game.Labels("Research")[BUFF + "cur_desc"], game.Labels("Research")[BUFF + "next_desc"]));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void AResearchFinishedFreeShowsItsNewLevelOnTheTree()
+    {
+        // Drill Yard's level 2 ends in 20 seconds: the free finish shows.
+        const string RUNNING = "Research_uiwindow/research_list_page/researching_info_root/0_d_researching_info_item/";
+        using (Harness game = Start(TroopsJobsTests.Actions(7001, 3, 20, "{\"id\":0,\"target_lv\":2}")))
+        {
+            TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
+            game.WaitUntil(() => game.Shows(RUNNING + "free_status/researching_free_btn"));
+            // The answer: the research done, no action left.
+            game.SetTable("svr_research", "{\"0\": 2, \"62\": 1}");
+            game.SetTable("svr_action_list", "{}");
+            game.Tap(RUNNING + "free_status/researching_free_btn");
+            Assert.Equal("7001", Request(game, "free_speed_up")["key0"]);
+            game.WaitUntil(() => ResearchModel.GetLevel(0) == 2);
+            game.Tap(LIST_ROW);
+            game.WaitUntil(() => game.Shows(TREE_ROOT + "0_d_tech_item"));
+            Assert.Equal("2/3", game.Labels("Research")[TREE_ROOT.Substring(18) + "0_d_tech_item/research_status_root/normal_status/tech_level_desc"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ACategorysFirstResearchOfTheWindowShowsItAsLastResearched()
+    {
+        using (Harness game = Start())
+        {
+            TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
+            game.Tap(LIST_ROW);
+            game.WaitUntil(() => game.Shows(TREE_ROOT + "0_d_tech_item"));
+            Assert.False(game.Shows(TREE_ROOT + "last_operate_research_status"));
+            game.Tap(TREE_ROOT + "0_d_tech_item");
+            Open(game, "Research_uiwindow/research_detail_page/requirements_met_status/research_instant_btn", "PromptInfo");
+            game.Tap("PromptInfo_uiwindow/blue_suggest_ok_tab_status/right_btn");
+            Request(game, "research_upgrade");
+            game.WaitUntil(() => game.Shows(TREE_ROOT + "last_operate_research_status"));
+            Assert.Equal("Last researched: 0-Drill Yard", game.Labels("Research")[TREE_ROOT.Substring(18) + "last_operate_research_status/last_operate_research_desc"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
 }
