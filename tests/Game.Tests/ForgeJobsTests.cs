@@ -95,11 +95,8 @@ public class ForgeJobsTests
     public void AnEquipmentBeingForgedIsNamedOnItsRowWhoseTapOpensItsScrollsThemeSuit()
     {
         // Action 9102, type 18: the Dragonbone Helm (equip_equipment 1101, scroll 1101 of theme 1).
-        long now = System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
-        string basic = "9102,10001,1000100,0,0,0,0," + (now - 300) + ",600," + (now + 300) + ",18,0,1,0,0,1,0,1,1,1,1,1,1";
-        string param = "{\"id\":9102,\"eid\":1101,\"material\":\"\",\"soul\":0,\"part\":\"\",\"is_mistery\":0}";
-        string action = "{\"9102\":{\"basic\":[" + basic + "],\"name_info\":{\"source\":[\"\",\"\",\"\",\"\"],\"target\":[\"\",\"\",\"\",\"\"]},\"param\":" + param + "}}";
-        using (Harness game = OpenForge(new Dictionary<string, string> { { "svr_action_list", action } }))
+        (string table, string action) = TroopsJobsTests.Actions(9102, 18, 300, "{\"id\":9102,\"eid\":1101,\"material\":\"\",\"soul\":0,\"part\":\"\",\"is_mistery\":0}");
+        using (Harness game = OpenForge(new Dictionary<string, string> { { table, action } }))
         {
             Assert.Equal("Forging Dragonbone Helm", game.Labels("Forge")["forge_main_page/forging_equip_info_root/forging_progress_bar/action_desc"]);
             game.Tap("Forge_uiwindow/forge_main_page/forging_equip_info_root");
