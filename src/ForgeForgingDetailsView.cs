@@ -280,7 +280,7 @@ public class ForgeForgingDetailsView : WindowBaseView
         ButtonGroupGameobject bgg = m_ui_container["forging_details_page"]["materials_btn_group"].transform.GetComponent<ButtonGroupGameobject>();
         // This syncs the tab button group to the slot index that was passed in, so its state
         // agrees with the highlight set above.
-        bgg.ClickOnObject("[" + select_mats_idx + "]material_tab_btn");
+        bgg.ClickOnObject(Util.AddParam(select_mats_idx) + "material_tab_btn");
     }
     #endregion
     #region 装备品质视图

@@ -182,7 +182,8 @@ public class ObjInstantian
     }
 
     /// <summary>
-    /// Hides the item and keeps it for later; force_reset_layout closes the gap it leaves.
+    /// Hides the item and keeps it for later, back under the list's own parent; force_reset_layout
+    /// closes the gap it leaves.
     /// </summary>
     public void ReturnItem(Transform item, bool force_reset_layout = false)
     {
@@ -191,6 +192,7 @@ public class ObjInstantian
             return;
         }
         item.gameObject.SetActive(false);
+        item.SetParent(cur_parent, false);
         m_free_list.Add(item);
         if (force_reset_layout)
         {

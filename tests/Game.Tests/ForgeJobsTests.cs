@@ -91,18 +91,74 @@ public class ForgeJobsTests
         }
     }
 
-    [Fact]
-    public void AnEquipmentBeingForgedIsNamedOnItsRowWhoseTapOpensItsScrollsThemeSuit()
+    /// <summary>
+    /// The Iron Helm's scroll (equip_scroll 1001; equip_equipment 1001: normal equipment of six
+    /// qualities, 500 gold and 600 s, asking for a material of type 10, which the shipped player
+    /// has at level 1: material 101), one of it owned; equip_craft_new: the chances of the
+    /// qualities with one material of level 1.
+    /// </summary>
+    static readonly Dictionary<string, string> IRON_HELM = new Dictionary<string, string>
     {
-        // Action 9102, type 18: the Dragonbone Helm (equip_equipment 1101, scroll 1101 of theme 1).
-        (string table, string action) = TroopsJobsTests.Actions(9102, 18, 300, "{\"id\":9102,\"eid\":1101,\"material\":\"\",\"soul\":0,\"part\":\"\",\"is_mistery\":0}");
-        using (Harness game = OpenForge(new Dictionary<string, string> { { table, action } }))
+        { "equip_scroll", "{\"1001\": {\"a1\": 1001, \"a2\": 0, \"a3\": 1, \"a4\": [1], \"a5\": 0, \"a6\": 0, \"a7\": 0}}" },
+        { "equip_equipment", "{\"1001\": {\"b\": [1, 0, 1001, 1, [], 0, 500, 600, 1001, 0, 0, 0], \"c\": [[50, 10, 1]], \"buff\": [{}, {}, {}, {}, {}, {}]}}" },
+        { "equip_craft_new", "{\"1\": {\"p\": [6000, 3000, 1000, 0, 0, 0], \"t\": 0}}" },
+        { "svr_scrolls_new", "{\"1001\": {\"num\": 1, \"get_time\": 100}}" },
+    };
+
+    /// <summary>The forge with action 9102 (type 18) forging the equipment eid of these materials and parts.</summary>
+    static Harness OpenEquipmentForging(int eid, string material, string part, Dictionary<string, string> tables = null)
+    {
+        (string table, string action) = TroopsJobsTests.Actions(9102, 18, 300, "{\"id\":9102,\"eid\":" + eid + ",\"material\":\"" + material + "\",\"soul\":201,\"part\":\"" + part + "\",\"is_mistery\":0}");
+        tables = new Dictionary<string, string>(tables ?? new Dictionary<string, string>()) { { table, action } };
+        Harness game = OpenForge(tables);
+        game.Tap("Forge_uiwindow/forge_main_page/forging_equip_info_root");
+        game.WaitUntil(() => game.IsOpen("ForgeForgingDetails"));
+        return game;
+    }
+
+    [Fact]
+    public void AnOrdinaryEquipmentBeingForgedOpensItsPageWithItsMaterialsAndForgesAgain()
+    {
+        const string PAGE = "ForgeForgingDetails_uiwindow/forging_details_page/";
+        const string ROW = "forging_details_page/forge_detail_tab_group/matter_tab_status/matter_list_panel/matter_list_root/101_d_material_item/";
+        using (Harness game = OpenEquipmentForging(1001, "101", "", IRON_HELM))
         {
+            game.WaitUntil(() => game.Labels("ForgeForgingDetails").ContainsKey(ROW + "status_root/mat_root/num_desc"));
+            Dictionary<string, string> labels = game.Labels("ForgeForgingDetails");
+            Assert.Equal("1001-Iron Helm", labels["forging_details_page/window_top_root/title_desc"]);
+            Assert.Equal("60%", labels["forging_details_page/equip_quality_root/1_d_equip_quality_btn/desc"]);
+            // Three of material 101 owned, one of them in the forging's first slot, which is chosen.
+            Assert.Equal("2", labels[ROW + "status_root/mat_root/num_desc"]);
+            game.WaitUntil(() => game.Shows("ForgeForgingDetails_uiwindow/" + ROW + "status_root/mat_root/tab_selected_bg"));
+            game.Tap(PAGE + "material_info_root/1_d_forge_material_btn");
+            game.WaitUntil(() => !game.Shows("ForgeForgingDetails_uiwindow/" + ROW + "status_root/mat_root/tab_selected_bg"));
+            Assert.True(game.Shows(PAGE + "materials_btn_group/1_d_material_tab_btn/tab_selected_bg"));
+
+            game.Tap(PAGE + "forge_footer_status/forging_btn");
+            Dictionary<string, string> request = JobSteps.Request(game, "compose_equip");
+            Assert.Equal(("1001", "101", "500"), (request["key0"], request["key2"], request["key5"]));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void ASoulEquipmentBeingForgedOpensTheSoulPageWithItsFragments()
+    {
+        // The Dragonbone Helm (equip_equipment 1101, a soul equipment of scroll 1101), of soul 201 and part 401.
+        const string PAGE = "ForgeForgingDetails_uiwindow/soul_forging_details_page/";
+        using (Harness game = OpenEquipmentForging(1101, "", "401"))
+        {
+            game.WaitUntil(() => game.Shows(PAGE + "base_info_root/fragment_info_root/0_d_forge_fragment_btn/status_root/unlock_status/icon"));
+            Dictionary<string, string> labels = game.Labels("ForgeForgingDetails");
             Assert.Equal("Forging Dragonbone Helm", game.Labels("Forge")["forge_main_page/forging_equip_info_root/forging_progress_bar/action_desc"]);
-            game.Tap("Forge_uiwindow/forge_main_page/forging_equip_info_root");
-            game.WaitUntil(() => game.IsOpen("ForgeForgingDetails") && game.Shows("ForgeForgingDetails_uiwindow/suit_forging_details_page/header"));
-            // Theme 1's seven pieces at 1,000 gold.
-            Assert.Equal("7,000", game.Labels("ForgeForgingDetails")["suit_forging_details_page/header/base_info_root/gold_num_desc"]);
+            Assert.Equal("1101-Dragonbone Helm", labels["soul_forging_details_page/window_top_root/title_desc"]);
+            Assert.Equal("401-Wyrm Scale", labels["soul_forging_details_page/forge_detail_tab_group/matter_tab_status/matter_list_panel/matter_list_root/401_d_fragment_item/status_root/mat_root/name_desc"]);
+            // Three slots without the slot researches: the fourth is locked.
+            Assert.True(game.Shows(PAGE + "base_info_root/fragment_info_root/3_d_forge_fragment_btn/status_root/lock_status"));
+
+            game.Tap(PAGE + "forge_footer_status/forge_btn_tab_group/can_forge_status/forging_btn");
+            Dictionary<string, string> request = JobSteps.Request(game, "compose_soul_equip");
+            Assert.Equal(("1101", "201", "401"), (request["key0"], request["key2"], request["key3"]));
             Assert.Empty(game.Exceptions);
         }
     }
@@ -379,18 +435,8 @@ public class ForgeJobsTests
     [Fact]
     public void AnOwnedScrollForgesItsEquipmentAndItsRowIsDrawnWithTheAnswer()
     {
-        // equip_scroll 1001, the scroll of the Iron Helm (equip_equipment 1001: normal equipment
-        // of six qualities, 500 gold and 600 s, asking for a material of type 10, which the
-        // shipped player has at level 1: material 101), one of it owned; equip_craft_new: the
-        // chances of the qualities with one material of level 1.
-        Dictionary<string, string> tables = new Dictionary<string, string>
-        {
-            { "equip_scroll", "{\"1001\": {\"a1\": 1001, \"a2\": 0, \"a3\": 1, \"a4\": [1], \"a5\": 0, \"a6\": 0, \"a7\": 0}}" },
-            { "equip_equipment", "{\"1001\": {\"b\": [1, 0, 1001, 1, [], 0, 500, 600, 1001, 0, 0, 0], \"c\": [[50, 10, 1]], \"buff\": [{}, {}, {}, {}, {}, {}]}}" },
-            { "equip_craft_new", "{\"1\": {\"p\": [6000, 3000, 1000, 0, 0, 0], \"t\": 0}}" },
-            { "svr_scrolls_new", "{\"1001\": {\"num\": 1, \"get_time\": 100}}" },
-        };
-        using (Harness game = OpenForge(tables))
+        // The Iron Helm's scroll, one of it owned.
+        using (Harness game = OpenForge(IRON_HELM))
         {
             Open(game, "Forge_uiwindow/base_grid/forge_info_root", "ForgeScrollsForge");
             string row = "ForgeScrollsForge_uiwindow/scrolls_equip_list_root/1001_d_scrolls_equip_item/equip_base_root/";

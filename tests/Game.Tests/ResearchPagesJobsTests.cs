@@ -35,6 +35,25 @@ public class ResearchPagesJobsTests
     }
 
     [Fact]
+    public void ACategorysTreeLeftAndOpenedAgainShowsItsTechs()
+    {
+        string name = DepthsTownJobsTests.TECH.Substring("Research_uiwindow/".Length) + "/research_status_root/normal_status/tech_name_desc";
+        using (Harness game = Start())
+        {
+            TroopsJobsTests.OpenBuilding(game, 500060, "Research", "Research");
+            for (int i = 0; i < 2; i++)
+            {
+                game.Tap(LIST_ROW);
+                game.WaitUntil(() => game.Labels("Research").ContainsKey(name));
+                Assert.Equal("0-Drill Yard", game.Labels("Research")[name]);
+                game.Tap("Research_uiwindow/research_tree_page/tree_back_btn");
+                game.WaitUntil(() => game.Shows(LIST_ROW));
+            }
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
     public void AWaitingTechsDetailShownAfterTheRunningOnesPrintsItsRequirements()
     {
         const string TREE = "Research_uiwindow/research_tree_page/tree_tab_root/tech_tree_scroll_view/1_d_tech_tree_root/";
