@@ -187,37 +187,38 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 
 	public IEnumerator action_all_tab_btn(Hashtable hash_param)
 	{
-		m_btn_group_status = 0;
-		RefreshSoulPage();
+		SetBtnGroupStatus(0);
 		yield break;
 	}
 
 	public IEnumerator action_ground_tab_btn(Hashtable hash_param)
 	{
-		m_btn_group_status = 1;
-		RefreshSoulPage();
+		SetBtnGroupStatus(1);
 		yield break;
 	}
 
 	public IEnumerator action_mounted_tab_btn(Hashtable hash_param)
 	{
-		m_btn_group_status = 2;
-		RefreshSoulPage();
+		SetBtnGroupStatus(2);
 		yield break;
 	}
 
 	public IEnumerator action_range_tab_btn(Hashtable hash_param)
 	{
-		m_btn_group_status = 3;
-		RefreshSoulPage();
+		SetBtnGroupStatus(3);
 		yield break;
 	}
 
 	public IEnumerator action_recommend_tab_btn(Hashtable hash_param)
 	{
-		m_btn_group_status = 4;
-		RefreshSoulPage();
+		SetBtnGroupStatus(4);
 		yield break;
+	}
+
+	private void SetBtnGroupStatus(int btn_group_status)
+	{
+		m_btn_group_status = btn_group_status;
+		RefreshSoulPage();
 	}
 
 	private void RefreshSoulPage()

@@ -152,9 +152,13 @@ public class ForgeJobsTests
             Dictionary<string, string> labels = game.Labels("ForgeForgingDetails");
             Assert.Equal("Forging Dragonbone Helm", game.Labels("Forge")["forge_main_page/forging_equip_info_root/forging_progress_bar/action_desc"]);
             Assert.Equal("1101-Dragonbone Helm", labels["soul_forging_details_page/window_top_root/title_desc"]);
-            Assert.Equal("401-Wyrm Scale", labels["soul_forging_details_page/forge_detail_tab_group/matter_tab_status/matter_list_panel/matter_list_root/401_d_fragment_item/status_root/mat_root/name_desc"]);
+            string fragment = "soul_forging_details_page/forge_detail_tab_group/matter_tab_status/matter_list_panel/matter_list_root/401_d_fragment_item/status_root/mat_root/name_desc";
+            Assert.Equal("401-Wyrm Scale", labels[fragment]);
             // Three slots without the slot researches: the fourth is locked.
             Assert.True(game.Shows(PAGE + "base_info_root/fragment_info_root/3_d_forge_fragment_btn/status_root/lock_status"));
+            // The part's March Queue buff is no ground troops' buff.
+            game.Tap(PAGE + "fragment_btn_group/ground_tab_btn");
+            game.WaitUntil(() => !game.Labels("ForgeForgingDetails").ContainsKey(fragment));
 
             game.Tap(PAGE + "forge_footer_status/forge_btn_tab_group/can_forge_status/forging_btn");
             Dictionary<string, string> request = JobSteps.Request(game, "compose_soul_equip");
