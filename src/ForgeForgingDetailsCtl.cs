@@ -94,13 +94,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 	// 装备打造页：锻造中装备的材料、品质几率与属性
 	public IEnumerator action_forging_details_page(Hashtable hash_param)
 	{
-		AddParam(hash_param, "game_equip", m_seb.m_ge);
-		AddParam(hash_param, "equip_category", m_seb.m_ge.m_category);
-		AddParam(hash_param, "equip_cost", EquipmentModel.GetEquipCost(m_mat_list, m_seb.m_ge.m_id));
-		AddParam(hash_param, "forge_chance_list", EquipmentModel.GetEquipForgeChance(m_mat_list));
-		AddParam(hash_param, "select_quality_idx", m_select_quality_idx);
-		AddParam(hash_param, "equip_buff_list", EquipmentModel.GetEquipBuffList(m_mat_list));
-		AddMaterialParam(hash_param);
+		AddForgingPageParam(hash_param);
 		RenderView(hash_param);
 		yield break;
 	}
@@ -127,12 +121,20 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 	public IEnumerator action__d_equip_quality_btn(Hashtable hash_param)
 	{
 		m_select_quality_idx = int.Parse(Util.GetParamList(((Transform)hash_param["button"]).name)[0]);
+		AddForgingPageParam(hash_param);
+		RenderView(hash_param);
+		yield break;
+	}
+
+	private void AddForgingPageParam(Hashtable hash_param)
+	{
+		AddParam(hash_param, "game_equip", m_seb.m_ge);
+		AddParam(hash_param, "equip_category", m_seb.m_ge.m_category);
+		AddParam(hash_param, "equip_cost", GetEquipCost());
 		AddParam(hash_param, "forge_chance_list", EquipmentModel.GetEquipForgeChance(m_mat_list));
 		AddParam(hash_param, "select_quality_idx", m_select_quality_idx);
 		AddParam(hash_param, "equip_buff_list", EquipmentModel.GetEquipBuffList(m_mat_list));
 		AddMaterialParam(hash_param);
-		RenderView(hash_param);
-		yield break;
 	}
 
 	// The page's four material slots: the forging's materials, the rest empty.
@@ -151,17 +153,16 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 	// 锻魄页：锻造中装备的碎片（研究解锁的格子）与属性
 	public IEnumerator action_soul_forging_details_page(Hashtable hash_param)
 	{
-		List<Matter> fragment_list = new List<Matter>(m_select_fragment_dic.Values);
 		AddParam(hash_param, "game_equip", m_seb.m_ge);
 		AddParam(hash_param, "equip_category", m_seb.m_ge.m_category);
-		AddParam(hash_param, "equip_cost", EquipmentModel.GetEquipCost(fragment_list, m_seb.m_ge.m_id));
+		AddParam(hash_param, "equip_cost", GetEquipCost());
 		AddParam(hash_param, "slot_num", EquipmentModel.GetCurResearchSlotNum());
 		AddParam(hash_param, "select_fragment_dic", m_select_fragment_dic);
 		AddParam(hash_param, "select_fragment_id", m_select_fragment_dic.ContainsKey(m_select_fragment_idx) ? m_select_fragment_dic[m_select_fragment_idx].m_id : -1);
 		AddParam(hash_param, "select_fragment_idx", m_select_fragment_idx);
 		AddParam(hash_param, "own_mat_list", GetOwnFragmentList());
 		AddParam(hash_param, "btn_group_status", m_btn_group_status);
-		AddParam(hash_param, "equip_buff_list", EquipmentModel.GetEquipBuffList(fragment_list));
+		AddParam(hash_param, "equip_buff_list", EquipmentModel.GetEquipBuffList(GetForgeMatList()));
 		RenderView(hash_param);
 		yield break;
 	}
@@ -265,10 +266,15 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		yield return StartCoroutine(ComposeEquip(hash_param, true));
 	}
 
+	// What the equipment is forged of: an ordinary one's materials, a soul one's fragments.
+	private List<Matter> GetForgeMatList()
+	{
+		return m_seb.m_ge.m_category == 0 ? m_mat_list : new List<Matter>(m_select_fragment_dic.Values);
+	}
+
 	private EquipCost GetEquipCost()
 	{
-		List<Matter> mat_list = m_seb.m_ge.m_category == 0 ? m_mat_list : new List<Matter>(m_select_fragment_dic.Values);
-		return EquipmentModel.GetEquipCost(mat_list, m_seb.m_ge.m_id);
+		return EquipmentModel.GetEquipCost(GetForgeMatList(), m_seb.m_ge.m_id);
 	}
 
 	// Ordinary equipment is forged of its materials (compose_equip), soul equipment of its soul
@@ -282,7 +288,7 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		}
 		else
 		{
-			mdnp = EquipmentModel.RequestComposeSoulEquip(m_seb.m_ge, new List<Matter>(m_select_fragment_dic.Values), GetEquipCost(), m_soul_id, is_instant);
+			mdnp = EquipmentModel.RequestComposeSoulEquip(m_seb.m_ge, GetForgeMatList(), GetEquipCost(), m_soul_id, is_instant);
 		}
 		yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
 		if (NetProtocol.GetErrCode(mdnp) != (int)ERR_CODE.SUCCESS)
