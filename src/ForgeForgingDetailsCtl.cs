@@ -105,6 +105,18 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		yield break;
 	}
 
+	public IEnumerator action_show_buff_desc_btn(Hashtable hash_param)
+	{
+		RenderView(hash_param);
+		yield break;
+	}
+
+	public IEnumerator action_hide_buff_desc_btn(Hashtable hash_param)
+	{
+		RenderView(hash_param);
+		yield break;
+	}
+
 	public IEnumerator action__d_forge_material_btn(Hashtable hash_param)
 	{
 		m_select_mats_idx = int.Parse(Util.GetParamList(((Transform)hash_param["button"]).name)[0]);
@@ -163,6 +175,18 @@ public class ForgeForgingDetailsCtl : WindowBaseCtl
 		AddParam(hash_param, "own_mat_list", GetOwnFragmentList());
 		AddParam(hash_param, "btn_group_status", m_btn_group_status);
 		AddParam(hash_param, "equip_buff_list", EquipmentModel.GetEquipBuffList(GetForgeMatList()));
+		RenderView(hash_param);
+		yield break;
+	}
+
+	public IEnumerator action_show_soul_buff_desc_btn(Hashtable hash_param)
+	{
+		RenderView(hash_param);
+		yield break;
+	}
+
+	public IEnumerator action_hide_soul_buff_desc_btn(Hashtable hash_param)
+	{
 		RenderView(hash_param);
 		yield break;
 	}

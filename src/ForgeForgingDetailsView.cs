@@ -403,6 +403,7 @@ public class ForgeForgingDetailsView : WindowBaseView
             m_ui_container["forging_details_page"]["buff_list_root"]["buff_item_list"].active = true;
             m_ui_container["forging_details_page"]["buff_info_root_bg"].active = true;
             m_ui_container["forging_details_page"]["buff_expanded_root"].active = false;
+            m_ui_container["forging_details_page"]["materials_btn_group"].active = true;
             for (int i = 0; i < m_ui_container["forging_details_page"]["buff_list_root"]["buff_item_list"].transform.childCount; ++i)
             {
                 Util.SetActive(m_ui_container["forging_details_page"]["buff_list_root"]["buff_item_list"].transform.GetChild(i), false);
@@ -1047,6 +1048,7 @@ public class ForgeForgingDetailsView : WindowBaseView
             m_ui_container["soul_forging_details_page"]["buff_list_root"]["buff_item_list"].active = true;
             m_ui_container["soul_forging_details_page"]["buff_info_root_bg"].active = true;
             m_ui_container["soul_forging_details_page"]["buff_expanded_root"].active = false;
+            m_ui_container["soul_forging_details_page"]["fragment_btn_group"].active = true;
             for (int i = 0; i < m_ui_container["soul_forging_details_page"]["buff_list_root"]["buff_item_list"].transform.childCount; ++i)
             {
                 Util.SetActive(m_ui_container["soul_forging_details_page"]["buff_list_root"]["buff_item_list"].transform.GetChild(i), false);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Text.Json.Nodes;
+using UnityEngine;
 using Xunit;
 using static JobSteps;
 
@@ -105,6 +106,9 @@ public class ForgeJobsTests
         { "svr_scrolls_new", "{\"1001\": {\"num\": 1, \"get_time\": 100}}" },
     };
 
+    /// <summary>Material 101 (equip_material) with four buffs.</summary>
+    const string MATERIAL_101_OF_FOUR_BUFFS = "{\"101\": {\"b\": [10, 1, 0, 1, 102, 0, 50], \"buff\": {\"2\": [2, 5, 5, 0, 0], \"9\": [9, 5, 5, 0, 0], \"41\": [41, 3, 3, 0, 0], \"44\": [44, 1, 1, 0, 0]}}}";
+
     /// <summary>The forge with action 9102 (type 18) forging the equipment eid of these materials and parts.</summary>
     static Harness OpenEquipmentForging(int eid, string material, string part, Dictionary<string, string> tables = null)
     {
@@ -116,12 +120,30 @@ public class ForgeJobsTests
         return game;
     }
 
+    /// <summary>The page's buff list shown by its show button: the names of its rows; then closed by its hide button.</summary>
+    static List<string> ShowAndHideBuffs(Harness game, string page, string show_btn, string hide_btn)
+    {
+        game.Tap(page + "buff_list_root/" + show_btn);
+        game.WaitUntil(() => game.Shows(page + "buff_expanded_root"));
+        List<string> names = new List<string>();
+        foreach (Transform row in game.Find(page + "buff_expanded_root/expanded_buff_static_list").transform)
+        {
+            if (row.gameObject.activeSelf)
+            {
+                names.Add(row.Find("name_desc").GetComponent<UILabel>().text);
+            }
+        }
+        game.Tap(page + "buff_expanded_root/" + hide_btn);
+        game.WaitUntil(() => !game.Shows(page + "buff_expanded_root"));
+        return names;
+    }
+
     [Fact]
     public void AnOrdinaryEquipmentBeingForgedOpensItsPageWithItsMaterialsAndForgesAgain()
     {
         const string PAGE = "ForgeForgingDetails_uiwindow/forging_details_page/";
         const string ROW = "forging_details_page/forge_detail_tab_group/matter_tab_status/matter_list_panel/matter_list_root/101_d_material_item/";
-        using (Harness game = OpenEquipmentForging(1001, "101", "", IRON_HELM))
+        using (Harness game = OpenEquipmentForging(1001, "101", "", new Dictionary<string, string>(IRON_HELM) { { "equip_material", MATERIAL_101_OF_FOUR_BUFFS } }))
         {
             game.WaitUntil(() => game.Labels("ForgeForgingDetails").ContainsKey(ROW + "status_root/mat_root/num_desc"));
             Dictionary<string, string> labels = game.Labels("ForgeForgingDetails");
@@ -132,6 +154,9 @@ public class ForgeJobsTests
             game.WaitUntil(() => game.Shows("ForgeForgingDetails_uiwindow/" + ROW + "status_root/mat_root/tab_selected_bg"));
             game.Tap(PAGE + "material_info_root/1_d_forge_material_btn");
             game.WaitUntil(() => !game.Shows("ForgeForgingDetails_uiwindow/" + ROW + "status_root/mat_root/tab_selected_bg"));
+            // Three of the material's four buffs in the page's rows, all four in the list its button shows.
+            Assert.Equal("Troop Attack", labels["forging_details_page/buff_list_root/buff_item_list/[2]buff_item/name_desc"]);
+            Assert.Equal(new[] { "Food Production", "Training Speed", "Troop Attack", "March Queue" }, ShowAndHideBuffs(game, PAGE, "show_buff_desc_btn", "hide_buff_desc_btn"));
             Assert.True(game.Shows(PAGE + "materials_btn_group/1_d_material_tab_btn/tab_selected_bg"));
 
             game.Tap(PAGE + "forge_footer_status/forging_btn");
@@ -144,9 +169,10 @@ public class ForgeJobsTests
     [Fact]
     public void ASoulEquipmentBeingForgedOpensTheSoulPageWithItsFragments()
     {
-        // The Dragonbone Helm (equip_equipment 1101, a soul equipment of scroll 1101), of soul 201 and part 401.
+        // The Dragonbone Helm (equip_equipment 1101, a soul equipment of scroll 1101), of soul 201 and part 401,
+        // which has four buffs, none of ground troops.
         const string PAGE = "ForgeForgingDetails_uiwindow/soul_forging_details_page/";
-        using (Harness game = OpenEquipmentForging(1101, "", "401"))
+        using (Harness game = OpenEquipmentForging(1101, "", "401", new Dictionary<string, string> { { "equip_parts", "{\"401\": {\"b\": [40, 1, 0, 1, 402, 1, 30], \"buff\": {\"44\": [44, 1, 1, 0, 0], \"2\": [2, 5, 5, 0, 0], \"9\": [9, 5, 5, 0, 0], \"66\": [66, 1, 1, 0, 0]}}}" } }))
         {
             game.WaitUntil(() => game.Shows(PAGE + "base_info_root/fragment_info_root/0_d_forge_fragment_btn/status_root/unlock_status/icon"));
             Dictionary<string, string> labels = game.Labels("ForgeForgingDetails");
@@ -156,7 +182,8 @@ public class ForgeJobsTests
             Assert.Equal("401-Wyrm Scale", labels[fragment]);
             // Three slots without the slot researches: the fourth is locked.
             Assert.True(game.Shows(PAGE + "base_info_root/fragment_info_root/3_d_forge_fragment_btn/status_root/lock_status"));
-            // The part's March Queue buff is no ground troops' buff.
+            Assert.Equal(new[] { "March Queue", "Food Production", "Training Speed", "Reinforcement Speed" }, ShowAndHideBuffs(game, PAGE, "show_soul_buff_desc_btn", "hide_soul_buff_desc_btn"));
+            // The tabs are back once the buff list is closed; the part has no ground troops' buff.
             game.Tap(PAGE + "fragment_btn_group/ground_tab_btn");
             game.WaitUntil(() => !game.Labels("ForgeForgingDetails").ContainsKey(fragment));
 
