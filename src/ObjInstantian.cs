@@ -116,6 +116,17 @@ public class ObjInstantian
             m_type_template_list.Add(template);
             m_type_free_dic[i] = new List<Transform>();
         }
+        // As above, the rows of each type that an earlier fill left beside its template are taken over.
+        for (int i = parent.childCount - 1; i >= 0; i--)
+        {
+            Transform child = parent.GetChild(i);
+            int type = TypeOf(child);
+            if (type >= 0 && child != m_type_template_list[type])
+            {
+                child.gameObject.SetActive(false);
+                m_type_free_dic[type].Add(child);
+            }
+        }
         m_gop_cursor = 0f;
     }
 

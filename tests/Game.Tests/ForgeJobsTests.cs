@@ -157,6 +157,8 @@ public class ForgeJobsTests
             // Three of the material's four buffs in the page's rows, all four in the list its button shows.
             Assert.Equal("Troop Attack", labels["forging_details_page/buff_list_root/buff_item_list/[2]buff_item/name_desc"]);
             Assert.Equal(new[] { "Food Production", "Training Speed", "Troop Attack", "March Queue" }, ShowAndHideBuffs(game, PAGE, "show_buff_desc_btn", "hide_buff_desc_btn"));
+            // Opened again, the list holds each buff once.
+            Assert.Equal(new[] { "Food Production", "Training Speed", "Troop Attack", "March Queue" }, ShowAndHideBuffs(game, PAGE, "show_buff_desc_btn", "hide_buff_desc_btn"));
             Assert.True(game.Shows(PAGE + "materials_btn_group/1_d_material_tab_btn/tab_selected_bg"));
 
             game.Tap(PAGE + "forge_footer_status/forging_btn");
