@@ -351,8 +351,11 @@ public class ForgeForgingDetailsView : WindowBaseView
             m_ui_container["forging_details_page"]["materials_btn_group"].active = false;
             // With fewer than 10 buffs they are laid out as a static list with 28-unit rows. With
             // 10 or more they go into the scrolling list, which reads m_expand_buff_list.
+            // SetMatterListStatus chooses between the two by the list kept here.
+            m_expand_buff_list = ebb;
             if (ebb.Count < 10)
             {
+                m_ui_container["forging_details_page"]["buff_expanded_root"]["expanded_buff_static_list"].active = true;
                 //建立静态视图列表
                 List<ObjInstantian.Item> objItemArray = new List<ObjInstantian.Item>();
                 objItemArray.Add(new ObjInstantian.Item()
@@ -391,10 +394,6 @@ public class ForgeForgingDetailsView : WindowBaseView
             }
             else
             {
-                // The list is kept so SetMatterListStatus and the SetBuffListItem callback can
-                // read it later. It is set only on the 10-or-more path, so it can still hold an
-                // earlier, longer list.
-                m_expand_buff_list = ebb;
                 m_ui_container["forging_details_page"]["buff_expanded_root"]["expanded_buff_static_list"].active = false;
             }
         }
@@ -997,8 +996,10 @@ public class ForgeForgingDetailsView : WindowBaseView
             m_ui_container["soul_forging_details_page"]["buff_info_root_bg"].active = false;
             m_ui_container["soul_forging_details_page"]["buff_expanded_root"].active = true;
             m_ui_container["soul_forging_details_page"]["fragment_btn_group"].active = false;
+            m_expand_buff_list = ebb;
             if (ebb.Count < 10)
             {
+                m_ui_container["soul_forging_details_page"]["buff_expanded_root"]["expanded_buff_static_list"].active = true;
                 //建立静态视图列表
                 List<ObjInstantian.Item> objItemArray = new List<ObjInstantian.Item>();
                 objItemArray.Add(new ObjInstantian.Item()
@@ -1039,7 +1040,6 @@ public class ForgeForgingDetailsView : WindowBaseView
             }
             else
             {
-                m_expand_buff_list = ebb;
                 m_ui_container["soul_forging_details_page"]["buff_expanded_root"]["expanded_buff_static_list"].active = false;
             }
         }

@@ -120,13 +120,13 @@ public class ForgeJobsTests
         return game;
     }
 
-    /// <summary>The page's buff list shown by its show button: the names of its rows; then closed by its hide button.</summary>
-    static List<string> ShowAndHideBuffs(Harness game, string page, string show_btn, string hide_btn)
+    /// <summary>The page's buff list shown by its show button: the names of its rows (in the static list, or the one given); then closed by its hide button.</summary>
+    static List<string> ShowAndHideBuffs(Harness game, string page, string show_btn, string hide_btn, string list = "buff_expanded_root/expanded_buff_static_list")
     {
         game.Tap(page + "buff_list_root/" + show_btn);
-        game.WaitUntil(() => game.Shows(page + "buff_expanded_root"));
+        game.WaitUntil(() => game.Shows(page + list));
         List<string> names = new List<string>();
-        foreach (Transform row in game.Find(page + "buff_expanded_root/expanded_buff_static_list").transform)
+        foreach (Transform row in game.Find(page + list).transform)
         {
             if (row.gameObject.activeSelf)
             {
@@ -172,9 +172,16 @@ public class ForgeJobsTests
     public void ASoulEquipmentBeingForgedOpensTheSoulPageWithItsFragments()
     {
         // The Dragonbone Helm (equip_equipment 1101, a soul equipment of scroll 1101), of soul 201 and part 401,
-        // which has four buffs, none of ground troops.
+        // which has four buffs, none of ground troops; fragment 411 has ten.
         const string PAGE = "ForgeForgingDetails_uiwindow/soul_forging_details_page/";
-        using (Harness game = OpenEquipmentForging(1101, "", "401", new Dictionary<string, string> { { "equip_parts", "{\"401\": {\"b\": [40, 1, 0, 1, 402, 1, 30], \"buff\": {\"44\": [44, 1, 1, 0, 0], \"2\": [2, 5, 5, 0, 0], \"9\": [9, 5, 5, 0, 0], \"66\": [66, 1, 1, 0, 0]}}}" } }))
+        const string FRAGMENTS = PAGE + "forge_detail_tab_group/matter_tab_status/matter_list_panel/matter_list_root/";
+        const string SCROLLING = "forge_detail_tab_group/expand_buff_status/expanded_buff_list_panel/expanded_buff_list_root";
+        using (Harness game = OpenEquipmentForging(1101, "", "401", new Dictionary<string, string>
+        {
+            { "equip_parts", "{\"401\": {\"b\": [40, 1, 0, 1, 402, 1, 30], \"buff\": {\"44\": [44, 1, 1, 0, 0], \"2\": [2, 5, 5, 0, 0], \"9\": [9, 5, 5, 0, 0], \"66\": [66, 1, 1, 0, 0]}}, "
+                + "\"411\": {\"b\": [41, 1, 0, 1, 412, 1, 30], \"buff\": {\"1\": [1, 5, 5, 0, 0], \"2\": [2, 7, 7, 0, 0], \"3\": [3, 1, 1, 0, 0], \"4\": [4, 1, 1, 0, 0], \"5\": [5, 1, 1, 0, 0], \"6\": [6, 1, 1, 0, 0], \"7\": [7, 1, 1, 0, 0], \"8\": [8, 1, 1, 0, 0], \"9\": [9, 3, 3, 0, 0], \"41\": [41, 3, 3, 0, 0]}}}" },
+            { "svr_fragment", "{\"401\": 7, \"411\": 1}" },
+        }))
         {
             game.WaitUntil(() => game.Shows(PAGE + "base_info_root/fragment_info_root/0_d_forge_fragment_btn/status_root/unlock_status/icon"));
             Dictionary<string, string> labels = game.Labels("ForgeForgingDetails");
@@ -184,6 +191,12 @@ public class ForgeJobsTests
             Assert.Equal("401-Wyrm Scale", labels[fragment]);
             // Three slots without the slot researches: the fourth is locked.
             Assert.True(game.Shows(PAGE + "base_info_root/fragment_info_root/3_d_forge_fragment_btn/status_root/lock_status"));
+            Assert.Equal(new[] { "March Queue", "Food Production", "Training Speed", "Reinforcement Speed" }, ShowAndHideBuffs(game, PAGE, "show_soul_buff_desc_btn", "hide_soul_buff_desc_btn"));
+            // Fragment 411 in the slot: its ten buffs scroll, while the list is open only; 401 again: its four once.
+            game.Tap(FRAGMENTS + "411_d_fragment_item");
+            Assert.Equal(10, ShowAndHideBuffs(game, PAGE, "show_soul_buff_desc_btn", "hide_soul_buff_desc_btn", SCROLLING).Count);
+            Assert.False(game.Shows(PAGE + SCROLLING));
+            game.Tap(FRAGMENTS + "401_d_fragment_item");
             Assert.Equal(new[] { "March Queue", "Food Production", "Training Speed", "Reinforcement Speed" }, ShowAndHideBuffs(game, PAGE, "show_soul_buff_desc_btn", "hide_soul_buff_desc_btn"));
             // The tabs are back once the buff list is closed; the part has no ground troops' buff.
             game.Tap(PAGE + "fragment_btn_group/ground_tab_btn");
