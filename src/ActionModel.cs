@@ -365,6 +365,7 @@ public class ActionModel
                     {
                         return true;
                     }
+                    return false;
                 }
                 else
                 {
@@ -2252,7 +2253,7 @@ public class ActionModel
             name = research.name;
             str = DocmData.GetEscLabel(10048, ap_build.m_target_level + "&" + name);
         }
-        else if (action.m_action_type == 3)
+        else if (action.m_action_type == 90)
         {
             ActionParamAllianceBuilding ap_build = (ActionParamAllianceBuilding)action.m_param;
             DocmBaseData.AllianceBuilding allibuilding;
