@@ -274,8 +274,8 @@ public partial class ActionParamFactory
     }
 
     /// <summary>
-    /// The knight and the dragon can both add "skin_id". If both flags are true, the second Add
-    /// throws ArgumentException. With only the knight flag set, the key also needs a non-null
+    /// The knight and the dragon can both set "skin_id". If both flags are true, the dragon skin
+    /// replaces the knight skin. With only the knight flag set, the key also needs a non-null
     /// knight.
     /// </summary>
     public static Hashtable CreateParamMarchAttackBasic(ActionParamMarch param)
@@ -289,7 +289,7 @@ public partial class ActionParamFactory
         arg.Add("has_dragon", param.m_has_dragon);
         if (param.m_has_dragon == true)
         {
-            arg.Add("skin_id", param.m_dragon_skin_id);
+            arg["skin_id"] = param.m_dragon_skin_id;
         }
         arg.Add("camp1", param.m_attacker.camp_id);
         arg.Add("camp2", param.m_defender.camp_id);
