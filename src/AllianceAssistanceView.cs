@@ -217,6 +217,7 @@ public class AllianceAssistanceView : WindowBaseView
 
                 m_ui_container["request_page_footer_root"]["send_btn"].SetTab();
                 status_root["market_hint"].active = false;
+                status_root["capacity_desc"].active = true;
             }
         }
         else
@@ -371,6 +372,7 @@ public class AllianceAssistanceView : WindowBaseView
         if (0 < arh_list.Count)
         {
             m_ui_container["no_require_lb"].active = false;
+            m_ui_container["requirement_list_panel"].active = true;
             bool re_pos = (bool)hash_param["re_pos"];
             m_data_list = new List<object>();
             List<string> item_name_list = new List<string>();
@@ -391,9 +393,9 @@ public class AllianceAssistanceView : WindowBaseView
         }
         else
         {
-            // Only the panel is hidden here; no_require_lb keeps whatever state the prefab gives
-            // it.
+            // The panel is hidden here and the empty-list label is shown.
             m_ui_container["requirement_list_panel"].active = false;
+            m_ui_container["no_require_lb"].active = true;
         }
     }
 
