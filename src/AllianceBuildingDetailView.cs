@@ -297,6 +297,7 @@ public class AllianceBuildingDetailView : WindowBaseView {
 		CancelInvoke("UpdateMagicCrystalNum");
 		CancelInvoke("UpdateDurabilityNum");
 		str_list.Clear();
+		m_peace_time_trans = null;
 		bool in_peace_time = MapModel.AllianceBuildingInPeaceTime(m_building_detail.m_tile);
 		bool in_fight_time = MapModel.AllianceBuildingInFightTime(m_building_detail.m_tile);
 		Transform basic_info_root_trans = m_ui_container["fortress_building_detail_page"]["fortress_info_root"]["fortress_basic_info_root"].transform;
@@ -551,9 +552,11 @@ public class AllianceBuildingDetailView : WindowBaseView {
 		}
 		long magic_crystal_num = MapModel.GetCurMagicCrystalNum(m_building_detail.m_tile);
 		long min_loot_num = FortressModel.GetFortressMagicCrystalMinNum();
-		// Uses the same minimum floor as the list items, so the live value and the first drawn
-		// value agree.
-		magic_crystal_num = Util.Max(magic_crystal_num, min_loot_num);
+		// Uses the same minimum floor as the loot list items, so the live value and the first drawn
+		// value agree. The produce item is drawn without the floor.
+		if (!m_magic_crystal_trans.name.Contains("produce_num")) {
+			magic_crystal_num = Util.Max(magic_crystal_num, min_loot_num);
+		}
       m_ui_container[m_magic_crystal_trans].text = Util.LongValueToCommaString(magic_crystal_num);
 		if (m_magic_crystal_trans.name.Contains("occupying_item")) {
 			if (magic_crystal_num <= min_loot_num) {
@@ -587,7 +590,8 @@ public class AllianceBuildingDetailView : WindowBaseView {
 		long durability = MapModel.GetCurDurabilityNum(m_building_detail.m_tile, out max_durability);
 		// Durability is capped at its maximum, as when the page was built.
 		durability = Util.Min(durability, max_durability);
-		m_ui_container[m_durability_trans].text = DocmData.GetEscLabel(71048, Util.LongValueToCommaString(durability));
+		int durability_label = m_durability_trans.name.Contains("durability_lb") ? 71124 : 71048;
+		m_ui_container[m_durability_trans].text = DocmData.GetEscLabel(durability_label, Util.LongValueToCommaString(durability));
 	}
 
 	private long GetMagicCrystalNum() {
