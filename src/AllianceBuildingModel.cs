@@ -73,7 +73,7 @@ public class AllianceBuildingModel
         {
             // Index 4 of each building entry is its position and index 10 is the user id of the
             // builder. When nothing matches, the result is -1.
-            if (alliance_building_list_json[key][4].l == pos)
+            if (alliance_building_list_json[key].keys_count > 0 && alliance_building_list_json[key][4].l == pos)
             {
                 return (int)alliance_building_list_json[key][10].l;
             }
@@ -474,7 +474,7 @@ public class AllianceBuildingModel
             manor_tile_data.m_type = AllianceBuildingModel.BuildingTypeToWildType(building_type);
             manor_tile_data.m_owner_data = new ManorOwnerData();
             JSONObject building_json = building_detail_json["building"][building_id.ToString()];
-            if (JSONObject.IsValid(building_json) && building_json[14].keys_count > 3)
+            if (JSONObject.IsValid(building_json) && building_json.keys_count > 14 && building_json[14].keys_count > 3)
             {
                 manor_tile_data.m_owner_data.m_id = (int)building_json[14][3].l;
             }
