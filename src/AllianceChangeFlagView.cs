@@ -137,7 +137,7 @@ public class AllianceChangeFlagView : WindowBaseView
         // Name format, index then id then template name, is what the controller parses when the
         // item is tapped.
         flag_item_trans.name = Util.AddParam(idx) + Util.AddParam(m_icon_list[idx].m_id) + m_icon_name_str;
-        m_ui_container[flag_item_trans]["flag_icon"].icon = DataUtil.GetIconName(43, idx);
+        m_ui_container[flag_item_trans]["flag_icon"].icon = DataUtil.GetIconName(43, m_icon_list[idx].m_id);
         m_ui_container[flag_item_trans]["flag_icon"].limit_tex_size = 140f;
 
         if (m_icon_list[idx].m_id == m_cur_select_id)
@@ -190,9 +190,9 @@ public class AllianceChangeFlagView : WindowBaseView
         m_last_select_index = cur_idx;
         m_cur_display_idx = cur_idx;
 
-        // Compares the list index with the current flag id to decide whether the buy button is
+        // Compares the picked flag id with the current flag id to decide whether the buy button is
         // shown.
-        if (cur_idx == m_cur_select_id)
+        if (cur_id == m_cur_select_id)
         {
             m_edit_btn_tab_group.SetTab(m_ui_container["can_not_change_status"].transform);
         }

@@ -170,7 +170,15 @@ public class AllianceJobsTests
         {
             Dictionary<string, string> labels = Open(game, "Alliance_uiwindow/alliance_change_icon_btn", "AllianceChangeFlag");
             Assert.Equal("Alliance Flag", labels["AllianceChange_window_center/title_lb"]);
-            // game_op_conf's six flags; the alliance has flag 3, the fifth is chosen.
+            // game_op_conf's six flags (ids 1 to 6); each row shows its own flag, and the alliance's
+            // flag 3 offers no buy.
+            Func<string, string> icon = path => game.Find("AllianceChangeFlag_uiwindow/" + path).GetComponent<UITexture>().mainTexture.name;
+            Assert.Equal(icon("select_alliance_flag_sp"), icon("flag_change_list_root/2_d_3_d_flag_change_list_item/flag_icon"));
+            game.Tap("AllianceChangeFlag_uiwindow/flag_change_list_root/3_d_4_d_flag_change_list_item");
+            game.WaitUntil(() => game.Shows("AllianceChangeFlag_uiwindow/buy_use_status"));
+            game.Tap("AllianceChangeFlag_uiwindow/flag_change_list_root/2_d_3_d_flag_change_list_item");
+            game.WaitUntil(() => !game.Shows("AllianceChangeFlag_uiwindow/buy_use_status"));
+            // The fifth is chosen.
             game.Tap("AllianceChangeFlag_uiwindow/flag_change_list_root/4_d_5_d_flag_change_list_item");
             game.Tap("AllianceChangeFlag_uiwindow/buy_use_btn");
             game.WaitUntil(() => Sent(game, "alliance_flag_change", "key0=5"));
