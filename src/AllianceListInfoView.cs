@@ -127,8 +127,7 @@ public class AllianceListInfoView : WindowBaseView
 		m_ui_container[tran]["flag_icon"].limit_tex_size = 150f;
 
 		// The relation is read live when a row is drawn, so icons follow diplomacy changes without
-		// a refetch. When the relation is none, the icon is hidden and not turned back on here, so
-		// a reused row whose relation returns stays hidden.
+		// a refetch. When the relation is none, the icon is hidden, and it is shown again otherwise.
 		int relation_type = AllianceModel.GetAllianceRelation(alliance_info.m_id);
 		if(relation_type == (int)AllianceModel.ALLIANCE_RELATION.ALLIANCE_RELATION_NONE)
 		{
@@ -136,6 +135,7 @@ public class AllianceListInfoView : WindowBaseView
 		}
 		else
 		{
+			m_ui_container[tran]["relation_icon"].active = true;
 			m_ui_container[tran]["relation_icon"].icon = DataUtil.GetIconName(ICON_TYPE.ALLIANCE_RELATION, relation_type);
 			m_ui_container[tran]["relation_icon"].MakePixelPerfect();
 		}
@@ -177,7 +177,7 @@ public class AllianceListInfoView : WindowBaseView
 		m_ui_container["member_input_item"].input.value = search_match;
 		m_alliance_btn_group.ClickOnObject(m_ui_container["all_tab_btn"].transform);
 		// A map without alliance_info_list only refreshes the search box and the tab highlight.
-		// With an empty list the member_tab is hidden, and no_list_lb is not switched on here.
+		// With an empty list the member_tab is hidden, and no_list_lb is shown.
 		if(map.ContainsKey("alliance_info_list"))
 		{
 			m_alliance_info_list = (List<AllianceBrief>)map["alliance_info_list"];
@@ -185,11 +185,13 @@ public class AllianceListInfoView : WindowBaseView
 			if(m_alliance_info_list.Count>0)
 			{
 				m_ui_container["no_list_lb"].active = false;
+				m_ui_container["member_tab"].active = true;
 				m_alliance_instantobj_list.SetLayerMaxIdx(m_alliance_info_list.Count,re_pos);
 			}
 			else
 			{
 				m_ui_container["member_tab"].active = false;
+				m_ui_container["no_list_lb"].active = true;
 			}
 		}
 
@@ -222,11 +224,13 @@ public class AllianceListInfoView : WindowBaseView
 			if(m_alliance_info_list.Count>0)
 			{
 				m_ui_container["no_list_lb"].active = false;
+				m_ui_container["member_tab"].active = true;
 				m_alliance_instantobj_list.SetLayerMaxIdx(m_alliance_info_list.Count,re_pos);
 			}
 			else
 			{
 				m_ui_container["member_tab"].active = false;
+				m_ui_container["no_list_lb"].active = true;
 			}
 		}
 	}
@@ -257,11 +261,13 @@ public class AllianceListInfoView : WindowBaseView
 			if(m_alliance_info_list.Count>0)
 			{
 				m_ui_container["no_list_lb"].active = false;
+				m_ui_container["member_tab"].active = true;
 				m_alliance_instantobj_list.SetLayerMaxIdx(m_alliance_info_list.Count, re_pos);
 			}
 			else
 			{
 				m_ui_container["member_tab"].active = false;
+				m_ui_container["no_list_lb"].active = true;
 			}
 		}
 	}
