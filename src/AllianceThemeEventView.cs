@@ -1185,6 +1185,7 @@ public class AllianceThemeEventView : WindowBaseView
                     DocmData.GetEscLabel(65113, self_rank_info.m_rank.ToString());
                 SetLvUpOrDownIcon(m_ui_container["ongoing_rank_list_root"]["no_rank_status"]["level_status_icon"].transform, self_rank_info.m_level_change);
             }
+            m_ui_container["ongoing_rank_list_root"]["rank_list_root"].active = true;
             SetRankItem();
         }
         else //如果服务器传回来的数据有可能为空的情况
