@@ -1818,12 +1818,14 @@ public class AllianceView : WindowBaseView
 		if (init) {
 			m_ui_container ["request_page"] ["content"].active = false;
 		} else {
+			m_ui_container ["request_page"] ["content"].active = true;
 			m_apply_list = (List<PlayerBrief>)map ["apply_list"];
 			bool re_pos = (bool)map ["re_pos"];
 			bool is_all_select = (bool)map ["is_all_select"];
 			
 			if (m_apply_list.Count > 0) {
 				m_ui_container ["request_page"] ["no_request_lb"].active = false;
+				m_ui_container ["request_page"] ["request_list_panel"].active = true;
 				m_apply_obj_list.GopInstantiate (m_apply_list.Count, ref m_apply_tran_list, re_pos);
 				
 				for (int i = 0; i < m_apply_list.Count; i++) {
@@ -1844,6 +1846,7 @@ public class AllianceView : WindowBaseView
 				// With no applicants the list panel is hidden. This only reaches the branch for a
 				// real, non-initial load.
 				m_ui_container ["request_page"] ["request_list_panel"].active = false;
+				m_ui_container ["request_page"] ["no_request_lb"].active = true;
 			}
 		}
 	}
