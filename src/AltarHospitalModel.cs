@@ -100,11 +100,11 @@ public class AltarHospitalModel
 			for (int i = 0, cnt = diedJSONObject.list_count; i < cnt; ++i)
 			{
 				int diedNumber = (int)diedJSONObject[i].l;
-				if (diedNumber > 0)
+				if (diedNumber > 0 && reviveTroops.Count > i)
 				{
 					TroopDiedBrief diedBriefTmp = new TroopDiedBrief();
-					// Unlike the list builder, there is no length check against the revive troop
-					// list here.
+					// As in the list builder, entries with no matching revive troop are
+					// skipped.
 					Troop.Attribute attribute = reviveTroops[i].a;
 					if (attribute.a0 == troop_id)
 					{
@@ -191,6 +191,7 @@ public class AltarHospitalModel
 						if (re.m_require > 0 && re.m_require > re.m_own)
 						{
 							re.m_meeted = false;
+							detail.m_requirement[i] = re;
 							maxNumber = 0;
 							limitIndex = -1;
 						}
