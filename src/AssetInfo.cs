@@ -92,16 +92,18 @@ public class AssetInfo
 			ai.m_asset_name = full_name;
 
 			//创建时间
-			ai.m_timestamp = long.Parse(json["ts"].str);
+			ai.m_timestamp = json["ts"].type == JSONObject.Type.STRING ? long.Parse(json["ts"].str) : json["ts"].l;
 			ai.m_param = ".zip";
 			ai.m_priority = 1;
-			ai.m_op_md5 = json["op_md5"].str; //ios独有
+			ai.m_op_md5 = json.HasField("op_md5") ? json["op_md5"].str : null; //ios独有
 		}else{
 			//包含参数
 			if(full_name.Contains("---")){
 				string[] files = full_name.Split(AssetInfoManager.SPLIT_CHAR, System.StringSplitOptions.RemoveEmptyEntries);
 				ai.m_asset_name = files[0];
 				ai.m_param = files[1];
+			}else{
+				ai.m_asset_name = full_name;
 			}
 
 			ai.m_timestamp = json["ts"].l;
