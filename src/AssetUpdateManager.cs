@@ -224,9 +224,8 @@ public class AssetUpdateManager
             if (IsAssetDownloaded(pkg_name, asset_name) == false)
                 return AssetType.NONE;
             load_full_path = GetAssetLoadFullPath(pkg_name, asset_name);
-            // Only the text after the first dot is matched, so "a.b.lua" gives ".b" and returns
-            // NONE.
-            switch ("." + tmp[1])
+            // Only the text after the last dot is matched, so "a.b.lua" gives ".lua".
+            switch ("." + tmp[tmp.Length - 1])
             {
                 case ".lua":
                     return AssetType.LUA;
