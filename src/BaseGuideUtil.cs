@@ -169,9 +169,9 @@ class BaseGuideUtil
                         break;
                     case 1:
                     case 3:
-                        // m_target_click_obj is still unset on a fresh step here, so building_id
-                        // stays 0 unless the step type sets it elsewhere; the parsed id picks the
-                        // building whose highest-level location is targeted.
+                        // The click object from the config holds the building id; the parsed id
+                        // picks the building whose highest-level location is targeted.
+                        step.m_target_click_obj = j_node["clickobj"].str;
                         int.TryParse(step.m_target_click_obj, out building_id);
                         var building_attr = BuildingModel.GetBuildingAttribute(building_id);
                         var building_index = BuildingModel.GetMaxLevelCommonStatusLocation(building_attr.m_function_type);
