@@ -216,7 +216,8 @@ public class BettingModel
     /// </summary>
     public static long GetNeareastRefreshTime()
     {
-        List<BettingThemeInfo> theme_list = GetBettingThemeList();
+        List<BettingThemeInfo> theme_list = new List<BettingThemeInfo>(GetBettingThemeList());
+        theme_list.AddRange(GetUnopenedThemeList());
         long now_time = long.MaxValue;
         for (int i = 0; i < theme_list.Count; i++)
         {
@@ -237,6 +238,31 @@ public class BettingModel
         }
 
         return now_time;
+    }
+
+    private static List<BettingThemeInfo> GetUnopenedThemeList()
+    {
+        List<BettingThemeInfo> unopened_list = new List<BettingThemeInfo>();
+        DataTable dt = DataManager.GetTable("svr_betting_list");
+        if (dt == null || !JSONObject.IsValid(dt.m_data))
+        {
+            return unopened_list;
+        }
+
+        for (int i = 0; i < dt.m_data.list_count; i++)
+        {
+            JSONObject theme_data_json = dt.m_data[i];
+            if (JSONObject.IsValid(theme_data_json))
+            {
+                BettingThemeInfo theme_info = ParseBettingThemeInfo(theme_data_json, new Dictionary<string, HasBetThemeInfo>());
+                if (theme_info.m_status == (int)BettingThemeInfo.BettingStatus.BetTomorrow)
+                {
+                    unopened_list.Add(theme_info);
+                }
+            }
+        }
+
+        return unopened_list;
     }
 
     /// <summary>
