@@ -165,10 +165,12 @@ public class BlackMarketBidView : WindowBaseView
         if (string.IsNullOrEmpty (m_item.m_uname)) {
             m_min_bid_price = m_item.m_start_price;
         } else {
-            // Unlike view_open, this minimum is not capped at m_max_price, and m_favor_price is
-            // not reset here.
+            // As in view_open, this minimum is capped at m_max_price, and m_favor_price is
+            // raised to it when it falls below.
             m_min_bid_price = m_item.m_bid_price + m_item.m_delta;
+            m_min_bid_price = m_min_bid_price > m_max_price ? m_max_price : m_min_bid_price;
         }
+        m_favor_price = (m_favor_price < m_min_bid_price) ? m_min_bid_price : m_favor_price;
         SetPage ();
     }
 
