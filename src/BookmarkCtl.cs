@@ -370,13 +370,21 @@ public class BookmarkCtl : WindowBaseCtl
 			yield break;
 		}
 
-		// Membership is tested on each list separately, so a sid and a pos taken from two
-		// different selected items also count as selected, and this toggle removes one entry from
-		// each list.
-		if (m_select_sid_list.Contains(sid) && m_select_pos_list.Contains(pos))
+		// Membership is tested on the sid and pos pair at the same index, and this toggle removes
+		// that one entry from both lists.
+		int sel_index = -1;
+		for (int i = 0; i < m_select_sid_list.Count && i < m_select_pos_list.Count; i++)
 		{
-			m_select_pos_list.Remove(pos);
-			m_select_sid_list.Remove(sid);
+			if (m_select_sid_list[i] == sid && m_select_pos_list[i] == pos)
+			{
+				sel_index = i;
+				break;
+			}
+		}
+		if (sel_index >= 0)
+		{
+			m_select_pos_list.RemoveAt(sel_index);
+			m_select_sid_list.RemoveAt(sel_index);
 		}
 		else
 		{

@@ -162,6 +162,24 @@ public class MarchJobsTests
 			Assert.Equal("1", keys["key1"]);
 			Assert.Empty(game.Exceptions);
 		}
+		// One position bookmarked on servers 1 and 2, and another on server 1: choosing all three
+		// deletes each, its server and position paired.
+		string rows = "[[1, 1010101, 1, \"Lumber Camp\", 1700000000], [2, 1010102, 1, \"Farm\", 1700000000], [1, 1010102, 1, \"Farm\", 1700000000]]";
+		using (Harness game = Harness.Start(new Dictionary<string, string> { { "svr_bookmark_list", rows } }))
+		{
+			game.Login();
+			Open(game, "Main_uiwindow/bookmark_btn", "Bookmark");
+			game.WaitUntil(() => game.Labels("Bookmark").ContainsKey("bookmark_list_root/1_d_1010102_d_1_d_bookmark_item/normal_item_name"));
+			game.Tap("Bookmark_uiwindow/footer_normal_status/footer_edit_btn");
+			foreach (string row in new[] { "1_d_1010101", "2_d_1010102", "1_d_1010102" })
+			{
+				game.Tap("Bookmark_uiwindow/bookmark_list_root/" + row + "_d_1_d_bookmark_item");
+			}
+			game.Tap("Bookmark_uiwindow/footer_edit_status/footer_delete_btn");
+			Dictionary<string, string> keys = Request(game, "bookmark_del");
+			Assert.Equal(("1010101,1010102,1010102", "1,2,1"), (keys["key0"], keys["key1"]));
+			Assert.Empty(game.Exceptions);
+		}
 	}
 
 	[Fact]
