@@ -770,9 +770,9 @@ public class BountyModel
 
 			JSONObject goal_json = goal_map_json[goal_id.ToString()];
 			GoalBrief gb = ParseGoalBrief(goal_json, goal_id);
-			gb.m_finish_stage_idx = finish_stage;
+			gb.m_finish_stage_idx = finish_stage - 1;
 
-			// The finished stage is used directly as an index into the star list, which must be
+			// The finished stage, less one, is used as an index into the star list, which must be
 			// long enough.
 			gb.m_finish_stage_star = gb.m_star_list[gb.m_finish_stage_idx];
 

@@ -193,9 +193,9 @@ public class EventsJobsTests
     [Fact]
     public void BountyGoalRewardPopsUpAndLeadsToTheBounty()
     {
-        // The server marks stage 0 of goal 7 finished: the reward pops up over the main city.
+        // The server marks stage 1 (the first) of goal 7 finished: the reward pops up over the main city.
         string bounty = File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_bounty.json"));
-        using (Harness game = Start(("svr_bounty", bounty.Replace("\"finish_node\": []", "\"finish_node\": [[7, 0]]"))))
+        using (Harness game = Start(("svr_bounty", bounty.Replace("\"finish_node\": []", "\"finish_node\": [[7, 1]]"))))
         {
             game.WaitUntil(() => game.IsOpen("BountyReward"));
             game.Wait(0.2f);
