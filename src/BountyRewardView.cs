@@ -109,6 +109,7 @@ public class BountyRewardView : WindowBaseView
         {
             //goal_ station info
             Transform star_info_root_trans = m_ui_container["goal_page"]["star_info_root"].transform;
+            m_ui_container[star_info_root_trans].active = true;
 
             //hide useless stage_root
             int max_stage_num = goal_star_list_last;
@@ -128,6 +129,7 @@ public class BountyRewardView : WindowBaseView
                     m_ui_container[star_info_root_trans][Util.AddParam(i) + "stage_root"].active = false;
                 }
             }
+            m_ui_container[star_info_root_trans][Util.AddParam(max_stage_num) + "stage_root"].active = true;
             Transform stage_root_trans = m_ui_container[star_info_root_trans][Util.AddParam(max_stage_num) + "stage_root"].transform;
             for (int i = 0; i < max_stage_num; i++)
             {
@@ -147,6 +149,7 @@ public class BountyRewardView : WindowBaseView
         //reward info
         if (m_goal_brief.m_reward_list.Count > m_goal_brief.m_finish_stage_idx && m_goal_brief.m_reward_list[m_goal_brief.m_finish_stage_idx].Count > 0)
         {
+            m_ui_container["goal_page"]["reward_info_root"].active = true;
             Reward reward = m_goal_brief.m_reward_list[m_goal_brief.m_finish_stage_idx][0];
             // Label 110 is filled with the name and the comma-grouped amount, joined by "&".
             m_ui_container["goal_page"]["reward_info_root"]["name_desc"].text = DocmData.GetEscLabel(110, reward.m_name + "&" + Util.LongValueToCommaString(reward.m_num));
@@ -209,6 +212,7 @@ public class BountyRewardView : WindowBaseView
         m_ui_container["bounty_info_root"]["bounty_progress_bar"].sliderValue = (float)m_bounty_brief.m_cur_star / (float)m_bounty_brief.m_total_star;
         if (m_bounty_brief.m_reward_list.Count > 0)
         {
+            m_ui_container["bounty_page"]["reward_info_root"].active = true;
             Reward reward = m_bounty_brief.m_reward_list[0];
             m_ui_container["bounty_page"]["reward_info_root"]["name_desc"].text = DocmData.GetEscLabel(110, reward.m_name + "&" + Util.LongValueToCommaString(reward.m_num));
             //icon
