@@ -205,6 +205,7 @@ public class BountyView : WindowBaseView
         if (!goal_brief.m_finish && goal_brief.m_reward_list.Count > goal_brief.m_cur_stage_idx && goal_brief.m_reward_list[goal_brief.m_cur_stage_idx].Count > 0)
         {
             m_ui_container[trans]["finish_status"].active = false;
+            m_ui_container[trans]["unfinish_status"].active = true;
 
             //--暂时只有一个
             Reward reward = goal_brief.m_reward_list[goal_brief.m_cur_stage_idx][0];
@@ -228,6 +229,7 @@ public class BountyView : WindowBaseView
         else
         {
             m_ui_container[trans]["unfinish_status"].active = false;
+            m_ui_container[trans]["finish_status"].active = true;
         }
 
         int star_list_count = goal_brief.m_stage_num_list.Count;
@@ -239,6 +241,7 @@ public class BountyView : WindowBaseView
         }
         if (cur_star_level >= 1)//--最大。显示。只有星星都有的数字才显示，有时候不同的星星体系数量不同，一个没有，就会出现问题
         {
+            m_ui_container[trans]["star_info_root"].active = true;
             Transform star_level_item = m_ui_container[trans]["star_info_root"].transform;
             int star_level = cur_star_level;
             // Clamped so a larger value still uses the largest star layout that exists.
@@ -257,6 +260,7 @@ public class BountyView : WindowBaseView
                 }
             }
             Transform star_stage_root = m_ui_container[star_level_item][Util.AddParam(star_level) + "stage_root"].transform;
+            m_ui_container[star_stage_root].active = true;
             for (int i = 0; i < star_level; ++i)
             {
                 Transform item_trans = m_ui_container[star_stage_root][Util.AddParam(i) + "star_level_item"].transform;
