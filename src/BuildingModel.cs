@@ -48,9 +48,8 @@ public class BuildingModel
         List<BuildingBrief> list = new List<BuildingBrief>();
         Dictionary<int, GameBaseData.Building> game_building_dict = GameData.GetBuildingDict();
         Dictionary<int, DocmBaseData.Building> docm_building_dict = DocmData.GetBuildingDict();
-        // Returns empty when area_type is not a key of the building table; this test uses the area
-        // value as a template id.
-        if (!game_building_dict.ContainsKey(area_type))
+        // Returns empty when the building table holds no entries.
+        if (game_building_dict.Count <= 0)
         {
             return list;
         }
@@ -451,12 +450,11 @@ public class BuildingModel
         for (int cur_action_index = 0; cur_action_index < act_list_upgrade.Count; cur_action_index++)
         {
             ActionDetail act = act_list_upgrade[cur_action_index];
-            // The end time is overwritten by every action, so without a match it keeps the last
-            // action's end time until a later branch sets it.
-            bd.m_end_time = act.m_time_end;
             ActionParamBuild param = (ActionParamBuild)act.m_param;
             if (param.m_id == building_id && param.m_place_id == pos)
             {
+                // The end time is taken from the action that matches this building and position.
+                bd.m_end_time = act.m_time_end;
                 if (act.m_action_type == ACTIONTYPE.BUIDING_UPGRADE)//改建中
                 {
                     bd.m_build_status = BuildingDetail.UPGRADING;
@@ -930,9 +928,8 @@ public class BuildingModel
     {
         long build_time = 0;
         Dictionary<int, GameBaseData.Building> game_building_dict = GameData.GetBuildingDict();
-        // This bound compares the table size with an id, so it is not a key check; with a missing
-        // key the indexer throws. When it fails, build_time stays 0 and the exp comes from 0.
-        if (game_building_dict.Count > bd.m_id)
+        // When the id is not in the table, build_time stays 0 and the exp comes from 0.
+        if (game_building_dict.ContainsKey(bd.m_id))
         {
             GameBaseData.Building b = game_building_dict[bd.m_id];
             build_time = b.r.r0[bd.m_next_level - 1].a0;
@@ -1154,14 +1151,13 @@ public class BuildingModel
         return GetMaxLevel((int)BUILDING_ID.WATCH_TOWER) >= 1;
     }
     /// <summary>
-    /// Falls back to AREA.BASE; the Count &gt; id check does not test the key, so a missing key
-    /// still throws.
+    /// Falls back to AREA.BASE when the id is not in the building table.
     /// </summary>
     public static int GetAreaTypeById(int id)
     {
         int area = AREA.BASE;
         Dictionary<int, GameBaseData.Building> game_building_dict = GameData.GetBuildingDict();
-        if (game_building_dict.Count > id)
+        if (game_building_dict.ContainsKey(id))
         {
             GameBaseData.Building.Attribute attr = game_building_dict[id].a;
             area = attr.a4;
