@@ -189,7 +189,7 @@ public class CameraView
         {
             BoxCollider drag_col = go_camera.AddComponent<BoxCollider>();
             drag_col.center = Vector3.forward * 10;
-            drag_col.size = col.size;
+            drag_col.size = new Vector3(Mathf.Abs(col.size.x), Mathf.Abs(col.size.y), col.size.z);
             view_port.sourceCamera = UICameraManeger.GetInstance().GetUICamera();
             if (view_port.sourceCamera == null)
             {
