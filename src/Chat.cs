@@ -454,7 +454,7 @@ public class PeakChat
 		// 最新的放到前面
 		for (int i = MAIN_CHAT_SIZE - 1; i >=0; --i)
 		{
-			chat_list.Add(m_chat_array[(i + m_head) % MAIN_CHAT_SIZE]);
+			chat_list.Add(m_chat_array[(i + m_head + 1) % MAIN_CHAT_SIZE]);
 		}
 
 		return chat_list;

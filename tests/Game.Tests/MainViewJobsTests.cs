@@ -20,10 +20,11 @@ public class MainViewJobsTests
             game.WaitUntil(() => game.Shows("Main_uiwindow/task_extra_btn") && game.Labels("Main").ContainsKey(alliance + "1_d_chat_item/content_lb")
                 && game.Labels("Main").ContainsKey("broadcast_root/senior_broadcast_root/content_lb"));
             Dictionary<string, string> labels = game.Labels("Main");
-            Assert.Equal("Brennan", labels[world + "1_d_chat_item/name_lb"]);
-            Assert.Equal("Who trades food for stone?", labels[world + "1_d_chat_item/content_lb"]);
-            Assert.Equal("Welcome, Aldric", labels[alliance + "0_d_chat_item/content_lb"]);
-            Assert.Equal("Rally at noon", labels[alliance + "1_d_chat_item/content_lb"]);
+            // The newest message first.
+            Assert.Equal("Brennan", labels[world + "0_d_chat_item/name_lb"]);
+            Assert.Equal("Who trades food for stone?", labels[world + "0_d_chat_item/content_lb"]);
+            Assert.Equal("Rally at noon", labels[alliance + "0_d_chat_item/content_lb"]);
+            Assert.Equal("Welcome, Aldric", labels[alliance + "1_d_chat_item/content_lb"]);
             Assert.Equal("2", labels["blog_btn/num_tip/num_lb"]);
             Assert.Equal("1", labels["main_help_btn/num_tip/num_lb"]);
             Assert.Equal("16/20", labels["building_queue_lb"]);
