@@ -150,6 +150,10 @@ public class CityModel
         info.m_id = pos_id;
 
         DataTable tbl = DataManager.GetTable("svr_city_list");
+        if (tbl == null)
+        {
+            return info;
+        }
         JSONObject buil_json = tbl.m_data[m_curr_base]["building"];
         info.m_building_level = 0;
         if (buil_json.HasField(info.m_id.ToString()))
