@@ -395,7 +395,7 @@ public class CityWallModel
 
             // 重新计算耗时
             detail.m_max_train_num = tmp_max;
-            detail.m_max_train_time = GetRealTrainTime(troop_id, tmp_max);
+            detail.m_max_train_time = GetRealHealTime(troop_id, tmp_max);
 
             // 资源排序一下
             detail.m_requirement.Sort(TrainModel.TroopRequirementCompare);
