@@ -449,6 +449,7 @@ public class CitywallCtl : BuildingBaseCtl
     /// </summary>
     private IEnumerator action_train_or_heal_callback(Hashtable hash_param)
     {
+        ClearParam(hash_param);
         List<CityWallBrief> train_brief = CityWallModel.GetCityWallBriefList(m_cur_status);
         AddParam(hash_param, "train_brief", train_brief);
 
@@ -456,7 +457,6 @@ public class CitywallCtl : BuildingBaseCtl
         AddParam(hash_param, "heal_brief", heal_brief);
 
         int can_heal_count = CityWallModel.GetWoundedBriefCount();
-        ClearParam(hash_param);
         AddParam(hash_param, "can_heal_count", can_heal_count);
         int normal_can_heal_count = CityWallModel.GetCityWallWoundedBriefList(0).Count;
         AddParam(hash_param, "normal_can_heal_count", normal_can_heal_count);
