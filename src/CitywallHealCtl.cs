@@ -97,7 +97,7 @@ public class CitywallHealCtl : WindowBaseCtl
     private IEnumerator action_heal_btn(Hashtable map)
     {
         // When "num_lb" is missing, the count from the previous press is reused.
-        if (map.ContainsKey("num_lb"))
+        if (map != null && map.ContainsKey("num_lb"))
         {
             m_heal_num = int.Parse(Util.CommaStringToLongValue((string)map["num_lb"]).ToString());
         }
