@@ -322,8 +322,8 @@ public class CitywallHealView : WindowBaseView
 
             string item_name = Util.AddParam(item_index) + resource_item_name;
 
-            // Unlike the initial fill, type 6 rows are shown here too, and icons are not set.
-            if (data.m_type == 3 || data.m_type == 6)
+            // As in the initial fill, only type 3 rows are shown; icons are not set here.
+            if (data.m_type == 3)
             {
                 UITransform _item = m_ui_container["resource_list"][item_name];
 
