@@ -122,9 +122,9 @@ public class CitywallTrainCtl : WindowBaseCtl
     /// <returns></returns>
     IEnumerator action_train_btn(Hashtable map)
     {
-        // Reopening after a speed-up broadcasts with a null map, and this ContainsKey call would
-        // throw on it. Without "num_lb", the amount from the last click is used again.
-        if (map.ContainsKey("num_lb"))
+        // Reopening after a speed-up broadcasts with a null map, which is treated as having no
+        // "num_lb". Without "num_lb", the amount from the last click is used again.
+        if (map != null && map.ContainsKey("num_lb"))
         {
             m_train_num = int.Parse(Util.CommaStringToLongValue((string)map["num_lb"]).ToString());
         }
