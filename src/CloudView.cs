@@ -142,6 +142,9 @@ public class CloudView : WindowBaseView
 		while (m_last_action.Count > 0) {
 			yield return null;
 		}
+		for (int i = 0; i < action_list.Count; i++) {
+			MsgManager.RemoveListener(action_list[i] + ":end", ActionEnd);
+		}
 		yield return new WaitForSeconds(Time.deltaTime);
 		MsgManager.Broadcast(MsgHelper.Action("Cloud", Constant.k_action_close), new Hashtable());
 		foreach (DictionaryEntry de in call_back_action)
@@ -168,7 +171,6 @@ public class CloudView : WindowBaseView
 		for (int i = 0; i < m_last_action.Count; i++) {
 			string act = m_last_action[i];
 			if (act.StartsWith(plugin)) {
-				MsgManager.RemoveListener(act + ":end", ActionEnd);
 				m_last_action.RemoveAt(i);
 				break;
 			}
