@@ -132,8 +132,8 @@ public class CombatModeCtl : WindowBaseCtl {
 
     private IEnumerator action_total_boost_btn(Hashtable hash_param) {
         Transform go = (Transform)hash_param["button"];
-        // Here the plan id is read from the second parameter of the item name, not the first.
-        int plan_id = int.Parse(Util.GetParamList(go.transform.parent.parent.name)[1]);
+        // Here the plan id is read from the first parameter of the item name.
+        int plan_id = int.Parse(Util.GetParamList(go.transform.parent.parent.name)[0]);
 
         DragonPlanDetail hero_plan_detail = CombatModeModel.GetDragonPlanDetail();
         List<BuffReward> buff_list = EquipmentModel.GetPlanBuffList(plan_id, hero_plan_detail.m_plan_brief_list[plan_id - 1].m_equip_list);
