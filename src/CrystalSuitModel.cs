@@ -86,9 +86,13 @@ public class CrystalSuitModel
             int suit_id = kvp.Key;
             EquipData.CrystalSuit suit_brief = kvp.Value;
 
-            // Entries that ParseCrystalSuit rejects are added as null, and the sort below would
-            // then dereference them.
-            crystal_suits.Add(ParseCrystalSuit(suit_brief, suit_id ,MatterModel.GetCrystalMaxLevel()));
+            // Entries that ParseCrystalSuit rejects are skipped, so the sort below never sees
+            // them.
+            CrystalSuit parsed_suit = ParseCrystalSuit(suit_brief, suit_id ,MatterModel.GetCrystalMaxLevel());
+            if (parsed_suit != null)
+            {
+                crystal_suits.Add(parsed_suit);
+            }
         }
 
         // 按id排循序
