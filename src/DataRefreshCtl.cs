@@ -902,7 +902,8 @@ public class DataRefreshCtl
 						if (title_list[i].m_occupy_player_id == m_title_list[j].m_occupy_player_id
 							&& title_list[i].m_sid == m_title_list[j].m_sid)
 						{
-							continue;
+							is_exist = true;
+							break;
 						}
 						if (title_list[i].m_owner_cid != 0
 						    && title_list[i].m_sid == MapModel.GetMapSvrId())
