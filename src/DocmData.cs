@@ -606,9 +606,8 @@ public class DocmData {
 
     // 获取配件list
     public static Dictionary<int, DocmBaseData.EquipmentParts> GetEquipmentPartsDict() {
-        // The parts getter loads "doc_equipment_pieces", while TryEquipmentPartsById loads
-        // "doc_equipment_parts". Both read doc_equipment_parts.
-        if (data.InitBaseData("doc_equipment_pieces")) {
+        // Loads "doc_equipment_parts", as TryEquipmentPartsById does.
+        if (data.InitBaseData("doc_equipment_parts")) {
             return data.doc_equipment_parts;
         }
 
@@ -1608,8 +1607,8 @@ public class DocmData {
     // 支持邮件正文
     public static bool TryGetSupportMailBodyById(int id, ref DocmBaseData.SupportMailBody doc_data) {
         if (data.InitBaseData("doc_support_mail_body")) {
-            // The lookup is bounded by Count, but the value is read from a dictionary keyed by id.
-            if (data.doc_support_mail_body.Count > id) {
+            // The value is read from a dictionary keyed by id.
+            if (data.doc_support_mail_body.ContainsKey(id)) {
                 doc_data = data.doc_support_mail_body[id];
                 return true;
             }
