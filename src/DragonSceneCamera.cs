@@ -48,6 +48,7 @@ public class DragonSceneCamera : MonoBehaviour
     private Vector2 m_begin_pos;
     private Vector2 m_moving_pos;
     private float m_last_distance;
+    private float m_begin_distance;
     private bool m_touch_dragon = false;
 
     void Update()
@@ -167,7 +168,7 @@ public class DragonSceneCamera : MonoBehaviour
 
                     // The pinch starts from the current distance and finger spacing;
                     // ScaleAndMoveCamera scales from these.
-                    m_last_distance = CameraAndDragonDis();
+                    m_begin_distance = CameraAndDragonDis();
                     m_begin_pos = m_scale_touch_pos2 - m_scale_touch_pos1;
                 }
                 if (Input.GetTouch(0).phase == TouchPhase.Moved || Input.GetTouch(1).phase == TouchPhase.Moved)
@@ -201,6 +202,7 @@ public class DragonSceneCamera : MonoBehaviour
             }
             if (Input.GetMouseButtonUp(0) || Input.GetMouseButtonUp(1))
             {
+                bool was_on_ui = m_last_click_on_ui;
                 m_last_click_on_ui = false;
 
                 // Unlike the touch path this does not check m_ui_camera for null, though Update
@@ -211,6 +213,7 @@ public class DragonSceneCamera : MonoBehaviour
                     Debug.Log("hit on ui:" + m_hit.collider.gameObject.name);
                     return;
                 }
+                if (was_on_ui) return;
                 
 
 
@@ -264,7 +267,7 @@ public class DragonSceneCamera : MonoBehaviour
                 m_scale_touch_pos1 = Vector2.zero;
                 m_scale_touch_pos2 = Input.mousePosition;
 
-                m_last_distance = CameraAndDragonDis();
+                m_begin_distance = CameraAndDragonDis();
                 m_begin_pos = m_scale_touch_pos2 - m_scale_touch_pos1;
             }
             else if (Input.GetMouseButtonUp(1))
@@ -398,7 +401,7 @@ public class DragonSceneCamera : MonoBehaviour
     private void ScaleAndMoveCamera()
     {
         //--scale
-        float dis = m_begin_pos.magnitude / m_moving_pos.magnitude * m_last_distance;
+        float dis = m_begin_pos.magnitude / m_moving_pos.magnitude * m_begin_distance;
 
         // The pinch may go 20% past the limits, 60 to 132, and LateUpdate eases it back
         // afterwards.
@@ -411,7 +414,7 @@ public class DragonSceneCamera : MonoBehaviour
             dis = m_max_distance * 1.2f;
         }
 
-        SetCamera(m_last_distance - dis);
+        SetCamera(CameraAndDragonDis() - dis);
     }
 
     private Transform cur_tran = null;
