@@ -365,8 +365,11 @@ public partial class DynamicScrollObjList
 				else
 				{
 					bounds = NGUIMath.CalculateRelativeWidgetBounds(transform);
-					m_name_trans_list.Insert(i, UIAlignInfo.GetUIAlignInfoBG(transform));
-					m_item_bounds_list.Insert(i, bounds);
+					if (m_item_bounds_list.Count == i)
+					{
+						m_name_trans_list.Insert(i, UIAlignInfo.GetUIAlignInfoBG(transform));
+						m_item_bounds_list.Insert(i, bounds);
+					}
 				}
 				ReCycleItem(i);
 				offset_y = offset_y + bounds.size.y;
