@@ -16,8 +16,8 @@ public class EditNameCtl : WindowBaseCtl
     private static int status = 0;
     private Item item = new Item();
     /// <summary>
-    /// The callback name and parameters are kept until the rename succeeds, then broadcast with an
-    /// empty table if no parameters were given.
+    /// The callback name and parameters are set anew at each opening and broadcast once the rename
+    /// succeeds, with an empty table if no parameters were given.
     /// </summary>
     private static Hashtable action_hash = null;
     private static string action_name = string.Empty;
@@ -35,10 +35,13 @@ public class EditNameCtl : WindowBaseCtl
         {
             this.gameObject.SetActive(true);
         }
+        status = 0;
         if (hash_param.Contains("status"))
         {
             status = (int)hash_param["status"];
         }
+        action_name = string.Empty;
+        action_hash = null;
         if (hash_param.Contains("callback"))
         {
             action_name = (string)hash_param["callback"];
