@@ -1012,9 +1012,9 @@ public class EquipData
     // ---------- 装备套装·额外
     public bool TrySuitExtraById(int id, ref SuitExtra doc_data)
     {
-        if (InitBaseData("equip_equipment_suit_extra") && equip_equipment_suit_extra.ContainsKey(id))
+        if (data.InitBaseData("equip_equipment_suit_extra") && data.equip_equipment_suit_extra.ContainsKey(id))
         {
-            doc_data = equip_equipment_suit_extra[id];
+            doc_data = data.equip_equipment_suit_extra[id];
             return true;
         }
         return false;
@@ -1141,14 +1141,14 @@ public class EquipData
 
 
     /// <summary>
-    /// An instance method like TrySuitExtraById: it uses the caller's instance, not the static
-    /// data.
+    /// An instance method like TrySuitExtraById: it reads the shared static data, not the
+    /// caller's instance.
     /// </summary>
     public bool TryCrystalSuitById(int id, ref CrystalSuit doc_data)
     {
-        if (InitBaseData("equip_crystal_suit") && equip_crystal_suit.ContainsKey(id))
+        if (data.InitBaseData("equip_crystal_suit") && data.equip_crystal_suit.ContainsKey(id))
         {
-            doc_data = equip_crystal_suit[id];
+            doc_data = data.equip_crystal_suit[id];
             return true;
         }
         return false;
