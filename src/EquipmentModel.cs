@@ -1542,8 +1542,8 @@ public class EquipmentModel
 
     public static int GetMaxChanceIndex(List<float> f_list)
     {
-        // Returns the highest index with a chance above 0. Index 0 is the fallback because the
-        // loop stops before it.
+        // Returns the highest index with a chance above 0. With none above 0 it returns the last
+        // index, so callers that read the buff list at index - 1 stay in range.
         int index = f_list.Count - 1;
         for (int i = index; i > 0; i--)
         {
@@ -2109,8 +2109,8 @@ public class EquipmentModel
         flag = EquipData.TryEquipmentById(epuip_id, ref equip);
         if (flag)
         {
-            // Reads the same field as GetEquipPos.
-            equip_cateory = equip.b.a0;
+            // Reads the same category field as GetGameEquipment.
+            equip_cateory = equip.b.a9;
         }
         return equip_cateory;
     }
