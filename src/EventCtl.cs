@@ -380,9 +380,9 @@ public class EventCtl : WindowBaseCtl
         // lie within it.
         HistoryDetail history = m_histort_detail_list[ranking];
         Hashtable ht = new Hashtable();
-        // The reward page style depends only on whether the stored event type equals 2; every
+        // The reward page style depends only on whether the stored event type is the solo type; every
         // other type falls through to the alliance style.
-        if (m_event_type == 2)
+        if (m_event_type == NORMAL_EVENT_TYPE_SOLO)
             ht.Add("page_status", EVENT_REWARD_PAGE_STATUS.SOLO_ONE);
         else
             ht.Add("page_status", EVENT_REWARD_PAGE_STATUS.ALLIANCE_ONE);
