@@ -61,6 +61,7 @@ public class EventRewardView : WindowBaseView
 	/*---------------procedure---------------------------*/
 	private void SetRewardPage()
 	{
+		SetTopInfo();
 		SetRewardInfo();
 		
 		// Refresh after the items exist so the scroll bounds include every new row.
