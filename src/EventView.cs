@@ -1262,9 +1262,8 @@ public class EventView : WindowBaseView
     #region
     private void SetProgressBar(Transform trans, List<long> goals_list, long get_point = 0)
     {
-        // The bar is looked up as a child named point_progress_bar beneath trans, so the caller
-        // passes the parent of the bar.
-        MyOffsetProgress bar = m_ui_container[trans]["point_progress_bar"].transform.GetComponent<MyOffsetProgress>();
+        // The caller passes the bar's own transform, so the component is read from trans itself.
+        MyOffsetProgress bar = trans.GetComponent<MyOffsetProgress>();
         bar.InitProgress(goals_list, get_point);
         if (m_event_type == 3) 
         {
