@@ -99,7 +99,7 @@ public class ForgeOthersEquipBriefView : WindowBaseView
 	// Control
 	private TabGroup m_forge_others_equip_brief_tab_group = new TabGroup();
 	private static string[] needAddWidgetObj = new string[]
-		{ "others_equip_brief_page","equip_info_root" };
+		{ "others_equip_brief_page","base_info_root","equip_info_root" };
 	
 	// Custom
 } // ForgeOthersEquipBriefView
