@@ -393,6 +393,7 @@ public class ForgePackView : WindowBaseView
 				// was pressed.
 				this.m_ui_container[trans].transform.name = Util.AddParam(svrEquipment.m_svr_equip_id) + "equip_pack_item";
 				this.m_ui_container[trans]["no_equip_status"].active = false;
+				this.m_ui_container[trans]["has_equip_status"].active = true;
 				UnityEngine.Transform transform = this.m_ui_container[trans]["has_equip_status"].transform;
 				this.m_ui_container[transform]["icon"].icon = svrEquipment.m_baisc.m_icon_name;
 				this.m_ui_container[transform]["quality_icon"].icon = svrEquipment.m_baisc.m_quality_icon;
@@ -459,6 +460,7 @@ public class ForgePackView : WindowBaseView
 			{
 				this.m_ui_container[trans].transform.name = Util.AddParam(-1) + "equip_pack_item";
 				this.m_ui_container[trans]["has_equip_status"].active = false;
+				this.m_ui_container[trans]["no_equip_status"].active = true;
 			}
 			// Remembers the last item cell so the first locked cell after it can be placed
 			// directly below it.
@@ -713,8 +715,8 @@ public class ForgePackView : WindowBaseView
 					if (dictionary.ContainsKey(id))
 					{
 						equipBuffBrief3 = dictionary[id];
-						// This changes the object from m_buff_list directly, so the item's stored
-						// values grow by the set bonus each time this runs.
+						// EquipBuffBrief is a struct, so this adds the set bonus to a copy and the
+						// item's stored values stay as they are.
 						equipBuffBrief3.m_min_num += (int)current2.m_val;
 						dictionary.Remove(id);
 					}
