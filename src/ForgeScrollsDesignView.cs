@@ -110,6 +110,7 @@ public partial class ForgeScrollsDesignView : WindowBaseView {
 		Vector3 local_pos = UiUtil.GetLocalPostionByCommonRoot (m_ui_container ["pos_sentry_widget"].transform, m_ui_container ["scrolls_equip_list_root"].transform, m_ui_container ["scrolls_design_page"].transform);
 		Vector3 widget_anchor_pos = m_ui_container["scrolls_equip_list_panel"]["bottom_right"].transform.localPosition;
 		if (m_is_filter == true) {
+			m_ui_container["set_filter_root"].active = true;
 			widget_anchor_pos = new Vector3(widget_anchor_pos.x, local_pos.y, widget_anchor_pos.z);
 		}else {
 			m_ui_container["set_filter_root"].active = false;
