@@ -39,6 +39,8 @@ public class ForgeScrollsDetailCtl : WindowBaseCtl {
 			AddParam (hash_param, "can_get", m_can_get);
 		}
 
+		m_callback = string.Empty;
+		m_get_callback = string.Empty;
 		if (hash_param.ContainsKey ("callback") == true) {
 			m_callback = (string)hash_param ["callback"];
 		}
