@@ -71,6 +71,7 @@ public class ForgeUnlockEquipGrideCtl : WindowBaseCtl
         if(hash_param.ContainsKey("item_id")){
             item_id = (int)hash_param["item_id"];
         }
+        m_status = 0;
         if (hash_param.ContainsKey("status"))
         {
             m_status = (int)hash_param["status"];
@@ -222,11 +223,13 @@ public class ForgeUnlockEquipGrideCtl : WindowBaseCtl
             yield break;
         }
 
-        // This callback gets an empty table, without the action_id or recall_type sent by the
-        // other paths.
+        // This callback gets the action_id and the buy path recall_type, like the other paths.
         if (m_call_back != string.Empty)
         {
-               MsgManager.Broadcast(m_call_back, new Hashtable());
+               Hashtable broad_map = new Hashtable();
+               broad_map.Add("action_id", m_action_id);
+               broad_map.Add("recall_type", 1);
+               MsgManager.Broadcast(m_call_back, broad_map);
         }
         MsgManager.Broadcast(MsgHelper.Action(this.m_cur_plugin, "action_close"), new Hashtable());
         yield break;

@@ -379,8 +379,18 @@ public class ForgeJobsTests
             ("game_item", Shipped("game_item", t => { t["217"]["a1"] = 4; t["217"]["a4"] = 1; })),
             ("game_chest", Shipped("game_chest", t => t["217"] = JsonNode.Parse("{\"a0\": 0, \"a1\": [], \"a2\": 31, \"a3\": []}"))),
             ("svr_bag", Shipped("svr_bag", t => t["item_list"]["217"] = 1)),
-            ("svr_equip_gride", "{\"limit\": 4, \"cost\": 4}")))
+            ("svr_equip_gride", "{\"limit\": 4, \"cost\": 4}"),
+            ("svr_action_list", "{\"7001\": {\"basic\": [7001, 10001, 1000100, 0, 20002, 980100, 0, 0, 30, 4000000000, 12, 0, 0, 0, 0, 0, 1, 1, 3, 1, 1, 1, 1],"
+                + " \"name_info\": {\"source\": [\"Aldric\", \"Aldric's Keep\", \"\", \"\"], \"target\": [\"Brennan\", \"Brennan's Hold\", \"\", \"\"]},"
+                + " \"param\": {\"troop\": [200, 0], \"troop_num\": 200, \"target_wild_type\": 7}}}")))
         {
+            // The same dialog asked first for a march's gem recall, then closed.
+            const string RECALL = "March_uiwindow/march_list_page/march_list_list_panel/march_list_list_root/7001_d_12_d_march_item/recall_btn_status_root/recall_use_gem_status/btn_root/recall_use_gem_btn";
+            Open(game, "Main_uiwindow/main_march_btn", "March");
+            game.WaitUntil(() => game.Shows(RECALL));
+            Open(game, RECALL, "ForgeUnlockEquipGride");
+            game.Tap("ForgeUnlockEquipGride_uiwindow/close_btn");
+            game.WaitUntil(() => !game.IsOpen("ForgeUnlockEquipGride"));
             Open(game, "MainMetro_uiwindow/main_items_btn", "Shop");
             game.Tap("Shop_uiwindow/my_item_group_btn");
             game.Tap("Shop_uiwindow/chest_group_btn");
