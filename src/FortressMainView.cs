@@ -600,11 +600,12 @@ public class FortressMainView : WindowBaseView
 				m_ui_container[item_trans]["loot_num"].text 
 					= Util.LongValueToCommaString(cure_num);
 				// At the minimum the counter stops, and a refresh without parameters rebuilds the
-				// rows so the red status appears.
+				// rows so the red status appears, unless the row already shows it.
 				if(cure_num <= m_jewel_min_num)
 				{
 					CancelInvoke("UpdateAncientJewelNum");
-					MsgManager.Broadcast(MsgHelper.Action("FortressMain", "action_refresh"), null);
+					if(m_ui_container[item_trans]["loot_status_desc"].text != DocmData.GetLabel(33270))
+						MsgManager.Broadcast(MsgHelper.Action("FortressMain", "action_refresh"), null);
 				}
 			}
 			else if(item_trans.name.Contains(c_occupying_item))
@@ -620,7 +621,8 @@ public class FortressMainView : WindowBaseView
 				if(cure_num <= m_jewel_min_num)
 				{
 					CancelInvoke("UpdateAncientJewelNum");
-					MsgManager.Broadcast(MsgHelper.Action("FortressMain", "action_refresh"), null);
+					if(m_ui_container[item_trans]["loot_status_desc"].text != DocmData.GetLabel(33270))
+						MsgManager.Broadcast(MsgHelper.Action("FortressMain", "action_refresh"), null);
 				}
 			}
 			else if(item_trans.name.Contains(c_produce_item))
