@@ -498,7 +498,7 @@ public class FreeMapView : SceneBaseView
             }
         }
 
-        if (m_map_obj == null)
+        if (m_obj_handle == null)
         {
             return;
         }
