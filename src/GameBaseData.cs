@@ -206,6 +206,7 @@ public class GameBaseData
         node.AddField("game_chest", BaseDataUtil.ToJson(game_chest));
         node.AddField("game_quest", BaseDataUtil.ToJson(game_quest));
         node.AddField("game_lord_level_up", BaseDataUtil.ToJson(game_lord_level_up));
+        node.AddField("game_dragon_level_up", BaseDataUtil.ToJson(game_dragon_level_up));
         node.AddField("game_init_data", BaseDataUtil.ToJson(game_init_data));
         node.AddField("game_task", BaseDataUtil.ToJson(game_task));
         node.AddField("game_castle_lv", BaseDataUtil.ToJson(game_castle_lv));
