@@ -330,13 +330,12 @@ public static class GameData
     }
 
     /// <summary>
-    /// This table is a dictionary, but the check compares id against Count and then indexes by key.
-    /// An id below Count that is not a key throws KeyNotFoundException. A valid key at or above
-    /// Count returns false.
+    /// This table is a dictionary, so the id is looked up by key. An id that is not a key returns
+    /// false.
     /// </summary>
     public static bool TryGetReviveTroopNumById(int id, ref GameBaseData.ReviveTroop range)
     {
-        if (m_base_data.InitBaseData("game_revive_troop_num") && m_base_data.game_revive_troop_num.Count > id)
+        if (m_base_data.InitBaseData("game_revive_troop_num") && m_base_data.game_revive_troop_num.ContainsKey(id))
         {
             range = m_base_data.game_revive_troop_num[id];
             return true;
@@ -670,30 +669,26 @@ public static class GameData
     }
 
     /// <summary>
-    /// Returns true whenever the table loads, even if the id is absent. In that case TryGetValue
-    /// has set `range` to default, so callers must check the result itself rather than the return
-    /// value.
+    /// Returns false when the table fails to load or the id is absent. An absent id leaves `range`
+    /// at default.
     /// </summary>
     public static bool TryGetLordSkillById(int id, ref GameBaseData.Skill range)
     {
         if (m_base_data.InitBaseData("game_lord_skill"))
         {
-            m_base_data.game_lord_skill.TryGetValue(id, out range);
-            return true;
+            return m_base_data.game_lord_skill.TryGetValue(id, out range);
         }
         return false;
     }
 
     /// <summary>
-    /// Same pattern: true only means the table loaded, and an unknown id leaves `item` at its
-    /// default.
+    /// Same pattern: an unknown id returns false and leaves `item` at its default.
     /// </summary>
     public static bool TryGetInstantUpgradeItemById(int id, ref GameBaseData.InstantUpgradeItem item)
     {
         if (m_base_data.InitBaseData("game_item_update"))
         {
-            m_base_data.game_item_update.TryGetValue(id, out item);
-            return true;
+            return m_base_data.game_item_update.TryGetValue(id, out item);
         }
         return false;
     }
@@ -710,7 +705,7 @@ public static class GameData
     }
 
     /// <summary>
-    /// Same pattern: true only means the table loaded, and an unknown id leaves `war_zone` at its
+    /// True only means the table loaded, and an unknown id leaves `war_zone` at its
     /// default.
     /// </summary>
     public static bool TryGetIronThroneWarZoneByPosId(int id, ref GameBaseData.IronThroneWarZone war_zone)
@@ -896,11 +891,10 @@ public static class GameData
 
     public static bool TryGetDragonSkillById(int id, ref GameBaseData.Skill range)
     {
-        // Returns true even when the id is missing. `range` is then left at its default.
+        // Returns false when the id is missing. `range` is then left at its default.
         if (m_base_data.InitBaseData("game_dragon_skill"))
         {
-            m_base_data.game_dragon_skill.TryGetValue(id, out range);
-            return true;
+            return m_base_data.game_dragon_skill.TryGetValue(id, out range);
         }
         return false;
     }
@@ -915,11 +909,10 @@ public static class GameData
 
     public static bool TryGetDragonSkillMonsterById(int id, ref GameBaseData.Skill range)
     {
-        // Same as above: true only means the table loaded.
+        // As in TryGetDragonSkillById, a missing id returns false.
         if (m_base_data.InitBaseData("game_dragon_skill_monster"))
         {
-            m_base_data.game_dragon_skill_monster.TryGetValue(id, out range);
-            return true;
+            return m_base_data.game_dragon_skill_monster.TryGetValue(id, out range);
         }
         return false;
     }
@@ -1026,7 +1019,7 @@ public static class GameData
 
     public static bool TryGetEventById(int id, ref GameBaseData.Event range)
     {
-        if (m_base_data.InitBaseData("game_event") && m_base_data.game_event.Count > id)
+        if (m_base_data.InitBaseData("game_event") && m_base_data.game_event.ContainsKey(id))
         {
             range = m_base_data.game_event[id];
             return true;
