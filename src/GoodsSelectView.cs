@@ -67,10 +67,13 @@ public class GoodsSelectView : WindowBaseView {
 			m_ui_container["matter_list_tab_group"]["no_matter_status"].SetTab();
 		}
 		
-		// Only the disabled state is set here; enabling happens on the first click in
-		// view__d_matter_item.
+		// The state follows the preselected id here; with nothing preselected, enabling happens on
+		// the first click in view__d_matter_item.
 		if(m_sel_matter_id == -1) {
 			m_ui_container["confirm_btn_tab_group"]["cant_confirm_status"].SetTab();
+		}
+		else {
+			m_ui_container["confirm_btn_tab_group"]["can_confirm_status"].SetTab();
 		}
 	}
 	
