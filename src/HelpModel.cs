@@ -168,8 +168,14 @@ public class HelpModel
 				int count3 = list.Count;
 				while (l < count3)
 				{
-					// Every listed buff is assumed present at every level; the dictionary lookup
-					// throws otherwise.
+					// A listed buff missing at this level leaves an empty cell so the columns stay
+					// aligned.
+					if (!buffDict2.dict.ContainsKey(list[l]))
+					{
+						levelBonus.m_content_list.Add(string.Empty);
+						l++;
+						continue;
+					}
 					Buff buff2 = buffDict2.dict[list[l]];
 					BuffReward buffReward = new BuffReward();
 					buffReward.m_id = buff2.list[0];
@@ -224,7 +230,7 @@ public class HelpModel
 					int buff_val = buff3.list[1];
 					string buffNumDesc2 = DataUtil.GetBuffNumDesc(list[0], type, buff_val);
 					levelBonus2.m_content_list.Add(buffNumDesc2);
-					help.m_level_list.Insert(m, levelBonus2);
+					help.m_level_list.Insert(Mathf.Min(m, help.m_level_list.Count), levelBonus2);
 				}
 				m++;
 			}
@@ -293,6 +299,11 @@ public class HelpModel
 				int count3 = list.Count;
 				while (l < count3)
 				{
+					if (!buffDict2.dict.ContainsKey(list[l]))
+					{
+						l++;
+						continue;
+					}
 					Buff buff2 = buffDict2.dict[list[l]];
 					BuffReward buffReward = new BuffReward();
 					buffReward.m_id = buff2.list[0];
