@@ -57,9 +57,10 @@ public class HeroCtl : WindowBaseCtl
         // The status resets to 0 each open, so a status from the previous open never carries over
         // when no status param is given.
         m_status = 0;
+		m_tree_window_close = false;
 
 		// This takes the plan id from the detail held since the last open. For status 0, the
-		// branch below replaces m_dragon_detail only after this line has run.
+		// branch below takes it again from the freshly loaded detail.
 		m_cur_plan_id = m_dragon_detail.m_plan_id;
 
 		if (hash_param.ContainsKey ("status")) {
@@ -81,6 +82,7 @@ public class HeroCtl : WindowBaseCtl
             }
 
             m_dragon_equip_list = DragonModel.GetDragonEquipList(m_dragon_detail);
+            m_cur_plan_id = m_dragon_detail.m_plan_id;
 
 			m_dragon_plan_detail = CombatModeModel.GetDragonPlanDetail();
 			
