@@ -23,8 +23,8 @@ public class HeroModel
 		HeroBrief hb = new HeroBrief ();
 		hb.m_name = name;
 		hb.m_level = level;
-		hb.m_icon_name = DataUtil.GetIconName (ICON_TYPE.DRAGON_BIG, icon_id);
-		hb.m_icon_big = DataUtil.GetIconName (ICON_TYPE.HEROE, hb.m_icon_id);
+		hb.m_icon_name = DataUtil.GetIconName (ICON_TYPE.HERO_HEAD, icon_id);
+		hb.m_icon_big = DataUtil.GetIconName (ICON_TYPE.HEROE, icon_id);
 		return hb;
 	}
 
