@@ -136,9 +136,11 @@ public class HeroSelectEquipCtl : WindowBaseCtl
         if(!is_sel_equip)
         {
             m_cur_select_equip.m_svr_equip_id = -1;
+            m_suit_id = -1;
             if (m_svr_equip_list.Count > 0)
             {
                 m_cur_select_equip = m_svr_equip_list[0];
+                m_suit_id = EquipmentModel.GetGameEquipSuitIdByEquipId(m_cur_select_equip.m_id);
             }
         }
 
