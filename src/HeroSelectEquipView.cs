@@ -344,6 +344,7 @@ public class HeroSelectEquipView : WindowBaseView
                 }
                 else
                 {
+                    m_ui_container[trans][Util.AddParam(i) + "slot_crystal_info"].active = true;
                     m_ui_container[trans][Util.AddParam(i) + "slot_crystal_info"]["icon"].icon = crystal.m_icon_name;
                 }
                 if (i == 3)
@@ -453,6 +454,7 @@ public class HeroSelectEquipView : WindowBaseView
 
     private void SetSelectEquipInfoRoot(Hashtable hash_param)
     {
+        m_ui_container["select_equip_info_root"].active = true;
         // 设置 Buff属性列表
         SetEquipBuffListScrollView(hash_param);
     }
