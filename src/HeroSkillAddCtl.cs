@@ -103,12 +103,12 @@ public class HeroSkillAddCtl : WindowBaseCtl
     {
         Hashtable param = new Hashtable();
 
-        // Pending points are capped at the skill's top level, not at the player's remaining
-        // points.
+        // Pending points are capped so the displayed level stays within the skill's top level,
+        // not at the player's remaining points.
         m_add_point++;
-        if (m_add_point > m_skill_detail.m_brief.m_top_point)
+        if (m_add_point > m_skill_detail.m_brief.m_top_point - m_skill_detail.m_brief.m_cur_point)
         {
-            m_add_point = m_skill_detail.m_brief.m_top_point;
+            m_add_point = m_skill_detail.m_brief.m_top_point - m_skill_detail.m_brief.m_cur_point;
         }
         MsgManager.Broadcast(MsgHelper.Action("HeroSkillAdd", "action_refresh_window"));
 

@@ -77,6 +77,13 @@ public class HeroJobsTests
             Assert.Contains("key0=101:2", Line(game, "lord_skill_upgrade_new"));
             game.WaitUntil(() => game.Labels("HeroSkillAdd")["heroskilladd_left/progress_bar"] == "2/3");
             game.WaitUntil(() => game.Labels("Lord").GetValueOrDefault("tab_root/skill_tree_tab/lord_skill_tree_scroll_view/0_d_tech_item/tech_level_desc") == "2/3");
+
+            // Pending points preview the level and its bonus up to the top: two on 2/3 stop at 3/3.
+            game.Tap("HeroSkillAdd_uiwindow/point_add");
+            game.Tap("HeroSkillAdd_uiwindow/point_add");
+            game.Wait(0.2f);
+            Assert.Equal("3/3", game.Labels("HeroSkillAdd")["heroskilladd_left/progress_bar"]);
+            Assert.Equal("+3%", game.Labels("HeroSkillAdd")["skill_normal_tab/skill_normal_box/class_lb"]);
             Assert.Empty(game.Exceptions);
         }
     }
