@@ -146,9 +146,9 @@ public class HeroSkillAddView : WindowBaseView
             // 100, so 0.15 becomes 15.
             int display_times = m_skill_detail.m_brief.m_display_type == 0 ? 1 : 100;
             m_ui_container["skill_unlock_tab"]["skill_unlock_box"]["plus_lb"].text = DataUtil.GetBuffNumDesc(m_skill_detail.m_brief.m_buff_id, m_skill_detail.m_brief.m_display_type, (int)(new_point_value * display_times));
-            // The integer cast applies before the multiply here, so a fractional buff value loses
-            // its decimals before it is scaled.
-            m_ui_container["skill_unlock_tab"]["skill_unlock_box"]["class_lb"].text = DataUtil.GetBuffNumDesc(m_skill_detail.m_brief.m_buff_id, m_skill_detail.m_brief.m_display_type, (int)HeroSkillModel.GetHeroBuffValue(m_skill_detail.m_brief.m_id, m_skill_detail.m_brief.m_top_point, m_skill_type) * display_times);
+            // The multiply applies before the integer cast here, so a fractional buff value keeps
+            // its decimals until it is scaled.
+            m_ui_container["skill_unlock_tab"]["skill_unlock_box"]["class_lb"].text = DataUtil.GetBuffNumDesc(m_skill_detail.m_brief.m_buff_id, m_skill_detail.m_brief.m_display_type, (int)(HeroSkillModel.GetHeroBuffValue(m_skill_detail.m_brief.m_id, m_skill_detail.m_brief.m_top_point, m_skill_type) * display_times));
 
             string parent;
             int i = 0, j;
@@ -169,6 +169,7 @@ public class HeroSkillAddView : WindowBaseView
                 }
                 else
                 {
+                    m_ui_container["skill_unlock_tab"]["skill_unlock_lb"][parent].active = true;
                     m_ui_container["skill_unlock_tab"]["skill_unlock_lb"][parent]["have_lb"].active = false;
                     m_ui_container["skill_unlock_tab"]["skill_unlock_lb"][parent]["not_have_lb"].active = true;
                     if (req[i].m_type == (int)Enum_Requirement.MILITARY)
@@ -219,7 +220,7 @@ public class HeroSkillAddView : WindowBaseView
 
 
             int display_times = m_skill_detail.m_brief.m_display_type == 0 ? 1 : 100;
-            m_ui_container["skill_mastered_tab"]["skill_mastered_box"]["plus_lb"].text = DataUtil.GetBuffNumDesc(m_skill_detail.m_brief.m_buff_id, m_skill_detail.m_brief.m_display_type, (int)HeroSkillModel.GetHeroBuffValue(m_skill_detail.m_brief.m_id, m_cur_point, m_skill_type) * display_times);
+            m_ui_container["skill_mastered_tab"]["skill_mastered_box"]["plus_lb"].text = DataUtil.GetBuffNumDesc(m_skill_detail.m_brief.m_buff_id, m_skill_detail.m_brief.m_display_type, (int)(HeroSkillModel.GetHeroBuffValue(m_skill_detail.m_brief.m_id, m_cur_point, m_skill_type) * display_times));
         }
         else
         {
@@ -232,7 +233,7 @@ public class HeroSkillAddView : WindowBaseView
             float new_add_value   = HeroSkillModel.GetHeroBuffValue(m_skill_detail.m_brief.m_id, m_cur_point, m_skill_type);
             int display_times = m_skill_detail.m_brief.m_display_type == 0 ? 1 : 100;
             m_ui_container["skill_normal_tab"]["skill_normal_box"]["plus_lb"].text = DataUtil.GetBuffNumDesc(m_skill_detail.m_brief.m_buff_id, m_skill_detail.m_brief.m_display_type, (int)(new_point_value * display_times));
-            m_ui_container["skill_normal_tab"]["skill_normal_box"]["max_desc"].text = DataUtil.GetBuffNumDesc(m_skill_detail.m_brief.m_buff_id, m_skill_detail.m_brief.m_display_type, (int)HeroSkillModel.GetHeroBuffValue(m_skill_detail.m_brief.m_id, m_skill_detail.m_brief.m_top_point, m_skill_type) * display_times);
+            m_ui_container["skill_normal_tab"]["skill_normal_box"]["max_desc"].text = DataUtil.GetBuffNumDesc(m_skill_detail.m_brief.m_buff_id, m_skill_detail.m_brief.m_display_type, (int)(HeroSkillModel.GetHeroBuffValue(m_skill_detail.m_brief.m_id, m_skill_detail.m_brief.m_top_point, m_skill_type) * display_times));
 
             // The preview line appears only while points are pending.
             if (m_cur_point == m_skill_detail.m_brief.m_cur_point)
@@ -241,6 +242,7 @@ public class HeroSkillAddView : WindowBaseView
             }
             else
             {
+                m_ui_container["skill_normal_tab"]["skill_normal_box"]["class_lb"].active = true;
                 int textId = (m_skill_detail.m_brief.m_display_type == 0) ? 60 : 2;
                 m_ui_container["skill_normal_tab"]["skill_normal_box"]["class_lb"].text = DocmData.GetEscLabel(textId, new_add_value.ToString());
                 int num = 1;
