@@ -703,7 +703,7 @@ public class HeroSkillModel{
 			// A plan missing from the cache gets an empty entry first, so the lookups below find
 			// the "dragon_skill" and "monster_skill" objects.
 			if(dragon_plan[plan_id.ToString()] == null){
-				dragon_plan.AddField(plan_id.ToString(), "{\"dragon_skill\":{},\"equip\":{},\"monster_skill\":{},\"name\":\"\"}");
+				dragon_plan.AddField(plan_id.ToString(), new JSONObject("{\"dragon_skill\":{},\"equip\":{},\"monster_skill\":{},\"name\":\"\"}"));
 			}
 			// kill_type 0 selects the plan's dragon skills; any other value selects its monster
 			// skills. The same value is sent to the server as key1.
