@@ -39,7 +39,7 @@ public class HeroUpgradeView : WindowBaseView
 
         int hero_lv = (int)map["level"];
         int skill_point = (int)map["skill_point"];
-        m_reward_list = (List<Reward>)map["reward_list"];
+        m_reward_list = ((List<Reward>)map["reward_list"]).FindAll(r => r.m_type != (int)REWARD_TYPE.LORD_EXP);
         int remain_point = (int)map["remain_point"];
         long force_num = (long)map["force"];
 
@@ -55,8 +55,8 @@ public class HeroUpgradeView : WindowBaseView
         m_ui_container["ani_root"].active = true;
 
 
-        // The number of list items follows the reward count, and any LORD_EXP rewards still take a
-        // slot.
+        // The number of list items follows the reward count; LORD_EXP rewards are not listed and
+        // take no slot.
         m_reward_objlist.SetLayerMaxIdx(m_reward_list.Count);
 
         bool moretimes = (bool)map["moretimes"];
@@ -99,7 +99,7 @@ public class HeroUpgradeView : WindowBaseView
         // The item is renamed before the range check, so items beyond the reward count keep an
         // indexed name but get no content.
         if (idx >= m_reward_list.Count) return;
-        // LORD_EXP entries are left unfilled, so that slot keeps whatever content it had before.
+        // LORD_EXP entries are left unfilled; they are kept out of the list when the view opens.
         if (m_reward_list[idx].m_type == (int)REWARD_TYPE.LORD_EXP)
         {
             return;
