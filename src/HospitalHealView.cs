@@ -353,6 +353,7 @@ public class HospitalHealView : WindowBaseView
 					target_item["lack_resources_tab"]["icon_lb"].text = Util.LongValueToString(_requirement.m_own, 1);
 				}
 
+				target_item["icon_sp"].icon = _requirement.m_icon_name;
 				target_item["need_desc"].text = DocmData.GetLabel(89)+Util.LongValueToString(_need_num, 1);
 
 				UiUtil.SetWidgetLeftRight(target_item["requirement_item_status"].transform, target_item["need_desc"].transform, 0, true);				
