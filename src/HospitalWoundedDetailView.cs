@@ -142,35 +142,35 @@ public class HospitalWoundedDetailView : WindowBaseView
 		//Attack
 		m_ui_container["attack_icon_root"].active = true;
 		// Each row has five star icons; those at or past the rating are hidden. A rating of 3
-		// hides indices 3 and 4. Hidden stars are not shown again here.
-		for(int i = m_detail.m_attribute.m_star_attack; i < 5; i++)
+		// hides indices 3 and 4. Stars below the rating are shown here.
+		for(int i = 0; i < 5; i++)
 		{
 			string _star_name = Util.AddParam(i)+"icon_sp";
-			m_ui_container["attack_icon_root"][_star_name].active = false;
+			m_ui_container["attack_icon_root"][_star_name].active = i < m_detail.m_attribute.m_star_attack;
 		}
 		
 		//Defense
 		m_ui_container["defense_icon_root"].active = true;
-		for(int i = m_detail.m_attribute.m_star_denfense; i < 5; i++)
+		for(int i = 0; i < 5; i++)
 		{
 			string _star_name = Util.AddParam(i)+"icon_sp";
-			m_ui_container["defense_icon_root"][_star_name].active = false;
+			m_ui_container["defense_icon_root"][_star_name].active = i < m_detail.m_attribute.m_star_denfense;
 		}
 		
 		//Life
 		m_ui_container["life_icon_root"].active = true;
-		for(int i = m_detail.m_attribute.m_star_health; i < 5; i++)
+		for(int i = 0; i < 5; i++)
 		{
 			string _star_name = Util.AddParam(i)+"icon_sp";
-			m_ui_container["life_icon_root"][_star_name].active = false;
+			m_ui_container["life_icon_root"][_star_name].active = i < m_detail.m_attribute.m_star_health;
 		}
 		
 		//Speed
 		m_ui_container["speed_icon_root"].active = true;
-		for(int i = m_detail.m_attribute.m_star_speed; i < 5; i++)
+		for(int i = 0; i < 5; i++)
 		{
 			string _star_name = Util.AddParam(i)+"icon_sp";
-			m_ui_container["speed_icon_root"][_star_name].active = false;
+			m_ui_container["speed_icon_root"][_star_name].active = i < m_detail.m_attribute.m_star_speed;
 		}
 
 		// With none owned the count can't be typed; the window still opens at zero with abandon
