@@ -88,6 +88,7 @@ public class HouseView : BuildingBaseView
 			// The shadow offset is shown only while the troop-attack row is visible, keeping the
 			// train speed row spaced from it.
 			m_ui_container["total_train_speed_item"]["shadow_trans"].active = true;	// 靠后一些
+			m_ui_container["troop_attack_item"].active = true;
 			DocmBaseData.BuffInfo bi = new DocmBaseData.BuffInfo();
 			// Falls back to the raw id as the label when the buff table has no entry for it.
 			if (DocmData.TryBuffInfoById(41, ref bi))
