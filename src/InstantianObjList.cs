@@ -1607,7 +1607,7 @@ public class InstantianObjList
         Vector3 cur_pos = cur_dragable_camera.transform.localPosition;
         float trans_y = trans.localPosition.y + cur_parent.localPosition.y;
         float center_y = cur_dragable_camera.transform.localPosition.y;
-        float new_y = 0;
+        float new_y = center_y;
         // The camera moves only by how much the row sticks out past the top or bottom edge.
         if (trans_y + create_item_height * 0.5f > center_y + ViewSize().y * 0.5f)
         {
