@@ -281,9 +281,9 @@ public class IronThroneModel
             var title = ParseKingdomTitle(title_id, title_json);
             m_kingdom_title_list.Add(title);
 
-            // A title already granted to a server (sid >= 0) is removed from the fallback set, so
+            // A title with a grant entry, held or not, is removed from the fallback set, so
             // it is not added a second time as unheld.
-            if (title.m_sid >= 0 && game_data.ContainsKey(title_id))
+            if (game_data.ContainsKey(title_id))
             {
                 game_data.Remove(title_id);
             }
