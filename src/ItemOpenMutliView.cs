@@ -16,6 +16,7 @@ public class ItemOpenMutliView : WindowBaseView
     private const float m_free_speedup_bar_max_width = 520f;
 
     private GameObject m_load_anim = null;
+    private Transform m_hidden_btn = null;
     private TabGroup m_item_open_mutli_tab = new TabGroup();
     /// <summary>
     /// Holds an InstanceType value cast to int; it picks the page and which info block
@@ -132,6 +133,7 @@ public class ItemOpenMutliView : WindowBaseView
         Transform btn = (Transform)param["button"];
         Bounds btn_anim_bounds = NGUIMath.CalculateRelativeWidgetBounds(btn);
         m_ui_container[btn].active = false;
+        m_hidden_btn = btn;
 
         // Stores the loading animation shown in place of the hidden button; CleanLoadAnim removes
         // it on the next refresh.
@@ -502,6 +504,11 @@ public class ItemOpenMutliView : WindowBaseView
         if(m_load_anim != null)
         {
             GameObject.DestroyImmediate(m_load_anim);
+        }
+        if(m_hidden_btn != null)
+        {
+            m_ui_container[m_hidden_btn].active = true;
+            m_hidden_btn = null;
         }
     }
 

@@ -111,6 +111,11 @@ public class ShopJobsTests
             game.Tap("ItemOpenMutli_uiwindow/" + page + "use_btn");
             Dictionary<string, string> request = Request(game, "vip_common_item_use");
             Assert.Equal(("300", "2"), (request["key0"], request["key1"]));
+
+            // The use button hidden behind the loading mark shows again when the window reopens.
+            game.WaitUntil(() => !game.IsOpen("ItemOpenMutli"));
+            Open(game, "ItemOpenMutli", () => game.Tap("Resource_uiwindow/resource_list_root/300_d_50_d_item/status_root/use_status/use_btn"));
+            Assert.True(game.Shows("ItemOpenMutli_uiwindow/" + page + "use_btn"));
             Assert.Empty(game.Exceptions);
         }
     }
