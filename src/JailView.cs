@@ -158,7 +158,7 @@ public class JailView : BuildingBaseView
 		// Self-stopping guard: the timer cancels itself once the list page or the captured tab is
 		// hidden, so closing the screen needs no explicit cancel.
 		if (!m_ui_container["jail_page"].active
-			|| !m_ui_container["have_capture_tab_group"].active)
+			|| !m_ui_container["have_capture_tab_group"]["have_capture_tab_status"].active)
 		{
 			CancelInvoke("UpdateJailPage");
 			return;
