@@ -128,22 +128,15 @@ public class KnightModel {
 			}
 		}
 		var knight_max_level = GetKnightMaxLevel();
-		// The comparer changes the knights as it sorts. A max-level knight is left with total exp
-		// -1 and level 0, which puts it at the end of the list, and those values stay on the
-		// returned details.
+		// The comparer treats a max-level knight as having total exp -1, which puts it at the end
+		// of the list. The returned details keep their own values.
 		list.Sort((x,y)=>{
-			if(x.m_level>=knight_max_level) {
-				x.m_total_exp = -1;
-				x.m_level = 0;
-			}
-			if(y.m_level>=knight_max_level) {
-				y.m_total_exp = -1;
-				y.m_level = 0;
-			}
-			if(y.m_total_exp == x.m_total_exp) {
+			var x_exp = x.m_level>=knight_max_level ? -1 : x.m_total_exp;
+			var y_exp = y.m_level>=knight_max_level ? -1 : y.m_total_exp;
+			if(y_exp == x_exp) {
 				return x.m_id.CompareTo(y.m_id);
 			}
-			return y.m_total_exp.CompareTo(x.m_total_exp);
+			return y_exp.CompareTo(x_exp);
 				
 				
 		});
