@@ -46,6 +46,8 @@ public class Load
                     try
                     {
                         m_asset_bundle = AssetBundle.LoadFromFile(m_full_name);
+                        if (m_asset_bundle == null)
+                            throw new Exception("AssetBundle load failed: " + m_full_name);
                     }
                     catch (Exception e)
                     {
