@@ -4,11 +4,10 @@ public class LoginModel : MonoBehaviour {
 	
 	public static JSONObject GetLoginLoadingJson() {
 		// The file name uses the language string, for example "Config/loading_german". If the
-		// asset is missing, text is null and reading text.text throws before the English fallback
-		// can run.
+		// asset is missing or does not parse, the English file is loaded instead.
 		TextAsset text = Resources.Load("Config/loading_"+GetCurLanguageString()) as TextAsset;
-		JSONObject json=new JSONObject(text.text);
-		if (json==null)
+		JSONObject json = text != null ? new JSONObject(text.text) : null;
+		if (json==null || !JSONObject.IsValid(json))
 		{
 			text = Resources.Load("Config/loading_english") as TextAsset;
 			json=new JSONObject(text.text);
