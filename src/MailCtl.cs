@@ -616,9 +616,8 @@ public class MailCtl : WindowBaseCtl
     public IEnumerator action_report_item_select_click_under(Hashtable hash_param)
     {
         Transform button = (Transform)hash_param["button"];
-        // int.Parse throws if the name segment is not a number or is out of int range. It is then
-        // widened to long.
-        long report_id = int.Parse(Util.GetParamList(button.parent.parent.parent.parent.name)[1]);
+        // long.Parse throws if the name segment is not a number or is out of long range.
+        long report_id = long.Parse(Util.GetParamList(button.parent.parent.parent.parent.name)[1]);
         if (this.m_has_select_report_list.Contains(report_id))
         {
             this.m_has_select_report_list.Remove(report_id);
@@ -815,9 +814,10 @@ public class MailCtl : WindowBaseCtl
             {
                 type = ReportModel.GetReportTypeInReportTotalList(this.m_has_select_report_list[i]);
                 DetailReportList dr_list = new DetailReportList();
-                // The unread check and the m_time comparison index the brief list by the position
-                // in the selection list, not by the matching id.
-                if (this.m_report_list.m_report_brief_list[i].m_unread_num > 0)
+                // The unread check and the m_time comparison use the brief whose id matches the
+                // selected id.
+                int brief_idx = this.m_report_list.m_report_brief_list.FindIndex(b => b.m_id == this.m_has_select_report_list[i]);
+                if (brief_idx >= 0 && this.m_report_list.m_report_brief_list[brief_idx].m_unread_num > 0)
                 {
                     bool target_type = false;
                     // Only these report types have a second-level list here. For them the list is
@@ -849,7 +849,7 @@ public class MailCtl : WindowBaseCtl
                     }
                     if (target_type)
                     {
-                        if (dr_list.m_update_time < this.m_report_list.m_report_brief_list[i].m_time)
+                        if (dr_list.m_update_time < this.m_report_list.m_report_brief_list[brief_idx].m_time)
                         {
                             MdNetParam param = ReportModel.RequestSecondReportList(type, 1);
                             yield return base.StartCoroutine(NetProtocol.SyncRequest(param));
