@@ -29,7 +29,7 @@ public class MailDetailCtl : WindowBaseCtl
     private DetailMailList m_cache_detail_mail = default(DetailMailList);
     private int m_display_type = -1;
     private MailBrief mail_brief = new MailBrief();
-    private int m_item_mail_id = -1;
+    private long m_item_mail_id = -1;
 
     private bool m_open_from_event = false;
 
@@ -701,8 +701,11 @@ public class MailDetailCtl : WindowBaseCtl
 
         List<string> valueList = Util.GetParamList(cur_tran.name);
 
-        // If parsing fails, TryParse sets the id to 0, not -1.
-        int.TryParse(valueList[1], out m_item_mail_id);
+        // If parsing fails, the id is set to -1 so that the confirm step sends nothing.
+        if (!long.TryParse(valueList[1], out m_item_mail_id))
+        {
+            m_item_mail_id = -1;
+        }
     }
 
     /// <summary>
