@@ -158,8 +158,10 @@ public class MailListInfoView : WindowBaseView
 		if (is_in_edit) {
 			if (m_has_select_mail_list.Contains (mail_detail.m_id)) {
 				m_ui_container [trans] ["choice_tab_unselect_bg"].active = false;
+				m_ui_container [trans] ["choice_tab_selected_bg"].active = true;
 			} else {
 				m_ui_container [trans] ["choice_tab_selected_bg"].active = false;
+				m_ui_container [trans] ["choice_tab_unselect_bg"].active = true;
 			}
 		} else {
 			m_ui_container [trans] ["edit_mail_status"].active = false;
@@ -309,6 +311,7 @@ public class MailListInfoView : WindowBaseView
 			Transform list_trans = m_last_exist_list [i];
 			m_ui_container [list_trans] ["edit_mail_status"].active = true;
 			m_ui_container [list_trans] ["choice_tab_selected_bg"].active = false;
+			m_ui_container [list_trans] ["choice_tab_unselect_bg"].active = true;
 			if (m_ui_container [list_trans] ["normal_mail_status"].active) {
 				TweenPosition.Begin (m_ui_container [list_trans] ["normal_mail_status"] ["item_move_root"].transform.gameObject, 0.5f, new Vector3 (45, 0, 0));
 			} else if (m_ui_container [list_trans] ["invite_mail_status"].active) {
