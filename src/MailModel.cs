@@ -2713,8 +2713,8 @@ public class MailModel
                     case OperateScope.OP_UNSTAR:
                         {
                             // This counts how many mails in the cached thread are starred. The
-                            // brief loses its star only when that count is exactly 1. A thread
-                            // that is not cached counts 0, so its star stays.
+                            // brief loses its star only when no starred mail is left. A thread
+                            // that is not cached counts 0, so its star is cleared.
                             DetailMailList dml = GetDetailMailList(mb);
                             int count = 0;
                             for (int j = 0; j < dml.m_mail_detail_list.Count; ++j)
@@ -2726,8 +2726,8 @@ public class MailModel
                                 }
                             }
 
-                            // 如果此时被收藏的数目已经为1 那么找不到收藏记录了 即更新为低级
-                            if (mb.m_star && count == 1)
+                            // 如果此时被收藏的数目已经为0 那么找不到收藏记录了 即更新为低级
+                            if (mb.m_star && count == 0)
                             {
                                 mb.m_star = false;
                                 m_main_mail_list.m_mail_brief_list[i] = mb;

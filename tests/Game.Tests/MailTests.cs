@@ -101,6 +101,10 @@ public class MailTests : IDisposable
         Assert.False(MailModel.HasUnreadInMainList(11));
         Assert.True(MailModel.HasUnreadInMainList(21));
 
+        // Unstarring a whole thread that was never fetched takes the star off its brief.
+        MailModel.MainMailListUnStar(new List<long> { 21 });
+        Assert.False(Brief(1).m_star);
+
         // A later page is appended, page 1 starts the list over.
         LoadMainList(2, 45, 1, Thread(Mail(31, 6, true), 0, 1));
         Assert.Equal(3, MailModel.GetMainMailList().m_mail_brief_list.Count);
