@@ -141,7 +141,7 @@ public class MailStream
 		FileInfo[] files = dir_info.GetFiles ();
 		int num = 0;
 		int unread_num = 0;
-		int max_id = 0;
+		long max_id = 0;
 		
 		for (int i=0; i<files.Length; ++i) {
 
@@ -150,7 +150,7 @@ public class MailStream
 				string file_path = files[i].Name;
 				// Takes the id from the file name, not from the file content; a name such as
 				// "3_index_abc.json" throws here.
-				int id = int.Parse (file_path.Replace (m_type + "_index_", string.Empty).Replace (".json", string.Empty));
+				long id = long.Parse (file_path.Replace (m_type + "_index_", string.Empty).Replace (".json", string.Empty));
 				string indexPath = IndexSubFileName(id);
 				string mailPath = MailFileName(id);
 
@@ -181,7 +181,7 @@ public class MailStream
 		if (m_index_json_obj ["read_max_id"] == null || m_index_json_obj ["read_max_id"].type == JSONObject.Type.NULL) {
 			m_index_json_obj.AddField("read_max_id",new JSONObject(max_id));
 		} else {			
-			int old_max_id =(int) m_index_json_obj ["read_max_id"].n;
+			long old_max_id = m_index_json_obj ["read_max_id"].l;
 			old_max_id = old_max_id > max_id ? old_max_id : max_id;
 			m_index_json_obj.SetField("read_max_id",new JSONObject(old_max_id));
 		}
