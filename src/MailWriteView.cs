@@ -134,7 +134,7 @@ public class MailWriteView : WindowBaseView
 
 		// Focuses the recipient field when it can be edited, otherwise the body, so the matching
 		// native editor opens right away.
-		if(m_addr_can_edit)
+		if(m_addr_can_edit && type != 1)
 		{
 			m_ui_container["can_input_tab"]["to_input"].input.OnClick();
 		}
