@@ -83,6 +83,7 @@ public class MaintainModel {
             m_info.m_status = 2;
             m_info.m_begin_time = op_maintain.m_begin_time;
             m_info.m_end_time = op_maintain.m_end_time;
+            new_maintain_costtime = (int)((m_info.m_end_time - m_info.m_begin_time) / 60);
 
             m_info.m_maintain_info = root_data["base"]["maintain_info"].str;
             if (m_info.m_maintain_info.Contains("$MAINTAIN_END$"))
@@ -122,6 +123,7 @@ public class MaintainModel {
             m_info.m_status = 1;
             m_info.m_begin_time = op_maintain.m_begin_time;
             m_info.m_end_time = op_maintain.m_end_time;
+            new_maintain_costtime = (int)((m_info.m_end_time - m_info.m_begin_time) / 60);
 
             m_info.m_maintain_info = root_data["base"]["to_maintain"].str;
 
