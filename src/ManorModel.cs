@@ -655,7 +655,7 @@ public class ManorModel {
 		}
         Title title = new Title();
         for (int i = 0; i < title_list.Count; i++) {
-            if (title_list[i].m_id == id && title_list[i].m_source_pos_id == pos_id && title_list[i].m_title_sid == server_id) {
+            if (title_list[i].m_id == id && title_list[i].m_source_pos_id == pos_id && (title_list[i].m_title_sid == server_id || title_list[i].m_title_sid == Const.SUPER_THRONE_SVR_ID)) {
                 title = title_list[i];
                 break;
             }
