@@ -35,6 +35,7 @@ public class MapBlockControl : CellControl
     int m_title_id = -1;
     int m_title_sid = -1;
     int m_index = -1;
+    Coroutine m_idol_coroutine = null;
 
     public struct MapInstantObj
     {
@@ -274,9 +275,13 @@ public class MapBlockControl : CellControl
     void ReturnAllChild()
     {
         // Coroutines started by name must be stopped by the same name. LoadIdolMainAsset, however,
-        // is started with an IEnumerator in SetMainAsset.
+        // is started with an IEnumerator in SetMainAsset, so it is stopped through its handle.
         StopCoroutine("ChangeBubble");
-        StopCoroutine("LoadIdolMainAsset");
+        if (m_idol_coroutine != null)
+        {
+            StopCoroutine(m_idol_coroutine);
+            m_idol_coroutine = null;
+        }
         m_title_id = -1;
         m_title_sid = -1;
         m_index = -1;
@@ -874,7 +879,7 @@ public class MapBlockControl : CellControl
             m_map_ins_obj.m_main_asset = null;
             m_map_ins_obj.m_extra_main_asset = null;
             m_map_ins_obj.m_animation_list.Clear();
-            StartCoroutine(LoadIdolMainAsset(main_root, extra_main_root));
+            m_idol_coroutine = StartCoroutine(LoadIdolMainAsset(main_root, extra_main_root));
         }
         else if(m_map_tile.m_server_type == 8)
         {//庄园
