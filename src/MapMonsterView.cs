@@ -215,11 +215,13 @@ public class MapMonsterView : WindowBaseView
 	private void SetOtherSvrInfoRoot()
 	{
 		m_ui_container["monster_page"]["self_svr_info_root"].active = false;
+		m_ui_container["monster_page"]["other_svr_info_root"].active = true;
 	}
 
 	private void SetSelfSvrInfoRoot()
 	{
 		m_ui_container["monster_page"]["other_svr_info_root"].active = false;
+		m_ui_container["monster_page"]["self_svr_info_root"].active = true;
 
 		m_hero_status = DragonModel.GetSelfDragonStatus ();
 		m_hero_unlock_status = DragonModel.IsSelfDragonUnlock ();
@@ -227,11 +229,13 @@ public class MapMonsterView : WindowBaseView
 		if(!m_hero_unlock_status)
 		{
 			m_ui_container["monster_page"]["hero_unlock_status"].active = false;
+			m_ui_container["monster_page"]["hero_lock_status"].active = true;
 			return;
 		}
 		else
 		{
 			m_ui_container["monster_page"]["hero_lock_status"].active = false;
+			m_ui_container["monster_page"]["hero_unlock_status"].active = true;
 		}
 
 		SetComboInfoRoot ();
@@ -398,6 +402,7 @@ public class MapMonsterView : WindowBaseView
 		if(m_cur_action.m_action_id == 0 || !m_ui_container[m_trans].active)
 		{
 			CancelInvoke("RefreshMarchStatus");
+			return;
 		}
 
 		// A march that is no longer pending or is already past its end time closes the popup.
@@ -647,6 +652,10 @@ public class MapMonsterView : WindowBaseView
 				|| cur_reward.m_type == 25 || cur_reward.m_type == 33 || cur_reward.m_type == 32)
 			{
 				m_ui_container[tran]["level_info"].active = false;
+			}
+			else
+			{
+				m_ui_container[tran]["level_info"].active = true;
 			}
 		}
 
