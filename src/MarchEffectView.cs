@@ -143,7 +143,7 @@ public class MarchEffectView : WindowBaseView
 
             // The index comes from the row name; a row named before the list changed would point
             // to a different item.
-            if (m_item_list[index].m_is_bonus)
+            if (m_item_list[index].m_is_bonus && m_ui_container[one_trans]["have_progress_status"].active)
             {
                 ActionDetail action = ActionModel.GetItemActionByItemId(id);
                 long time_remind = action.m_time_end - TimerManager.GameTime();
