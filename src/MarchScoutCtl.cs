@@ -111,6 +111,9 @@ public class MarchScoutCtl : WindowBaseCtl
 			yield break;
 		}
 
+		// The instant scout sets m_is_instant to true on this shared param, so it is reset to
+		// false here before the peace prompt, whose confirm sends the march as it stands.
+		m_march_param.m_is_instant = false;
 		//保护模式
 		if (MarchSelectModel.IsInPeaceTime() && m_map_tile_base.m_server_type != 17)
 		{
@@ -184,9 +187,6 @@ public class MarchScoutCtl : WindowBaseCtl
             }
         }
 
-		// The instant scout sets m_is_instant to true on this shared param, so it is reset to
-		// false here before the time is recomputed and the march is sent.
-		m_march_param.m_is_instant = false;
 		m_march_param.m_cost_time = MarchSelectModel.GetMarchTime(ref m_march_param, ref m_march_param.m_buff);
 		MdNetParam mdnp = MarchSelectModel.RequestMarch(m_march_param);
 		
@@ -291,6 +291,7 @@ public class MarchScoutCtl : WindowBaseCtl
 			yield break;
 		}
 
+		m_march_param.m_is_instant = true;
 		//保护模式
 		if (MarchSelectModel.IsInPeaceTime())
 		{
@@ -309,7 +310,6 @@ public class MarchScoutCtl : WindowBaseCtl
 			yield break;
 		}
 
-		m_march_param.m_is_instant = true;
 		m_march_param.m_cost_time = MarchSelectModel.GetMarchTime(ref m_march_param, ref m_march_param.m_buff);
 		MdNetParam mdnp = MarchSelectModel.RequestMarch(m_march_param);
 		

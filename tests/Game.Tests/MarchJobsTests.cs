@@ -98,6 +98,25 @@ public class MarchJobsTests
 			Assert.Equal("700:0:0:0:0", keys["key3"]);
 			Assert.Empty(game.Exceptions);
 		}
+
+		// Under the player's own peace shield (an item action of buff 45), the instant scout
+		// asks to break the peace first and then goes out as an instant scout (key0 1).
+		string peace = "{\"9001\": {\"basic\": [9001, 10001, 1000100, 0, 0, 1000100, 0, 0, 4000000000, 4000000000, 11, 0, 0, 0, 0, 1, 0, 1, 1, 1, 1, 1, 1],"
+			+ " \"name_info\": {\"source\": [\"\", \"\", \"\", \"\"], \"target\": [\"\", \"\", \"\", \"\"]},"
+			+ " \"param\": {\"buffer_id\": 45, \"buffer_num\": 0, \"buffer_time\": 0, \"item_id\": 0}}}";
+		string buffs = File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "game_buff_func_info.json"));
+		buffs = buffs.Replace("{\n", "{\n \"45\": {\"a0\": [45], \"a1\": 0, \"a2\": 1, \"a3\": 0, \"a4\": 0, \"a5\": 0, \"a6\": 0, \"a7\": 0, \"a8\": 0, \"a9\": 1, \"a10\": 0, \"a11\": 0},\n");
+		Dictionary<string, string> tables = new Dictionary<string, string> { { "svr_action_list", peace }, { "game_buff_func_info", buffs } };
+		using (Harness game = TileOnWorldMap(98, 100, "WorldmapTile", tables))
+		{
+			Open(game, OtherCity + "scout_btn", "MarchScout");
+			Open(game, "MarchScout_uiwindow/scout_instantly_btn", "Error");
+			game.Tap("Error_uiwindow/two_button_status/ok_btn");
+			Dictionary<string, string> keys = Request(game, "march_scout");
+			Assert.Equal("980100", keys["key1"]);
+			Assert.Equal("1", keys["key0"]);
+			Assert.Empty(game.Exceptions);
+		}
 	}
 
 	[Fact]
