@@ -744,7 +744,7 @@ public class MarchView : WindowBaseView
                         m_ui_container[cur_transform]["have_progress_bar_status"].text = Util.SecToDHMS(left);
                     }
                 }
-                else
+                else if (!m_ui_container[cur_transform]["no_progress_bar_status"].active)
                 {
                     // A time-based phase has ended. The rebuild keeps the scroll position (re_pos
                     // false), and the loop stops because the lists are about to be replaced.
@@ -781,8 +781,8 @@ public class MarchView : WindowBaseView
 
 
         UITransform cur_transform = m_ui_container["march_detail_progress_root"];
-        // Status 4 takes the load-amount path. Any other status counts down by time and asks for a
-        // detail refresh when the time is up.
+        // Status 4 takes the load-amount path. Any other status counts down by time and, when it
+        // shows a bar, asks for a detail refresh when the time is up.
         if (m_cur_march.m_action_status != 4)
         {
             long left = m_cur_march.m_time_end - TimerManager.GameTime();
@@ -791,7 +791,7 @@ public class MarchView : WindowBaseView
                 cur_transform["have_progress_bar_status"].sliderValue = ConvertSliderValue(left / (float)m_cur_march.m_time_cost);
                 cur_transform["have_progress_bar_status"].text = Util.SecToDHMS(left);
             }
-            else
+            else if (!cur_transform["no_progress_bar_status"].active)
             {
                 MsgManager.Broadcast(MsgHelper.Action("March", "action_refresh_march_detail_page"));
             }
