@@ -98,7 +98,7 @@ public class Md5Model
             return;
         }
         // Checksums are compared only when the table sequence has moved forward.
-        if (m_last_md5_seq < d_table.m_seq_num)
+        if (d_table != null && m_last_md5_seq < d_table.m_seq_num)
         {
             List<Md5Detail> md5_list = GetMd5List();
             for (int i = 0; i < md5_list.Count; i++)
