@@ -267,7 +267,7 @@ public class MsgUtil : MonoBehaviour
         }
         else
         {
-            MdUtil.ConsumeRemind(call_back, content, new Hashtable(), string.Empty, string.Empty , string.Empty);
+            MdUtil.ConsumeRemind(call_back, content, new Hashtable(), title, left_lb , right_lb);
         }
 
     }
