@@ -23,8 +23,9 @@ public class MyProgress : MonoBehaviour {
       return;
     }
 
-    // A leading 0 is inserted so the first marker sits at the bar's left edge; this mutates the
-    // caller's list, so calling twice with the same list adds a second 0.
+    // A leading 0 is inserted so the first marker sits at the bar's left edge; it goes into a
+    // copy, so the caller's list is left as it was.
+    values = new List<int>(values);
     values.Insert(0, 0);
 
     UISlider us = GetComponent<UISlider>();
