@@ -86,6 +86,7 @@ public class NestHelpView : WindowBaseView
         // description line is hidden instead of showing stale text.
         if(mtb.m_wild_base.m_reward_list.Count > 0)
         {
+            m_ui_container["detail_info"]["reward_desc"].active = true;
             m_ui_container["detail_info"]["reward_desc"].text = DocmData.GetEscLabel(61001, mtb.m_tile_name + "&" + mtb.m_wild_base.m_reward_list[0].m_name );
         }
         else
