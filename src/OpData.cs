@@ -80,7 +80,7 @@ public class OpData
 
                 if (JSONObject.IsValid(json))
                 {
-                    return json["ad"].str == Const.CLIENT_AD_VERSION.ToString();
+                    return json.HasField("ad") && json["ad"].str == Const.CLIENT_AD_VERSION.ToString();
                 }
             }
         }
@@ -310,7 +310,7 @@ public class OpData
                 {
                     json = json["ad"];
 
-                    if (json.keys_count > 0)
+                    if (JSONObject.IsValid(json) && json.keys_count > 0)
                     {
                         // Only the first key under "ad" is read.
                         json = json[json.keys_at(0)];
@@ -410,7 +410,7 @@ public class OpData
             {
                 bool reload = false;
 
-                if (m_meta_data != null && m_meta_data.type == JSONObject.Type.OBJECT)
+                if (m_meta_data != null && m_meta_data.type == JSONObject.Type.OBJECT && m_meta_data.HasField("reload_flag"))
                 {
                     reload = m_meta_data["reload_flag"].n1 == 1 ? true : false;
                 }
