@@ -14,6 +14,8 @@ public class PlayerAvatarChangeCtl : WindowBaseCtl
 
 	private bool m_is_change;
 
+	private int m_using_id;
+
 	public override IEnumerator action_open(Hashtable map)
 	{
 		yield return StartCoroutine(base.action_open(map));
@@ -25,6 +27,7 @@ public class PlayerAvatarChangeCtl : WindowBaseCtl
 		Item item = ItemModel.GetItemById(216);
 		m_cur_id = PlayerModel.GetSelfPlayerDetail().m_player_icon_id;
 		int using_idx = m_cur_id;
+		m_using_id = m_cur_id;
 		bool is_open_from_info = true;
 		if (map.ContainsKey("select_id"))
 		{
@@ -91,9 +94,9 @@ public class PlayerAvatarChangeCtl : WindowBaseCtl
 		int error_code = NetProtocol.GetErrCode(mdnp, true);
 		if (error_code == 0)
 		{
-			// A refresh is only broadcast on close when the chosen icon differs from the one the
-			// window opened on.
-			m_is_change = m_last_select_id != m_cur_id;
+			// A refresh is only broadcast on close when the chosen icon differs from the player's
+			// icon when the window opened.
+			m_is_change = m_last_select_id != m_using_id;
 			MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 		}
 	}
@@ -105,7 +108,7 @@ public class PlayerAvatarChangeCtl : WindowBaseCtl
 		int error_code = NetProtocol.GetErrCode(mdnp, true);
 		if (error_code == 0)
 		{
-			m_is_change = m_last_select_id != m_cur_id;
+			m_is_change = m_last_select_id != m_using_id;
 			MsgManager.Broadcast(MsgHelper.Action(m_cur_plugin, "action_close"), null);
 		}
 	}
