@@ -1006,7 +1006,7 @@ public class PlayerInfoView : WindowBaseView
     /// </summary>
     private void SetDynamicObjList(List<Rank> data_dic, Hashtable hash_param)  //整理好一个父项下所有子项的数据
     {
-        if (data_dic.Count > 0)
+        if (data_dic != null && data_dic.Count > 0)
         {
             m_data_list.Add(5);
             for (int i = 0; i < data_dic.Count; i++)
