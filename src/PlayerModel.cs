@@ -532,9 +532,9 @@ public class PlayerModel{
 			t.display_order = title_dict[id].order * 10;
 			
 			// The table duration is scaled by the buff multiplier. Example: time 3600 with
-			// multiple 2 gives 7200. A permanent -1 becomes -2, and TitleIsExpire only treats
+			// multiple 2 gives 7200. A permanent -1 stays -1, since TitleIsExpire only treats
 			// exactly -1 as permanent.
-			t.m_duration_time = title_dict[id].time * buff_multi;
+			t.m_duration_time = title_dict[id].time == -1 ? -1 : title_dict[id].time * buff_multi;
 			// Type 5 titles with no table duration take their duration from the event item data
 			// instead.
 			if(t.m_duration_time == 0 && t.m_type == 5){
@@ -1130,14 +1130,14 @@ public class PlayerModel{
 			info.m_end_time			= iap_card_json["end_time"].l;
 			info.m_can_collect  	= (iap_card_json["can_collect"].n1 > 0);
 			info.m_reward_list 		= DataUtil.ParseRewardList(iap_card_json["reward"]);
-			// This comparer returns -1 for any x of type 1 and 0 for everything else, so it is not
-			// consistent, and the order of other items is not fixed.
+			// This comparer puts type 1 rewards first; List.Sort is not stable, so the order of
+			// other items is not fixed.
 			info.m_reward_list.Sort(delegate(Reward x, Reward y) {
 				if(x.m_type == 1 ){
-					return -1;
+					return y.m_type == 1 ? 0 : -1;
 				}
 				else{
-					return 0;
+					return y.m_type == 1 ? 1 : 0;
 				}
 
 			});
@@ -1161,10 +1161,10 @@ public class PlayerModel{
 			info.m_reward_list 		= DataUtil.ParseRewardList(regist_reward_json["register_reward"]["rewards"]);
 			info.m_reward_list.Sort(delegate(Reward x, Reward y) {
 				if(x.m_type == 1 ){
-					return -1;
+					return y.m_type == 1 ? 0 : -1;
 				}
 				else{
-					return 0;
+					return y.m_type == 1 ? 1 : 0;
 				}
 				
 			});
