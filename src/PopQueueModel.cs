@@ -84,9 +84,16 @@ public class PopQueueModel
         aqi_anim.m_stay_time = 1.5f;
         action_list.Add(aqi_anim);
 
-        // Dictionary.Add throws if a queue with this name is still waiting, so a second upgrade
-        // before the first queue starts would fail here.
-        m_action_queue_list.Add(name, action_list);
+        // If a queue with this name is still waiting, this sequence is appended to it, so a second
+        // upgrade before the first queue starts plays after the first.
+        if (m_action_queue_list.ContainsKey(name))
+        {
+            m_action_queue_list[name].AddRange(action_list);
+        }
+        else
+        {
+            m_action_queue_list.Add(name, action_list);
+        }
     }
 
     /// <summary>
