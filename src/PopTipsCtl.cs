@@ -170,10 +170,10 @@ public class PopTipsCtl
                     // raise the bar for later daily tips.
                     if (tipDetail.m_reward_type == 0)
                     {
-                        // Seven-day tips update the event score; every other daily tip updates the
-                        // theme score, which the comparison above reads only for alliance theme
-                        // tips.
-                        if (tipDetail.m_theme_event_type == (int)ThemeEventTipType.SEVEN_DAYS)
+                        // Seven-day and type 1003 tips update the event score; every other daily
+                        // tip updates the theme score, which the comparison above reads only for
+                        // alliance theme tips.
+                        if (tipDetail.m_theme_event_type == (int)ThemeEventTipType.SEVEN_DAYS || tipDetail.m_event_type == 1003)
                         {
                             m_last_event_reward_score = tipDetail.m_reached_goal;
                         }
