@@ -62,7 +62,7 @@ public class PopWindowModel
         for(int i = 0,count = m_delay_pop_window_list.Count ; i < count; ++i)
         {
             PopWindowItem pwi = m_delay_pop_window_list[i];
-            if (pwi.m_pop_game_time >= TimerManager.GameTime() || pwi.m_pop_statrt_up_time >= Time.realtimeSinceStartup)
+            if (pwi.m_pop_game_time <= TimerManager.GameTime() && pwi.m_pop_statrt_up_time <= Time.realtimeSinceStartup)
             {
                 MsgManager.Broadcast(MsgHelper.Action(pwi.m_plugin_name, "action_open"), pwi.m_param);
                 // Stepping i and count back after RemoveAt keeps the loop on the element that
