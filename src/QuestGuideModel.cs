@@ -567,6 +567,6 @@ public class QuestGuideModel: MonoBehaviour
                 break;
 
         }
-        return false;
+        return result;
     }
 }
