@@ -255,6 +255,7 @@ public class QuestGuideView : WindowBaseView
             m_ui_container["new_hand_caption"].active = true;
             m_ui_container["new_hand_desc"].text = m_guide_step.m_label;
             m_ui_container["new_hand_caption_ok_button"].active = false;
+            m_ui_container["new_hand_caption_next_button"].active = true;
         }
         else if (m_guide_step.m_caption_status == 2)
         {
@@ -262,6 +263,7 @@ public class QuestGuideView : WindowBaseView
             m_ui_container["new_hand_caption"].active = true;
             m_ui_container["new_hand_desc"].text = m_guide_step.m_label;
             m_ui_container["new_hand_caption_next_button"].active = false;
+            m_ui_container["new_hand_caption_ok_button"].active = true;
         }
 
         // The arrow, fake button and mask stay hidden until Update finds the target. The mask
