@@ -61,6 +61,10 @@ public class RallyFieldView : BuildingBaseView
         {
             m_ui_container[ "troops_defend_item" ].active = false;
         }
+        else
+        {
+            m_ui_container[ "troops_defend_item" ].active = true;
+        }
 
         // Refreshes the vertical scroll view after the rows have been filled and hidden, so it
         // measures the final content.
