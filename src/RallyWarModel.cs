@@ -187,12 +187,10 @@ public class RallyWarModel {
 		ActionDetail ret = new ActionDetail();
 		ret.m_action_id = ActionDetail.INVALID_ACTION_ID;
 		
-		// If nothing matches, ret ends up as the last list element rather than the
-		// INVALID_ACTION_ID placeholder. The placeholder is returned only when the list is empty.
+		// If nothing matches, the INVALID_ACTION_ID placeholder is returned.
 		for(int i = 0; i < actionList.Count; ++i) {
-			ret = actionList[i];
-			if(ret.m_action_id == main_action_id) {
-				return ret;
+			if(actionList[i].m_action_id == main_action_id) {
+				return actionList[i];
 			}
 		}
 		

@@ -244,6 +244,10 @@ public class MarchTests : IDisposable
 		Assert.Equal(ActionDetail.INVALID_ACTION_ID, RallyWarModel.GetRallyMainActionForReinforce(56).m_action_id);
 		Assert.Equal(RallyWarDetail.TYPE_ATTACKER_RALLY_WAR, RallyWarModel.IsAttackOrDefendReinforce(new ActionDetail { m_action_id = 55 }));
 		Assert.Equal(-1, RallyWarModel.IsAttackOrDefendReinforce(new ActionDetail { m_action_id = 56 }));
+		// A rally is found by its own id; the reinforcement's id finds none, so the caller looks
+		// for the rally it joined instead of taking another.
+		Assert.Equal(40, RallyWarModel.GetRallyMainAction(40, RallyWarDetail.TYPE_ATTACKER_RALLY_WAR).m_action_id);
+		Assert.Equal(ActionDetail.INVALID_ACTION_ID, RallyWarModel.GetRallyMainAction(55, RallyWarDetail.TYPE_ATTACKER_RALLY_WAR).m_action_id);
 
 		// The player leads a rally of the own alliance.
 		Actions("svr_al_action_list", Action(41, ActionDetail.TYPE_RALLYWAR_MAIN, 7, 3, ",\"troop_num\":200", Rally(0)));
