@@ -229,6 +229,7 @@ public class RallyWarView : WindowBaseView {
         int attack_war_num = (int)hash_param["attack_war_num"];
         // A zero count hides the badge entirely rather than showing "0".
         if (attack_war_num > 0) {
+            m_ui_container["war_page"]["attack_war_num"].active = true;
             m_ui_container["war_page"]["attack_war_num"]["unread_num_lb"].text = attack_war_num.ToString();
         }
         else {
@@ -237,6 +238,7 @@ public class RallyWarView : WindowBaseView {
 
         int defend_war_num = (int)hash_param["defend_war_num"];
         if (defend_war_num > 0) {
+            m_ui_container["war_page"]["defend_war_num"].active = true;
             m_ui_container["war_page"]["defend_war_num"]["unread_num_lb"].text = defend_war_num.ToString();
         }
         else {
@@ -361,6 +363,7 @@ public class RallyWarView : WindowBaseView {
         // The values written here are the first frame only. UpdateWarPage keeps updating them
         // every second afterwards.
         long left_time = action.m_time_end - TimerManager.GameTime();
+        m_ui_container[trans]["time_progress_bar"]["time_desc"].active = true;
         switch (action.m_action_status) {
         case 8:
             m_ui_container[trans]["troops_root"]["time_progress_bar"].sliderValue = 1f - 1f * left_time / action.m_time_cost;
@@ -495,6 +498,7 @@ public class RallyWarView : WindowBaseView {
         // and status 9 then overrides it.
         m_ui_container[trans]["troops_root"]["time_progress_bar"].sliderValue = 1f - 1f * left_time / action.m_time_cost;
         m_ui_container[trans]["time_progress_bar"]["time_desc"].text = Util.SecToDHMS((int)left_time);
+        m_ui_container[trans]["time_progress_bar"]["time_desc"].active = true;
 
         switch (action.m_action_status) {
         case 8:
