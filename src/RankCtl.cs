@@ -71,7 +71,7 @@ public class RankCtl : WindowBaseCtl
         if (err_code != 0)
         {
             MsgManager.Broadcast(MsgHelper.Action("Rank", "action_close"), new System.Collections.Hashtable());
-            yield return false;
+            yield break;
         }
         this.m_kingdom_rank_list = RankModel.GetChampionRankList(this.m_rank_type);
         this.ClearParam(map);
@@ -187,7 +187,7 @@ public class RankCtl : WindowBaseCtl
         if (err_code != 0)
         {
             MsgManager.Broadcast(MsgHelper.Action("Rank", "action_close"), new System.Collections.Hashtable());
-            yield return false;
+            yield break;
         }
         rank_detail = RankModel.GetRankDetail(this.m_rank_type);
         this.m_total_page = rank_detail.m_total_page_num;
@@ -357,7 +357,7 @@ public class RankCtl : WindowBaseCtl
         if (err_code != 0)
         {
             MsgManager.Broadcast(MsgHelper.Action("Rank", "action_close"), new System.Collections.Hashtable());
-            yield return false;
+            yield break;
         }
         rank_detail = RankModel.GetRankDetail(this.m_rank_type);
         // m_total_page is refreshed on every load, so the last and next page buttons compare
