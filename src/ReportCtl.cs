@@ -740,9 +740,11 @@ public class ReportCtl : WindowBaseCtl
 			
 			ReportModel.SetDragonFightReportLastUpdateTime(TimerManager.GameTime());
 			
-			// Unlike the other list pages, this has no emptiness check, so an empty dragon-attack
-			// list throws here.
-			ReportModel.MainReportListRead(new List<long>(){m_detail_report_list.m_report_detail_list[0].m_id}, true);
+			// Like the other list pages, only a non-empty dragon-attack list is marked read.
+			if (m_detail_report_list.m_report_detail_list.Count > 0)
+			{
+				ReportModel.MainReportListRead(new List<long>(){m_detail_report_list.m_report_detail_list[0].m_id}, true);
+			}
 			AddParam(hash_param, "m_detail_report_list", m_detail_report_list);
 			AddParam(hash_param, "new_report", new_count);
 			AddParam(hash_param, "idx", m_idx);

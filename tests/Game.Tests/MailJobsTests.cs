@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using Xunit;
 using static JobSteps;
 
@@ -156,6 +157,24 @@ public class MailJobsTests
             Assert.Equal("Troops: 120", labels[FIGHT + "attacker_info/fouget_lb"]);
             Assert.Equal("Lost: 45", labels[FIGHT + "defender_info/normal_status/killed_lb"]);
             Assert.Equal("3,000", labels["detail_item_list/resource_info_item(Clone)/food_lb"]);
+            Assert.Empty(game.Exceptions);
+        }
+
+        // A dragon attack group (type 9) whose list the server sends empty opens its page too.
+        string dragon_attack = File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_report_total_list.json"));
+        dragon_attack = dragon_attack.Replace("[7001, 1700000200, 0, 0]", "[7001, 1700000200, 9, 0]");
+        string dragon_attack_info = File.ReadAllText(Path.Combine(Harness.Root, "stubs", "GameServer", "data", "svr_report_info.json"));
+        dragon_attack_info = dragon_attack_info.Replace("[7001, 1700000200, 0, 0]", "[7001, 1700000200, 9, 0]");
+        using (Harness game = Harness.Start(new Dictionary<string, string> { { "svr_report_total_list", dragon_attack }, { "svr_report_info", dragon_attack_info } }))
+        {
+            game.Login();
+            game.Tap("MainMetro_uiwindow/main_mail_btn");
+            game.WaitUntil(() => game.IsOpen("Mail"));
+            game.Tap("Mail_uiwindow/report_tab_btn");
+            game.WaitUntil(() => game.Labels("Mail").ContainsKey("report_page/report_item_list/0_d_7001_d_9_d_report_list_item/title_lb"));
+            game.Tap("Mail_uiwindow/report_page/report_item_list/0_d_7001_d_9_d_report_list_item");
+            game.WaitUntil(() => game.IsOpen("Report") && Sent(game, "report_detail_get", "key0=9"));
+            game.Wait(0.5f);
             Assert.Empty(game.Exceptions);
         }
     }
