@@ -301,7 +301,7 @@ public partial class ReportView : WindowBaseView
         {
             item_list[i].localScale = Vector3.one;
             UITransform tf = new UITransform(item_list[i]);
-            RewardUtil.SetReward(m_ui_container["reward_item_icon"]["reward"].transform, rl[i], true, false, true);
+            RewardUtil.SetReward(m_ui_container[item_list[i]]["reward_item_icon"]["reward"].transform, rl[i], true, false, true);
             tf["reward_name_desc"].text = rl[i].m_name;
             // The count goes into escaped label 48 as its only argument.
             tf["reward_num_desc"].text = DocmData.GetEscLabel(48, rl[i].m_num.ToString());
