@@ -45,6 +45,7 @@ public partial class ReportView : WindowBaseView
 		// the cached list, so there is nothing to page through.
 		if(status == 0)
 		{
+			m_ui_container[LayoutName]["footer"]["report_delete_share_tab"].active = true;
 			if(!IsLastPageBtnShouldShow(idx , cache_report_list))
 			{
 				SetLastPageBtn(LayoutName , false);
@@ -455,6 +456,7 @@ public partial class ReportView : WindowBaseView
 			m_ui_container[tempTrans]["dragon_lv_desc"].text = DocmData.GetEscLabel(28139, m_report_param_dispatch.m_dragon.m_level.ToString());
 
 			m_ui_container[tempTrans]["no_hero_desc"].active = false;
+			m_ui_container[tempTrans]["hero_item"].active   = true;
 		}
 		else
 		{
