@@ -232,8 +232,8 @@ public partial class ReportView : WindowBaseView
 				wild_name = MapModel.TileName (report_param.m_monster.m_wild_id);
 				ut ["monster_info_item"] ["killed_info_desc"].text = DocmData.GetEscLabel (38379, wild_name);
 
-				// The block is shown when the challenger reward list is non-empty, but the items
-				// drawn come from m_reward_list, so the row count follows that list.
+				// The block is shown when the challenger reward list is non-empty, and the items
+				// drawn come from that list, so the row count follows it.
 				if (report_param.m_challenger_reward_list.Count != 0) {
 					ut ["challenger_rewards_info_item"].active = true;
 					float item_padding = 70f;
@@ -242,7 +242,7 @@ public partial class ReportView : WindowBaseView
 					List<Transform> reward_list_item = new List<Transform> ();
 					obj_reward_list.Init (ut ["challenger_rewards_info_item"] ["challenger_reward_item_list"].transform, item_padding, 1, 1);
 					List<Reward> my_reward_list = new List<Reward>();
-					my_reward_list.AddRange(report_param.m_reward_list);
+					my_reward_list.AddRange(report_param.m_challenger_reward_list);
 					obj_reward_list.Instantiate (my_reward_list.Count, ref reward_list_item);
 					for(int j = 0; j < my_reward_list.Count; ++j) {
 						UITransform reward_item_tran = new UITransform(reward_list_item[j]);
