@@ -707,8 +707,12 @@ public class ResearchCtl : BuildingBaseCtl
 	/// 主界面节点里请求上次操作的科技详情
     public IEnumerator action_last_operate_research_status(Hashtable hash_param)
     {
-        // This throws KeyNotFoundException if no research has been recorded for m_last_click_type.
-        int tech_id = ResearchModel.m_last_oprate_tech_dic[m_last_click_type];
+        // Nothing opens if no research has been recorded for m_last_click_type.
+        int tech_id;
+        if (!ResearchModel.m_last_oprate_tech_dic.TryGetValue(m_last_click_type, out tech_id))
+        {
+            yield break;
+        }
         Hashtable map = new Hashtable();
         map.Add("quest_guide_type", (int)GUIDE_TYPE.LAST_OPERATE_RESEARCH);
         map.Add("id", tech_id);
