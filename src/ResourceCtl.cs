@@ -44,8 +44,12 @@ public class ResourceCtl : WindowBaseCtl
         
         ResourceListBrief recource_list_brief = ResourceModel.GetResourceListBrief();
 
-        // resource_id is required, and the cast throws if it is missing or not an int.
-        m_last_select_resoruce_id = (int)hash_param["resource_id"];
+        // resource_id is optional: when missing, the current selection is kept; the cast throws if
+        // it is not an int.
+        if (hash_param.ContainsKey("resource_id"))
+        {
+            m_last_select_resoruce_id = (int)hash_param["resource_id"];
+        }
         
 		m_require_dic.Clear();
 		if (hash_param.ContainsKey("require_dic"))
