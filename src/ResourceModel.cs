@@ -136,11 +136,15 @@ public class ResourceModel
             long produce_num = (long)(production_data[resource_id][1].n * d_time/3600.0d);
             long upkeep_num = (long)(production_data[resource_id][3].n * d_time/3600.0d);
             long max_num = production_data[resource_id][2].l;
-            // If the net result would reach capacity, the stored amount is kept without adding
-            // production.
+            // If the net result would reach capacity, the stored amount is capped at capacity,
+            // unless it already exceeds it.
             if ((num + produce_num - upkeep_num) < max_num)
             {
                 num += (produce_num - upkeep_num);
+            }
+            else if (num < max_num)
+            {
+                num = max_num;
             }
             
         }
