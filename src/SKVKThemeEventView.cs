@@ -55,6 +55,7 @@ public class SKVKThemeEventView : WindowBaseView
         this.m_play_tween.Play(true);
         // The event type and current tab are reset on every open, so a value passed to an earlier
         // open cannot carry over when the caller leaves out theme_event_type.
+        var last_tab = this.m_current_tab;
         this.m_theme_event_type = 1002;
         this.m_current_tab = "skvk_theme_detail_page";
 
@@ -79,21 +80,21 @@ public class SKVKThemeEventView : WindowBaseView
 
         this.m_theme_detail_page_tab_group.SetTab(this.m_current_tab);
 
-        // The scroll views are built once, on the page picked at the first open. Every later open
-        // reuses them, even if it picks the other page.
-        if (this.m_event_scroll_view == null)
+        // The scroll views are built on the page picked at open. A later open reuses them only
+        // while it picks the same page.
+        if (this.m_event_scroll_view == null || last_tab != this.m_current_tab)
         {
             this.m_event_scroll_view = new CameraView();
             this.m_event_scroll_view.Init(this.m_ui_container[this.m_current_tab]["event_scroll_view"].transform, CameraView.ScrollDirection.Vertical);
         }
 
-        if (this.m_goals_scroll_view == null)
+        if (this.m_goals_scroll_view == null || last_tab != this.m_current_tab)
         {
             this.m_goals_scroll_view = new CameraView();
             this.m_goals_scroll_view.Init(this.m_ui_container[this.m_current_tab]["goals_scroll_view"].transform, CameraView.ScrollDirection.Vertical);
         }
 
-        if (this.m_rank_scroll_view == null)
+        if (this.m_rank_scroll_view == null || last_tab != this.m_current_tab)
         {
             this.m_rank_scroll_view = new CameraView();
             this.m_rank_scroll_view.Init(this.m_ui_container[this.m_current_tab]["rank_scroll_view"].transform, CameraView.ScrollDirection.Vertical);
@@ -844,6 +845,7 @@ public class SKVKThemeEventView : WindowBaseView
                 this.m_ui_container[this.m_current_tab]["ongoing_rank_list_root"]["no_rank_status"]["tips_desc"].text = DocmData.GetEscLabel(65083, self_rank_result.m_rank.ToString());
             }
 
+            this.m_ui_container[this.m_current_tab]["ongoing_rank_list_root"]["rank_list_root"].active = true;
             this.SetRankItem();
         }
         else
