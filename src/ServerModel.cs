@@ -126,8 +126,7 @@ public class ServerModel
             BetterList<string> tmp_keys = tmp_json.keys;
             for (int i = 0; i < tmp_json.keys_count; i++) 
             {
-                // Null slots are skipped here, whereas Save parses every key and so relies on none
-                // being null.
+                // Null slots are skipped here, as in Save.
                 if (tmp_json[i].type == JSONObject.Type.NULL)
                     continue;
                 string tmp_k = tmp_keys [i];
@@ -197,6 +196,8 @@ public class ServerModel
             ServerBrief event_s_brief = new ServerBrief();
             for (int i = 0, imax = tmp_json.keys_count; i < imax; i++)
             {
+                if (tmp_json[i].type == JSONObject.Type.NULL)
+                    continue;
                 string tmp_k = tmp_keys[i];
                 JSONObject v_json = tmp_json[tmp_k];
                 ServerBrief brief = ParseSvrData(v_json);
