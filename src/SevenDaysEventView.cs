@@ -107,6 +107,7 @@ public class SevenDaysEventView : WindowBaseView
         if (m_event_info == null)
         {
             MsgManager.Broadcast(MsgHelper.Action("SevenDaysEvent", "action_close"));
+            m_updating_page = false;
             yield break;
         }
 
@@ -117,6 +118,7 @@ public class SevenDaysEventView : WindowBaseView
             cur_time >= m_event_info.m_basic.m_end_time)
         {
             MsgManager.Broadcast(MsgHelper.Action("SevenDaysEvent", "action_close"));
+            m_updating_page = false;
             yield break;
         }
 
