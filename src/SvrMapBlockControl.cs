@@ -240,6 +240,8 @@ public class SvrMapBlockControl : CellControl
         if (string.IsNullOrEmpty(text))
         {
             this.ReturnChild(this.m_ui_container["main_root"].transform);
+            this.m_map_ins_obj.m_main_asset = null;
+            this.m_map_ins_obj.m_animation_list.Clear();
             return;
         }
         if (this.m_ui_container["main_root"][text] == null)
@@ -385,6 +387,7 @@ public class SvrMapBlockControl : CellControl
                 this.m_ui_container["type_root"].active = false;
                 return;
             }
+            this.m_ui_container["type_root"].active = true;
             if (this.m_ui_container["type_root"][text] == null)
             {
                 this.ReturnChild(transform);
@@ -875,11 +878,11 @@ public class SvrMapBlockControl : CellControl
         }
         this.ReturnChild(this.m_ui_container["bubble_root"].transform);
         this.m_map_ins_obj.m_extra_bubble = null;
+        base.StopCoroutine("ChangeBubble");
         if (this.m_map_tile.m_type == 101)
         {
             // Restarts the string-named coroutine so one tile never runs two bubble cycles at
             // once.
-            base.StopCoroutine("ChangeBubble");
             base.StartCoroutine("ChangeBubble");
         }
     }
@@ -932,6 +935,8 @@ public class SvrMapBlockControl : CellControl
                 }
             }
             yield return new WaitForSeconds(1f);
+            this.ReturnChild(this.m_ui_container["bubble_root"].transform);
+            this.m_map_ins_obj.m_extra_bubble = null;
         }
         yield break;
     }
