@@ -145,32 +145,28 @@ public struct TaskDetail
         }
 
         // Gold-category items come first, otherwise ids ascend, e.g. gold id 7 sorts before
-        // non-gold id 3. Categories are only looked up when the left reward is an item.
+        // non-gold id 3. Categories are only looked up for rewards that are items.
         reward_list.Sort(delegate (Reward left, Reward right) {
-            if(left.m_type==(int)ItemDefine.ITEM_TYPE.ITEM)
+            bool left_gold = IsGoldReward(left);
+            bool right_gold = IsGoldReward(right);
+            if(left_gold != right_gold)
             {
-                Item left_item = ItemModel.GetItemById((int)left.m_id);
-                Item right_item = ItemModel.GetItemById((int)right.m_id);
-                if(left_item.m_category == right_item.m_category)
-                {
-                    return left.m_id.CompareTo(right.m_id);
-                }
-                else
-                {
-                    if(left_item.m_category == ItemDefine.ITEM_CATEGORY.GOLD)
-                    {
-                        return -1;
-                    }
-                    else if(right_item.m_category == ItemDefine.ITEM_CATEGORY.GOLD)
-                    {
-                        return 1;
-                    }
-                }
+                return left_gold ? -1 : 1;
             }
             return left.m_id.CompareTo(right.m_id);
         });
 
         return reward_list;
+    }
+
+    private static bool IsGoldReward(Reward reward)
+    {
+        if(reward.m_type != (int)ItemDefine.ITEM_TYPE.ITEM)
+        {
+            return false;
+        }
+        Item item = ItemModel.GetItemById((int)reward.m_id);
+        return item.m_category == ItemDefine.ITEM_CATEGORY.GOLD;
     }
 }
 
