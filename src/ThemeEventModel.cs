@@ -840,6 +840,7 @@ public static class ThemeEventModel
 	}
 
 	public static long m_select_event_member_seq = -1L;
+	static List<UserResult> m_select_member_list = new List<UserResult>();
 	//kvk 贡献蛋
 	public static List<UserResult> GetSelectThemeEventAlMember()
 	{
@@ -850,7 +851,7 @@ public static class ThemeEventModel
             return kingdom_member;
 
         if (kvk_kindom_alliance_mem.m_seq_num == m_select_event_member_seq)
-            return kingdom_member;
+            return m_select_member_list;
 		
         m_select_event_member_seq = kvk_kindom_alliance_mem.m_seq_num;
 
@@ -859,6 +860,7 @@ public static class ThemeEventModel
 			JSONObject jsonContribution = kvk_kindom_alliance_mem.m_data;
             kingdom_member = ParseKindomContribution(jsonContribution);
 		}
+        m_select_member_list = kingdom_member;
         return kingdom_member;
 	}
 
