@@ -271,10 +271,9 @@ public class TitleManager : Manager
                         m_player_title_dict.Add(title_id, new List<TitleDetail>());
                     }
                     List<TitleDetail> title_detail_list = m_player_title_dict[title_id];
-                    // Keeps the list sorted by display order. A new detail replaces an entry met
-                    // before its insertion point that has the same title, source server and
-                    // position. Otherwise it goes in front of the first entry with an equal or
-                    // higher order, or at the end.
+                    // Keeps the list sorted by display order. A new detail replaces any entry
+                    // that has the same title, source server and position. Otherwise it goes in
+                    // front of the first entry with an equal or higher order, or at the end.
                     if (title_detail_list.Count <= 0)
                     {
                         title_detail_list.Add(title_detail);
@@ -294,7 +293,10 @@ public class TitleManager : Manager
                                 title_detail_list[index] = title_detail; //替换
                                 break;
                             }
-                            else if (title_detail.m_info.m_display_order <= td.m_info.m_display_order) 
+                            else if (title_detail.m_info.m_display_order <= td.m_info.m_display_order
+                                && !title_detail_list.Exists(x => x.m_info.m_id == title_detail.m_info.m_id
+                                    && x.m_source.m_sid == title_detail.m_source.m_sid
+                                    && x.m_source.m_pos_id == title_detail.m_source.m_pos_id)) 
                             {
                                 title_detail_list.Insert(index, title_detail);
                                 break;
