@@ -109,6 +109,7 @@ public class TrainCtl : BuildingBaseCtl
 		detail = TrainModel.GetTroopDetail(m_last_select_troop.m_id);
 		ClearParam(hash_param);
 		AddParam(hash_param, "troop_detail", detail);
+		RenderView(hash_param);
 		yield break;
 	}
 
