@@ -126,7 +126,7 @@ public class TrainTroopsCtl : WindowBaseCtl
 	static int m_train_num = 0; /// need call-back knew here
 	private IEnumerator action_train_btn(Hashtable map)
 	{
-		if (map.ContainsKey("num_lb"))
+		if (map != null && map.ContainsKey("num_lb"))
 		{
 			// The label may hold thousands separators, so it is converted through
 			// CommaStringToLongValue before parsing as int.
