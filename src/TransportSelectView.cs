@@ -466,8 +466,8 @@ public class TransportSelectView : WindowBaseView
             //expected to own num
             total_select_delta_remaining = total_brief.m_own;
 
-            //(x + x * n)/(1+n) + 0.5
-            select_brief_value = (long)(total_select_delta_remaining / (1 + m_tax_rate_percent) + 0.5f);
+            //(x + x * n)/(1+n), rounded down
+            select_brief_value = (long)(total_select_delta_remaining / (1 + m_tax_rate_percent));
         }
         //******************************************
         if (select_brief_value > total_select_sub_self)
