@@ -59,10 +59,11 @@ public class UserLinkerModel
 	/// <param name="map">Map.</param>
 	public static void NetworkChanged(Hashtable map)
 	{
-		string with_host = string.Empty;
-		int with_port = 0;
+		string with_host = s_old_host;
+		int with_port = s_old_port;
 		GetServerEndPoint(ref with_host, ref with_port);
-		// Only a real change of host or port resets the socket; identical updates are ignored.
+		// Only a real change of host or port resets the socket; identical updates, and an empty
+		// list, which leaves the end point as it was, are ignored.
 		if (with_host != s_old_host || with_port != s_old_port)
 		{
 			SocketNet.SetHost(with_host, with_port);
@@ -84,8 +85,8 @@ public class UserLinkerModel
 	/// <param name="port">Port.</param>
 	public static void GetServerEndPoint(ref string host, ref int port)
 	{
-		// Always takes entry 0 as the primary endpoint. If neither table exists, host and port are
-		// left as the caller passed them.
+		// Always takes entry 0 as the primary endpoint. If neither table exists, or its list is
+		// empty, host and port are left as the caller passed them.
 		DataTable link_dt = DataManager.GetTable("svr_user_link");
 		// 加入data中缺少这个表, 则直接读OP表1
         if (link_dt == null)
@@ -97,6 +98,10 @@ public class UserLinkerModel
             return;
         }
         JSONObject link_json = link_dt.m_data;
+		if (!JSONObject.IsValid(link_json) || link_json.list_count < 1)
+		{
+			return;
+		}
 		JSONObject svr_info = link_json[0];
         host = svr_info["ip"].str;
         port = svr_info["port"].n1;

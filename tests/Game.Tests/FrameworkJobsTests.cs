@@ -37,6 +37,8 @@ public class FrameworkJobsTests
             // No quick-login UID in the settings: the normal account flow.
             Assert.Equal("当前走正常账号流程", game.Labels("AMeau")["load_status_info_lb"]);
             Assert.Empty(game.ServerLines);
+            // With no entry in the link table the client stays on the settings' server.
+            game.SetTable("svr_user_link", "[]");
             game.Login();   // login_original_btn
             Assert.StartsWith("init ", game.ServerLines[0]);
             Assert.Empty(game.Exceptions);
