@@ -18,11 +18,11 @@ public class VIPView : WindowBaseView
     private float buff_item_height = 40;
     private TabGroupGameobject m_footer_status_tab_group;
     private InstantianObjList m_active_item_list = new InstantianObjList();
-    private string active_prefab = "point_item_nomal_list_item";
+    private string active_prefab = "active_item_nomal_list_item";
     private float active_item_height = 145;
     private TabGroupGameobject m_active_item_tab_group;
     private InstantianObjList m_point_item_list = new InstantianObjList();
-    private string point_prefab = "active_item_nomal_list_item";
+    private string point_prefab = "point_item_nomal_list_item";
     private float point_item_height = 142;
     private TabGroupGameobject m_point_item_tab_group;
     private float anim_length = 0.0f;
