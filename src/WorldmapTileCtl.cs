@@ -218,8 +218,8 @@ public class WorldmapTileCtl : WindowBaseCtl
 
     /// <summary>
     /// Runs the shared march checks for the chosen march type, then opens TransportSelect or
-    /// MarchSelect. Only MARCH_TYPE.NONE counts as an attack for the alliance-membership checks
-    /// below.
+    /// MarchSelect. MARCH_TYPE.NONE and MARCH_TYPE.ATTACK count as an attack for the
+    /// alliance-membership checks below.
     /// </summary>
     void TurnMarchSelect(MARCH_TYPE type)
     {
@@ -228,7 +228,7 @@ public class WorldmapTileCtl : WindowBaseCtl
         bool is_reinforce = (type == MARCH_TYPE.REINFORCE ? true : false);
         bool is_transport = (type == MARCH_TYPE.TRANSPORT ? true : false);
         bool is_camp = (type == MARCH_TYPE.CAMP ? true : false);
-        bool is_attack = (type == MARCH_TYPE.NONE ? true : false);
+        bool is_attack = (type == MARCH_TYPE.NONE || type == MARCH_TYPE.ATTACK ? true : false);
 
         // Base checks (protection, peace time, buildings, march slots, range) come first. Each
         // failure shows its own error and stops here.
