@@ -133,6 +133,7 @@ public class WorldmapTileView : WindowBaseView
 		// Stopping by name keeps a single SetPagePos running when the popup is reopened before the
 		// last one finished.
 		StopCoroutine ("SetPagePos");
+		m_is_opening = false;
 		StartCoroutine ("SetPagePos");
 		yield return false;
 	}
