@@ -384,6 +384,7 @@ public partial class ReportView : WindowBaseView
         // Paging buttons appear only when status is 0. Any other status hides the delete and share
         // footer instead.
         if (status == 0) {
+            m_ui_container[page_name]["footer"]["report_delete_share_tab"].active = true;
             if (IsLastPageBtnShouldShow(idx, list))
                 SetLastPageBtn(page_name, true);
             else
