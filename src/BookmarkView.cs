@@ -228,8 +228,8 @@ public class BookmarkView : WindowBaseView
 					this.m_ui_container[cur_bookmark_item]["can_not_edit_status"].active = true;
 				}
 
-				// Selection is tested per list, the same way the controller does.
-				if (this.m_select_pos_list.Contains(bookmark_brief.m_pos) && this.m_select_sid_list.Contains(bookmark_brief.m_sid))
+				// Selection is tested on the pos and sid pair, the same way the controller does.
+				if (IsSelected(bookmark_brief.m_pos, bookmark_brief.m_sid))
 				{
 					this.m_ui_container[cur_bookmark_item]["select_status"].active = true;
 					this.m_ui_container[cur_bookmark_item]["unselect_status"].active = false;
@@ -293,7 +293,7 @@ public class BookmarkView : WindowBaseView
 		m_select_pos_list = (List<int>)map["select_pos_list"];
 		m_select_sid_list = (List<int>)map["select_sid_list"];
 
-		if (m_select_pos_list.Contains((int)cur_select_pos) && m_select_sid_list.Contains((int)cur_select_sid))
+		if (IsSelected(cur_select_pos, cur_select_sid))
 		{
 			this.m_ui_container[cur_transform]["select_status"].active = true;
 			this.m_ui_container[cur_transform]["unselect_status"].active = false;
@@ -303,6 +303,19 @@ public class BookmarkView : WindowBaseView
 			this.m_ui_container[cur_transform]["select_status"].active = false;
 			this.m_ui_container[cur_transform]["unselect_status"].active = true;
 		}
+	}
+
+	// The two lists are parallel: a bookmark is selected when its pos and sid sit at one index.
+	private bool IsSelected(int pos, int sid)
+	{
+		for (int i = 0; i < m_select_pos_list.Count && i < m_select_sid_list.Count; i++)
+		{
+			if (m_select_pos_list[i] == pos && m_select_sid_list[i] == sid)
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 	#endregion
 }
