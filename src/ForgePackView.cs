@@ -412,6 +412,7 @@ public class ForgePackView : WindowBaseView
 					}
 					else
 					{
+						this.m_ui_container[transform][Util.AddParam(i) + "slot_crystal_info"].active = true;
 						this.m_ui_container[transform][Util.AddParam(i) + "slot_crystal_info"]["icon"].icon = matter.m_icon_name;
 					}
 					// The fourth slot is the special slot; its lock icon follows the research
