@@ -359,6 +359,7 @@ public class CityWallModel
                         if (req.m_require > 0 && req.m_require > req.m_own)
                         {
                             req.m_meeted = false;
+                            detail.m_requirement[i] = req;
                             tmp_max = 0;
                             index = -1;
                         }
