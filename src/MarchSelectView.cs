@@ -1018,8 +1018,8 @@ public class MarchSelectView : WindowBaseView
     private IEnumerator view_quick_select_update(Hashtable map)
     {
         m_march_param = (MarchSelectParam)map["march_param"];
-        // The incoming flag is the state before the press. It is inverted here, so a press toggles
-        // between filling and clearing.
+        // The incoming flag is the state after the press (true fills, false clears). It is inverted
+        // here, so the branch below fills when it came true and clears when it came false.
         has_quick_select = !(bool)map["has_quick_select"];
 
         List<TroopBrief> brief_list = new List<TroopBrief>(m_brief_list);

@@ -71,10 +71,9 @@ public class MedicamentModel
 			for (int k = 0; k < medicament.m_buff_list.Count; k++)
 			{	
 				BuffReward buff = medicament.m_buff_list[k];
-				// Buffs with the same id are summed in place: the stored object is removed, its
-				// value increased, then re-added. Because the stored object is the first
-				// medicament's own buff, its m_val changes as well, and that same list is appended
-				// below.
+				// Buffs with the same id are summed in place: the stored value is removed, its
+				// value increased, then re-added. BuffReward is a struct, so the stored value is a
+				// copy, and each medicament's own list appended below keeps its values.
 				if (buff_dic.ContainsKey(buff.m_id))
 				{
 					BuffReward old_buff = buff_dic[buff.m_id];
