@@ -41,6 +41,8 @@ public class DataSevenJobsTests
             Shipped("svr_time_quest_new", t => t["vip"] = JsonNode.Parse("{\"refresh_time\": 4102444800, \"quest_list\": [[0, 0, 0, 1, 1, [[0, 200, 1]]]]}"))))
         {
             Open(game, "Quest", () => game.Tap("MainMetro_uiwindow/main_quests_btn"));
+            // The window asks for the time quests as it opens; its answer draws the first tab.
+            game.WaitUntil(() => !game.IsOpen("Mask"));
             // doc_label 27057 and 27058.
             foreach ((string tab, string ask) in new[] { ("alliance_tab_btn", "Refresh the alliance quests?"), ("vip_tab_btn", "Refresh the VIP quests?") })
             {
