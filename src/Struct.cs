@@ -972,7 +972,7 @@ public struct Matter
     public long num;
 }
 #endif
-// Repeat of Reward in GameStructs.2.cs (the fuller copy, which stays in).
+// Repeat of Reward in GameStructs.RallyToReward.cs (the fuller copy, which stays in).
 #if REPEATED_DEFINITION
 
 /// <summary>
