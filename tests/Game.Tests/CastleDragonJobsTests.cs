@@ -3,7 +3,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// The castle's pages and skins and the dragon trial's buttons (issues 34, 35 and 36), from the
+/// The castle's pages and skins and the dragon trial's buttons from the
 /// program's start: the castle (level 5) tapped in the town, the trial from its altar.
 /// </summary>
 public class CastleDragonJobsTests

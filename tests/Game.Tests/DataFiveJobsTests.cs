@@ -7,7 +7,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The texts, tables and answers that the jobs still read (issue 49), by window: doc_label's rows,
+/// The texts, tables and answers that the jobs still read, by window: doc_label's rows,
 /// game_item's categories, the VIP quests' names, the ended event's row, the answers' tables
 /// (commands.json, the TABLE:KEY files of the rally's detail, the help given and the scroll
 /// bought), svr_channel_list, game_donate_precept, game_buff_type and the rows that now match the code's reading

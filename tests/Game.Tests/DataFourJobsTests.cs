@@ -5,7 +5,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The texts, tables and answers that the jobs still read (issue 43), as the program opens the
+/// The texts, tables and answers that the jobs still read, as the program opens the
 /// windows: doc_label's and doc_help's rows, game_basic's free time and ransom factor, VIP's
 /// stages, the answers' tables (commands.json), the alliance quests' names, the knight hall and
 /// the alliance assistance's row.

@@ -5,7 +5,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The texts and tables that the jobs still read (issue 36), as the program opens the windows:
+/// The texts and tables that the jobs still read, as the program opens the windows:
 /// the account pages' labels (Config/doc_account) and kingdom (doc_world), the wood items of the
 /// Resource window that the city wall opens (game_item), the level that creating an alliance asks
 /// (game_basic) and the rename price (game_op_conf), and Main drawn again from the tables that a

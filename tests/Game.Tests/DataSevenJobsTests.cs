@@ -4,7 +4,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The texts, tables and answers that the jobs still read (issues 58 and 60): doc_label's rows of
+/// The texts, tables and answers that the jobs still read: doc_label's rows of
 /// Mail's block prompt, the alliance and VIP quests' refresh prompts, a member's forge help row, a
 /// built Alliance Tower's occupant and RallyWar's joining slot and join button; a member's suit
 /// forge help row (ActionType.SUIT_EQUIP, action 64); action_cancel's answer of a research; the

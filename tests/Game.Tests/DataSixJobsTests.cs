@@ -6,7 +6,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The texts, tables and answers that the jobs still read (issue 55): doc_label's rows of the
+/// The texts, tables and answers that the jobs still read: doc_label's rows of the
 /// rally's disband, the profile's buff groups, the alliance help page's rows and an event's rank
 /// ranges; game_knight's march buffs; the forge's filters keeping part 402 and a Dragonbone Helm
 /// (its soul's buff); the answers of rally_dismiss, chat_channel_list_get and alliance_help_ask;

@@ -3,7 +3,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// Issue 53's objects that stand where their controllers read them (items 1, 2 and 5), taken from
+/// Objects that stand where their controllers read them, taken from
 /// the host's start by printed paths: the town's building colliders, the shop's chest buy button
 /// and the research detail's buy and instant buttons.
 /// </summary>

@@ -7,7 +7,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// Issue 46's faults of Main, Research, PlayerInfo and the dragon's skills, taken the host's way
+/// Faults of Main, Research, PlayerInfo and the dragon's skills, taken the host's way
 /// from the start.
 /// </summary>
 public class FaultsFiveJobsTests

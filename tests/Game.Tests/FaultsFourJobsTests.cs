@@ -6,7 +6,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// Issue 41's faults, taken the host's way from the start: each job's window showing what its
+/// Faults taken the host's way from the start: each job's window showing what its
 /// answer carries.
 /// </summary>
 public class FaultsFourJobsTests

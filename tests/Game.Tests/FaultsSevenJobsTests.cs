@@ -2,7 +2,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// Issue 58's faults of the Lord's and the dragon's skill reset and of the quests' empire tab,
+/// Faults of the Lord's and the dragon's skill reset and of the quests' empire tab,
 /// taken the host's way from the start.
 /// </summary>
 public class FaultsSevenJobsTests

@@ -6,7 +6,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// Issue 52's faults of a rally's join, another player's footer, the watchtower's coordinate of a
+/// Faults of a rally's join, another player's footer, the watchtower's coordinate of a
 /// server off the map and KnightExp's use button, taken the host's way from the start.
 /// </summary>
 public class FaultsSixJobsTests

@@ -7,7 +7,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The forge part's windows opened as the program opens them (issue 11): the forge building of the
+/// The forge part's windows opened as the program opens them: the forge building of the
 /// town (svr_city_list 540056, game_building 41, its popup's function button), the windows its
 /// buttons open (pack, materials, crystals, souls, parts, compose, scroll store, scroll forging),
 /// and the requests they send, with the shipped tables (equip_material, equip_crystal, equip_soul,

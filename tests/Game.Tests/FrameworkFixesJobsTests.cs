@@ -6,7 +6,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// Faults of the framework seen from the host (issue 33): a list filled again over its earlier
+/// Faults of the framework seen from the host: a list filled again over its earlier
 /// rows, a tap that is no press of the pointer, a controller that closes its own window, and the
 /// main window on the world map.
 /// </summary>

@@ -5,7 +5,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The hero part's windows opened as the program opens them (issue 10), showing the server's
+/// The hero part's windows opened as the program opens them, showing the server's
 /// tables, and the requests their buttons send: taps and typing on the paths the host's screen
 /// prints.
 /// </summary>

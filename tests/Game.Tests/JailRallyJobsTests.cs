@@ -8,7 +8,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The jail's and the Alliance War's windows (issues 46 and 48): the jail emptied by a release,
+/// The jail's and the Alliance War's windows: the jail emptied by a release,
 /// an empty jail, a rally's detail that the answer does not carry, and the detail's and history's
 /// pages, each from the program's start.
 /// </summary>

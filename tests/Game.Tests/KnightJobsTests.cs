@@ -3,7 +3,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The knights (issue 47), taken the host's way from the start: the town's knight hall, a knight's
+/// The knights, taken the host's way from the start: the town's knight hall, a knight's
 /// row opening its detail, the detail's upgrade opening KnightExp, an exp item's use, and the hall
 /// with no knights.
 /// </summary>

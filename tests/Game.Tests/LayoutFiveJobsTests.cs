@@ -6,7 +6,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// Issue 48's windows whose prefab files put each page's or tab's parts under it (VIP, PlayerInfo,
+/// Windows whose prefab files put each page's or tab's parts under it (VIP, PlayerInfo,
 /// Lord, Research, Alliance), taken from the host's start: one page's parts at a time.
 /// </summary>
 public class LayoutFiveJobsTests

@@ -4,8 +4,8 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// Windows whose prefab files give the forms, pages and rows that their jobs use (issue 34, items
-/// 7 to 13), taken from the host's start on the paths that `screen` prints.
+/// Windows whose prefab files give the forms, pages and rows that their jobs use, taken from the
+/// host's start on the paths that `screen` prints.
 /// </summary>
 public class LayoutFormsJobsTests
 {

@@ -8,7 +8,7 @@ using static JobSteps;
 
 /// <summary>
 /// The march, report, shop and alliance windows whose prefab files give the states, forms and rows
-/// that their jobs use (issue 40), taken from the host's start on the paths that `screen` prints.
+/// that their jobs use, taken from the host's start on the paths that `screen` prints.
 /// </summary>
 public class LayoutMarchJobsTests
 {

@@ -3,7 +3,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// Windows whose prefab files hold what their views and controllers read (issue 59): the alliance
+/// Windows whose prefab files hold what their views and controllers read: the alliance
 /// thread's footer tabs under its list page, Research's running row with its state buttons and
 /// the Consulate's row with its mail button; from the host's start on the paths that `screen`
 /// prints.

@@ -6,7 +6,7 @@ using static JobSteps;
 
 /// <summary>
 /// Rows whose prefab files hold their buttons at the depth where the controllers read the row, and
-/// their states each under a parent of its own (issues 53 and 54): Buff's and KnightExp's item
+/// their states each under a parent of its own: Buff's and KnightExp's item
 /// rows, RallyWar's slot rows and its detail's coordinate, ChatSelect's channel rows; from the
 /// host's start on the paths that `screen` prints.
 /// </summary>

@@ -3,7 +3,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// Issue 35's pages, taken the host's way: the daily quests' timers, the alliance's member window.
+/// Pages taken the host's way: the daily quests' timers, the alliance's member window.
 /// </summary>
 public class QuestsMembersJobsTests
 {

@@ -3,7 +3,7 @@ using System.IO;
 using Xunit;
 
 /// <summary>
-/// The texts and tables that the jobs read (issue 24), as the program opens the windows: a job's
+/// The texts and tables that the jobs read, as the program opens the windows: a job's
 /// own check shown in the error box (doc_err_info), titles that were raw label ids (doc_label),
 /// the castle's production row (svr_city_list), the lord's level-up past level 6 (game_lord_exp)
 /// and the quest guide of a quest's guide button (op_guide, doc_guide).

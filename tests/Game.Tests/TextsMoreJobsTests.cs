@@ -5,7 +5,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The texts that the jobs read (issue 36), as the program opens the windows: the reports' and a
+/// The texts that the jobs read, as the program opens the windows: the reports' and a
 /// mail's labels, VIP's, the solo event's and two help pages (doc_label, doc_buff_info, doc_help).
 /// </summary>
 public class TextsMoreJobsTests

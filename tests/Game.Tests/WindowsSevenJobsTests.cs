@@ -4,7 +4,7 @@ using Xunit;
 using static JobSteps;
 
 /// <summary>
-/// The seven days event, Resource and VIP windows from the host's start (issue 59): each opened by
+/// The seven days event, Resource and VIP windows from the host's start: each opened by
 /// the program's own button, its printed tab or day tapped, showing what its view sets there.
 /// </summary>
 public class WindowsSevenJobsTests
