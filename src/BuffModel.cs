@@ -58,12 +58,12 @@ public static class BuffModel
 	public static float GetTimeReducePercentBuff (int buff_id)
 	{
 		// Buff values are in ten-thousandths, so a buff of 2500 gives a multiplier of 0.75.
-		float num = 1f - (float)BuffModel.GetTotalBuff (buff_id, true) / 10000f;
-		float num2 = (float)GameData.GetBasicFactor (179) / 10000f;
+		float percent = 1f - (float)BuffModel.GetTotalBuff (buff_id, true) / 10000f;
+		float min_percent = (float)GameData.GetBasicFactor (179) / 10000f;
 		// The multiplier never drops below basic factor 179 / 10000. With a floor of 0.2, a buff
 		// of 9000 gives 0.2 instead of 0.1.
-		num = ((num < num2) ? num2 : num);
-		return num;
+		percent = ((percent < min_percent) ? min_percent : percent);
+		return percent;
 	}
 
 	/// <summary>
@@ -86,14 +86,14 @@ public static class BuffModel
 			list = KnightModel.GetKnightDetail (knight_id).m_march_buff_brief;
 		}
 		if (troopBuffOrigin.attack.Count > 0) {
-			int num = 0;
+			int attack_sum = 0;
 			for (int i = 0; i < troopBuffOrigin.attack.Count; i++) {
-				num += BuffModel.GetTotalBuff (troopBuffOrigin.attack [i], true);
+				attack_sum += BuffModel.GetTotalBuff (troopBuffOrigin.attack [i], true);
 				for (int j = 0; j < list.Count; j++) {
 					if (troopBuffOrigin.attack [i] == list [j].m_id) {
 						// m_num is scaled by 100 to match the buff totals, then floored. For
 						// example, 1500 plus 2.5 gives 1750, which becomes 17.5.
-						num = Mathf.FloorToInt (num + list [j].m_num * 100f);
+						attack_sum = Mathf.FloorToInt (attack_sum + list [j].m_num * 100f);
 						// Removing the entry means each march buff counts at most once, in the
 						// first category that uses its id. The break keeps the loop index valid.
 						list.RemoveAt (j);
@@ -101,77 +101,77 @@ public static class BuffModel
 					}
 				}
 			}
-			troopBuff.m_troop_attack_buff = (float)num / 100f;
+			troopBuff.m_troop_attack_buff = (float)attack_sum / 100f;
 		}
 		if (troopBuffOrigin.defense.Count > 0) {
-			int num2 = 0;
+			int defense_sum = 0;
 			for (int k = 0; k < troopBuffOrigin.defense.Count; k++) {
-				num2 += BuffModel.GetTotalBuff (troopBuffOrigin.defense [k], true);
+				defense_sum += BuffModel.GetTotalBuff (troopBuffOrigin.defense [k], true);
 				for (int l = 0; l < list.Count; l++) {
 					if (troopBuffOrigin.defense [k] == list [l].m_id) {
-						num2 = Mathf.FloorToInt (num2 + list [l].m_num * 100f);
+						defense_sum = Mathf.FloorToInt (defense_sum + list [l].m_num * 100f);
 						list.RemoveAt (l);
 						break;
 					}
 				}
 			}
-			troopBuff.m_troop_defense_buff = (float)num2 / 100f;
+			troopBuff.m_troop_defense_buff = (float)defense_sum / 100f;
 		}
 		if (troopBuffOrigin.life.Count > 0) {
-			int num3 = 0;
+			int life_sum = 0;
 			for (int m = 0; m < troopBuffOrigin.life.Count; m++) {
-				num3 += BuffModel.GetTotalBuff (troopBuffOrigin.life [m], true);
+				life_sum += BuffModel.GetTotalBuff (troopBuffOrigin.life [m], true);
 				for (int n = 0; n < list.Count; n++) {
 					if (troopBuffOrigin.life [m] == list [n].m_id) {
-						num3 = Mathf.FloorToInt (num3 + list [n].m_num * 100f);
+						life_sum = Mathf.FloorToInt (life_sum + list [n].m_num * 100f);
 						list.RemoveAt (n);
 						break;
 					}
 				}
 			}
-			troopBuff.m_troop_life_buff = (float)num3 / 100f;
+			troopBuff.m_troop_life_buff = (float)life_sum / 100f;
 		}
 		if (troopBuffOrigin.speed.Count > 0) {
-			int num4 = 0;
-			for (int num5 = 0; num5 < troopBuffOrigin.speed.Count; num5++) {
-				num4 += BuffModel.GetTotalBuff (troopBuffOrigin.speed [num5], true);
-				for (int num6 = 0; num6 < list.Count; num6++) {
-					if (troopBuffOrigin.speed [num5] == list [num6].m_id) {
-						num4 = Mathf.FloorToInt (num4 + list [num6].m_num * 100f);
-						list.RemoveAt (num6);
+			int speed_sum = 0;
+			for (int i = 0; i < troopBuffOrigin.speed.Count; i++) {
+				speed_sum += BuffModel.GetTotalBuff (troopBuffOrigin.speed [i], true);
+				for (int j = 0; j < list.Count; j++) {
+					if (troopBuffOrigin.speed [i] == list [j].m_id) {
+						speed_sum = Mathf.FloorToInt (speed_sum + list [j].m_num * 100f);
+						list.RemoveAt (j);
 						break;
 					}
 				}
 			}
-			troopBuff.m_troop_speed_buff = (float)num4 / 100f;
+			troopBuff.m_troop_speed_buff = (float)speed_sum / 100f;
 		}
 		if (troopBuffOrigin.upkeep.Count > 0) {
-			int num7 = 0;
-			for (int num8 = 0; num8 < troopBuffOrigin.upkeep.Count; num8++) {
-				num7 += BuffModel.GetTotalBuff (troopBuffOrigin.upkeep [num8], true);
-				for (int num9 = 0; num9 < list.Count; num9++) {
-					if (troopBuffOrigin.upkeep [num8] == list [num9].m_id) {
-						num7 = Mathf.FloorToInt (num7 + list [num9].m_num * 100f);
-						list.RemoveAt (num9);
+			int upkeep_sum = 0;
+			for (int i = 0; i < troopBuffOrigin.upkeep.Count; i++) {
+				upkeep_sum += BuffModel.GetTotalBuff (troopBuffOrigin.upkeep [i], true);
+				for (int j = 0; j < list.Count; j++) {
+					if (troopBuffOrigin.upkeep [i] == list [j].m_id) {
+						upkeep_sum = Mathf.FloorToInt (upkeep_sum + list [j].m_num * 100f);
+						list.RemoveAt (j);
 						break;
 					}
 				}
 			}
-			troopBuff.m_troop_upkeep_buff = (float)num7 / 100f;
+			troopBuff.m_troop_upkeep_buff = (float)upkeep_sum / 100f;
 		}
 		if (troopBuffOrigin.load.Count > 0) {
-			int num10 = 0;
-			for (int num11 = 0; num11 < troopBuffOrigin.load.Count; num11++) {
-				num10 += BuffModel.GetTotalBuff (troopBuffOrigin.load [num11], true);
-				for (int num12 = 0; num12 < list.Count; num12++) {
-					if (troopBuffOrigin.load [num11] == list [num12].m_id) {
-						num10 = Mathf.FloorToInt (num10 + list [num12].m_num * 100f);
-						list.RemoveAt (num12);
+			int load_sum = 0;
+			for (int i = 0; i < troopBuffOrigin.load.Count; i++) {
+				load_sum += BuffModel.GetTotalBuff (troopBuffOrigin.load [i], true);
+				for (int j = 0; j < list.Count; j++) {
+					if (troopBuffOrigin.load [i] == list [j].m_id) {
+						load_sum = Mathf.FloorToInt (load_sum + list [j].m_num * 100f);
+						list.RemoveAt (j);
 						break;
 					}
 				}
 			}
-			troopBuff.m_troop_load_buff = (float)num10 / 100f;
+			troopBuff.m_troop_load_buff = (float)load_sum / 100f;
 		}
 		return troopBuff;
 	}
@@ -185,46 +185,46 @@ public static class BuffModel
 		if (fortList.Count > troop_id) {
 			GameBaseData.TroopBuffOrigin ab = fortList [troop_id].ab;
 			if (ab.attack.Count > 0) {
-				int num = 0;
+				int attack_sum = 0;
 				for (int i = 0; i < ab.attack.Count; i++) {
-					num += BuffModel.GetTotalBuff (ab.attack [i], true);
+					attack_sum += BuffModel.GetTotalBuff (ab.attack [i], true);
 				}
-				troopBuff.m_troop_attack_buff = (float)num / 100f;
+				troopBuff.m_troop_attack_buff = (float)attack_sum / 100f;
 			}
 			if (ab.defense.Count > 0) {
-				int num2 = 0;
+				int defense_sum = 0;
 				for (int j = 0; j < ab.defense.Count; j++) {
-					num2 += BuffModel.GetTotalBuff (ab.defense [j], true);
+					defense_sum += BuffModel.GetTotalBuff (ab.defense [j], true);
 				}
-				troopBuff.m_troop_defense_buff = (float)num2 / 100f;
+				troopBuff.m_troop_defense_buff = (float)defense_sum / 100f;
 			}
 			if (ab.life.Count > 0) {
-				int num3 = 0;
+				int life_sum = 0;
 				for (int k = 0; k < ab.life.Count; k++) {
-					num3 += BuffModel.GetTotalBuff (ab.life [k], true);
+					life_sum += BuffModel.GetTotalBuff (ab.life [k], true);
 				}
-				troopBuff.m_troop_life_buff = (float)num3 / 100f;
+				troopBuff.m_troop_life_buff = (float)life_sum / 100f;
 			}
 			if (ab.speed.Count > 0) {
-				int num4 = 0;
+				int speed_sum = 0;
 				for (int l = 0; l < ab.speed.Count; l++) {
-					num4 += BuffModel.GetTotalBuff (ab.speed [l], true);
+					speed_sum += BuffModel.GetTotalBuff (ab.speed [l], true);
 				}
-				troopBuff.m_troop_speed_buff = (float)num4 / 100f;
+				troopBuff.m_troop_speed_buff = (float)speed_sum / 100f;
 			}
 			if (ab.upkeep.Count > 0) {
-				int num5 = 0;
+				int upkeep_sum = 0;
 				for (int m = 0; m < ab.upkeep.Count; m++) {
-					num5 += BuffModel.GetTotalBuff (ab.upkeep [m], true);
+					upkeep_sum += BuffModel.GetTotalBuff (ab.upkeep [m], true);
 				}
-				troopBuff.m_troop_upkeep_buff = (float)num5 / 100f;
+				troopBuff.m_troop_upkeep_buff = (float)upkeep_sum / 100f;
 			}
 			if (ab.load.Count > 0) {
-				int num6 = 0;
+				int load_sum = 0;
 				for (int n = 0; n < ab.load.Count; n++) {
-					num6 += BuffModel.GetTotalBuff (ab.load [n], true);
+					load_sum += BuffModel.GetTotalBuff (ab.load [n], true);
 				}
-				troopBuff.m_troop_load_buff = (float)num6 / 100f;
+				troopBuff.m_troop_load_buff = (float)load_sum / 100f;
 			}
 		}
 		return troopBuff;
