@@ -1089,16 +1089,16 @@ public class GuideModel : MonoBehaviour
             case 10014:
                  JSONObject knight_list = DataManager.GetTable("svr_knight_list").m_data;
                 Dictionary<int, GameBaseData.Item> y_item = GameData.GetItemDict();
-                long reduce_k_time = y_item[docm_item.m_id].a14[0].list[2];
+                long knight_add_exp = y_item[docm_item.m_id].a14[0].list[2];
 
                 for (int i = 0; i < knight_list.list_count; i++)
                 {
-                    // The knight is matched by id from item_num, but its end time is read from
+                    // The knight is matched by id from item_num, but its experience is read from
                     // list position item_num. This only holds when ids equal positions.
                     if ((int)knight_list[i][0].l == item_num)
                     {
-                        long end = knight_list[(int)item_num][3].l;
-                        knight_list[i].SetField(3, new JSONObject(reduce_k_time + end));
+                        long knight_exp = knight_list[(int)item_num][3].l;
+                        knight_list[i].SetField(3, new JSONObject(knight_add_exp + knight_exp));
                         DataManager.SetTable("svr_knight_list", knight_list);
                         DataManager.UpdateTable("svr_knight_list");
                         DataManager.UpdateTable("svr_login");
