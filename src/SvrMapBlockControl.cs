@@ -456,53 +456,53 @@ public class SvrMapBlockControl : CellControl
             if (this.m_map_tile.m_id == Const.SUPER_THRONE_SVR_ID)
             {
                 server_item["super_server_status"].SetTab();
-                string text2 = string.Empty;
+                string king_text = string.Empty;
                 if (string.IsNullOrEmpty(this.m_map_tile.m_king))
                 {
-                    text2 = DocmData.GetLabel(59036);
+                    king_text = DocmData.GetLabel(59036);
                 }
                 else
                 {
-                    text2 = DocmData.GetEscLabel(59007, DataUtil.GetFullUserName(this.m_map_tile.m_king, this.m_map_tile.m_owner_sid, this.m_map_tile.m_alliance_short, !string.IsNullOrEmpty(this.m_map_tile.m_alliance_short)));
+                    king_text = DocmData.GetEscLabel(59007, DataUtil.GetFullUserName(this.m_map_tile.m_king, this.m_map_tile.m_owner_sid, this.m_map_tile.m_alliance_short, !string.IsNullOrEmpty(this.m_map_tile.m_alliance_short)));
                 }
                 this.SetSvrNameLabelAlignCenter(server_item["svr_name_lb"].transform);
-                server_item["super_server_status"]["king_lb"].text = text2;
+                server_item["super_server_status"]["king_lb"].text = king_text;
                 server_item["super_server_status"]["here_lb"].selfActive = this.m_map_tile.m_is_current;
             }
             else
             {
                 server_item["normal_status"].SetTab();
-                string text3 = string.Empty;
-                string text4 = string.Empty;
+                string alliance_text = string.Empty;
+                string king_text = string.Empty;
                 if (string.IsNullOrEmpty(this.m_map_tile.m_alliance_short))
                 {
-                    text3 = DocmData.GetLabel(10071) + DocmData.GetLabel(25);
-                    text4 = DocmData.GetLabel(10075) + DocmData.GetLabel(25);
+                    alliance_text = DocmData.GetLabel(10071) + DocmData.GetLabel(25);
+                    king_text = DocmData.GetLabel(10075) + DocmData.GetLabel(25);
                 }
                 else
                 {
-                    text3 = DocmData.GetLabel(10071) + DocmData.GetEscLabel(22014, this.m_map_tile.m_alliance_short + "&" + this.m_map_tile.m_alliance);
+                    alliance_text = DocmData.GetLabel(10071) + DocmData.GetEscLabel(22014, this.m_map_tile.m_alliance_short + "&" + this.m_map_tile.m_alliance);
                     // A ruler whose owner server differs from this server gets a different prefix
                     // label from a local ruler.
                     if (this.m_map_tile.m_owner_sid != this.m_map_tile.m_id)
                     {
-                        text4 = DocmData.GetLabel(60239) + DocmData.GetEscLabel(22014, this.m_map_tile.m_alliance_short + "&" + this.m_map_tile.m_king);
+                        king_text = DocmData.GetLabel(60239) + DocmData.GetEscLabel(22014, this.m_map_tile.m_alliance_short + "&" + this.m_map_tile.m_king);
                     }
                     else
                     {
-                        int label_id2 = 10075;
+                        int king_label_id = 10075;
                         // A gender type of 2 on the local ruler's title selects a different ruler
                         // label.
                         if (ManorModel.GetTitle(1, this.m_map_tile.m_id, 0).gender_type == 2)
                         {
-                            label_id2 = 60241;
+                            king_label_id = 60241;
                         }
-                        text4 = DocmData.GetLabel(label_id2) + DocmData.GetEscLabel(22014, this.m_map_tile.m_alliance_short + "&" + this.m_map_tile.m_king);
+                        king_text = DocmData.GetLabel(king_label_id) + DocmData.GetEscLabel(22014, this.m_map_tile.m_alliance_short + "&" + this.m_map_tile.m_king);
                     }
                 }
                 this.SetSvrNameLabelAlignLeft(server_item["svr_name_lb"].transform);
-                server_item["normal_status"]["alliance_lb"].text = text3;
-                server_item["normal_status"]["king_lb"].text = text4;
+                server_item["normal_status"]["alliance_lb"].text = alliance_text;
+                server_item["normal_status"]["king_lb"].text = king_text;
                 if (ServerModel.CantMoveMoveIn(this.m_map_tile.m_id))
                 {
                     server_item["normal_status"]["protect_status_lb"].text = DocmData.GetEscLabel(33242, DocmData.GetLabel(33243));
@@ -551,39 +551,34 @@ public class SvrMapBlockControl : CellControl
     private string FormatDate(System.TimeSpan span)
     {
         string text = DocmData.GetLabel(10072);
-        int num = span.Days / 365;
-        int num2 = span.Days % 365 / 30;
-        int num3 = span.Days % 365 % 30;
-        if (num == 0)
+        int years = span.Days / 365;
+        int months = span.Days % 365 / 30;
+        int days = span.Days % 365 % 30;
+        if (years == 0)
         {
-            if (num2 == 0)
+            if (months == 0)
             {
-                if (num3 == 0)
+                if (days == 0)
                 {
-                    num3 = 1;
+                    days = 1;
                 }
-                string str = text;
-                text = str + num3 + " " + DocmData.GetLabel(10097);
+                text += days + " " + DocmData.GetLabel(10097);
             }
             else
             {
-                string str = text;
-                text = str + num2 + " " + DocmData.GetLabel(10093);
-                if (num3 != 0)
+                text += months + " " + DocmData.GetLabel(10093);
+                if (days != 0)
                 {
-                    str = text;
-                    text = str + " " + num3 + " " + DocmData.GetLabel(10097);
+                    text += " " + days + " " + DocmData.GetLabel(10097);
                 }
             }
         }
         else
         {
-            string str = text;
-            text = str + num + " " + DocmData.GetLabel(10092);
-            if (num2 != 0)
+            text += years + " " + DocmData.GetLabel(10092);
+            if (months != 0)
             {
-                str = text;
-                text = str + " " + num2 + " " + DocmData.GetLabel(10093);
+                text += " " + months + " " + DocmData.GetLabel(10093);
             }
         }
         return text;
