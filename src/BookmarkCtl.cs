@@ -372,15 +372,7 @@ public class BookmarkCtl : WindowBaseCtl
 
 		// Membership is tested on the sid and pos pair at the same index, and this toggle removes
 		// that one entry from both lists.
-		int sel_index = -1;
-		for (int i = 0; i < m_select_sid_list.Count && i < m_select_pos_list.Count; i++)
-		{
-			if (m_select_sid_list[i] == sid && m_select_pos_list[i] == pos)
-			{
-				sel_index = i;
-				break;
-			}
-		}
+		int sel_index = BookmarkModel.GetSelectedIndex(m_select_pos_list, m_select_sid_list, pos, sid);
 		if (sel_index >= 0)
 		{
 			m_select_pos_list.RemoveAt(sel_index);

@@ -149,6 +149,21 @@ public class BookmarkModel
 	}
 
 	/// <summary>
+	/// The index at which the two parallel selection lists hold this pos and sid together, or -1.
+	/// </summary>
+	public static int GetSelectedIndex(List<int> pos_list, List<int> sid_list, int pos, int sid)
+	{
+		for (int i = 0; i < pos_list.Count && i < sid_list.Count; i++)
+		{
+			if (pos_list[i] == pos && sid_list[i] == sid)
+			{
+				return i;
+			}
+		}
+		return -1;
+	}
+
+	/// <summary>
 	/// Sends both lists as comma-joined strings; the server pairs them by index, so both lists must
 	/// keep the same order and length.
 	/// </summary>

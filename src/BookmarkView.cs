@@ -229,7 +229,7 @@ public class BookmarkView : WindowBaseView
 				}
 
 				// Selection is tested on the pos and sid pair, the same way the controller does.
-				if (IsSelected(bookmark_brief.m_pos, bookmark_brief.m_sid))
+				if (BookmarkModel.GetSelectedIndex(m_select_pos_list, m_select_sid_list, bookmark_brief.m_pos, bookmark_brief.m_sid) >= 0)
 				{
 					this.m_ui_container[cur_bookmark_item]["select_status"].active = true;
 					this.m_ui_container[cur_bookmark_item]["unselect_status"].active = false;
@@ -293,7 +293,7 @@ public class BookmarkView : WindowBaseView
 		m_select_pos_list = (List<int>)map["select_pos_list"];
 		m_select_sid_list = (List<int>)map["select_sid_list"];
 
-		if (IsSelected(cur_select_pos, cur_select_sid))
+		if (BookmarkModel.GetSelectedIndex(m_select_pos_list, m_select_sid_list, cur_select_pos, cur_select_sid) >= 0)
 		{
 			this.m_ui_container[cur_transform]["select_status"].active = true;
 			this.m_ui_container[cur_transform]["unselect_status"].active = false;
@@ -303,19 +303,6 @@ public class BookmarkView : WindowBaseView
 			this.m_ui_container[cur_transform]["select_status"].active = false;
 			this.m_ui_container[cur_transform]["unselect_status"].active = true;
 		}
-	}
-
-	// The two lists are parallel: a bookmark is selected when its pos and sid sit at one index.
-	private bool IsSelected(int pos, int sid)
-	{
-		for (int i = 0; i < m_select_pos_list.Count && i < m_select_sid_list.Count; i++)
-		{
-			if (m_select_pos_list[i] == pos && m_select_sid_list[i] == sid)
-			{
-				return true;
-			}
-		}
-		return false;
 	}
 	#endregion
 }
