@@ -82,28 +82,32 @@ public class RewardShowModel {
     static public RewardShowBrief GetOpenChestRewardBrief(int chest_id) {
         JSONObject reward_show_data = UserData.GetRewardShowNewJson();
         RewardShowBrief result = new RewardShowBrief();
-        // The first entry that is either an open-chest show or carries this chest id is taken. The
-        // loop variable then replaces the list with that entry.
+        JSONObject show_data = null;
+        // The first entry that is either an open-chest show or carries this chest id is taken;
+        // entries without chest info (a reward pack, a castle image) are passed over.
         for (int i = 0, imax = reward_show_data.list_count; i < imax; ++i) {
             if (reward_show_data[i]["type"].n1 == (int)REWARD_SHOW_TYPE.OPEN_CHEST) {
-                reward_show_data = reward_show_data[i];
+                show_data = reward_show_data[i];
                 break;
             }
-            if (chest_id == reward_show_data[i]["info"]["chest"]["id"].n1) {
-                reward_show_data = reward_show_data[i];
+            if (reward_show_data[i].HasField("info") && reward_show_data[i]["info"].HasField("chest") && chest_id == reward_show_data[i]["info"]["chest"]["id"].n1) {
+                show_data = reward_show_data[i];
                 break;
             }
         }
-        // If nothing matched, these reads run on the whole list rather than on a single entry.
-        result.m_show_type = reward_show_data["type"].n1;
-        result.m_get_type = reward_show_data["get_type"].n1;
+        // If nothing matched, the brief stays empty: no chest and no rewards.
+        if (show_data == null) {
+            return result;
+        }
+        result.m_show_type = show_data["type"].n1;
+        result.m_get_type = show_data["get_type"].n1;
         if (result.m_get_type == (int)REWARD_WINDOW_GET_TYPE.OPEN_CHEST) {
             // An open-chest show takes its chest from info.lord_image and always counts one chest.
-            result.m_chest = result.m_show_type == (int)REWARD_SHOW_TYPE.OPEN_CHEST ? ItemModel.GetChestById(reward_show_data["info"]["lord_image"]["id"].n1) : ItemModel.GetChestById(reward_show_data["info"]["chest"]["id"].n1);
-            result.m_chest_num = result.m_show_type == (int)REWARD_SHOW_TYPE.OPEN_CHEST ? 1 : reward_show_data["info"]["chest"]["num"].n1;
+            result.m_chest = result.m_show_type == (int)REWARD_SHOW_TYPE.OPEN_CHEST ? ItemModel.GetChestById(show_data["info"]["lord_image"]["id"].n1) : ItemModel.GetChestById(show_data["info"]["chest"]["id"].n1);
+            result.m_chest_num = result.m_show_type == (int)REWARD_SHOW_TYPE.OPEN_CHEST ? 1 : show_data["info"]["chest"]["num"].n1;
             result.m_reward_list = new List<Reward>();
-            for (int i = 0; i < reward_show_data["reward"].list_count; ++i) {
-                result.m_reward_list.Add(DataUtil.ParseReward(reward_show_data["reward"][i]));
+            for (int i = 0; i < show_data["reward"].list_count; ++i) {
+                result.m_reward_list.Add(DataUtil.ParseReward(show_data["reward"][i]));
             }
         }
         return result;

@@ -192,15 +192,27 @@ public class ShopJobsTests
             Assert.Equal("2002-Chest Key", labels["select_page/key_name_lb"]);
             Assert.Equal("Open 10", labels["select_page/open_all_btn/desc"]);
 
-            // The answer's reward window (svr_reward_window_new) shows what the ten chests gave.
-            game.SetTable("svr_reward_window_new", "[{\"type\": 7, \"get_type\": 1, \"info\": {\"chest\": {\"id\": 2001, \"num\": 10}}, \"reward\": [[0, 200, 10]]}]");
+            // The answer's reward window (svr_reward_window_new) shows what the ten chests gave; a
+            // reward pack before it (no info, no chest) is passed over.
+            game.SetTable("svr_reward_window_new", "[{\"type\": 13, \"get_type\": 9, \"reward\": [[0, 201, 1]]}, {\"type\": 7, \"get_type\": 1, \"info\": {\"chest\": {\"id\": 2001, \"num\": 10}}, \"reward\": [[0, 200, 10]]}]");
             game.Tap("OpenItem_uiwindow/select_page/open_all_btn");
             Dictionary<string, string> request = Request(game, "chest_open_all");
             Assert.Equal(("0", "2001", "2002", "10"), (request["key0"], request["key1"], request["key2"], request["key3"]));
             string row = "reward_list_root/0_d_reward_item/";
             game.WaitUntil(() => game.Labels("OpenItem").ContainsKey(row + "reward_name_lb"));
+            Assert.Equal("2001-Material Chest", game.Labels("OpenItem")["reward_page/chest_name_lb"]);
             Assert.Equal("5-Minute Speed-up", game.Labels("OpenItem")[row + "reward_name_lb"]);
             Assert.Equal("x 10", game.Labels("OpenItem")[row + "reward_num_lb"]);
+            Assert.Empty(game.Exceptions);
+
+            // An answer whose reward window holds nothing for the chest shows the reward page empty.
+            game.SetTable("svr_reward_window_new", "[]");
+            game.Tap("Shop_uiwindow/items_list_page/my_chest_item_list_tab/my_chest_item_list_panel/items_my_chest_list_root/2001_d_chest_item/can_use_status/use_root/use_btn");
+            game.WaitUntil(() => game.Shows("OpenItem_uiwindow/select_page/open_all_btn"));
+            game.Tap("OpenItem_uiwindow/select_page/open_all_btn");
+            game.WaitUntil(() => game.ServerLines.Count(l => l.StartsWith("chest_open_all ")) == 2);
+            game.WaitUntil(() => !game.Shows("OpenItem_uiwindow/" + row + "reward_name_lb") || game.Exceptions.Count > 0);
+            Assert.True(game.Shows("OpenItem_uiwindow/reward_page"));
             Assert.Empty(game.Exceptions);
         }
     }
