@@ -326,9 +326,6 @@ public class AllianceCtl : WindowBaseCtl
 	/// </summary>
 	public IEnumerator action_alliance_gift_tab_btn(Hashtable map)
     {
-        // The gift cache is emptied before the fetch. If the request fails the method returns
-        // without rendering, leaving the cache empty.
-        AllianceModel.CleanGiftDic();
         bool re_position = true;
         if (map.ContainsKey("re_position"))
         {
@@ -343,6 +340,9 @@ public class AllianceCtl : WindowBaseCtl
 
         if (need_request)
         {
+            // The gift cache is emptied before the fetch. If the request fails the method returns
+            // without rendering, leaving the cache empty.
+            AllianceModel.CleanGiftDic();
             MdNetParam mdnp = AllianceModel.RequestGetAlGift();
             yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
             int ret = NetProtocol.GetErrCode(mdnp);

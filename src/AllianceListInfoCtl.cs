@@ -156,7 +156,6 @@ public class AllianceListInfoCtl : WindowBaseCtl
 		// the method exits without rendering, so the view keeps its previous rows.
 		if(re_pos)
 		{
-			m_alliance_info_list.Clear();
 			this.cur_page = 1;
 			// The first argument 2 is passed as is. Paging in action_add_more_item uses the same
 			// value and must stay in step with this call.
@@ -165,6 +164,7 @@ public class AllianceListInfoCtl : WindowBaseCtl
 			has_net_error = NetProtocol.GetErrCode(mdnp) != 0;
 			if(!has_net_error)
 			{
+				m_alliance_info_list.Clear();
 				m_alliance_info_list = AllianceModel.GetAllianceBrieSearchfList(this.cur_page);
 			}
 			else
@@ -279,12 +279,12 @@ public class AllianceListInfoCtl : WindowBaseCtl
 		}
 		if(re_pos)
 		{
-			m_alliance_info_list.Clear();
 			MdNetParam mdnp = AllianceModel.RequestGetRelation((int)AllianceModel.ALLIANCE_RELATION.ALLIANCE_RELATION_HOSTILE);
 			yield return StartCoroutine(NetProtocol.SyncRequest(mdnp));
 			has_net_error = NetProtocol.GetErrCode(mdnp) != 0;
 			if(!has_net_error)
 			{
+				m_alliance_info_list.Clear();
 				m_alliance_info_list = AllianceModel.GetAllianceBriefHostiliyList(m_search_match);
 			}
 			else

@@ -632,14 +632,13 @@ public class AllianceView : WindowBaseView
 		List<Transform> fortress_trans_list = new List<Transform> ();
 		Transform fortress_parent = m_ui_container ["alliance_fortress_item"] ["fortress_list_root"].transform;
 		inst_fortress_item.Init (fortress_parent, 0, 0, 1, false);
-		int instantiate_num = fortress_list.Count;
+		int instantiate_num = FortressModel.HasBuiltFortress () ? fortress_list.Count : fortress_list.Count + 1;
 		inst_fortress_item.Instantiate (instantiate_num, ref fortress_trans_list, true);
 		
 		AllianceDetail self_alliance = AllianceModel.GetSelfAlliance ();
 		
-		// The first instantiated row is always given to the player's own alliance fortress. This
-		// needs fortress_list to hold at least one entry, and it needs an own-alliance entry in it
-		// so the index below stays inside the rows.
+		// The first instantiated row is always given to the player's own alliance fortress, so a
+		// row is added for it when fortress_list holds no own-alliance entry.
 		Transform tmp = fortress_trans_list [0];
 		m_ui_container [tmp] ["icon"].icon = DataUtil.GetIconName (ICON_TYPE.FORTRESS_ICON, 0);
 		

@@ -174,7 +174,7 @@ public class ConsulateView : BuildingBaseView
             m_reinforce_have_encamped_troops_tab_group.SetTab(m_ui_container["reinforce_have_encamped_troops_tab"].transform);
             List<Transform> list = new List<Transform>();
             m_reinforce_troops_list.GopInstantiate(1, ref list, 0);
-            m_reinforce_troops_list.GopInstantiate(m_reinforce_list.Count, ref list,1);
+            m_reinforce_troops_list.GopInstantiate(m_reinforce_list.Count, ref list,1, false);
             for (int i = 0, max = list.Count; i < max; ++i)
             {
                 SetTroopItemValue(list[i], i);

@@ -207,6 +207,58 @@ public class AllianceJobsTests
     }
 
     [Fact]
+    public void GiftPageClearsTheOpenedGiftsAndStillShowsTheOthers()
+    {
+        // Two gifts of the alliance, 5002 opened; clearing all (key0 -1) answers with 5001 alone.
+        long end = DateTimeOffset.UtcNow.ToUnixTimeSeconds() + 3600;
+        string gift = "{\"id\": 5001, \"pkg_id\": 1, \"source\": 1, \"end_time\": " + end + ", \"opened\": 0, \"reward\": [[0, 200, 2]]}";
+        (string, string) commands = Shipped("commands", c =>
+        {
+            c["alliance_gift_get"] = new System.Text.Json.Nodes.JsonArray("svr_al_gift_list");
+            c["alliance_gift_clear"] = new System.Text.Json.Nodes.JsonArray("svr_al_gift_list:key0");
+        });
+        Dictionary<string, string> tables = new Dictionary<string, string>
+        {
+            { "commands", commands.Item2 },
+            { "svr_al_gift_list", "[" + gift + ", " + gift.Replace("5001", "5002").Replace("\"opened\": 0", "\"opened\": 1") + "]" },
+            { "svr_al_gift_list_-1", "[" + gift + "]" },
+        };
+        const string PAGE = "Alliance_uiwindow/alliance_gift_page/";
+        const string LIST = PAGE + "content/gift_type_tab/alliance_gift_tab_root/alliance_gift_list_panel/alliance_gift_list_root/";
+        using (Harness game = OpenAlliance("Alliance", tables))
+        {
+            game.Tap("Alliance_uiwindow/alliance_main_page/gift_btn");
+            game.WaitUntil(() => Sent(game, "alliance_gift_get") && game.Shows(LIST + "5002_d_1_d_alliance_gift_item"));
+            Assert.True(game.Shows(LIST + "5001_d_0_d_alliance_gift_item"));
+
+            // The clear's answer holds the gifts: the page is drawn from it without asking again.
+            game.Tap(PAGE + "footer/gift_type_tab/alliance_hift_btn_tab_root/muti_gift_status_root/can_not_open_muti_gift_status/expired_gift_status_root/have_expired_gift_tab/alliance_gift_clear_all_btn");
+            game.WaitUntil(() => Sent(game, "alliance_gift_clear", "key0=-1") && !game.Shows(LIST + "5002_d_1_d_alliance_gift_item"));
+            game.Wait(0.5f);
+            Assert.True(game.Shows(LIST + "5001_d_0_d_alliance_gift_item"));
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
+    public void MainPageListsTheFortressesOfARunningEventWithoutTheAlliancesOwn()
+    {
+        // The fortress event going on (its table sent with init); of svr_fortress_info's fortresses
+        // only Iron Wolf Fangs' (102) stands, the player's alliance (101) has none.
+        long now = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+        (string, string) ava = Shipped("svr_ava_event_list", t => { t["basic"]["begin"] = now - 600; t["basic"]["end"] = now + 3600; });
+        (string, string) fortress = Shipped("svr_fortress_info", t => t.AsObject().Remove("101"));
+        (string, string) commands = Shipped("commands", c => c["init"].AsArray().Add("svr_ava_event_list"));
+        const string LIST = "alliance_main_page/alliance_fortress_item/fortress_list_root/";
+        using (Harness game = OpenAlliance("Alliance", new Dictionary<string, string> { { ava.Item1, ava.Item2 }, { fortress.Item1, fortress.Item2 }, { commands.Item1, commands.Item2 } }))
+        {
+            Assert.True(game.Shows("Alliance_uiwindow/" + LIST + "1_d_1200120_d_102_d_fortress_item"));
+            Assert.Equal("#1 X:120 Y:120", game.Labels("Alliance")[LIST + "1_d_1200120_d_102_d_fortress_item/fortress_pos_btn"]);
+            Assert.Empty(game.Exceptions);
+        }
+    }
+
+    [Fact]
     public void BuildingsWindowListsTheAlliancesBuildings()
     {
         using (Harness game = OpenAlliance())

@@ -40,6 +40,13 @@ public class TitleRowsJobsTests
             TroopsJobsTests.OpenBuilding(game, 520052, "Allies", "Consulate");
             game.WaitUntil(() => game.Shows(LIST + "0_d_troop_item"));
             Assert.True(game.Shows(LIST + "allies_title"));
+
+            // The reinforce page's list: its title row above the troop's row.
+            const string REINFORCE = "Consulate_uiwindow/reinforce_troops_list_panel/reinforce_troops_list_root/";
+            game.Send("Consulate", "action_open_reinforce_page");
+            game.WaitUntil(() => game.Shows(REINFORCE + "0_d_troop_item"));
+            Assert.True(game.Shows(REINFORCE + "title_root"));
+            Assert.Equal("Reinforcements: 50/2000", game.Labels("Consulate")["reinforce_troops_list_panel/reinforce_troops_list_root/title_root/lb"]);
             Assert.Empty(game.Exceptions);
         }
     }
