@@ -707,9 +707,9 @@ public class BuffInfoModel : MonoBehaviour
             }
             Title kingdomTitle = new Title();
 
-            if (type == (int)TITLE_TYPE.MANOR)
+            if (type == (int)Const.KINGDOM_TITLE_TYPE.SELF_USE)
                 kingdomTitle = SuperManorModel.GetKingdomTitle(buff_id);
-            else if (type == (int)BUFF_BRIEF_TYPE.IRON_THONE)
+            else if (type == (int)KINGDOM_TITLE_TYPE.IRON_THRONE)
             {
                 kingdomTitle = IronThroneModel.GetKingdomTitle(buff_id);
             }

@@ -97,12 +97,12 @@ public class CastleSkinModel
         (
             delegate(CastleSkin x, CastleSkin y)
             {
-                if (IsCastleDefaultSkin(x.m_id))
+                if (IsCastleDefaultSkin(x.m_id) && !IsCastleDefaultSkin(y.m_id))
                 {
                     return -1;
                 }
 
-                if (IsCastleDefaultSkin(y.m_id))
+                if (IsCastleDefaultSkin(y.m_id) && !IsCastleDefaultSkin(x.m_id))
                 {
                     return 1;
                 }
@@ -123,8 +123,7 @@ public class CastleSkinModel
                     return -x.m_begin_time.CompareTo(y.m_begin_time);
                 }
 
-                // Equal items return 1 instead of 0, so the final order of ties is not stable.
-                return 1;
+                return 0;
             }
         );
 
@@ -401,7 +400,8 @@ public class CastleSkinModel
             for (int i = 0; i < _json_info["image_list"].list_count; i++)
             {
                 int _skin_id = _json_info["image_list"][i]["id"].n1;
-                if (_skin_id == id)
+                long _end_time = _json_info["image_list"][i]["end"].l;
+                if (_skin_id == id && (_end_time == 0 || TimerManager.GameTime() < _end_time))
                 {
                     _skin_user_has = true;
                     break;

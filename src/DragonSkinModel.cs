@@ -85,10 +85,11 @@ public class DragonSkinModel
             // the order.
             allSkinList.Sort((x, y) =>
             {
-                // Skin id 0 is pushed to the front; y is not checked for id 0, and ties end in 1,
-                // so the comparer is not symmetric.
-                if (x.m_id == 0)
+                // Skin id 0 is pushed to the front.
+                if (x.m_id == 0 && y.m_id != 0)
                     return -1;
+                if (y.m_id == 0 && x.m_id != 0)
+                    return 1;
                 // Owned before unowned, then newer version first, then later begin time first.
                 if (x.m_is_own.CompareTo(y.m_is_own) != 0)
                     return -x.m_is_own.CompareTo(y.m_is_own);
@@ -97,7 +98,7 @@ public class DragonSkinModel
                 if (x.m_begin_time.CompareTo(y.m_begin_time) != 0)
                     return -x.m_begin_time.CompareTo(y.m_begin_time);
 
-                return 1;
+                return 0;
             });
 
         }
@@ -342,7 +343,9 @@ public class DragonSkinModel
             for (int i = 0; i < skin_json["image_list"].list_count; i++)
             {
                 int skin_id = skin_json["image_list"][i]["id"].n1;
-                if (skin_id == id)
+                long last_time = skin_json["image_list"][i]["last"].l;
+                long end_time = skin_json["image_list"][i]["end"].l;
+                if (skin_id == id && (last_time == 0 || end_time == 0 || TimerManager.GameTime() < end_time))
                 {
                     ret = true;
                     break;

@@ -198,10 +198,37 @@ public class HeroTests
         Assert.Equal(new[] { 101, 200, 203, 201 }, all.Select(s => s.m_id));
         Assert.False(all[3].m_is_own);
 
+        // skin 201 owned for a while that has run out is on sale again; 205 ties with it on
+        // ownership, version and begin time and keeps its place after it
+        void catalogue(string items) { GameData.Init(); Table("game_castle_skin", "[100,101,102]"); Table("game_city_skin_item", "{" + items + "}"); }
+        catalogue("\"2\":" + item(201, 2, 6) + ",\"3\":" + item(205, 2, 7));
+        Table("svr_castle_image_new", "{\"cur_image_idx\":0,\"new_image_idx\":[],\"image_list\":[" + owned(201, 1, NOW - 1) + "]}");
+        all = CastleSkinModel.GetAllCastleSkinList();
+        Assert.Equal(new[] { 101, 201, 205 }, all.Select(s => s.m_id));
+        Assert.Equal(new[] { true, false, false }, all.Select(s => s.m_is_own));
+
         // nothing in use: the castle level's default skin
         Table("svr_castle_image_new", "{\"cur_image_idx\":0,\"new_image_idx\":[],\"image_list\":[]}");
         Assert.Equal(101, CastleSkinModel.GetCurCastleSkinId());
         Assert.True(CastleSkinModel.IsCastleDefaultSkin(101));
+    }
+
+    [Fact]
+    public void DragonSkinsListTheBuiltInThenOwnedThenPurchasable()
+    {
+        Reset();
+        string item(int id, int version, int iap) => "{\"a0\":" + id + ",\"a1\":604800,\"a2\":" + version + ",\"b\":{},\"p\":" + iap + "}";
+        Table("game_dragon_skin_item", "{\"1\":" + item(1, 2, 5) + ",\"2\":" + item(2, 2, 6) + ",\"3\":" + item(3, 1, 7) + ",\"4\":" + item(4, 1, 8) + "}");
+        string owned(int id, int idx, long last, long end, long begin) => "{\"id\":" + id + ",\"idx\":" + idx + ",\"last\":" + last + ",\"end\":" + end + ",\"begin\":" + begin + ",\"buff\":[]}";
+        // skins 1 and 2 for good (2 begun later), 4 for a week that has run out
+        Table("svr_dragon_image", "{\"cur_image_idx\":0,\"new_image_idx\":[],\"image_list\":[" +
+            owned(1, 1, 0, 0, NOW - 20) + "," + owned(2, 2, 0, 0, NOW - 10) + "," + owned(4, 3, 604800, NOW - 1, NOW - 604801) + "]}");
+
+        // the built-in skin, the owned ones (newer version, then later begun, first), then the
+        // skins on sale, 4 among them again
+        List<DragonSkin> all = DragonSkinModel.GetAllDragonSkinList();
+        Assert.Equal(new[] { 0, 2, 1, 3, 4 }, all.Select(s => s.m_id));
+        Assert.Equal(new[] { true, true, true, false, false }, all.Select(s => s.m_is_own));
     }
 
     [Fact]

@@ -98,6 +98,9 @@ public class ResearchPagesJobsTests
             const string BUFF = "research_detail_page/basic_info_root/top_info/buff_desc_root/";
             game.WaitUntil(() => game.Labels("Research").ContainsKey(BUFF + "next_desc"));
             Assert.Equal(("Current: 3%", "Next level: 6%"), (game.Labels("Research")[BUFF + "cur_desc"], game.Labels("Research")[BUFF + "next_desc"]));
+            // The top level's detail hid the requirements and rewards; this one shows them again.
+            Assert.True(game.Shows("Research_uiwindow/research_detail_page/require_info_root"));
+            Assert.True(game.Shows("Research_uiwindow/research_detail_page/reward_info_root"));
             Assert.Empty(game.Exceptions);
         }
     }
