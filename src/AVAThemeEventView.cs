@@ -221,8 +221,8 @@ public class AVAThemeEventView : WindowBaseView
         if (m_theme_detail.m_basic.m_id != -1)
         {
             SetEventInfoRoot(m_ui_trans, hash_param);
-            // Sizing the title first, then anchoring the progress root to it, keeps the progress
-            // bar under a title whose height varies.
+            // Sizing the title first, then anchoring it under the progress root, keeps a title
+            // whose height varies below the progress bar; SetRewardList chains the list under it.
             UiUtil.SetBackgroundHeight(m_ui_container["reward_root"]["rewards_info_desc"].transform, m_ui_container["reward_root"]["title_bg"].transform, 24, 4);
             UiUtil.SetWidgetUpDown(m_ui_container["reward_root"]["point_progress_root"].transform, m_ui_container["reward_root"]["title_root"].transform, 0);
 

@@ -72,10 +72,6 @@ public class GameStart : MonoBehaviour
             Debuger.s_logerror_close = Const.LOG_CLOSE;
             Debuger.s_logwarning_close = Const.LOG_CLOSE;
 
-            SetHost();
-
-            DataManager.WRITE_PROTOCOL = Const.WRITE_PROTOCOL;
-
             if (Application.platform == RuntimePlatform.WindowsEditor || Application.platform == RuntimePlatform.OSXEditor)
             {
                 Const.WITH_GAME_CENTER = false;               
@@ -85,6 +81,10 @@ public class GameStart : MonoBehaviour
 			{
                 Const.WITH_ENCRYPT = false;                
 			}
+
+            SetHost();
+
+            DataManager.WRITE_PROTOCOL = Const.WRITE_PROTOCOL;
 
             // The asset lists (what is shipped, what was downloaded) must be read before the first
             // window loads anything.

@@ -157,9 +157,10 @@ public class MsgUtil : MonoBehaviour
     }
 
     /// <summary>
-    /// Every field is always added, even when it is null.
+    /// Every field is always added, even when it is null, but the button labels: one that is null
+    /// or empty is left out, so the prompt keeps its own label.
     /// </summary>
-    public static void OpenGreenBuyPromInfo(string right_callback ,string title , string content , int gem_num , string left_lb = "btn_red_90", string right_lb = "right_lb")
+    public static void OpenGreenBuyPromInfo(string right_callback ,string title , string content , int gem_num , string left_lb = null, string right_lb = null)
     {
         Hashtable msg = new Hashtable();
 
@@ -167,8 +168,14 @@ public class MsgUtil : MonoBehaviour
         msg.Add("title" , title);
         msg.Add("content" , content);
         msg.Add("cost_gems" , gem_num);
-        msg.Add("left_btn_lb", left_lb);
-        msg.Add("right_btn_lb", right_lb);
+        if (!string.IsNullOrEmpty(left_lb))
+        {
+            msg.Add("left_btn_lb", left_lb);
+        }
+        if (!string.IsNullOrEmpty(right_lb))
+        {
+            msg.Add("right_btn_lb", right_lb);
+        }
         msg.Add("right_callback", right_callback);
 
         MsgManager.Broadcast(MsgHelper.Action("PromptInfo", "action_open"), msg);

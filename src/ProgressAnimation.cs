@@ -33,7 +33,7 @@ public class ProgressAnimation : MonoBehaviour {
   /// Each call adds wraps to pending ones; the bar fills to 1 and restarts from 0 that many times
   /// before stopping at end_slider.
   /// </summary>
-  public void AddProgressAnimation(int end_slider, int exceed_count = 0) {
+  public void AddProgressAnimation(float end_slider, int exceed_count = 0) {
     m_exceed_count = m_exceed_count + exceed_count;
     m_end_slider = end_slider;
     m_grow_done = false;

@@ -176,7 +176,7 @@ public partial class ReportView : WindowBaseView {
 					world = new DocmBaseData.World();
 					// If the world id is not found, describe_desc1 keeps whatever it held before,
 					// because there is no fallback name for this branch.
-					if(DocmData.TryGetWorldById(m_report_detail.m_source_sever_id,ref world))
+					if(DocmData.TryGetWorldById(m_report_detail.m_target_server_id,ref world))
 					{
 						m_ui_container[cur_tran]["common_pos_status"] ["describe_desc1"].text = DocmData.GetEscLabel(38066,DataUtil.GetFullUserName(world.throne_name,m_report_detail.m_target_kindom_id,string.Empty,false));
 						
@@ -197,7 +197,7 @@ public partial class ReportView : WindowBaseView {
 				{
 					m_ui_container[cur_tran]["common_pos_status"] ["describe_desc1"].text = DocmData.GetEscLabel(38066,CapitalModel.GetCapitalNameByPosId(m_report_detail.m_target_server_id,CityModel.CoordToId(m_report_detail.m_target_coord)));
 				}
-				else if (m_report_detail.m_type == (int)StrategyTarget.ROYAL_CAPITAL ||
+				else if (m_report_detail.m_type == (int)StrategyTarget.ALLIANCE_BUILDING ||
 				        m_report_detail.m_type == (int)StrategyTarget.ALLIANCE_BUILDING_BE_SCOUT)
 				{
 					m_ui_container[cur_tran]["common_pos_status"] ["describe_desc1"].text = DocmData.GetEscLabel(38066,AllianceBuildingModel.GetAllianceBuildingName(m_report_detail.m_wild_sec_type));

@@ -2,7 +2,7 @@
 /// Report types (ReportDetail.m_type, numbered like REPORT_TYPE) of the strategic targets whose
 /// name the report title looks up in their own model. The pairs are the ones the scout title uses
 /// under their numbers: the world throne (16, 17), the fortress (35, 36), the iron throne (43, 44),
-/// the capital (48, 49), the alliance building (54), the monsters named by level and name (29, 30,
+/// the capital (48, 49), the alliance building (54, 55), the monsters named by level and name (29, 30,
 /// rally 33) and the boss named by its name (32). HERO_CENTER_TAKE_BACK is a reinforcement at the
 /// world throne that was sent back.
 /// </summary>
@@ -17,6 +17,7 @@ public enum StrategyTarget
     IRON_THRONE_BE_SCOUT = (int)REPORT_TYPE.IRON_THORNE_SCOUT,
     ROYAL_CAPITAL = (int)REPORT_TYPE.CAPITAL_ATTACK,
     ROYAL_CAPITAL_BE_SCOUT = (int)REPORT_TYPE.CAPITAL_SCOUT,
+    ALLIANCE_BUILDING = (int)REPORT_TYPE.AL_BUILDING_ATTACK,
     ALLIANCE_BUILDING_BE_SCOUT = (int)REPORT_TYPE.AL_BUILDING_SCOUT,
     FIELD_BOSS = (int)REPORT_TYPE.DARK_KNIGHT_ATTACK,
     FIELD_BOSS_BE_SCOUT = (int)REPORT_TYPE.DARK_KNIGHT_SCOUT,

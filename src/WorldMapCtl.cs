@@ -403,6 +403,7 @@ public class WorldMapCtl : SceneBaseCtl {
     /// 资源地采集奖励播放
     /// </summary>
     private IEnumerator action_play_collect_reward(Hashtable map) {
+        AddParam(map, "action_param", new Hashtable(map));
         RenderView(map);
         yield return false;
     }

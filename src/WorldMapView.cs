@@ -703,11 +703,11 @@ public class WorldMapView : SceneBaseView
                 param.play_immediately = true;
                 Hashtable temp = new Hashtable();
                 temp.Add("collect_effect_parma", param);
-                MsgManager.Broadcast(MsgHelper.Action("Effect", "action_collect_effect"), temp);
                 if (l == 0)
                 {
                     temp.Add("play_sound", true);
                 }
+                MsgManager.Broadcast(MsgHelper.Action("Effect", "action_collect_effect"), temp);
                 l++;
             }
             UnityEngine.Object.DestroyImmediate(reward_trans.gameObject);

@@ -69,8 +69,8 @@ public class FrameworkTests
     [Fact]
     public void WindowOpensByMessageAndButtonSendsItsActionWithFormValues()
     {
-        StartWith(new[] { "PlanRename", "Error" },
-            ("doc_label", "{\"43112\":{\"info\":\"Rename plan\"}}"),
+        StartWith(new[] { "PlanRename", "Error", "PromptInfo" },
+            ("doc_label", "{\"43112\":{\"info\":\"Rename plan\"},\"16\":{\"info\":\"OK\"},\"17\":{\"info\":\"Cancel\"}}"),
             ("doc_err_info", "{\"1000\":{\"info\":\"Error\"},\"10123\":{\"info\":\"Bad name\"}}"));
         try
         {
@@ -109,6 +109,14 @@ public class FrameworkTests
 
             Tap(Child(win, "close_btn"));
             Assert.Equal("close:end", heard[heard.Count - 1]);
+
+            // The buy prompt without labels of its own shows the prompt's, and the gem cost.
+            MsgUtil.OpenGreenBuyPromInfo("PlanRename:action_open", "Use plan", "Spend gems?", 120);
+            Frames();
+            Transform buttons = Manager.GetUIRoot().Find("window_root/PromptInfo" + WindowManager.WINDOW_END).Find("red_green_tab_status");
+            Assert.Equal("Cancel", buttons.Find("left_cancel_btn").GetComponent<UILabel>().text);
+            Assert.Equal("OK", buttons.Find("right_green_buy_btn").Find("lb").GetComponent<UILabel>().text);
+            Assert.Equal("120", buttons.Find("right_green_buy_btn").Find("gem_num").GetComponent<UILabel>().text);
         }
         finally
         {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json.Nodes;
 using Xunit;
 using static JobSteps;
 
@@ -176,6 +177,33 @@ public class MailJobsTests
             game.WaitUntil(() => game.IsOpen("Report") && Sent(game, "report_detail_get", "key0=9"));
             game.Wait(0.5f);
             Assert.Empty(game.Exceptions);
+        }
+
+        // The header of an attack on a strategic target names it: the throne (type 17) of server
+        // 2, the target's, by that server's throne name; an alliance building (type 55) by its
+        // building (to[8] 2, doc_alliance_building's tower).
+        var server_2 = Shipped("doc_world", world =>
+        {
+            world["2"] = world["1"].DeepClone();
+            world["2"]["svr_name"] = "2";
+            world["2"]["throne_name"] = "Throne of Kingdom 2";
+        });
+        foreach ((int type, string to, string header) target in new[] { (17, "2, 2", "You defeated K2 Throne of Kingdom 2."), (55, "1, 1, 2", "You defeated Alliance Tower.") })
+        {
+            var list = Shipped("svr_report_total_list", reports => reports["entries"][0]["head_report"]["base"][2] = target.type);
+            var info = Shipped("svr_report_info", report => { report["base"][2] = target.type; report["to"] = JsonNode.Parse("[10003, 3000300, 0, 7, 0, 0, " + target.to + "]"); });
+            using (Harness game = Start(list, info, server_2))
+            {
+                string row = "report_page/report_item_list/0_d_7001_d_" + target.type + "_d_report_list_item";
+                Open(game, "Mail", () => game.Tap("MainMetro_uiwindow/main_mail_btn"));
+                game.Tap("Mail_uiwindow/report_tab_btn");
+                game.WaitUntil(() => game.Labels("Mail").ContainsKey(row + "/title_lb"));
+                Open(game, "Mail_uiwindow/" + row, "Report");
+                const string HEADER = "detail_item_list/header_info_item(Clone)/status_root/common_pos_status/describe_desc1";
+                game.WaitUntil(() => game.Labels("Report").ContainsKey(HEADER));
+                Assert.Equal(target.header, game.Labels("Report")[HEADER]);
+                Assert.Empty(game.Exceptions);
+            }
         }
     }
 }

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -39,6 +40,18 @@ public class MapJobsTests
 			Assert.Equal(1, keys["key4"]);
 			Assert.True(game.Shows("WorldMap_scene/world_map_panel/world_map/100,100"));
 			Assert.Equal("Brennan", MapModel.GetTile(980100).m_owner_name);
+
+			// A collect reward, its params as a dragon attack's rewards send them (WorldMapArrow),
+			// of type 2 sends each reward into a collect effect; the first one with its sound.
+			List<bool> sounds = new List<bool>();
+			MsgManager.AddListener("Effect:action_collect_effect", (Hashtable effect) => sounds.Add(effect.ContainsKey("play_sound")));
+			Hashtable collect = new Hashtable();
+			collect.Add("anim_type", 2);
+			collect.Add("start_screen_pos", new UnityEngine.Vector3(640f, 360f, 0f));
+			collect.Add("reward_list", new List<DragonAttackReward> { new DragonAttackReward { m_reward = new Reward { m_type = 1, m_id = 1, m_num = 100 } }, new DragonAttackReward { m_reward = new Reward { m_type = 1, m_id = 2, m_num = 100 } } });
+			game.Send("WorldMap", "action_play_collect_reward", collect);
+			game.WaitUntil(() => sounds.Count == 2);
+			Assert.Equal(new[] { true, false }, sounds);
 			Assert.Empty(game.Exceptions);
 		}
 	}
